@@ -1,0 +1,986 @@
+internal partial class Module1
+{
+    internal static unsafe int SnppSendPage(CPageEngineSNPP* b, uint id, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)
+    {
+        int attempt = 0;
+        // A connection handle of -1 at offset 36 means there is nothing to send on, so nothing is
+        // logged and 0 is returned without touching the status word.
+        if (*(int*)((nint)b + 36) == -1)
+        {
+            return 0;
+        }
+        *(int*)b = 0;
+        // Up to (limit at offset 336) + 1 attempts are made, since the loop runs while attempt <=
+        // limit; a limit of 0 still gives one try. The loop also stops early once the status word
+        // at offset 0 becomes -1.
+        while (attempt <= *(int*)((nint)b + 336) && *(int*)b != -1)
+        {
+            // The handle can drop to -1 between tries, so each retry reconnects through flm first;
+            // if that reconnect fails, the method returns 0 at once without logging.
+            if (*(int*)((nint)b + 36) == -1)
+            {
+                if (flm(b) == 0)
+                {
+                    return 0;
+                }
+            }
+            if (fln(b, pin, message, f2way, return_address, from_name, from_address, replies, fdelivery_receipt) != 0)
+            {
+                // A successful send is logged with a result code of 0; a failure after all
+                // attempts is logged with whatever status word is left at offset 0.
+                gvx(*(int*)((nint)b + 356), id, 0, (ATL.cf*)((nint)b + 352), filan_part);
+                return 1;
+            }
+            attempt = attempt + 1;
+        }
+        gvx(*(int*)((nint)b + 356), id, *(int*)b, (ATL.cf*)((nint)b + 352), filan_part);
+        return 0;
+    }
+
+    internal static unsafe ATL.cf* StringListGetNext(CStringList* b, __POSITION** rPosition)
+    {
+        CStringList.CNode* node = (CStringList.CNode*)*rPosition;
+        if (node == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+        *rPosition = *(__POSITION**)node;
+        return (ATL.cf*)((nint)node + 8);
+    }
+
+    internal static unsafe __POSITION* StringListGetHeadPosition(CStringList* b)
+    {
+        return *(__POSITION**)((nint)b + 4);
+    }
+
+    internal static unsafe void TapWait(CPageEngineTAP* b, uint dwTimeout)
+    {
+        Sleep(dwTimeout);
+    }
+
+    internal static unsafe void** PtrListGetHead(CPtrList* b)
+    {
+        return (void**)((nint)(*(void**)((nint)b + 4)) + 8);
+    }
+
+    internal static unsafe int WctpConnectWithRetries(CPageEngineWCTP* b)
+    {
+        // As with the SNPP loop, a limit of N at offset 48 allows N + 1 connection tries, and the
+        // first success returns 1.
+        for (int attempt = 0; attempt <= *(int*)((nint)b + 48); attempt++)
+        {
+            if (fne(b) != 0)
+            {
+                return 1;
+            }
+        }
+        return 0;
+    }
+
+    internal static unsafe char* ConverterGetString(ATL.gs* b)
+    {
+        return *(char**)b;
+    }
+
+    internal static unsafe void FreeConvBuffer(char* pBuff, char* pszFixedBuffer, int nFixedBufferLength)
+    {
+        // Only a heap buffer is freed. The fixed buffer lives inside the converter, so freeing it
+        // would corrupt memory.
+        if (pBuff != pszFixedBuffer)
+        {
+            free((void*)pBuff);
+        }
+    }
+
+    internal static unsafe void ConverterDestroy(ATL.gs* b)
+    {
+        FreeConvBuffer(*(char**)b, (char*)((nint)b + 4), 128);
+    }
+
+    internal static unsafe void ConvAllocMemory(char** ppBuff, int nLength, char* pszFixedBuffer, int nFixedBufferLength)
+    {
+        if (ppBuff == null)
+        {
+            fdw(-2147024809);
+        }
+        if (nLength < 0)
+        {
+            fdw(-2147024809);
+        }
+        if (pszFixedBuffer == null)
+        {
+            fdw(-2147024809);
+        }
+        // There are three cases. When a heap buffer is held, it is either grown with _recalloc or
+        // freed in favour of the fixed buffer. When the fixed buffer is held, a heap buffer is
+        // only allocated if the length exceeds the fixed capacity. Lengths count wide characters,
+        // so 200 requests 400 bytes.
+        if (*ppBuff != pszFixedBuffer)
+        {
+            if (nLength > nFixedBufferLength)
+            {
+                char* buffer = (char*)_recalloc(*ppBuff, (uint)nLength, 2u);
+                if (buffer == null)
+                {
+                    fdw(-2147024882);
+                }
+                *ppBuff = buffer;
+            }
+            else
+            {
+                // The heap buffer is freed before the pointer switches back to the fixed buffer,
+                // because the fixed buffer is never passed to free.
+                free(*ppBuff);
+                *ppBuff = pszFixedBuffer;
+            }
+        }
+        else if (nLength > nFixedBufferLength)
+        {
+            *ppBuff = (char*)calloc((uint)nLength, 2u);
+        }
+        else
+        {
+            *ppBuff = pszFixedBuffer;
+        }
+        // This null check covers the calloc branch, which has no check of its own.
+        if (*ppBuff == null)
+        {
+            fdw(-2147024882);
+        }
+    }
+
+    internal static int HRESULT_FROM_WIN32(uint x)
+    {
+        if ((int)x <= 0)
+        {
+            return (int)x;
+        }
+        // A positive Win32 code keeps its low 16 bits and gets facility 7 plus the failure bit.
+        // For example, 122 becomes 0x8007007A. Zero and values that are already negative pass
+        // through unchanged.
+        return (int)(x & 65535u | 458752u | 2147483648u);
+    }
+
+    internal static void ThrowLastWin32()
+    {
+        uint error = GetLastError();
+        fdw(HRESULT_FROM_WIN32(error));
+    }
+
+    internal static unsafe void ConverterInit(ATL.gs* b, sbyte* psz, uint nCodePage)
+    {
+        // A null source gives a null string pointer rather than an empty string.
+        if (psz == null)
+        {
+            *(char**)b = null;
+            return;
+        }
+        // The +1 includes the terminator in the conversion, so the wide result is already
+        // terminated.
+        int sourceLength = lstrlenA(psz) + 1;
+        int length = sourceLength;
+        ConvAllocMemory((char**)b, length, (char*)((nint)b + 4), 128);
+        bool failed = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, *(char**)b, length) == 0;
+        // Error 122 means the first guess (one wide char per source byte) was too small. The
+        // required length is then queried and the conversion repeated once; any other failure, or
+        // a second failure, throws.
+        if (failed && GetLastError() == 122u)
+        {
+            length = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, null, 0);
+            ConvAllocMemory((char**)b, length, (char*)((nint)b + 4), 128);
+            failed = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, *(char**)b, length) == 0;
+        }
+        if (failed)
+        {
+            ThrowLastWin32();
+        }
+    }
+
+    internal static uint GetConversionCodePage()
+    {
+        return 3u;
+    }
+
+    internal static unsafe ATL.gs* ConverterCreate(ATL.gs* b, sbyte* psz)
+    {
+        *(char**)b = (char*)((nint)b + 4);
+        ConverterInit(b, psz, GetConversionCodePage());
+        return b;
+    }
+
+    internal static unsafe CRuntimeClass* CPSinkGetBaseClass()
+    {
+        return ill();
+    }
+
+    internal static unsafe void CPSinkOnFinalRelease(CCPSink* b)
+    {
+        ifx((CCmdTarget*)b);
+    }
+
+    internal static unsafe AFX_MSGMAP* CPSinkGetMessageMap(CCPSink* b)
+    {
+        return foi();
+    }
+
+    internal static unsafe void CPSinkOnDownloadStart(CCPSink* b, sbyte* ExpectedFileNamePath)
+    {
+    }
+
+    internal static unsafe void CPSinkOnDownloadEnd(CCPSink* b, sbyte* ExpectedFileNamePath, char** ActualFileNamePath)
+    {
+    }
+
+    internal static unsafe void CPSinkInfoFinished(CCPSink* b, sbyte* AuthRequestCode, short CheckPointConnectionDetected, char** SerialNumber, short* RequestActivateMethod, short* UseProxy, short* UseProxyAuth, char** ProxyServerName, short* ProxyServerPort, char** ProxyServerUserName, char** ProxyServerPassword)
+    {
+    }
+
+    internal static unsafe CRuntimeClass* CPSinkGetThisClass()
+    {
+        return ilo();
+    }
+
+    internal static unsafe AFX_MSGMAP* CtrlFindGetMessageMap(CCtrlFind* b)
+    {
+        return foz();
+    }
+
+    internal static unsafe void CtrlFindOnChar(CCtrlFind* b, uint nChar, uint nRepCnt, uint nFlags)
+    {
+        WndOnChar((CWnd*)b, nChar, nRepCnt, nFlags);
+    }
+
+    internal static unsafe void WndOnChar(CWnd* b, uint nChar, uint nRepCnt, uint nFlags)
+    {
+        ijv(b);
+    }
+
+    internal static unsafe void CtrlToolbarEditOnChange(CCtrlToolbarEdit* b)
+    {
+        // A WM_COMMAND is posted to the main window so the edit change is handled asynchronously
+        // there.
+        PostMessageA(g_hMainWindow, 273u, 50389284u, 0);
+    }
+
+    internal static unsafe void DeviceFreePagerBlob(CDevice* b, PagerBlob* pBlob)
+    {
+        if (pBlob != null)
+        {
+            // Offsets 0 to 52 in steps of 4 cover fourteen string pointers in the blob. Each one
+            // that is non-null is released before the blob itself is deleted.
+            for (int offset = 0; offset <= 52; offset += 4)
+            {
+                ATL.cf* text = *(ATL.cf**)((nint)pBlob + offset);
+                if (text != null)
+                {
+                    fcz(text, 1u);
+                }
+            }
+            delete((void*)pBlob);
+        }
+    }
+
+    internal static unsafe void DeviceAddGroup(CDevice* b, CGroup* pGroup)
+    {
+        // A group is added only if it is not already in the list, so duplicates are ignored. The
+        // changed flag at offset 320 is set only when the list actually changes.
+        if (igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, null) == null)
+        {
+            igl(*(CPtrList**)((nint)b + 276), (void*)pGroup);
+            *(int*)((nint)b + 320) = 1;
+        }
+    }
+
+    internal static unsafe void DeviceRemoveGroup(CDevice* b, CGroup* pGroup)
+    {
+        __POSITION* position = igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, null);
+        // Removing a group that is not in the list does nothing and leaves the changed flag alone.
+        if (position != null)
+        {
+            igc(*(CPtrList**)((nint)b + 276), position);
+            *(int*)((nint)b + 320) = 1;
+        }
+    }
+
+    internal static unsafe System.Guid DeviceToManagedGuid(CDevice* b, _GUID* guid)
+    {
+        return new System.Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
+    }
+
+    internal static unsafe co* FieldPtrCreate(co* b, Field* pInterface, bool fAddRef)
+    {
+        *(Field**)b = pInterface;
+        if (fAddRef)
+        {
+            frz(b);
+        }
+        return b;
+    }
+
+    internal static unsafe void FieldPtrDestroy(co* b)
+    {
+        fry(b);
+    }
+
+    internal static unsafe Field* FieldPtrArrow(co* b)
+    {
+        // Dereferencing an empty smart pointer raises E_POINTER as a COM error instead of crashing
+        // on null.
+        if (*(Field**)b == null)
+        {
+            _com_issue_error(-2147467261);
+        }
+        return *(Field**)b;
+    }
+
+    internal static unsafe _Recordset* RecordsetPtrArrow(cv* b)
+    {
+        if (*(_Recordset**)b == null)
+        {
+            _com_issue_error(-2147467261);
+        }
+        return *(_Recordset**)b;
+    }
+
+    internal static unsafe da* FieldsPtrCreate(da* b, Fields* pInterface, bool fAddRef)
+    {
+        *(Fields**)b = pInterface;
+        if (fAddRef)
+        {
+            fsb(b);
+        }
+        return b;
+    }
+
+    internal static unsafe void FieldsPtrDestroy(da* b)
+    {
+        fsa(b);
+    }
+
+    internal static unsafe Fields* FieldsPtrArrow(da* b)
+    {
+        if (*(Fields**)b == null)
+        {
+            _com_issue_error(-2147467261);
+        }
+        return *(Fields**)b;
+    }
+
+    internal static unsafe int IsEqualGuid(_GUID* guidOne, _GUID* guidOther)
+    {
+        if (fip(guidOne, guidOther) == 0)
+        {
+            return 1;
+        }
+        return 0;
+    }
+
+    internal static unsafe sbyte* AfxGetAppName()
+    {
+        return *(sbyte**)((nint)AfxGetModuleState() + 16);
+    }
+
+    internal static unsafe int MessageBox(HWND__* hWnd, sbyte* lpText, sbyte* lpCaption, uint uType)
+    {
+        return MessageBoxA(hWnd, lpText, lpCaption, uType);
+    }
+
+    internal static unsafe _variant_t* VariantCreate(_variant_t* b, sbyte* pSrc)
+    {
+        *(short*)b = 8;
+        *(char**)((nint)b + 8) = ikf(pSrc);
+        return b;
+    }
+
+    internal static unsafe _variant_t* VariantAssign(_variant_t* b, _variant_t* varSrc)
+    {
+        CheckHResult(VariantCopy((tagVARIANT*)b, (tagVARIANT*)varSrc));
+        return b;
+    }
+
+    internal static unsafe _variant_t* VariantCreate(_variant_t* b)
+    {
+        VariantInit((tagVARIANT*)b);
+        return b;
+    }
+
+    internal static unsafe void VariantDestroy(_variant_t* b)
+    {
+        VariantClear((tagVARIANT*)b);
+    }
+
+    internal static void CheckHResult(int hr)
+    {
+        if (hr < 0)
+        {
+            _com_issue_error(hr);
+        }
+    }
+
+    internal static unsafe _variant_t* VariantCreate(_variant_t* b, tagVARIANT* varSrc, bool fCopy)
+    {
+        if (fCopy)
+        {
+            VariantInit((tagVARIANT*)b);
+            CheckHResult(VariantCopy((tagVARIANT*)b, varSrc));
+        }
+        else
+        {
+            // In the non-copy path, ownership moves by a raw 16-byte copy, and the source type is
+            // set to VT_EMPTY so the value is not cleared twice.
+            memcpy_s((void*)b, 16u, (void*)varSrc, 16u);
+            *(short*)varSrc = 0;
+        }
+        return b;
+    }
+
+    internal static unsafe System.Guid DeviceListToManagedGuid(CDeviceList* b, _GUID* guid)
+    {
+        return new System.Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
+    }
+
+    /// <summary>
+    /// The link is kept both ways: the device records the group and the group records the device.
+    /// Both sides must change together.
+    /// </summary>
+    internal static unsafe void DeviceListAddDeviceToGroup(CDeviceList* b, CDevice* pDevice, CGroup* pGroup)
+    {
+        DeviceAddGroup(pDevice, pGroup);
+        gto(pGroup, pDevice);
+    }
+
+    internal static unsafe void DeviceListRemoveDeviceFromGroup(CDeviceList* b, CDevice* pDevice, CGroup* pGroup)
+    {
+        DeviceRemoveGroup(pDevice, pGroup);
+        gtm(pGroup, pDevice);
+    }
+
+    internal static unsafe void* DeviceDelete(CDevice* b, uint flags)
+    {
+        fpn(b);
+        // Bit 0 of flags selects whether the memory is freed after cleanup. Without it, only the
+        // destructor work runs.
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)b);
+        }
+        return (void*)b;
+    }
+
+    internal static unsafe void DeviceListRemoveAll(CDeviceList* b)
+    {
+        // Each pass removes the current head through fsz, so the loop ends only if fsz takes that
+        // device out of the list; otherwise it would never finish.
+        while (fdv((CPtrList*)b) != null)
+        {
+            fsz(b, (CDevice*)*PtrListGetHead((CPtrList*)b));
+        }
+    }
+
+    internal static unsafe void* GroupDelete(CGroup* b, uint flags)
+    {
+        gtc(b);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)b);
+        }
+        return (void*)b;
+    }
+
+    internal static unsafe void DeviceListOnChanged(CDeviceList* b)
+    {
+        // The mode at offset 44 picks the refresh action. In modes 4 and 5, the rebuild runs only
+        // while the flag at offset 36 is 0, and modes 0, 1 and 5 clear that flag afterwards.
+        switch (*(int*)((nint)b + 44))
+        {
+            case 0:
+                fto(b);
+                *(int*)((nint)b + 36) = 0;
+                break;
+            case 1:
+                ftp(b, (ATL.cf*)((nint)b + 52));
+                *(int*)((nint)b + 36) = 0;
+                break;
+            case 2:
+                gut(*(int*)((nint)b + 28));
+                break;
+            case 3:
+                gut(*(int*)((nint)b + 28));
+                break;
+            case 4:
+                if (*(int*)((nint)b + 36) == 0)
+                {
+                    ftq(b);
+                }
+                gut(*(int*)((nint)b + 28));
+                break;
+            case 5:
+                if (*(int*)((nint)b + 36) == 0)
+                {
+                    ftr(b);
+                }
+                gut(*(int*)((nint)b + 28));
+                *(int*)((nint)b + 36) = 0;
+                break;
+        }
+    }
+
+    internal static unsafe void DeviceListOnDeviceChanged(CDeviceList* b, CDevice* pDevice)
+    {
+        switch (*(int*)((nint)b + 44))
+        {
+            case 0:
+                fto(b);
+                *(int*)((nint)b + 36) = 0;
+                break;
+            case 1:
+                ftp(b, (ATL.cf*)((nint)b + 52));
+                *(int*)((nint)b + 36) = 0;
+                break;
+            case 2:
+                gut(*(int*)((nint)b + 28));
+                break;
+            case 3:
+                gut(*(int*)((nint)b + 28));
+                break;
+            case 4:
+                if (*(int*)((nint)b + 36) == 0)
+                {
+                    ftq(b);
+                }
+                gut(*(int*)((nint)b + 28));
+                break;
+            case 5:
+                // Unlike the list-wide handler, mode 5 here refreshes only the changed device.
+                frp(pDevice);
+                *(int*)((nint)b + 36) = 0;
+                break;
+        }
+    }
+
+    internal static unsafe CGroup* DeviceListGetGroup(CDeviceList* b, int bLocal)
+    {
+        return gup(*(int*)((nint)b + 28), bLocal);
+    }
+
+    internal static unsafe cu* ConnectionPtrCreate(cu* b, sbyte* str, IUnknown* pOuter, uint dwClsContext)
+    {
+        *(_Connection**)b = null;
+        int hr = fuk(b, str, pOuter, dwClsContext);
+        // E_NOINTERFACE is tolerated, leaving the pointer null. Later use through the arrow
+        // accessor then raises E_POINTER instead of failing here.
+        if (hr < 0 && hr != -2147467262)
+        {
+            _com_issue_error(hr);
+        }
+        return b;
+    }
+
+    internal static unsafe void ConnectionPtrDestroy(cu* b)
+    {
+        ful(b);
+    }
+
+    internal static unsafe _Connection* ConnectionPtrGet(cu* b)
+    {
+        return *(_Connection**)b;
+    }
+
+    internal static unsafe _Connection* ConnectionPtrArrow(cu* b)
+    {
+        if (*(_Connection**)b == null)
+        {
+            _com_issue_error(-2147467261);
+        }
+        return *(_Connection**)b;
+    }
+
+    internal static unsafe cv* RecordsetPtrCreate(cv* b, sbyte* str, IUnknown* pOuter, uint dwClsContext)
+    {
+        *(_Recordset**)b = null;
+        int hr = fum(b, str, pOuter, dwClsContext);
+        // As with the connection, E_NOINTERFACE leaves a null recordset rather than throwing.
+        if (hr < 0 && hr != -2147467262)
+        {
+            _com_issue_error(hr);
+        }
+        return b;
+    }
+
+    internal static unsafe void RecordsetPtrDestroy(cv* b)
+    {
+        fun(b);
+    }
+
+    internal static unsafe _GUID* ConnectionPtrGetIid()
+    {
+        return fuq();
+    }
+
+    internal static unsafe _GUID* RecordsetPtrGetIid()
+    {
+        return fur();
+    }
+
+    internal static unsafe void _freea(void* _Memory)
+    {
+        if (_Memory != null)
+        {
+            // Blocks from _MarkAllocaS carry an 8-byte header. Only those whose marker is 56797
+            // came from the heap and are freed; others are left as they are.
+            _Memory = (void*)((nint)_Memory - 8);
+            uint marker = *(uint*)_Memory;
+            if (marker == 56797u)
+            {
+                free(_Memory);
+            }
+        }
+    }
+
+    internal static unsafe void* _MarkAllocaS(void* _Ptr, uint _Marker)
+    {
+        if (_Ptr != null)
+        {
+            *(uint*)_Ptr = _Marker;
+            _Ptr = (void*)((nint)_Ptr + 8);
+        }
+        return _Ptr;
+    }
+
+    internal static unsafe void** PtrListGetAt(CPtrList* b, __POSITION* position)
+    {
+        CPtrList.CNode* node = (CPtrList.CNode*)position;
+        if (node == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+        return (void**)((nint)node + 8);
+    }
+
+    internal static unsafe int WordArrayAdd(CWordArray* b, ushort newElement)
+    {
+        // The current size becomes the new index, so the element is appended at the end.
+        int index = *(int*)((nint)b + 8);
+        ipw(b, index, newElement);
+        return index;
+    }
+
+    internal static unsafe void ExceptionDelete(CException* b)
+    {
+        fhp((CObject*)b);
+    }
+
+    internal static unsafe uint BstrDataAddRef(_bstr_t.Data_t* b)
+    {
+        // The count is read back after the atomic increment, so under concurrent use the returned
+        // value may already be stale.
+        InterlockedIncrement((int*)((nint)b + 8));
+        return *(uint*)((nint)b + 8);
+    }
+
+    internal static unsafe void BstrAddRef(_bstr_t* b)
+    {
+        if (*(_bstr_t.Data_t**)b != null)
+        {
+            BstrDataAddRef(*(_bstr_t.Data_t**)b);
+        }
+    }
+
+    internal static unsafe _bstr_t* BstrCopy(_bstr_t* b, _bstr_t* s)
+    {
+        *(_bstr_t.Data_t**)b = *(_bstr_t.Data_t**)s;
+        BstrAddRef(b);
+        return b;
+    }
+
+    internal static unsafe sbyte* BstrDataGetString(_bstr_t.Data_t* b)
+    {
+        // The narrow copy is built lazily on first request and then cached at offset 4.
+        if (*(sbyte**)((nint)b + 4) == null)
+        {
+            *(sbyte**)((nint)b + 4) = iqi(*(char**)b);
+        }
+        return *(sbyte**)((nint)b + 4);
+    }
+
+    internal static unsafe int ComErrorGetHResult(_com_error* b)
+    {
+        return *(int*)((nint)b + 4);
+    }
+
+    internal static unsafe _bstr_t.Data_t* BstrDataCreate(_bstr_t.Data_t* b, char* s)
+    {
+        *(sbyte**)((nint)b + 4) = null;
+        *(int*)((nint)b + 8) = 1;
+        *(char**)b = SysAllocString(s);
+        // A null result from a non-null source means allocation failed; a null source is allowed
+        // to stay null.
+        if (*(char**)b == null && s != null)
+        {
+            _com_issue_error(-2147024882);
+        }
+        return b;
+    }
+
+    internal static unsafe _bstr_t.Data_t* BstrDataCreate(_bstr_t.Data_t* b, char* bstr, bool fCopy)
+    {
+        *(sbyte**)((nint)b + 4) = null;
+        *(int*)((nint)b + 8) = 1;
+        // When fCopy is false, the wrapper takes ownership of the BSTR passed in rather than
+        // duplicating it.
+        if (fCopy && bstr != null)
+        {
+            *(char**)b = SysAllocStringByteLen((sbyte*)bstr, SysStringByteLen(bstr));
+            if (*(char**)b == null)
+            {
+                _com_issue_error(-2147024882);
+            }
+        }
+        else
+        {
+            *(char**)b = bstr;
+        }
+        return b;
+    }
+
+    internal static unsafe CRuntimeClass* AboutBoxGetBaseClass()
+    {
+        return irh();
+    }
+
+    internal static unsafe void AboutBoxDoDataExchange(CDlgAboutBox* b, CDataExchange* pDX)
+    {
+        ffi((CWnd*)b, pDX);
+        DDX_Control(pDX, 1039, (CWnd*)((nint)b + 116));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)b + 200));
+        DDX_Control(pDX, 1040, (CWnd*)((nint)b + 284));
+    }
+
+    internal static unsafe AFX_MSGMAP* AboutBoxGetMessageMap(CDlgAboutBox* b)
+    {
+        return fvm();
+    }
+
+    internal static unsafe int DialogCreate(CDialog* b, uint nIDTemplate, CWnd* pParentWnd)
+    {
+        return fvs(b, (ushort)nIDTemplate, pParentWnd);
+    }
+
+    internal static unsafe HBRUSH__* BrushGetSafeHandle(CBrush* b)
+    {
+        if (b == null)
+        {
+            return null;
+        }
+        return *(HBRUSH__**)((nint)b + 4);
+    }
+
+    internal static unsafe CRuntimeClass* ActivateViaInternetGetBaseClass()
+    {
+        return irh();
+    }
+
+    internal static unsafe void ActivateViaInternetDoDataExchange(CDlgActivateViaInternet* b, CDataExchange* pDX)
+    {
+        ffi((CWnd*)b, pDX);
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 116));
+        DDX_Check(pDX, 1033, (int*)((nint)b + 120));
+        DDX_Text(pDX, 1037, (ATL.cf*)((nint)b + 124));
+        DDX_Control(pDX, 1037, (CWnd*)((nint)b + 128));
+        DDX_Text(pDX, 1038, (int*)((nint)b + 212));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)b + 216));
+        DDX_Check(pDX, 1034, (int*)((nint)b + 300));
+        DDX_Text(pDX, 1039, (ATL.cf*)((nint)b + 304));
+        DDX_Text(pDX, 1093, (ATL.cf*)((nint)b + 308));
+        DDX_Control(pDX, 1034, (CWnd*)((nint)b + 312));
+        DDX_Control(pDX, 1039, (CWnd*)((nint)b + 396));
+        DDX_Control(pDX, 1093, (CWnd*)((nint)b + 480));
+    }
+
+    internal static unsafe AFX_MSGMAP* ActivateViaInternetGetMessageMap(CDlgActivateViaInternet* b)
+    {
+        return fwg();
+    }
+
+    internal static unsafe void ActivateViaInternetOnProxyUsedChanged(CDlgActivateViaInternet* b)
+    {
+        irj((CWnd*)b, 1);
+        iri((CWnd*)((nint)b + 128), *(int*)((nint)b + 120));
+        iri((CWnd*)((nint)b + 216), *(int*)((nint)b + 120));
+        iri((CWnd*)((nint)b + 312), *(int*)((nint)b + 120));
+        // The auth fields (proxy user and password) are enabled only when both the proxy option
+        // (offset 120) and proxy auth (offset 300) are checked.
+        iri((CWnd*)((nint)b + 396), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+        iri((CWnd*)((nint)b + 480), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+    }
+
+    internal static unsafe int ActivateViaInternetOnInitDialog(CDlgActivateViaInternet* b)
+    {
+        // The dialog's controls are synced to the initial check-box state before it is shown.
+        iqz((CDialog*)b);
+        ActivateViaInternetOnProxyUsedChanged(b);
+        ActivateViaInternetOnProxyAuthChanged(b);
+        return 1;
+    }
+
+    internal static unsafe void ActivateViaInternetOnProxyAuthChanged(CDlgActivateViaInternet* b)
+    {
+        irj((CWnd*)b, 1);
+        iri((CWnd*)((nint)b + 128), *(int*)((nint)b + 120));
+        iri((CWnd*)((nint)b + 216), *(int*)((nint)b + 120));
+        iri((CWnd*)((nint)b + 312), *(int*)((nint)b + 120));
+        iri((CWnd*)((nint)b + 396), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+        iri((CWnd*)((nint)b + 480), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+    }
+
+    internal static unsafe CRuntimeClass* ActivateViaPhoneGetBaseClass()
+    {
+        return irh();
+    }
+
+    internal static unsafe void ActivateViaPhoneDoDataExchange(CDlgActivateViaPhone* b, CDataExchange* pDX)
+    {
+        ffi((CWnd*)b, pDX);
+        DDX_Text(pDX, 1009, (ATL.cf*)((nint)b + 116));
+        DDX_Radio(pDX, 1094, (int*)((nint)b + 120));
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 124));
+        DDX_Text(pDX, 1010, (ATL.cf*)((nint)b + 128));
+    }
+
+    internal static unsafe AFX_MSGMAP* ActivateViaPhoneGetMessageMap(CDlgActivateViaPhone* b)
+    {
+        return fwv();
+    }
+
+    internal static unsafe int ActivateViaPhoneOnInitDialog(CDlgActivateViaPhone* b)
+    {
+        iqz((CDialog*)b);
+        fww(b);
+        *(int*)((nint)b + 140) = 0;
+        return 1;
+    }
+
+    internal static unsafe iv* ProtectorPtrCreate(iv* b)
+    {
+        *(ISSCProtector**)b = null;
+        return b;
+    }
+
+    internal static unsafe iv* ProtectorPtrCopy(iv* b, iv* cp)
+    {
+        return fxd(b, *(ISSCProtector**)cp);
+    }
+
+    internal static unsafe void ProtectorPtrDestroy(iv* b)
+    {
+        fxe(b);
+    }
+
+    internal static unsafe ISSCProtector* ProtectorPtrArrow(iv* b)
+    {
+        if (*(ISSCProtector**)b == null)
+        {
+            _com_issue_error(-2147467261);
+        }
+        return *(ISSCProtector**)b;
+    }
+
+    internal static unsafe int WndMessageBox(CWnd* b, sbyte* lpszText, sbyte* lpszCaption, uint nType)
+    {
+        return irk(b, lpszText, lpszCaption, nType);
+    }
+
+    internal static unsafe CRuntimeClass* AddServerGetBaseClass()
+    {
+        return irh();
+    }
+
+    internal static unsafe void AddServerDoDataExchange(CDlgAddServer* b, CDataExchange* pDX)
+    {
+        ffi((CWnd*)b, pDX);
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 116));
+        DDX_Control(pDX, 1028, (CWnd*)((nint)b + 120));
+    }
+
+    internal static unsafe AFX_MSGMAP* AddServerGetMessageMap(CDlgAddServer* b)
+    {
+        return fxp();
+    }
+
+    internal static unsafe int AddServerOnInitDialog(CDlgAddServer* b)
+    {
+        iqz((CDialog*)b);
+        irj((CWnd*)b, 1);
+        irl((CWnd*)((nint)b + 120));
+        // Returning 0 tells MFC that focus was set manually, to the server edit, so the default
+        // focus is not applied.
+        return 0;
+    }
+
+    internal static unsafe CRuntimeClass* CallCompleteGetBaseClass()
+    {
+        return irh();
+    }
+
+    internal static unsafe void CallCompleteDoDataExchange(CDlgCallComplete* b, CDataExchange* pDX)
+    {
+        ffi((CWnd*)b, pDX);
+        DDX_Text(pDX, 1038, (ATL.cf*)((nint)b + 116));
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 120));
+    }
+
+    internal static unsafe AFX_MSGMAP* CallCompleteGetMessageMap(CDlgCallComplete* b)
+    {
+        return fya();
+    }
+
+    internal static unsafe CRuntimeClass* CCPropertiesGetBaseClass()
+    {
+        return irh();
+    }
+
+    internal static unsafe void CCPropertiesDoDataExchange(CDlgCCProperties* b, CDataExchange* pDX)
+    {
+        ffi((CWnd*)b, pDX);
+        DDX_Control(pDX, 1011, (CWnd*)((nint)b + 136));
+    }
+
+    internal static unsafe AFX_MSGMAP* CCPropertiesGetMessageMap(CDlgCCProperties* b)
+    {
+        return fyk();
+    }
+
+    internal static unsafe bool ReplaceIconFunctionIsNull(CComCtlWrapper.ImageList_ReplaceIcon_Type* b)
+    {
+        return *(void**)b == null;
+    }
+
+    internal static unsafe HINSTANCE__* DllWrapperGetModule(CDllIsolationWrapperBase* b)
+    {
+        // The module is resolved once and cached. An already-loaded module is reused, and the flag
+        // at offset 8 records whether LoadLibraryA loaded it here.
+        if (*(HINSTANCE__**)((nint)b + 4) == null)
+        {
+            *(HINSTANCE__**)((nint)b + 4) = GetModuleHandleA(ihh((ATL.eg*)((nint)b + 12)));
+            if (*(HINSTANCE__**)((nint)b + 4) == null)
+            {
+                *(HINSTANCE__**)((nint)b + 4) = LoadLibraryA(ihh((ATL.eg*)((nint)b + 12)));
+                *(sbyte*)((nint)b + 8) = (sbyte)(*(HINSTANCE__**)((nint)b + 4) != null ? 1 : 0);
+            }
+        }
+        return *(HINSTANCE__**)((nint)b + 4);
+    }
+
+    internal static unsafe int ImageListAddIcon(CImageList* b, HICON__* hIcon)
+    {
+        // Index -1 makes ReplaceIcon append the icon instead of replacing one.
+        return AfxImageList_ReplaceIcon(*(int*)((nint)b + 4), -1, hIcon);
+    }
+
+    internal static unsafe HICON__* WinAppLoadIcon(CWinApp* b, uint nIDResource)
+    {
+        // Resource type 14 is RT_GROUP_ICON, so the search looks in the module that holds the icon
+        // group.
+        return LoadIconA(AfxFindResourceHandle((ushort)nIDResource, 14), (ushort)nIDResource);
+    }
+}

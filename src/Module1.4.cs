@@ -1,0 +1,795 @@
+using System;
+
+internal partial class Module1
+{
+    internal static unsafe int giv(CDlgPreferencesContent* dialog)
+    {
+        iqz((CDialog*)dialog);
+        giu(dialog);
+        int result = 1;
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gix()
+    {
+        CRuntimeClass* runtimeClass = ivy();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gjd(CDlgPreferencesDatabase* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Radio(pDX, 1018, (int*)((nint)dialog + 644));
+        DDX_Control(pDX, 1016, (CWnd*)((nint)dialog + 136));
+        DDX_Control(pDX, 1020, (CWnd*)((nint)dialog + 220));
+        DDX_Control(pDX, 1015, (CWnd*)((nint)dialog + 304));
+        DDX_Control(pDX, 1025, (CWnd*)((nint)dialog + 388));
+        DDX_Control(pDX, 1021, (CWnd*)((nint)dialog + 472));
+        DDX_Control(pDX, 1023, (CWnd*)((nint)dialog + 556));
+        DDX_Text(pDX, 1020, (ATL.cf*)((nint)dialog + 704));
+        DDX_Text(pDX, 1015, (ATL.cf*)((nint)dialog + 708));
+        DDX_CBString(pDX, 1016, (ATL.cf*)((nint)dialog + 712));
+        DDX_Text(pDX, 1025, (ATL.cf*)((nint)dialog + 720));
+        DDX_Text(pDX, 1027, (ATL.cf*)((nint)dialog + 728));
+        DDX_Control(pDX, 1027, (CWnd*)((nint)dialog + 732));
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 816));
+        DDX_Control(pDX, 1028, (CWnd*)((nint)dialog + 820));
+        DDX_CBString(pDX, 1026, (ATL.cf*)((nint)dialog + 904));
+        DDX_Control(pDX, 1026, (CWnd*)((nint)dialog + 916));
+        DDX_CBString(pDX, 1031, (ATL.cf*)((nint)dialog + 908));
+        DDX_Control(pDX, 1031, (CWnd*)((nint)dialog + 1000));
+        DDX_CBString(pDX, 1032, (ATL.cf*)((nint)dialog + 912));
+        DDX_Control(pDX, 1032, (CWnd*)((nint)dialog + 1084));
+        DDX_Text(pDX, 1048, (ATL.cf*)((nint)dialog + 1168));
+        DDX_Text(pDX, 1049, (ATL.cf*)((nint)dialog + 1172));
+        DDX_Text(pDX, 1050, (ATL.cf*)((nint)dialog + 1176));
+        DDX_Control(pDX, 1041, (CWnd*)((nint)dialog + 1268));
+        DDX_Control(pDX, 1029, (CWnd*)((nint)dialog + 1184));
+        DDX_CBString(pDX, 1029, (ATL.cf*)((nint)dialog + 1352));
+        DDX_Control(pDX, 1037, (CWnd*)((nint)dialog + 1356));
+        DDX_Control(pDX, 1040, (CWnd*)((nint)dialog + 1440));
+        DDX_Text(pDX, 1037, (ATL.cf*)((nint)dialog + 1524));
+        DDX_Control(pDX, 1033, (CWnd*)((nint)dialog + 1528));
+        DDX_Control(pDX, 1039, (CWnd*)((nint)dialog + 1612));
+        DDX_Check(pDX, 1033, (int*)((nint)dialog + 1696));
+        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dialog + 1700));
+        DDX_Control(pDX, 1030, (CWnd*)((nint)dialog + 1704));
+        DDX_Check(pDX, 1034, (int*)((nint)dialog + 1788));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)dialog + 1792));
+        DDX_Control(pDX, 1036, (CWnd*)((nint)dialog + 1876));
+        DDX_Text(pDX, 1036, (ATL.cf*)((nint)dialog + 1960));
+        DDX_Check(pDX, 1039, (int*)((nint)dialog + 1964));
+        DDX_Text(pDX, 1040, (ATL.cf*)((nint)dialog + 1968));
+        DDX_CBString(pDX, 1041, (ATL.cf*)((nint)dialog + 1972));
+    }
+
+    internal static unsafe AFX_MSGMAP* gje(CDlgPreferencesDatabase* dialog)
+    {
+        AFX_MSGMAP* result = gjf();
+        return result;
+    }
+
+    internal static unsafe void gjh(CDlgPreferencesDatabase* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        switch (*(int*)((nint)dialog + 644))
+        {
+            case 0:
+                iri((CWnd*)((nint)dialog + 220), 0);
+                iri((CWnd*)((nint)dialog + 304), 0);
+                iri((CWnd*)((nint)dialog + 472), 0);
+                iri((CWnd*)((nint)dialog + 556), 0);
+                gcc((CComboBox*)((nint)dialog + 136), -1);
+                iri((CWnd*)((nint)dialog + 136), 0);
+                iri((CWnd*)((nint)dialog + 732), 0);
+                iri((CWnd*)((nint)dialog + 820), 0);
+                iri((CWnd*)((nint)dialog + 916), 0);
+                iri((CWnd*)((nint)dialog + 1000), 0);
+                iri((CWnd*)((nint)dialog + 1084), 0);
+                iri((CWnd*)((nint)dialog + 1528), 0);
+                iri((CWnd*)((nint)dialog + 1356), 0);
+                iri((CWnd*)((nint)dialog + 1184), 0);
+                iri((CWnd*)((nint)dialog + 1612), 0);
+                iri((CWnd*)((nint)dialog + 1440), 0);
+                iri((CWnd*)((nint)dialog + 1268), 0);
+                iri((CWnd*)((nint)dialog + 388), 0);
+                iri((CWnd*)((nint)dialog + 1704), 0);
+                iri((CWnd*)((nint)dialog + 1792), 0);
+                iri((CWnd*)((nint)dialog + 1876), 0);
+                break;
+
+            case 1:
+                iri((CWnd*)((nint)dialog + 220), 1);
+                iri((CWnd*)((nint)dialog + 304), 0);
+                iri((CWnd*)((nint)dialog + 472), 1);
+                iri((CWnd*)((nint)dialog + 556), 0);
+                gcc((CComboBox*)((nint)dialog + 136), -1);
+                iri((CWnd*)((nint)dialog + 136), 0);
+                iri((CWnd*)((nint)dialog + 732), 0);
+                iri((CWnd*)((nint)dialog + 820), 0);
+                iri((CWnd*)((nint)dialog + 916), 0);
+                iri((CWnd*)((nint)dialog + 1000), 0);
+                iri((CWnd*)((nint)dialog + 1084), 0);
+                iri((CWnd*)((nint)dialog + 1528), 0);
+                iri((CWnd*)((nint)dialog + 1356), 0);
+                iri((CWnd*)((nint)dialog + 1184), 0);
+                iri((CWnd*)((nint)dialog + 1612), 0);
+                iri((CWnd*)((nint)dialog + 1440), 0);
+                iri((CWnd*)((nint)dialog + 1268), 0);
+                iri((CWnd*)((nint)dialog + 388), 0);
+                iri((CWnd*)((nint)dialog + 1704), 0);
+                iri((CWnd*)((nint)dialog + 1792), 0);
+                iri((CWnd*)((nint)dialog + 1876), 0);
+                break;
+
+            case 2:
+                iri((CWnd*)((nint)dialog + 220), 0);
+                iri((CWnd*)((nint)dialog + 304), 1);
+                iri((CWnd*)((nint)dialog + 472), 0);
+                iri((CWnd*)((nint)dialog + 556), 1);
+                gcc((CComboBox*)((nint)dialog + 136), -1);
+                iri((CWnd*)((nint)dialog + 136), 0);
+                iri((CWnd*)((nint)dialog + 732), 0);
+                iri((CWnd*)((nint)dialog + 820), 0);
+                iri((CWnd*)((nint)dialog + 916), 0);
+                iri((CWnd*)((nint)dialog + 1000), 0);
+                iri((CWnd*)((nint)dialog + 1084), 0);
+                iri((CWnd*)((nint)dialog + 1528), 0);
+                iri((CWnd*)((nint)dialog + 1356), 0);
+                iri((CWnd*)((nint)dialog + 1184), 0);
+                iri((CWnd*)((nint)dialog + 1612), 0);
+                iri((CWnd*)((nint)dialog + 1440), 0);
+                iri((CWnd*)((nint)dialog + 1268), 0);
+                iri((CWnd*)((nint)dialog + 388), 1);
+                iri((CWnd*)((nint)dialog + 1704), 0);
+                iri((CWnd*)((nint)dialog + 1792), 0);
+                iri((CWnd*)((nint)dialog + 1876), 0);
+                break;
+
+            case 3:
+                iri((CWnd*)((nint)dialog + 220), 0);
+                iri((CWnd*)((nint)dialog + 304), 0);
+                iri((CWnd*)((nint)dialog + 472), 0);
+                iri((CWnd*)((nint)dialog + 556), 0);
+                gcc((CComboBox*)((nint)dialog + 136), -1);
+                iri((CWnd*)((nint)dialog + 136), 1);
+                iri((CWnd*)((nint)dialog + 732), 0);
+                iri((CWnd*)((nint)dialog + 820), 0);
+                iri((CWnd*)((nint)dialog + 916), 0);
+                iri((CWnd*)((nint)dialog + 1000), 0);
+                iri((CWnd*)((nint)dialog + 1084), 0);
+                iri((CWnd*)((nint)dialog + 1528), 0);
+                iri((CWnd*)((nint)dialog + 1356), 0);
+                iri((CWnd*)((nint)dialog + 1184), 0);
+                iri((CWnd*)((nint)dialog + 1612), 0);
+                iri((CWnd*)((nint)dialog + 1440), 0);
+                iri((CWnd*)((nint)dialog + 1268), 0);
+                iri((CWnd*)((nint)dialog + 388), 1);
+                iri((CWnd*)((nint)dialog + 1704), 0);
+                iri((CWnd*)((nint)dialog + 1792), 0);
+                iri((CWnd*)((nint)dialog + 1876), 0);
+                break;
+
+            case 4:
+                iri((CWnd*)((nint)dialog + 220), 0);
+                iri((CWnd*)((nint)dialog + 304), 0);
+                iri((CWnd*)((nint)dialog + 472), 0);
+                iri((CWnd*)((nint)dialog + 556), 0);
+                gcc((CComboBox*)((nint)dialog + 136), -1);
+                iri((CWnd*)((nint)dialog + 136), 0);
+                iri((CWnd*)((nint)dialog + 732), 1);
+                iri((CWnd*)((nint)dialog + 820), 1);
+                iri((CWnd*)((nint)dialog + 916), 1);
+                iri((CWnd*)((nint)dialog + 1000), 1);
+                iri((CWnd*)((nint)dialog + 1084), 1);
+                iri((CWnd*)((nint)dialog + 1528), 1);
+                iri((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
+                iri((CWnd*)((nint)dialog + 1184), *(int*)((nint)dialog + 1696));
+                iri((CWnd*)((nint)dialog + 1612), 1);
+                iri((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
+                iri((CWnd*)((nint)dialog + 1268), *(int*)((nint)dialog + 1964));
+                iri((CWnd*)((nint)dialog + 388), 1);
+                iri((CWnd*)((nint)dialog + 1704), 1);
+                iri((CWnd*)((nint)dialog + 1792), 0);
+                iri((CWnd*)((nint)dialog + 1876), 0);
+                break;
+
+            case 5:
+                iri((CWnd*)((nint)dialog + 220), 0);
+                iri((CWnd*)((nint)dialog + 304), 0);
+                iri((CWnd*)((nint)dialog + 472), 0);
+                iri((CWnd*)((nint)dialog + 556), 0);
+                gcc((CComboBox*)((nint)dialog + 136), -1);
+                iri((CWnd*)((nint)dialog + 136), 0);
+                iri((CWnd*)((nint)dialog + 732), 0);
+                iri((CWnd*)((nint)dialog + 820), 0);
+                iri((CWnd*)((nint)dialog + 916), 0);
+                iri((CWnd*)((nint)dialog + 1000), 0);
+                iri((CWnd*)((nint)dialog + 1084), 0);
+                iri((CWnd*)((nint)dialog + 1528), 0);
+                iri((CWnd*)((nint)dialog + 1356), 0);
+                iri((CWnd*)((nint)dialog + 1184), 0);
+                iri((CWnd*)((nint)dialog + 1612), 0);
+                iri((CWnd*)((nint)dialog + 1440), 0);
+                iri((CWnd*)((nint)dialog + 1268), 0);
+                iri((CWnd*)((nint)dialog + 388), 1);
+                iri((CWnd*)((nint)dialog + 1704), 0);
+                iri((CWnd*)((nint)dialog + 1792), 1);
+                iri((CWnd*)((nint)dialog + 1876), 1);
+                break;
+        }
+
+        irj((CWnd*)dialog, 0);
+        ivu((CPropertyPage*)dialog, 1);
+    }
+
+    internal static unsafe int gjl(CDlgPreferencesDatabase* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        igz((ATL.cf*)((nint)dialog + 1168), *(int*)((nint)dialog + 1180) + 140);
+        igz((ATL.cf*)((nint)dialog + 1172), *(int*)((nint)dialog + 1180) + 144);
+        igz((ATL.cf*)((nint)dialog + 1176), *(int*)((nint)dialog + 1180) + 148);
+        irj((CWnd*)dialog, 0);
+        int result = ivn((CPropertyPage*)dialog);
+        return result;
+    }
+
+    internal static unsafe void gjm(CDlgPreferencesDatabase* dialog)
+    {
+        ivu((CPropertyPage*)dialog, 1);
+    }
+
+    internal static unsafe void gjn(CDlgPreferencesDatabase* dialog)
+    {
+        ivu((CPropertyPage*)dialog, 1);
+    }
+
+    internal static unsafe void gjo(CDlgPreferencesDatabase* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        iri((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
+        iri((CWnd*)((nint)dialog + 1184), *(int*)((nint)dialog + 1696));
+        ivu((CPropertyPage*)dialog, 1);
+    }
+
+    internal static unsafe void gjp(CDlgPreferencesDatabase* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        iri((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
+        iri((CWnd*)((nint)dialog + 1268), *(int*)((nint)dialog + 1964));
+        ivu((CPropertyPage*)dialog, 1);
+    }
+
+    internal static unsafe int gjs(CComboBox* comboBox, int nStartAfter, sbyte* lpszString)
+    {
+        int result = SendMessage(*(int*)((nint)comboBox + 32), 333u, (uint)nStartAfter, lpszString);
+        return result;
+    }
+
+    internal static unsafe int gjt(CComboBox* comboBox, int nIndex, sbyte* lpszString)
+    {
+        int result = SendMessage(*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, lpszString);
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gju()
+    {
+        CRuntimeClass* runtimeClass = ivy();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gka(CDlgPreferencesLogging* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Check(pDX, 1034, (int*)((nint)dialog + 136));
+        DDX_CBIndex(pDX, 1033, (int*)((nint)dialog + 140));
+        DDX_Radio(pDX, 1042, (int*)((nint)dialog + 144));
+        DDX_Check(pDX, 1035, (int*)((nint)dialog + 148));
+        DDX_CBIndex(pDX, 1032, (int*)((nint)dialog + 152));
+        DDX_Check(pDX, 1036, (int*)((nint)dialog + 156));
+        DDX_Text(pDX, 1037, (int*)((nint)dialog + 160));
+        DDX_Check(pDX, 1038, (int*)((nint)dialog + 164));
+        DDX_Text(pDX, 1039, (int*)((nint)dialog + 168));
+        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dialog + 172));
+        DDX_Control(pDX, 1030, (CWnd*)((nint)dialog + 176));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)dialog + 260));
+        DDX_Control(pDX, 1039, (CWnd*)((nint)dialog + 344));
+        DDX_Control(pDX, 1033, (CWnd*)((nint)dialog + 428));
+        DDX_Control(pDX, 1035, (CWnd*)((nint)dialog + 512));
+        DDX_Control(pDX, 1042, (CWnd*)((nint)dialog + 596));
+        DDX_Control(pDX, 1036, (CWnd*)((nint)dialog + 680));
+        DDX_Text(pDX, 1040, (ATL.cf*)((nint)dialog + 764));
+        DDX_Check(pDX, 1044, (int*)((nint)dialog + 768));
+        DDX_Check(pDX, 1041, (int*)((nint)dialog + 772));
+    }
+
+    internal static unsafe AFX_MSGMAP* gkb(CDlgPreferencesLogging* dialog)
+    {
+        AFX_MSGMAP* result = gkc();
+        return result;
+    }
+
+    internal static unsafe void gkd(CDlgPreferencesLogging* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        iri((CWnd*)((nint)dialog + 428), *(int*)((nint)dialog + 136));
+        iri((CWnd*)((nint)dialog + 596), *(int*)((nint)dialog + 136));
+        iri((CWnd*)((nint)dialog + 680), *(int*)((nint)dialog + 136));
+        iri((CWnd*)((nint)dialog + 260), *(int*)((nint)dialog + 136));
+        iri((CWnd*)((nint)dialog + 344), *(int*)((nint)dialog + 136));
+        iri((CWnd*)((nint)dialog + 176), *(int*)((nint)dialog + 136));
+        gke(dialog);
+        gkg(dialog);
+    }
+
+    internal static unsafe void gke(CDlgPreferencesLogging* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        if (*(int*)((nint)dialog + 136) != 0 && *(int*)((nint)dialog + 144) == 1)
+        {
+            iri((CWnd*)((nint)dialog + 512), 1);
+        }
+        else
+        {
+            iri((CWnd*)((nint)dialog + 512), 0);
+        }
+
+        gkg(dialog);
+    }
+
+    internal static unsafe int gkf(CDlgPreferencesLogging* dialog)
+    {
+        iqz((CDialog*)dialog);
+        irj((CWnd*)dialog, 1);
+        gkd(dialog);
+        int result = 1;
+        return result;
+    }
+
+    internal static unsafe void gkh(CDlgPreferencesLogging* dialog)
+    {
+        gkg(dialog);
+    }
+
+    internal static unsafe void gki(CDlgPreferencesLogging* dialog)
+    {
+        gkg(dialog);
+    }
+
+    internal static unsafe CRuntimeClass* gkm()
+    {
+        CRuntimeClass* runtimeClass = ivy();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gks(CDlgPreferencesOptions* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Check(pDX, 1042, (int*)((nint)dialog + 136));
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 140));
+        DDX_Text(pDX, 1029, (ATL.cf*)((nint)dialog + 144));
+        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dialog + 148));
+        DDX_Check(pDX, 1043, (int*)((nint)dialog + 152));
+        DDX_Check(pDX, 1044, (int*)((nint)dialog + 156));
+        DDX_Check(pDX, 1045, (int*)((nint)dialog + 160));
+        DDX_Radio(pDX, 1031, (int*)((nint)dialog + 164));
+        DDX_Check(pDX, 1046, (int*)((nint)dialog + 168));
+        DDX_Check(pDX, 1089, (int*)((nint)dialog + 172));
+        DDX_Check(pDX, 1047, (int*)((nint)dialog + 176));
+        DDX_Check(pDX, 1048, (int*)((nint)dialog + 180));
+    }
+
+    internal static unsafe AFX_MSGMAP* gkt(CDlgPreferencesOptions* dialog)
+    {
+        AFX_MSGMAP* result = gku();
+        return result;
+    }
+
+    internal static unsafe int gkx(CDlgPreferencesOptions* dialog)
+    {
+        int result = ivm((CPropertyPage*)dialog);
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gkz()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void glf(CDlgProductActivation* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1053, (ATL.cf*)((nint)dialog + 116));
+        DDX_Radio(pDX, 1035, (int*)((nint)dialog + 120));
+    }
+
+    internal static unsafe AFX_MSGMAP* glg(CDlgProductActivation* dialog)
+    {
+        AFX_MSGMAP* result = glh();
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gli()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void glo(CDlgProductEvaluation* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1053, (ATL.cf*)((nint)dialog + 116));
+    }
+
+    internal static unsafe AFX_MSGMAP* glp(CDlgProductEvaluation* dialog)
+    {
+        AFX_MSGMAP* result = glq();
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gls()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gly(CDlgProductLicensing* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1053, (ATL.cf*)((nint)dialog + 116));
+        DDX_Radio(pDX, 1096, (int*)((nint)dialog + 124));
+        DDX_Control(pDX, 1, (CWnd*)((nint)dialog + 128));
+    }
+
+    internal static unsafe AFX_MSGMAP* glz(CDlgProductLicensing* dialog)
+    {
+        AFX_MSGMAP* result = gma();
+        return result;
+    }
+
+    internal static unsafe long gmd(ATL.CTimeSpan* span)
+    {
+        long days = *(long*)span / 86400L;
+        return days;
+    }
+
+    internal static unsafe ATL.CTimeSpan* fev(ATL.CTimeSpan* span, long time)
+    {
+        *(long*)span = time;
+        return span;
+    }
+
+    internal static unsafe CRuntimeClass* gmf()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gml(CDlgScheduleDelivery* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_DateTimeCtrl(pDX, 1078, (ATL.CTime*)((nint)dialog + 116));
+        DDX_DateTimeCtrl(pDX, 1079, (ATL.CTime*)((nint)dialog + 124));
+        DDX_Radio(pDX, 1082, (int*)((nint)dialog + 132));
+        jed(pDX, 1116, (int*)((nint)dialog + 136));
+        DDX_CBIndex(pDX, 1032, (int*)((nint)dialog + 140));
+        DDX_Check(pDX, 1149, (int*)((nint)dialog + 144));
+        jed(pDX, 1117, (int*)((nint)dialog + 148));
+        DDX_Check(pDX, 1144, (int*)((nint)dialog + 152));
+        DDX_Control(pDX, 1116, (CWnd*)((nint)dialog + 156));
+        DDX_Control(pDX, 1032, (CWnd*)((nint)dialog + 240));
+        DDX_Control(pDX, 1149, (CWnd*)((nint)dialog + 324));
+        DDX_Control(pDX, 1117, (CWnd*)((nint)dialog + 408));
+        DDX_Control(pDX, 1080, (CWnd*)((nint)dialog + 492));
+        DDX_Check(pDX, 1145, (int*)((nint)dialog + 576));
+        DDX_Control(pDX, 1078, (CWnd*)((nint)dialog + 580));
+        DDX_Control(pDX, 1079, (CWnd*)((nint)dialog + 664));
+        DDX_Control(pDX, 1144, (CWnd*)((nint)dialog + 748));
+        DDX_Control(pDX, 1082, (CWnd*)((nint)dialog + 832));
+        DDX_Control(pDX, 1087, (CWnd*)((nint)dialog + 916));
+        DDX_Control(pDX, 1145, (CWnd*)((nint)dialog + 1008));
+    }
+
+    internal static unsafe AFX_MSGMAP* gmm(CDlgScheduleDelivery* dialog)
+    {
+        AFX_MSGMAP* result = gmn();
+        return result;
+    }
+
+    internal static unsafe void gmp(CDlgScheduleDelivery* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        int fifthEnabled;
+        int fourthEnabled;
+        int thirdEnabled;
+        int secondEnabled;
+        int firstEnabled;
+
+        if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
+        {
+            firstEnabled = 1;
+        }
+        else
+        {
+            firstEnabled = 0;
+        }
+
+        iri((CWnd*)((nint)dialog + 156), firstEnabled);
+        if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
+        {
+            secondEnabled = 1;
+        }
+        else
+        {
+            secondEnabled = 0;
+        }
+
+        iri((CWnd*)((nint)dialog + 240), secondEnabled);
+        if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
+        {
+            thirdEnabled = 1;
+        }
+        else
+        {
+            thirdEnabled = 0;
+        }
+
+        iri((CWnd*)((nint)dialog + 492), thirdEnabled);
+        if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
+        {
+            fourthEnabled = 1;
+        }
+        else
+        {
+            fourthEnabled = 0;
+        }
+
+        iri((CWnd*)((nint)dialog + 324), fourthEnabled);
+        if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
+        {
+            fifthEnabled = 1;
+        }
+        else
+        {
+            fifthEnabled = 0;
+        }
+
+        iri((CWnd*)((nint)dialog + 408), fifthEnabled);
+    }
+
+    internal static unsafe void gmq(CDlgScheduleDelivery* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        iri((CWnd*)((nint)dialog + 580), *(int*)((nint)dialog + 576));
+        iri((CWnd*)((nint)dialog + 664), *(int*)((nint)dialog + 576));
+        iri((CWnd*)((nint)dialog + 832), *(int*)((nint)dialog + 576));
+        iri((CWnd*)((nint)dialog + 916), *(int*)((nint)dialog + 576));
+        iri((CWnd*)((nint)dialog + 748), *(int*)((nint)dialog + 576));
+        gmp(dialog);
+    }
+
+    internal static unsafe int gna(ATL.COleDateTime* dateTime, _SYSTEMTIME* systimeSrc)
+    {
+        int result = gmz(systimeSrc, (double*)dateTime);
+        return result;
+    }
+
+    internal static unsafe ATL.COleDateTime* gnc(ATL.COleDateTime* dateTime, int nYear, int nMonth, int nDay, int nHour, int nMin, int nSec)
+    {
+        gnb(dateTime, nYear, nMonth, nDay, nHour, nMin, nSec);
+        return dateTime;
+    }
+
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static unsafe bool gni(ATL.COleDateTime* dateTime, _SYSTEMTIME* sysTime)
+    {
+        int converted;
+        if ((int)gff(dateTime) == 0 && VariantTimeToSystemTime(*(double*)dateTime, sysTime) != 0)
+        {
+            converted = 1;
+        }
+        else
+        {
+            converted = 0;
+        }
+
+        bool result = converted != 0;
+        return result;
+    }
+
+    internal static unsafe void gnp(CDlgSelectProtocol* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Control(pDX, 1154, (CWnd*)((nint)dialog + 116));
+        DDX_Control(pDX, 1155, (CWnd*)((nint)dialog + 200));
+        DDX_Control(pDX, 1156, (CWnd*)((nint)dialog + 368));
+        DDX_Control(pDX, 1157, (CWnd*)((nint)dialog + 284));
+        DDX_Control(pDX, 1158, (CWnd*)((nint)dialog + 452));
+        DDX_Control(pDX, 1159, (CWnd*)((nint)dialog + 536));
+        DDX_Radio(pDX, 1154, (int*)((nint)dialog + 620));
+    }
+
+    internal static unsafe AFX_MSGMAP* gnq(CDlgSelectProtocol* dialog)
+    {
+        AFX_MSGMAP* result = gnr();
+        return result;
+    }
+
+    internal static unsafe int gns(CDlgSelectProtocol* dialog)
+    {
+        iqz((CDialog*)dialog);
+        irj((CWnd*)dialog, 1);
+        int mode = *(int*)((nint)dialog + 624);
+        switch (mode)
+        {
+            case 0:
+                *(int*)((nint)dialog + 620) = 3;
+                break;
+
+            case 1:
+                iri((CWnd*)((nint)dialog + 284), 0);
+                *(int*)((nint)dialog + 620) = 0;
+                break;
+        }
+
+        irj((CWnd*)dialog, 0);
+        int result = 1;
+        return result;
+    }
+
+    internal static unsafe void gnt(CDlgSelectProtocol* dialog)
+    {
+    }
+
+    internal static unsafe CRuntimeClass* gnu()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void goa(CDlgServiceProviderProperties* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1001, (ATL.cf*)((nint)dialog + 116));
+        DDX_CBIndex(pDX, 1140, (int*)((nint)dialog + 120));
+        DDX_Control(pDX, 1153, (CWnd*)((nint)dialog + 124));
+        DDX_Control(pDX, 1055, (CWnd*)((nint)dialog + 208));
+        DDX_Control(pDX, 1056, (CWnd*)((nint)dialog + 300));
+        DDX_Control(pDX, 1030, (CWnd*)((nint)dialog + 388));
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 472));
+    }
+
+    internal static unsafe AFX_MSGMAP* gob(CDlgServiceProviderProperties* dialog)
+    {
+        AFX_MSGMAP* result = goc();
+        return result;
+    }
+
+    internal static unsafe void goj(CDlgServiceProviderProperties* dialog)
+    {
+        if (gbz((CListBox*)((nint)dialog + 124)) == -1)
+        {
+            iri((CWnd*)((nint)dialog + 388), 0);
+        }
+        else
+        {
+            iri((CWnd*)((nint)dialog + 388), 1);
+        }
+    }
+
+    internal static unsafe void gok(CDlgServiceProviderProperties* dialog)
+    {
+        isu((CWnd*)dialog);
+        DestroyIcon(*(int*)((nint)dialog + 292));
+        DestroyIcon(*(int*)((nint)dialog + 296));
+    }
+
+    internal static unsafe CRuntimeClass* gon()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void got(CDlgSMPPProps* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1006, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1007, (ATL.cf*)((nint)dialog + 120));
+        DDX_Text(pDX, 1004, (ATL.cf*)((nint)dialog + 124));
+        DDX_Text(pDX, 1009, (ATL.cf*)((nint)dialog + 128));
+        DDX_Text(pDX, 1010, (ATL.cf*)((nint)dialog + 132));
+        DDX_Text(pDX, 1012, (ATL.cf*)((nint)dialog + 136));
+        jed(pDX, 1037, (int*)((nint)dialog + 140));
+    }
+
+    internal static unsafe AFX_MSGMAP* gou(CDlgSMPPProps* dialog)
+    {
+        AFX_MSGMAP* result = gov();
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gow()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gpc(CDlgSMTPProps* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1005, (ATL.cf*)((nint)dialog + 116));
+        jed(pDX, 1029, (int*)((nint)dialog + 120));
+    }
+
+    internal static unsafe AFX_MSGMAP* gpd(CDlgSMTPProps* dialog)
+    {
+        AFX_MSGMAP* result = gpe();
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* gpf()
+    {
+        CRuntimeClass* runtimeClass = irh();
+        return runtimeClass;
+    }
+
+    internal static unsafe void gpl(CDlgSNPPProps* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1152, (ATL.cf*)((nint)dialog + 116));
+        jed(pDX, 1153, (int*)((nint)dialog + 120));
+        DDX_Check(pDX, 1019, (int*)((nint)dialog + 124));
+        DDX_Check(pDX, 1006, (int*)((nint)dialog + 128));
+        jed(pDX, 1015, (int*)((nint)dialog + 132));
+        DDX_Text(pDX, 1016, (ATL.cf*)((nint)dialog + 136));
+        DDX_Text(pDX, 1017, (ATL.cf*)((nint)dialog + 140));
+        jed(pDX, 1018, (int*)((nint)dialog + 144));
+        DDX_Control(pDX, 1015, (CWnd*)((nint)dialog + 148));
+    }
+
+    internal static unsafe AFX_MSGMAP* gpm(CDlgSNPPProps* dialog)
+    {
+        AFX_MSGMAP* result = gpn();
+        return result;
+    }
+
+    internal static unsafe int gpo(CDlgSNPPProps* dialog)
+    {
+        iqz((CDialog*)dialog);
+        gpp(dialog);
+        int result = 1;
+        return result;
+    }
+
+    internal static unsafe void gpp(CDlgSNPPProps* dialog)
+    {
+        irj((CWnd*)dialog, 1);
+        if (*(int*)((nint)dialog + 128) != 0)
+        {
+            iri((CWnd*)((nint)dialog + 148), 1);
+        }
+        else
+        {
+            iri((CWnd*)((nint)dialog + 148), 0);
+        }
+    }
+
+    internal static unsafe void gpt(CDlgTAPProps* dialog, CDataExchange* pDX)
+    {
+        ffi((CWnd*)dialog, pDX);
+        DDX_CBString(pDX, 1140, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1074, (ATL.cf*)((nint)dialog + 120));
+        DDX_Text(pDX, 1021, (ATL.cf*)((nint)dialog + 124));
+        jed(pDX, 1022, (int*)((nint)dialog + 128));
+        DDX_Check(pDX, 1023, (int*)((nint)dialog + 132));
+        jed(pDX, 1024, (int*)((nint)dialog + 136));
+        DDX_Control(pDX, 1024, (CWnd*)((nint)dialog + 140));
+    }
+
+    internal static unsafe AFX_MSGMAP* gpu(CDlgTAPProps* dialog)
+    {
+        AFX_MSGMAP* result = gpv();
+        return result;
+    }
+}

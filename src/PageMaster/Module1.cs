@@ -1,0 +1,1472 @@
+using System;
+
+namespace PageMaster
+{
+    internal partial class Module1
+    {
+        /// <summary>
+        /// Always returns 1 after running the base dialog init and then syncing the control state,
+        /// so the caller keeps default focus handling.
+        /// </summary>
+        public static unsafe int gpw(CDlgTAPProps* b)
+        {
+            int result=1;
+
+            PageMaster.Module1.iqz((PageMaster.CDialog*)b);
+            PageMaster.Module1.gpx(b);
+
+            return result;
+
+        }
+
+        public static unsafe void gpx(CDlgTAPProps* b)
+        {
+            // The dialog itself is enabled first; only the child control at offset 140 depends on
+            // the flag at offset 132.
+            PageMaster.Module1.irj((CWnd*)b, 1);
+
+            // A nonzero flag enables the child control and zero disables it, so every reopen of
+            // the dialog reflects the stored setting.
+            if (*((int*)((int)b + 132)) != 0)
+            {
+                PageMaster.Module1.iri((CWnd*)((int)b + 140),1);
+            }
+            else
+            {
+                PageMaster.Module1.iri((CWnd*)((int)b + 140), 0);
+            }
+
+        }
+
+        public static unsafe PageMaster.CRuntimeClass* gpy()
+        {
+            PageMaster.CRuntimeClass* result;
+
+            result = PageMaster.Module1.irh();
+            return result;
+        }
+
+        public static unsafe void gqe(PageMaster.CDlgValidatePassword* b, PageMaster.CDataExchange* pDX)
+        {
+
+            // The base exchange runs before the password field is bound, so MFC's validation order
+            // is kept.
+            PageMaster.Module1.ffi((CWnd*)b, pDX);
+
+            // The same control ID 1028 is bound twice, once as a text value and once as a control
+            // object, so both the string and the window wrapper follow the one edit box.
+            PageMaster.Module1.DDX_Text(pDX, 1028,(ATL.cf*)((int)b + 116));
+            PageMaster.Module1.DDX_Control(pDX, 1028, (CWnd*)((int)b + 120));
+        }
+
+        public static unsafe PageMaster.AFX_MSGMAP* gqf(PageMaster.CDlgValidatePassword* b)
+        {
+            PageMaster.AFX_MSGMAP* result;
+
+            result = PageMaster.Module1.gqg();
+            return result;
+        }
+
+        public static unsafe PageMaster.CRuntimeClass* gqj()
+        {
+            PageMaster.CRuntimeClass* result;
+
+            result = PageMaster.Module1.irh();
+            return result;
+        }
+
+        public static unsafe void gqp(CDlgViewDevices *b, CDataExchange *pDX)
+        {
+
+            PageMaster.Module1.ffi((CWnd*)b, pDX);
+
+            PageMaster.Module1.DDX_Control(pDX, 1011, (CWnd*)((int)b + 120));
+            PageMaster.Module1.DDX_Control(pDX, 1012, (CWnd*)((int)b + 1232));
+        }
+
+        public static unsafe AFX_MSGMAP *gqq(CDlgViewDevices *b)
+        {
+            AFX_MSGMAP *result;
+
+            result = PageMaster.Module1.gqr();
+            return result;
+        }
+
+        public static unsafe void gqs(CDlgViewDevices *b)
+        {
+
+        }
+
+        public static unsafe int gqx(CDlgViewDevices* b)
+        {
+            int result;
+
+            result = *((int*)((int)b + 2540));
+
+            return result;
+        }
+
+        /// <summary>
+        /// Destructor-with-flag pattern: the object is always destroyed, but its memory is freed
+        /// only when bit 0 of c is set. This lets the same entry serve both stack or embedded
+        /// objects and heap objects.
+        /// </summary>
+        public static unsafe void *gre(CServiceProvider *b,System.UInt32 c)
+        {
+            System.IntPtr result;
+
+            PageMaster.Module1.hie(b);
+
+            if ((c & 1) != 0)
+            {
+                PageMaster.Module1.delete((void*)b);
+            }
+
+            // The pointer is returned even after it has been freed; callers may compare it but
+            // must not dereference it.
+            result = (IntPtr)((void*)b);
+
+            return (void *)result;
+        }
+
+        public static unsafe int grj(CDlgViewDevices *b,tagMSG* pMsg)
+        {
+            int result;
+            uint wParam;
+            uint nMessageType;
+            CMessage *msg;
+
+            // Only WM_KEYDOWN (256) is looked up as a shortcut; every message, handled or not,
+            // still goes to the base PreTranslateMessage below.
+            if (*((int*)((int)pMsg + 4)) == 256)
+            {
+                wParam = *((uint*)((int)pMsg + 8));
+
+                nMessageType = wParam;
+
+                // The high bit (0x8000) of GetKeyState means the key is down. Left and right Shift
+                // (160, 161) both set the same 0x10000000 flag, so the lookup treats them as one
+                // key.
+                if ((PageMaster.Module1.GetKeyState(160) & 32768) != 0)
+                {
+                    nMessageType = nMessageType | 268435456;
+                }
+
+                if ((PageMaster.Module1.GetKeyState(161) & 32768) != 0)
+                {
+                    nMessageType = nMessageType | 268435456;
+                }
+
+                // Left and right Ctrl (162, 163) both fold into 0x20000000. For example,
+                // Ctrl+Shift with virtual key 0x41 gives the lookup key 0x30000041.
+                if ((PageMaster.Module1.GetKeyState(162) & 32768) != 0)
+                {
+                    nMessageType = nMessageType | 536870912;
+                }
+
+                if ((PageMaster.Module1.GetKeyState(163) & 32768) != 0)
+                {
+                    nMessageType = nMessageType | 536870912;
+                }
+
+                // The combined key code is looked up in the table held at offset 2532; a null
+                // result means no binding and nothing is sent.
+                msg =  PageMaster.Module1.hel(*((void**)((int)b + 2532)), nMessageType);
+
+                if (msg != null)
+                {
+                    // The matched entry is delivered to this window as message 1025 (WM_USER + 1)
+                    // with the entry pointer in lParam, so its handler must accept that pointer.
+                    PageMaster.Module1.fdj((CWnd*)b, 1025, 0, (void*)msg);
+
+                }
+            }
+
+            result = PageMaster.Module1.iqv((CDialog *)b, pMsg);
+
+            return result;
+        }
+
+        public static unsafe void grq(CDlgViewDevices *b)
+        {
+
+        }
+
+        public static unsafe System.Boolean grr(ATL.cf *str1,ATL.cf *str2)
+        {
+            System.Boolean result;
+
+            // Returns true only for a strictly positive comparison result, so equal strings give
+            // false.
+            if (PageMaster.Module1.igt(str1, PageMaster.Module1.ihe((ATL.eg *)str2)) > 0)
+            {
+                 result = true;
+            }
+            else
+            {
+                result =false;
+            }
+            return result;
+        }
+
+        public static unsafe CMenu *grs(CMenu *b, System.Int32 nPos)
+        {
+            CMenu *result;
+
+            result = PageMaster.Module1.iwn(PageMaster.Module1.GetSubMenu(*((int *)((int)b + 4)), nPos));
+
+            return (PageMaster.CMenu *)result;
+        }
+
+        public static unsafe UInt32 grt(CMenu *b, UInt32 nIDEnableItem, UInt32 nEnable)
+        {
+            uint result;
+
+            result = (uint)PageMaster.Module1.EnableMenuItem(*((int *)((int)b + 4)), nIDEnableItem, nEnable);
+
+            return result;
+        }
+
+        public static unsafe int gru(CMenu *b, UInt32 nIDResource)
+        {
+            int result;
+
+            // The resource handle is looked up by ID first, so a menu stored in a resource DLL
+            // loads as well as one stored in the executable.
+            result = PageMaster.Module1.iwo(b, PageMaster.Module1.LoadMenuA(PageMaster.Module1.AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
+
+            return result;
+        }
+
+        public static unsafe HWND__ *gry(CWnd *b)
+        {
+            HWND__ *result;
+
+            // Null-safe: a null window wrapper yields a null handle instead of a fault.
+            if (b == null)
+            {
+                result = null;
+            }
+            else
+            {
+                result = *((HWND__ **)((int)b + 32));
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The low 16 bits go to cx and the high 16 bits to cy, each sign-extended through short.
+        /// For example, 0x0002FFFF gives cx = -1 and cy = 2.
+        /// </summary>
+        public static unsafe CSize *fhv(CSize *b, UInt32 dwSize)
+        {
+            *((int*)b) = (short)(dwSize & 65535);
+            *((int*)((int)b + 4)) = (short)((dwSize >> 16) & 65535);
+
+            return b;
+        }
+
+        /// <summary>
+        /// Height is bottom minus top; it is negative for an inverted rectangle.
+        /// </summary>
+        public static unsafe int grz(CRect *b)
+        {
+            return *(int*)((int)b + 12) - *(int*)((int)b + 4);
+        }
+
+        /// <summary>
+        /// Width is right minus left.
+        /// </summary>
+        public static unsafe int gsa(CRect *b)
+        {
+            return *(int*)((int)b + 8) - *(int*)b;
+
+        }
+
+        public static unsafe HWND__ *gsb(CWnd *b)
+        {
+            HWND__ *result;
+
+            if (b == null)
+            {
+                result = null;
+            }
+            else
+            {
+                result = *((HWND__ **)((int)b + 32));
+            }
+
+            return result;
+        }
+
+        public static unsafe CRuntimeClass *gsc()
+        {
+            CRuntimeClass *result;
+
+            result = PageMaster.Module1.irh();
+
+            return result;
+        }
+
+        public static unsafe void gsi(CDlgViewScheduledMessages *b, CDataExchange *pDX)
+        {
+            PageMaster.Module1.ffi((CWnd*)b, pDX);
+
+    PageMaster.Module1.DDX_Control(pDX, 1081, (CWnd *)((int)b+120));
+        }
+
+        public static unsafe AFX_MSGMAP *gsj(CDlgViewScheduledMessages *b)
+        {
+            AFX_MSGMAP *result;
+
+            result = PageMaster.Module1.gsk();
+
+            return result;
+        }
+
+        public static unsafe void gsp(CDlgViewScheduledMessages *b,tagNMHDR *pNotifyStruct, System.Int32 *pResult)
+        {
+            CXTPReportColumn *pColumn;
+
+            XTP_NM_REPORTRECORDITEM* x = (XTP_NM_REPORTRECORDITEM*)pNotifyStruct;
+
+            // Offset 12 of the notify structure holds the column. Clicks on no column leave a null
+            // here and are ignored.
+            pColumn = *((CXTPReportColumn **)((int)x + 12));
+
+            if (pColumn != null)
+            {
+                PageMaster.Module1.gso(b);
+            }
+        }
+
+        public static unsafe void gsq(CWnd *b)
+        {
+            PageMaster.Module1.UpdateWindow(*((int *)((int)b + 32)));
+        }
+
+        public static unsafe CRuntimeClass *gss()
+        {
+            CRuntimeClass *result;
+
+            result = PageMaster.Module1.irh();
+            return result;
+        }
+
+        public static unsafe void gsy(CDlgWCTPProps *b, CDataExchange *pDX)
+        {
+            PageMaster.Module1.ffi((CWnd *)b, pDX);
+            PageMaster.Module1.DDX_Text(pDX,1013,((ATL.cf *)((int)b+116)));
+            PageMaster.Module1.jed(pDX, 1012, (int *)((int)b + 120));
+            PageMaster.Module1.DDX_Check(pDX, 1011, (int *)((int)b + 124));
+            PageMaster.Module1.DDX_Text(pDX, 1008, ((ATL.cf*)((int)b + 128)));
+            PageMaster.Module1.DDX_Text(pDX, 1009, ((ATL.cf*)((int)b + 132)));
+            PageMaster.Module1.DDX_Text(pDX, 1010, ((ATL.cf*)((int)b + 136)));
+            PageMaster.Module1.jed(pDX, 1014, (int*)((int)b + 140));
+        }
+
+        public static unsafe AFX_MSGMAP *gsz(CDlgWCTPProps *b)
+        {
+            AFX_MSGMAP *result;
+
+            result = PageMaster.Module1.gta();
+
+            return result;
+        }
+
+        public static unsafe Guid gtd(CGroup * b,  _GUID* guid)
+        {
+            Guid result;
+            
+            Guid guid1;
+
+            // Copies the native GUID field by field (Data1, Data2, Data3, then 8 bytes), so the
+            // System.Guid matches the native layout exactly.
+            guid1 = new Guid((uint)(*((int*)guid)), *(ushort*)((int)guid + 4), *(ushort*)((int)guid + 6), *((byte*)((int)guid + 8)), *((byte*)((int)guid + 9)), *((byte*)((int)guid + 10)), *((byte*)((int)guid + 11)), *((byte*)((int)guid + 12)), *((byte*)((int)guid + 13)), *((byte*)((int)guid + 14)), *((byte*)((int)guid + 15)));
+
+            result = guid1;
+
+            return result;
+        }
+
+        /// <summary>
+        /// Returns 1 if the device is in the group's device list at offset 52, otherwise 0; the
+        /// search starts from the head.
+        /// </summary>
+        public static unsafe int gtk(CGroup *b, CDevice *pDevice)
+        {
+            int result;
+
+            if (PageMaster.Module1.igd(*((CPtrList**)((int)b + 52)), (void*)pDevice,0)!=null)
+            {
+                result = 1;
+            }
+            else
+            {
+                result = 0;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The same membership test as above, but for the list of nested groups at offset 56.
+        /// </summary>
+        public static unsafe int gtk(CGroup *b, CGroup *pGroup)
+        {
+            int result;
+
+            if (PageMaster.Module1.igd(*((CPtrList **)((int)b + 56)), (void*)pGroup, 0) != null)
+            {
+                result = 1;
+            }
+            else
+            {
+                result = 0;
+            }
+
+            return result;
+        }
+
+        public static unsafe void gtm(CGroup *b,CDevice *pDevice)
+        {
+
+            __POSITION* pos;
+
+            // Only the first match is removed; a pointer held twice would leave one copy behind.
+            pos = PageMaster.Module1.igd(*((CPtrList**)((int)b + 52)), (void*)pDevice,0);
+
+            if (pos != null)
+            {
+                PageMaster.Module1.igc(*((CPtrList **)((int)b + 52)), pos);
+            }
+
+        }
+
+        public static unsafe void gtn(CGroup* b, CGroup* pGroup)
+        {
+            __POSITION* pos;
+
+            pos = PageMaster.Module1.igd(*((CPtrList**)((int)b + 56)), (void*)pGroup, 0);
+
+            if (pos != null)
+            {
+                PageMaster.Module1.igc(*((CPtrList**)((int)b + 56)), pos);
+            }
+        }
+
+        public static unsafe void gto(CGroup* b,CDevice *pDevice)
+        {
+            // The device is appended only when absent, so the list never gains duplicates through
+            // this call.
+            if (PageMaster.Module1.igd(*((CPtrList **)((int)b + 52)), (void*)pDevice,0) == null)
+            {
+                PageMaster.Module1.igl(*((void**)((int)b + 52)), (void*)pDevice);
+            }
+        }
+
+        public static unsafe void gto(CGroup* b, ATL.cf *csGUID)
+        {
+            // The GUID string is added to the list at offset 44 only if it is not already there,
+            // so repeated adds are harmless.
+            if (PageMaster.Module1.ipu(*((void**)((int)b + 44)), PageMaster.Module1.ihe((ATL.eg *)csGUID),0) == null)
+            {
+                PageMaster.Module1.igq(*((void**)((int)b + 44)), csGUID);
+            }
+        }
+
+        public static unsafe void gtp(CGroup* b, ATL.cf* csGUID)
+        {
+            // Same rule for the list at offset 48.
+            if (PageMaster.Module1.ipu(*((void**)((int)b + 48)), PageMaster.Module1.ihe((ATL.eg*)csGUID), 0) == null)
+            {
+                PageMaster.Module1.igq(*((void**)((int)b + 48)), csGUID);
+            }
+        }
+
+
+        public static unsafe char *guf(ATL.CComBSTR *b)
+        {
+            char *result;
+
+            result = (char *)*(void**)b;
+
+            return result;
+        }
+
+        public static unsafe char** gug(ATL.CComBSTR *b)
+        {
+            char **result;
+
+            result = (char**)b;
+
+            return result;
+        }
+
+        public static unsafe void guh(ATL.CComBSTR *b)
+        {
+            // Frees the BSTR but does not clear the field; any later use or second free must be
+            // avoided.
+            PageMaster.Module1.SysFreeString(*((int*)b));
+        }
+
+        public static unsafe ATL.CComBSTR* gui(ATL.CComBSTR *b)
+        {
+            ATL.CComBSTR* result;
+
+            *((uint*)b) = 0;
+
+            result = (ATL.CComBSTR*)b;
+
+            return result;
+        }
+
+        public static unsafe void gun(CGroupList *b)
+        {
+            // Removes groups one by one until the list reports empty, so gum must take each group
+            // off the list or the loop never ends.
+            while (PageMaster.Module1.fdv((CPtrList*)b) != null)
+            {
+                PageMaster.Module1.gum(b, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.fmu((CPtrList*)b)));
+            }
+        }
+
+
+
+        
+        public static unsafe void gve(CLogFile *b)
+        {
+            int i;
+
+            i = 0;
+
+            // Waits up to 6000 × 10 ms, about 60 seconds, for the busy flag to clear. After the
+            // timeout the flag is taken anyway, so a stuck holder cannot block logging forever.
+            while (*((System.Int32 *)((int)b + 4)) != 0 && i < 6000)
+            {
+                PageMaster.Module1.Sleep(10);
+                i++;
+            }
+
+            *((System.Int32 *)((int)b + 4)) = 1;
+        }
+
+        /// <summary>
+        /// Clears the busy flag that gve sets; every gve must be paired with this call.
+        /// </summary>
+        public static unsafe void gvf(CLogFile *b)
+        {
+            *((System.Int32 *)((int)b + 4)) = 0;
+        }
+
+        public static unsafe void gvg(CLogFile *b, ATL.cf *pserver_name)
+        {
+            PageMaster.Module1.igz((ATL.cf*)((int)b + 8), pserver_name);
+        }
+
+        public static unsafe bool grr(ATL.cf *str1, System.SByte *psz2)
+        {
+            System.Boolean result;
+
+            if (PageMaster.Module1.igt(str1, psz2) > 0)
+            {
+                result = true;
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public static unsafe ATL.COleDateTime *gwf(ATL.COleDateTime* b)
+        {
+            
+            // Builds the date from the current time given by _time64.
+            PageMaster.Module1.gnc(b, PageMaster.Module1._time64(0));
+            
+            return (ATL.COleDateTime*)b;
+        }
+
+        public static unsafe int DeleteFile(System.SByte* lpFileName)
+        {
+            int result;
+
+            result = PageMaster.Module1.DeleteFileA(lpFileName);
+
+            return result;
+        }
+
+        public static unsafe CRuntimeClass *gwh()
+        {
+            CRuntimeClass *result;
+
+            result = PageMaster.Module1.jau();
+
+            return result;
+
+        }
+
+        public static unsafe AFX_MSGMAP* gwk(CMainFrame *b)
+        {
+            AFX_MSGMAP *result;
+
+            result = PageMaster.Module1.gwl();
+
+            return result;
+        }
+
+        public static unsafe int gwz(CMainFrame *b,tagCREATESTRUCTA *cs)
+        {
+            int result;
+            uint style;
+
+            // If base PreCreateWindow fails, creation is cancelled and the struct is left
+            // untouched.
+            if (PageMaster.Module1.izt((CFrameWnd*)b, cs) == 0)
+            {
+                result= 0;
+            }
+            else
+            {
+                // Offset 44 of CREATESTRUCTA is dwExStyle. The mask 0xFFFFFDFF clears 0x200
+                // (WS_EX_CLIENTEDGE), so the frame has no sunken client border.
+                style = *((uint *)((int)cs+44));
+                *((uint *)((int)cs+44)) = style & 4294966783;
+                *((int*)((int)cs + 40)) = PageMaster.Module1.AfxRegisterWndClass(0, 0, 0, 0);
+                result= 1;
+            }
+            return result;
+        }
+
+        public static unsafe void gxa(CMainFrame *b,CWnd *pOldWnd)
+        {
+            PageMaster.Module1.irl(*((void** )((int)b+236)));
+        }
+
+        public static unsafe void gyv(CPrintDialog* b)
+        {
+
+            PageMaster.Module1.gzg((CCommonDialog*)b);
+        }
+
+        public static unsafe void gzb(CMainFrame *b)
+        {
+            // Message 1027 (WM_USER + 3) is sent to the frame with wParam 1 and lParam 0.
+            PageMaster.Module1.fdj((CWnd *)b, 1027, 1,0);
+        }
+
+        public static unsafe int gzc(CMainFrame *b)
+        {
+            int result;
+
+            result = 1;
+
+            return result;
+        }
+
+        public static unsafe void gzd(CMainFrame *b,int bEnding)
+        {
+
+            PageMaster.Module1.ize((CFrameWnd*)b, bEnding);
+        }
+
+        public static unsafe ISSCProtector *gze(PageMaster.iv *b)
+        {
+            ISSCProtector *result;
+
+
+            result = (ISSCProtector *)*(void **)b;
+
+            return result;
+
+        }
+
+        public static unsafe CRect *gdj(CRect *c,int l,int t,int r,int b)
+        {
+            CRect *result;
+
+            result = (CRect *)c;
+
+            *((int*)c) = l;
+            *((int*)((int)c + 4)) = t;
+            *((int*)((int)c + 8)) = r;
+            *((int*)((int)c + 12)) = b;
+
+            return result;
+        }
+
+        public static unsafe ATL._ATL_SAFE_ALLOCA_IMPL.nd *gzw(ATL._ATL_SAFE_ALLOCA_IMPL.nd *b)
+        {
+            *((void** )b) = null;
+
+            return (ATL._ATL_SAFE_ALLOCA_IMPL.nd *)b;
+
+        }
+
+        public static unsafe void gzx(void *p)
+        {
+            PageMaster.Module1.free(p);
+        }
+
+        public static unsafe int gzz(int *piResult,int iLeft,int iRight)
+        {
+            Int64 uiTemp;
+
+            int result;
+
+            // The product is formed in 64 bits so that overflow can be seen. For example, 65536 ×
+            // 65536 = 4294967296, which is over Int32.MaxValue.
+            uiTemp=((Int64)iLeft * (Int64)iRight);
+            
+            if (uiTemp > Int32.MaxValue || uiTemp < Int32.MinValue)
+            {
+                // On overflow the result is E_INVALIDARG (0x80070057) and *piResult is left
+                // unchanged.
+                result = -2147024809;
+            }
+            else
+            {
+                 *((int *)piResult) = (int)uiTemp;
+                result = 0;
+            }
+            return result;
+        }
+
+        public static unsafe char *AtlA2WHelper(char *lpw, System.SByte *lpa, int nChars, System.UInt32 acp)
+        {
+            int iRes;
+            char *result;
+
+            if (lpw != null && lpa != null)
+            {
+                *(short*)lpw = 0;
+                iRes=PageMaster.Module1.MultiByteToWideChar(acp, 0, lpa, -1, lpw, nChars);
+                // Null comes back when either pointer is null or the conversion fails, for
+                // instance when the buffer is too small.
+                if (iRes != 0)
+                {
+                    result = lpw;
+                }
+                else
+                {
+                    result = null;
+                }
+
+            }
+            else
+            {
+                result = null;
+            }
+
+            return result;
+
+
+
+        }
+
+        public static unsafe void *hab(System.UInt32 nBytes)
+        {
+            void *result;
+
+            result= PageMaster.Module1.malloc(nBytes);
+
+            return result;
+        }
+
+        public static unsafe System.Int32 hac(System.UInt32 *ptResult,System.UInt32 tLeft, System.UInt32 tRight)
+        {
+  System.Int32 result;
+
+  // Overflow test done without wrapping: the sum fits only if tRight ≤ 4294967295 - tLeft. For
+  // example, tLeft = 4294967290 with tRight = 6 fails, since 5 < 6.
+  if ( 4294967295 - tLeft >= tRight )
+  {
+    *((uint*)ptResult) = tLeft + tRight;
+    result = 0;
+  }
+  else
+  {
+    result = -2147024809;
+  }
+  return result;
+        }
+
+        public static unsafe void *hae(ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *b)
+        {
+            void *result;
+
+            // The node header takes the first 8 bytes, and the caller's data begins right after
+            // it.
+            result = (void* )((int)b + 8);
+            return result;
+        }
+
+        public static unsafe void* haf(ATL._ATL_SAFE_ALLOCA_IMPL.nd *b, System.UInt32 nRequestedSize)
+        {
+            System.UInt32 nBytes;
+            void *result;
+            ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *ptResult;
+
+            // The requested size is combined with 8 through had before allocating; a failed
+            // combine or allocation returns null.
+            nBytes = PageMaster.Module1.had(nRequestedSize, 8);
+            ptResult = (ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *)PageMaster.Module1.hab(nBytes);
+
+            if (ptResult == null)
+            {
+                result = null;
+            }
+            else
+            {
+                *((void** )ptResult) = *((void**)b);
+                *((void** )b) = (void *)ptResult;
+                result = PageMaster.Module1.hae(ptResult);
+            }
+
+            return (void *)result;
+        }
+
+        public static unsafe ATL.COleDateTime *gmt(ATL.COleDateTime *b, _SYSTEMTIME *systimeSrc)
+        {
+            ATL.COleDateTime* result;
+            int iRes;
+
+            ATL.COleDateTime.DateTimeStatus status;
+
+            iRes=PageMaster.Module1.gna(b, systimeSrc);
+
+            // A nonzero conversion result marks the date valid (0); failure marks it invalid (1).
+            // The double value is whatever gna left.
+            if (iRes != 0)
+            {
+                status = (ATL.COleDateTime.DateTimeStatus)(0);
+            }
+            else
+            {
+                status = (ATL.COleDateTime.DateTimeStatus)(1);
+            }
+
+
+            *((int* )((int)b + 8)) = (int)(status);
+
+            result = (ATL.COleDateTime*)b;
+
+            return result;
+        }
+
+        public static unsafe void hah(ATL.COleDateTime *b, ATL.COleDateTime.DateTimeStatus status)
+        {
+            *((int*)((int)b + 8)) = (int)(status); 
+
+        }
+
+        public static unsafe ATL.COleDateTime *gnc(ATL.COleDateTime *b)
+        {
+
+            *((double *)b) = 0;
+            *((int*)((int)b + 8)) = 0;
+
+            return (ATL.COleDateTime*)b;
+        }
+
+        public static unsafe void hal(PageMaster.MessageList *b)
+        {
+            int i;
+
+            i = 0;
+
+            // Waits up to 1000 × 10 ms, about 10 seconds, for the list's busy flag at offset 84,
+            // then takes it regardless.
+            while (*((System.Int32 *)((int)b + 84)) != 0 && i < 1000)
+            {
+                PageMaster.Module1.Sleep(10);
+                i++;
+            }
+
+            *((System.Int32 *)((int)b + 84)) = 1;
+        }
+
+        /// <summary>
+        /// Releases the flag set by hal; hal and ham must be paired.
+        /// </summary>
+        public static unsafe void ham(PageMaster.MessageList* b)
+        {
+            *((System.Int32*)((int)b + 84)) = 0;
+        }
+
+        public static unsafe void han(PageMaster.MessageList* b, IMAPIFolder *pMtsOutFolder)
+        {
+            *((void **)((int)b + 76)) = pMtsOutFolder;
+        }
+
+        public static unsafe void hao(MessageList *b, IAddrBook *plpAdrBook)
+        {
+            *((void **)((int)b + 80)) = plpAdrBook;
+        }
+
+        public static unsafe void hap(MessageList *b, CLogFile *plog_file)
+        {
+            *((void** )((int)b + 68)) = plog_file;
+        }
+
+        public static unsafe void haq(MessageList* b, System.SByte *pserver_name)
+        {
+            PageMaster.Module1.igz((ATL.cf*)((int)b + 72), pserver_name);
+        }
+
+        public static unsafe void har(MessageList *b, CXTPReportControl *pCtrlQueue)
+        {
+            *((void** )((int)b + 136)) = (void *)pCtrlQueue;
+        }
+
+        public static unsafe void has(MessageList* b, ATL.cf *pcsPageFormat, ATL.cf *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
+        {
+            PageMaster.Module1.igz((ATL.cf*)((int)b + 56), pcsPageFormat);
+            *((System.Int32*)((int)b + 60)) = pfNDR;
+            *((System.Int32*)((int)b + 64)) = pfBadTimeAutoResubmit;
+            PageMaster.Module1.igz((ATL.cf*)((int)b + 88), pseparator);
+        }
+
+        public static unsafe void hat(MessageList *b, ATL.cf *pprefix, ATL.cf *parea_code)
+        {
+            
+            PageMaster.Module1.igz((ATL.cf*)((int)b + 120), pprefix);
+            PageMaster.Module1.igz((ATL.cf*)((int)b + 124), parea_code);
+        }
+
+        public static unsafe void haz(MessageList *b,PageMaster.MessageQueueStru* message)
+        {
+            void *p;
+
+            p = *((void **)((int)message + 24));
+
+            // Each call replaces one signed byte value in the message text with a plain ASCII
+            // replacement, so accented or extended characters reach pagers that accept only 7-bit
+            // text. Bytes above 127 read as negative in SByte, which is why the sources are
+            // negative. The calls are independent, so their order does not matter.
+            PageMaster.Module1.igp(p, -6, 117);
+            PageMaster.Module1.igp(p, -7, 117);
+            PageMaster.Module1.igp(p, -5, 117);
+            PageMaster.Module1.igp(p, -4, 117);
+            PageMaster.Module1.igp(p, -3, 121);
+            PageMaster.Module1.igp(p, -1, 121);
+            PageMaster.Module1.igp(p, -10, 111);
+            PageMaster.Module1.igp(p, -11, 111);
+            PageMaster.Module1.igp(p, -12, 111);
+            PageMaster.Module1.igp(p, -13, 111);
+            PageMaster.Module1.igp(p, -14, 111);
+            PageMaster.Module1.igp(p, -15, 110);
+            PageMaster.Module1.igp(p, -17, 105);
+            PageMaster.Module1.igp(p, -18, 105);
+            PageMaster.Module1.igp(p, -19, 105);
+            PageMaster.Module1.igp(p, -20, 105);
+            PageMaster.Module1.igp(p, -21, 101);
+            PageMaster.Module1.igp(p, -22, 101);
+            PageMaster.Module1.igp(p, -23, 101);
+            PageMaster.Module1.igp(p, -24, 101);
+            PageMaster.Module1.igp(p, -27, 97);
+            PageMaster.Module1.igp(p, -28, 97);
+            PageMaster.Module1.igp(p, -29, 97);
+            PageMaster.Module1.igp(p, -30, 97);
+            PageMaster.Module1.igp(p, -31, 97);
+            PageMaster.Module1.igp(p, -32, 97);
+            PageMaster.Module1.igp(p, -35, 89);
+            PageMaster.Module1.igp(p, -36, 85);
+            PageMaster.Module1.igp(p, -37, 85);
+            PageMaster.Module1.igp(p, -38, 85);
+            PageMaster.Module1.igp(p, -39, 85);
+            PageMaster.Module1.igp(p, -42, 79);
+            PageMaster.Module1.igp(p, -43, 79);
+            PageMaster.Module1.igp(p, -44, 79);
+            PageMaster.Module1.igp(p, -45, 79);
+            PageMaster.Module1.igp(p, -46, 79);
+            PageMaster.Module1.igp(p, -47, 78);
+            PageMaster.Module1.igp(p, -48, 68);
+            PageMaster.Module1.igp(p, -49, 73);
+            PageMaster.Module1.igp(p, -50, 73);
+            PageMaster.Module1.igp(p, -51, 73);
+            PageMaster.Module1.igp(p, -52, 73);
+            PageMaster.Module1.igp(p, -53, 69);
+            PageMaster.Module1.igp(p, -54, 69);
+            PageMaster.Module1.igp(p, -55, 69);
+            PageMaster.Module1.igp(p, -56, 69);
+            PageMaster.Module1.igp(p, -57, 67);
+            PageMaster.Module1.igp(p, -59, 65);
+            PageMaster.Module1.igp(p, -60, 65);
+            PageMaster.Module1.igp(p, -61, 65);
+            PageMaster.Module1.igp(p, -62, 65);
+            PageMaster.Module1.igp(p, -63, 65);
+            PageMaster.Module1.igp(p, -58, 65);
+            PageMaster.Module1.igp(p, -64, 65);
+        }
+        
+        public static unsafe void hba(MessageList *b,MessageQueueStru* message,System.SByte *pMessage)
+        {
+            SByte pszChar;
+            Int32 i;
+
+            i = 0;
+
+            // Bytes 14 to 31 are dropped. Because SByte is signed, bytes 128 to 255 are negative
+            // and pass the <= 13 test, so extended characters are kept for the later substitution.
+            while (i < (int)PageMaster.Module1.strlen(pMessage))
+            {
+                pszChar = *((System.SByte *)((int)pMessage + i));
+
+                if ( pszChar >= 32 || pszChar <= 13 )
+                {
+                    PageMaster.Module1.igr(*((void **)((int)message + 24)), pszChar);
+                }
+
+                i++;
+            }
+        }
+
+        public static unsafe void hbb(MessageList *b, MessageQueueStru* message)
+        {
+                      SByte pszChar;
+            Int32 iPos;
+
+            iPos = 0;
+
+            // Keeps only the keypad characters: digits 0 to 9, '*' and '#'. Everything else is
+            // dropped, which suits numeric pagers.
+            while (iPos < PageMaster.Module1.ihg(*((void**)((int)message + 24))))
+            {
+                pszChar = PageMaster.Module1.ipp(*((void**)((int)message + 24)),iPos);
+
+                if((pszChar >= 48 && pszChar <= 57 || pszChar == 42 || pszChar == 35))
+                {
+                    PageMaster.Module1.igr(*((int*)((int)message + 28)), pszChar);
+                }
+
+                iPos++;
+            }
+
+        }
+
+        public static unsafe Int64 hbp(ATL.CTimeSpan *b)
+        {
+            return *((Int64*)b);
+        }
+
+        public static unsafe CMessageProcessor *hbw(CMessageProcessor *b,CXTPReportControl *pCtrlQueue,void **phCancelEvent)
+        {
+        
+            *((void**)b) = (void*)pCtrlQueue;
+            *((void**)((int)b + 4)) = (void*)phCancelEvent;
+
+            // COM is initialised per processor as apartment-threaded (0); hbx must run on the same
+            // thread to balance it.
+            PageMaster.Module1.CoInitializeEx(null, 0);
+
+            return b;
+        }
+
+        public static unsafe void hbx(CMessageProcessor *b)
+        {
+            PageMaster.Module1.CoUninitialize();
+        }
+
+        public static unsafe void hby(CMessageProcessor *b,char **pStringIn,ATL.cf *csStringOut)
+        {
+
+
+            System.SByte *pString;
+            Int32 nNumChars;
+
+            // The first call only measures the needed length including the terminator; the second
+            // call converts. Code page 0 is the system ANSI page, so characters outside it are
+            // replaced.
+            nNumChars =  PageMaster.Module1.WideCharToMultiByte(0,0,*((void**)pStringIn),-1,null,0,null,null);
+            pString = (System.SByte *)malloc((uint)(nNumChars+1));
+
+            nNumChars = PageMaster.Module1.WideCharToMultiByte(0, 0, *((void**)pStringIn), -1, pString, nNumChars, null, null);
+
+            PageMaster.Module1.igz(csStringOut, pString);
+
+            PageMaster.Module1.free((void *)pString);
+
+        }
+
+        public static unsafe void hbz(CMessageProcessor *b,ATL.cf *csStringIn,char **pStringOut)
+        {
+            char* pString;
+            Int32 nNumChars;
+
+            nNumChars = PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.ihe((ATL.eg*)csStringIn)), -1, null, 0);
+            // The measured count includes the terminator and is counted in wide characters, so the
+            // byte size is twice it.
+            pString = (char *)malloc((uint)(nNumChars*2));
+
+            PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.ihe((ATL.eg *)csStringIn)), -1, pString, nNumChars);
+        
+            *((int*)pStringOut) = PageMaster.Module1.SysAllocString(pString);
+
+
+            PageMaster.Module1.free((void *)pString);
+
+        }
+
+        public static unsafe int hce(CProgressCtrl* b, int nPos)
+        {
+            int iResult;
+
+            // PBM_SETPOS (1026) returns the previous position.
+            iResult = PageMaster.Module1.SendMessage(*((void**)((int)b + 32)), 1026, (uint)nPos, 0);
+            
+            return iResult;
+        }
+
+        public static unsafe void hcf(CPtrList *b, __POSITION *pos, void *newElement)
+        {
+            CPtrList.CNode *pNode;
+
+            pNode = (CPtrList.CNode *)pos;
+
+            // A null position throws instead of writing through it.
+            if (pNode==null)
+            {
+                PageMaster.Module1.AfxThrowInvalidArgException();
+            }
+            *((void** )((int)pNode + 8)) = newElement;
+
+        }
+
+        public static unsafe int hcg(CProgressCtrl* b)
+        {
+            int iResult;
+
+            // PBM_STEPIT (1029) advances by the step set with PBM_SETSTEP (1028).
+            iResult = PageMaster.Module1.SendMessage(*((void**)((int)b + 32)), 1029, 0, 0);
+
+            return iResult;
+        }
+
+        public static unsafe int hch(CProgressCtrl *b,int nStep)
+        {
+            int iResult;
+
+            iResult = PageMaster.Module1.SendMessage(*((void**)((int)b + 32)), 1028, (uint)nStep, 0);
+            
+            return iResult;
+        }
+
+        public static unsafe void hci(CProgressCtrl* b,short nLower,short nUpper)
+        {
+            // Packs the range for PBM_SETRANGE (1025): lower bound in the low word, upper bound in
+            // the high word. For example, 0 and 100 give 0x00640000. Both bounds are limited to 16
+            // bits.
+            PageMaster.Module1.SendMessage(*((void **)((int)b + 32)), 1025, 0, (uint)(ushort)nLower | (uint)(ushort)nUpper << 16);
+        }
+
+        public static unsafe IClassFactory *hcm(IClassFactory *b)
+        {
+            PageMaster.Module1.fiq((IUnknown*)b);
+
+            return b;
+        }
+
+        public static unsafe PageMaster.AFX_MSGMAP *hcn(PageMaster.CPageMasterApp *b)
+        {
+            PageMaster.AFX_MSGMAP *result;
+
+            result = PageMaster.Module1.hco();
+
+            return result;
+        }
+
+        public static unsafe void *hcs(PageMaster.CallThread *b,System.UInt32 c)
+        {
+            System.IntPtr result;
+
+            PageMaster.Module1.fec(b);
+
+            if ((c & 1) != 0)
+            {
+                PageMaster.Module1.delete((void *)b);
+            }
+
+            result = (IntPtr)((void*)b);
+
+            return (void *)result;
+        }
+
+        public static unsafe void *hct(PageMaster.CLogFile *b,System.UInt32 c)
+        {
+            System.IntPtr result;
+
+            PageMaster.Module1.gvc(b);
+
+            if ((c & 1) != 0)
+            {
+                PageMaster.Module1.delete((void *)b);
+            }
+
+            result = (IntPtr)((void*)b);
+
+            return (void *)result;
+        }
+
+        public static unsafe void hcy(PageMaster.CPageMasterApp *b)
+        {
+            // Posts WM_SYSCOMMAND (274) with SC_CLOSE (61536) to the main window, so the close
+            // runs later through the normal close path and not inside this call.
+            PageMaster.Module1.PostMessageA(PageMaster.Module1.g_hMainWindow, 274, 61536, 0);
+        }
+
+        public static unsafe void hda(CPageMasterApp* b,System.Diagnostics.EventLogEntryType  pEventType, System.UInt32 event_id, params string[] asInsertStrings)
+        {
+            // The event source is registered on first use under the Application log before any
+            // event is written.
+            if(!System.Diagnostics.EventLog.SourceExists("PageMaster"))
+            System.Diagnostics.EventLog.CreateEventSource("PageMaster", "Application");
+
+
+            // log an event in the event viewer
+
+
+            System.Diagnostics.EventLog.WriteEvent("PageMaster", new System.Diagnostics.EventInstance(event_id, 0, pEventType), asInsertStrings);
+
+
+        }
+
+        public static unsafe int hdm(CPageMasterApp* b, int bAllUsers, System.SByte* pSubKey, System.SByte *pValueName, System.SByte *pValue)
+        {
+            int iRet;
+
+            // A nonzero bAllUsers picks the hdi/hdg pair, and zero picks hdh/hdf. In each pair the
+            // first call takes the key and value name and the second writes the value, whose
+            // result is returned.
+            if (bAllUsers != 0)
+            {
+                PageMaster.Module1.hdi(b, pSubKey, pValueName);
+                iRet = PageMaster.Module1.hdg(b, pSubKey, pValueName, pValue);
+            }
+            else
+            {
+                PageMaster.Module1.hdh(b, pSubKey, pValueName);
+                iRet = PageMaster.Module1.hdf(b, pSubKey, pValueName, pValue);
+            }
+
+            return iRet;
+        }
+
+        public static unsafe PageMaster.iv *fwz(PageMaster.iv *b, PageMaster.iv *cp)
+        {
+            PageMaster.iv *result;
+
+            *((void** )b) = *((void **)cp);
+
+            fxf(b);
+
+            result = (iv* )b;
+
+            return result;
+        }
+
+        public static unsafe _GUID *hdx()
+        {
+            _GUID *result;
+
+            result = PageMaster.Module1.hdy();
+            return result;
+        }
+
+        public static unsafe void hdz(PageMaster.CWinAppEx *b)
+        {
+
+        }
+
+        public static unsafe void hea(PageMaster.CWinAppEx* b)
+        {
+
+        }
+
+        public static unsafe void heb(PageMaster.CWinAppEx *b)
+        {
+
+        }
+
+        public static unsafe void hec(CWinAppEx* b)
+        {
+
+        }
+
+        public static unsafe int hed(CWinAppEx* b, CWnd* c)
+        {
+            int result;
+
+            result = 0;
+
+            return result;
+        }
+
+        public static unsafe HICON__ *hee(CWnd *b,HICON__ *hIcon,int bBigIcon)
+        {
+            HICON__ *result;
+
+            // WM_SETICON (128): wParam picks the big or small icon, and the previous icon handle
+            // is returned.
+            result = PageMaster.Module1.SendMessage(*((void **)((int)b + 32)), 128, (uint)bBigIcon, hIcon);
+            return result;
+        }
+
+        public static unsafe int hef(CWnd *b)
+        {
+            int result;
+
+            result = PageMaster.Module1.IsIconic(*((void **)((int)b + 32)));
+            return result;
+        }
+
+        public static unsafe CWnd *heg(CWnd *b)
+        {
+            CWnd *result;
+
+            result = PageMaster.Module1.jcm(PageMaster.Module1.GetLastActivePopup(*((void **)((int)b + 32))));
+            return result;
+        }
+
+        public static unsafe CWnd *heh(System.SByte *lpszClassName, System.SByte *lpszWindowName)
+        {
+            CWnd *result;
+
+            result = PageMaster.Module1.jcm(PageMaster.Module1.FindWindowA(lpszClassName, lpszWindowName));
+
+            return result;
+        }
+
+        public static unsafe void hem(CPDMList *b)
+        {
+            void *puVar1;
+
+            CMessage *pMessage;
+            // Pops messages until the list is empty and deletes each non-null one, so the list
+            // owns its messages.
+            while (PageMaster.Module1.fdh((CPtrList*)b) == 0)
+            {
+                CMessage* msg = (CMessage*)PageMaster.Module1.iku((CPtrList*)b);
+                pMessage = msg;
+
+                if (pMessage != null)
+                {
+                    puVar1 = PageMaster.Module1.gbr(pMessage, 1);
+                }
+                else
+                {
+                    puVar1 = null;
+                }
+            }
+        }
+
+        public static unsafe void hen(CPDMList *b, CMessage *pMessage)
+        {
+
+            CMessage *msg;
+            __POSITION *position;
+            void *puVar1;
+
+            // A message is deleted only if it was found in this list; a message that is not in the
+            // list is left alone.
+            position = PageMaster.Module1.igd((CPtrList*)b,(void *)pMessage,0);
+            
+            if(position != null)
+            {
+
+                PageMaster.Module1.igc((CPtrList*)b, position);
+
+                msg = pMessage;
+                if (msg != null)
+                {
+                    puVar1 = PageMaster.Module1.gbr(msg, 1);
+                }
+                else
+                {
+                    puVar1 = null;
+                }
+            }
+        }
+
+        public static unsafe void het(CPMEXServiceList *b, ServicelistStru *pager)
+        {
+            __POSITION *position;
+            ATL.cf *_cs;
+
+            position= PageMaster.Module1.igd((CPtrList*)b,(void *)pager, 0);
+
+            if (position != null)
+            {
+                PageMaster.Module1.igc((CPtrList*)b, position);
+            }
+
+            // When a service ID from 1 up to the stored value is freed, it becomes the new stored
+            // value, so the lowest freed ID is remembered for reuse.
+            if( pager->service_id >= 1 && pager->service_id < *((int *)((int)b + 32)))
+            {
+                *((int*)((int)b + 32)) = pager->service_id;
+            }
+
+            // The eight string fields at offsets 8 to 36 are owned by the entry and each is
+            // destroyed if present, before the entry's own memory is freed.
+            _cs = *((ATL.cf **)((int)pager + 8));
+
+            if (_cs != null)
+            {
+                PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 12));
+            if (_cs != null)
+            {
+             PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 16));
+            if (_cs != null)
+            {
+               PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 20));
+            if (_cs != null)
+            {
+                PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 24));
+
+            if (_cs != null)
+            {
+                PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 28));
+
+            if (_cs != null)
+            {
+                PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 32));
+
+            if (_cs != null)
+            {
+                PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            _cs = *((ATL.cf** )((int)pager + 36));
+
+            if (_cs != null)
+            {
+                PageMaster.Module1.fcz(_cs, 1);
+            }
+
+            // The entry is freed with free, so it must have been allocated with malloc.
+            PageMaster.Module1.free((void *)pager);
+
+        }
+    }
+}
