@@ -1,3 +1,4 @@
+namespace PageMaster;
 internal partial class Module1
 {
     internal static unsafe int SnppSendPage(CPageEngineSNPP* b, uint id, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)

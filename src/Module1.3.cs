@@ -1,3 +1,4 @@
+namespace PageMaster;
 using System.Runtime.InteropServices;
 using Microsoft.VisualC;
 using ATL;

@@ -1,3 +1,4 @@
+namespace PageMaster;
 using System;
 
 internal partial class Module1

@@ -1,3 +1,4 @@
+namespace PageMaster;
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;

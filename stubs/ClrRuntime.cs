@@ -1,0 +1,179 @@
+// Stand-in for the C++/CLI runtime's module startup (msvcm): its state, the init stages, the unload
+// registration, the module-load errors, the at-exit lock handle and the two at-exit lists' callbacks.
+using System;
+using System.Runtime.InteropServices;
+
+namespace PageMaster
+{
+    internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
+
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct n { }
+
+    internal partial class Module1
+    {
+        internal static uint __native_dllmain_reason = uint.MaxValue;
+        internal static uint __native_vcclrit_reason = uint.MaxValue;
+        internal static __enative_startup_state __native_startup_state;
+        internal static bool asg, ash, asi, art, asr;
+        internal static int ary, arn, asj, asv, asy, asz;
+        internal static d.Progress.State asb, arw, ase, arq;
+        internal static unsafe delegate*<void>* asw, asx;
+        internal static unsafe delegate*<void>* __onexitbegin_app_domain, __onexitend_app_domain;
+        internal static int __exit_list_size_app_domain;
+
+        internal static bool ezz() { return AppDomain.CurrentDomain.IsDefaultAppDomain(); }
+
+        internal static bool faa() { return true; }
+
+        internal static unsafe void fad()
+        {
+            DoNothing(null);
+            asg = true;
+            ash = true;
+        }
+
+        /// <summary>Runs the init stages in order, each with its own load-failure message.</summary>
+        internal static unsafe void far(d.LanguageSupport* ls)
+        {
+            art = ezz();
+            AssignGcRoot((n*)ls, "The C++ module failed to load during vtable initialization.\n");
+            asb = d.Progress.State.Started;
+            asb = d.Progress.State.Completed;
+            if (art)
+            {
+                InitializeDefaultAppDomain(ls);
+            }
+            AssignGcRoot((n*)ls, "The C++ module failed to load during native initialization.\n");
+            arw = d.Progress.State.Started;
+            if (faa() && !asi)
+            {
+                if (__native_startup_state == __enative_startup_state.__initializing)
+                {
+                    throw new InvalidOperationException("The native code of the module is already being initialized.");
+                }
+                __native_startup_state = __enative_startup_state.__initializing;
+                _initatexit_m();
+                __native_startup_state = __enative_startup_state.__initialized;
+                asi = true;
+                asr = true;
+            }
+            arw = d.Progress.State.Completed;
+            AssignGcRoot((n*)ls, "The C++ module failed to load during process initialization.\n");
+            ase = d.Progress.State.Started;
+            ase = d.Progress.State.Completed;
+            AssignGcRoot((n*)ls, "The C++ module failed to load during appdomain initialization.\n");
+            arq = d.Progress.State.Started;
+            _initatexit_app_domain();
+            arq = d.Progress.State.Completed;
+            ary = 1;
+            RegisterUnloadEvents(ls);
+        }
+
+        internal static unsafe void fau()
+        {
+            UninitializeDefaultDomain(null);
+        }
+
+        internal static void iby(EventHandler handler)
+        {
+            AppDomain.CurrentDomain.DomainUnload += handler;
+            AppDomain.CurrentDomain.ProcessExit += handler;
+        }
+
+        internal static void ibv(string message, Exception inner)
+        {
+            throw new d.ModuleLoadException(message, inner);
+        }
+
+        internal static void ibx(Exception inner, Exception nested)
+        {
+            throw new d.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", inner, nested);
+        }
+
+        internal static void fbh(object @lock)
+        {
+            asy = (int)GCHandle.ToIntPtr(GCHandle.Alloc(@lock));
+        }
+
+        internal static object fbi()
+        {
+            object handle = GetAtExitLockHandle();
+            return handle == null ? null : ((GCHandle)handle).Target;
+        }
+
+        internal static void fbj()
+        {
+            object handle = GetAtExitLockHandle();
+            if (handle != null)
+            {
+                ((GCHandle)handle).Free();
+                asy = 0;
+            }
+        }
+
+        /// <summary>No pointer encoding on this platform: pointers are kept as they are.</summary>
+        internal static unsafe void* _encode_pointer(void* ptr) { return ptr; }
+
+        /// <summary>Runs the app domain's at-exit list from its last entry to its first, then frees it.</summary>
+        internal static unsafe void _app_exit_callback()
+        {
+            RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
+        }
+
+        internal static unsafe void _exit_callback()
+        {
+            RunExitList(ref asw, ref asx);
+        }
+
+        internal static unsafe void RunExitList(ref delegate*<void>* begin, ref delegate*<void>* end)
+        {
+            if (!TryEnterAtExitLock())
+            {
+                return;
+            }
+            try
+            {
+                delegate*<void>* first = begin, last = end;
+                begin = end = null;
+                if (first == null)
+                {
+                    return;
+                }
+                while (--last >= first)
+                {
+                    if (*last != null)
+                    {
+                        (*last)();
+                    }
+                }
+                Marshal.FreeHGlobal((IntPtr)first);
+            }
+            finally
+            {
+                TryExitAtExitLock();
+            }
+        }
+
+        /// <summary>The CRT's flush on exit: standard output is all it holds here.</summary>
+        internal static void _cexit()
+        {
+            Console.Out.Flush();
+        }
+    }
+}
+
+namespace PageMaster.d
+{
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
+    internal class ThisModule { }
+    internal static class Progress { internal enum State { Uninitialized, Started, Completed } }
+    internal class ModuleLoadException : Exception
+    {
+        internal ModuleLoadException(string message, Exception inner) : base(message, inner) { }
+    }
+    internal class ModuleLoadExceptionHandlerException : ModuleLoadException
+    {
+        internal Exception NestedException;
+        internal ModuleLoadExceptionHandlerException(string message, Exception inner, Exception nested) : base(message, inner) { NestedException = nested; }
+    }
+}
