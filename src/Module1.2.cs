@@ -102,15 +102,15 @@ internal partial class Module1
     {
         if (ppBuff == null)
         {
-            fdw(-2147024809);
+            ThrowHResult(-2147024809);
         }
         if (nLength < 0)
         {
-            fdw(-2147024809);
+            ThrowHResult(-2147024809);
         }
         if (pszFixedBuffer == null)
         {
-            fdw(-2147024809);
+            ThrowHResult(-2147024809);
         }
         // There are three cases. When a heap buffer is held, it is either grown with _recalloc or
         // freed in favour of the fixed buffer. When the fixed buffer is held, a heap buffer is
@@ -123,7 +123,7 @@ internal partial class Module1
                 char* buffer = (char*)_recalloc(*ppBuff, (uint)nLength, 2u);
                 if (buffer == null)
                 {
-                    fdw(-2147024882);
+                    ThrowHResult(-2147024882);
                 }
                 *ppBuff = buffer;
             }
@@ -146,7 +146,7 @@ internal partial class Module1
         // This null check covers the calloc branch, which has no check of its own.
         if (*ppBuff == null)
         {
-            fdw(-2147024882);
+            ThrowHResult(-2147024882);
         }
     }
 
@@ -165,7 +165,7 @@ internal partial class Module1
     internal static void ThrowLastWin32()
     {
         uint error = GetLastError();
-        fdw(HRESULT_FROM_WIN32(error));
+        ThrowHResult(HRESULT_FROM_WIN32(error));
     }
 
     internal static unsafe void ConverterInit(ATL.gs* b, sbyte* psz, uint nCodePage)
@@ -285,7 +285,7 @@ internal partial class Module1
     {
         // A group is added only if it is not already in the list, so duplicates are ignored. The
         // changed flag at offset 320 is set only when the list actually changes.
-        if (igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, null) == null)
+        if (igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, 0) == null)
         {
             igl(*(CPtrList**)((nint)b + 276), (void*)pGroup);
             *(int*)((nint)b + 320) = 1;
@@ -294,7 +294,7 @@ internal partial class Module1
 
     internal static unsafe void DeviceRemoveGroup(CDevice* b, CGroup* pGroup)
     {
-        __POSITION* position = igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, null);
+        __POSITION* position = igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, 0);
         // Removing a group that is not in the list does nothing and leaves the changed flag alone.
         if (position != null)
         {
@@ -472,7 +472,7 @@ internal partial class Module1
     {
         // Each pass removes the current head through fsz, so the loop ends only if fsz takes that
         // device out of the list; otherwise it would never finish.
-        while (fdv((CPtrList*)b) != null)
+        while (GetPtrListHead((CPtrList*)b) != null)
         {
             fsz(b, (CDevice*)*PtrListGetHead((CPtrList*)b));
         }

@@ -6,7 +6,7 @@ internal partial class Module1
     internal static unsafe int giv(CDlgPreferencesContent* dialog)
     {
         iqz((CDialog*)dialog);
-        giu(dialog);
+        PreferencesContent_OnCheckClicked(dialog);
         int result = 1;
         return result;
     }
@@ -80,7 +80,7 @@ internal partial class Module1
                 iri((CWnd*)((nint)dialog + 304), 0);
                 iri((CWnd*)((nint)dialog + 472), 0);
                 iri((CWnd*)((nint)dialog + 556), 0);
-                gcc((CComboBox*)((nint)dialog + 136), -1);
+                ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
                 iri((CWnd*)((nint)dialog + 136), 0);
                 iri((CWnd*)((nint)dialog + 732), 0);
                 iri((CWnd*)((nint)dialog + 820), 0);
@@ -104,7 +104,7 @@ internal partial class Module1
                 iri((CWnd*)((nint)dialog + 304), 0);
                 iri((CWnd*)((nint)dialog + 472), 1);
                 iri((CWnd*)((nint)dialog + 556), 0);
-                gcc((CComboBox*)((nint)dialog + 136), -1);
+                ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
                 iri((CWnd*)((nint)dialog + 136), 0);
                 iri((CWnd*)((nint)dialog + 732), 0);
                 iri((CWnd*)((nint)dialog + 820), 0);
@@ -128,7 +128,7 @@ internal partial class Module1
                 iri((CWnd*)((nint)dialog + 304), 1);
                 iri((CWnd*)((nint)dialog + 472), 0);
                 iri((CWnd*)((nint)dialog + 556), 1);
-                gcc((CComboBox*)((nint)dialog + 136), -1);
+                ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
                 iri((CWnd*)((nint)dialog + 136), 0);
                 iri((CWnd*)((nint)dialog + 732), 0);
                 iri((CWnd*)((nint)dialog + 820), 0);
@@ -152,7 +152,7 @@ internal partial class Module1
                 iri((CWnd*)((nint)dialog + 304), 0);
                 iri((CWnd*)((nint)dialog + 472), 0);
                 iri((CWnd*)((nint)dialog + 556), 0);
-                gcc((CComboBox*)((nint)dialog + 136), -1);
+                ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
                 iri((CWnd*)((nint)dialog + 136), 1);
                 iri((CWnd*)((nint)dialog + 732), 0);
                 iri((CWnd*)((nint)dialog + 820), 0);
@@ -176,7 +176,7 @@ internal partial class Module1
                 iri((CWnd*)((nint)dialog + 304), 0);
                 iri((CWnd*)((nint)dialog + 472), 0);
                 iri((CWnd*)((nint)dialog + 556), 0);
-                gcc((CComboBox*)((nint)dialog + 136), -1);
+                ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
                 iri((CWnd*)((nint)dialog + 136), 0);
                 iri((CWnd*)((nint)dialog + 732), 1);
                 iri((CWnd*)((nint)dialog + 820), 1);
@@ -200,7 +200,7 @@ internal partial class Module1
                 iri((CWnd*)((nint)dialog + 304), 0);
                 iri((CWnd*)((nint)dialog + 472), 0);
                 iri((CWnd*)((nint)dialog + 556), 0);
-                gcc((CComboBox*)((nint)dialog + 136), -1);
+                ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
                 iri((CWnd*)((nint)dialog + 136), 0);
                 iri((CWnd*)((nint)dialog + 732), 0);
                 iri((CWnd*)((nint)dialog + 820), 0);
@@ -227,9 +227,9 @@ internal partial class Module1
     internal static unsafe int gjl(CDlgPreferencesDatabase* dialog)
     {
         irj((CWnd*)dialog, 1);
-        igz((ATL.cf*)((nint)dialog + 1168), *(int*)((nint)dialog + 1180) + 140);
-        igz((ATL.cf*)((nint)dialog + 1172), *(int*)((nint)dialog + 1180) + 144);
-        igz((ATL.cf*)((nint)dialog + 1176), *(int*)((nint)dialog + 1180) + 148);
+        igz((ATL.cf*)((nint)dialog + 1168), (ATL.cf*)(*(int*)((nint)dialog + 1180) + 140));
+        igz((ATL.cf*)((nint)dialog + 1172), (ATL.cf*)(*(int*)((nint)dialog + 1180) + 144));
+        igz((ATL.cf*)((nint)dialog + 1176), (ATL.cf*)(*(int*)((nint)dialog + 1180) + 148));
         irj((CWnd*)dialog, 0);
         int result = ivn((CPropertyPage*)dialog);
         return result;
@@ -263,13 +263,13 @@ internal partial class Module1
 
     internal static unsafe int gjs(CComboBox* comboBox, int nStartAfter, sbyte* lpszString)
     {
-        int result = SendMessage(*(int*)((nint)comboBox + 32), 333u, (uint)nStartAfter, lpszString);
+        int result = SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 333u, (uint)nStartAfter, (int)lpszString);
         return result;
     }
 
     internal static unsafe int gjt(CComboBox* comboBox, int nIndex, sbyte* lpszString)
     {
-        int result = SendMessage(*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, lpszString);
+        int result = SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, (int)lpszString);
         return result;
     }
 
@@ -586,7 +586,7 @@ internal partial class Module1
     internal static unsafe bool gni(ATL.COleDateTime* dateTime, _SYSTEMTIME* sysTime)
     {
         int converted;
-        if ((int)gff(dateTime) == 0 && VariantTimeToSystemTime(*(double*)dateTime, sysTime) != 0)
+        if ((int)OleDateTime_GetStatus(dateTime) == 0 && VariantTimeToSystemTime(*(double*)dateTime, sysTime) != 0)
         {
             converted = 1;
         }
@@ -669,7 +669,7 @@ internal partial class Module1
 
     internal static unsafe void goj(CDlgServiceProviderProperties* dialog)
     {
-        if (gbz((CListBox*)((nint)dialog + 124)) == -1)
+        if (ListBox_GetCurSel((CListBox*)((nint)dialog + 124)) == -1)
         {
             iri((CWnd*)((nint)dialog + 388), 0);
         }
@@ -682,8 +682,8 @@ internal partial class Module1
     internal static unsafe void gok(CDlgServiceProviderProperties* dialog)
     {
         isu((CWnd*)dialog);
-        DestroyIcon(*(int*)((nint)dialog + 292));
-        DestroyIcon(*(int*)((nint)dialog + 296));
+        DestroyIcon((HICON__*)*(int*)((nint)dialog + 292));
+        DestroyIcon((HICON__*)*(int*)((nint)dialog + 296));
     }
 
     internal static unsafe CRuntimeClass* gon()

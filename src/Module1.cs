@@ -233,7 +233,7 @@ internal partial class Module1
  }
  [DebuggerStepThrough] unsafe internal static ValueType GetAtExitLockHandle()
  {
-  if (asy != null)
+  if (asy != 0)
   {
    IntPtr intptr_ = new IntPtr(asy);
    return (ValueType)GCHandle.FromIntPtr(intptr_);
@@ -715,7 +715,7 @@ internal partial class Module1
  {
   *(int*)((int)param0 + 4) = 0;
   *(int*)((int)param0 + 8) = 1;
-  *(int*)param0 = ikf(param1);
+  *(int*)param0 = (int)ikf(param1);
   return param0;
  }
  unsafe internal static char** GetBstrBuffer(_bstr_t.Data_t* param0)
@@ -936,9 +936,9 @@ internal partial class Module1
  /// </summary>
  unsafe internal static void BstrToString(CPMClient* param0, char** param1, ATL.cf* param2)
  {
-  int total = WideCharToMultiByte(0, 0, *(int*)param1, -1, (byte*)0, 0, (byte*)0, (int*)0);
+  int total = WideCharToMultiByte(0, 0, *(void**)param1, -1, (byte*)0, 0, (byte*)0, (int*)0);
   sbyte* ansi = (sbyte*)malloc((uint)(total + 1));
-  WideCharToMultiByte(0, 0, *(int*)param1, -1, ansi, total, (byte*)0, (int*)0);
+  WideCharToMultiByte(0, 0, *(void**)param1, -1, ansi, total, (byte*)0, (int*)0);
   igz(param2, ansi);
   free((void*)ansi);
  }
@@ -951,7 +951,7 @@ internal partial class Module1
   int total = MultiByteToWideChar(0, 0, ihe((ATL.eg*)param1), -1, (ushort*)0, 0);
   char* wide = (char*)malloc((uint)total * 2u);
   MultiByteToWideChar(0, 0, ihe((ATL.eg*)param1), -1, wide, total);
-  *(int*)param2 = SysAllocString(wide);
+  *(int*)param2 = (int)SysAllocString(wide);
   free((void*)wide);
  }
  unsafe internal static uint AddRefFactory(CFactoryClient* param0)

@@ -17,8 +17,8 @@ namespace PageMaster
         internal static bool asg, ash, asi, art, asr;
         internal static int ary, arn, asj, asv, asy, asz;
         internal static d.Progress.State asb, arw, ase, arq;
-        internal static unsafe delegate*<void>* asw, asx;
-        internal static unsafe delegate*<void>* __onexitbegin_app_domain, __onexitend_app_domain;
+        internal static unsafe void* asw, asx;
+        internal static unsafe void* __onexitbegin_app_domain, __onexitend_app_domain;
         internal static int __exit_list_size_app_domain;
 
         internal static bool ezz() { return AppDomain.CurrentDomain.IsDefaultAppDomain(); }
@@ -125,7 +125,7 @@ namespace PageMaster
             RunExitList(ref asw, ref asx);
         }
 
-        internal static unsafe void RunExitList(ref delegate*<void>* begin, ref delegate*<void>* end)
+        internal static unsafe void RunExitList(ref void* begin, ref void* end)
         {
             if (!TryEnterAtExitLock())
             {
@@ -133,7 +133,7 @@ namespace PageMaster
             }
             try
             {
-                delegate*<void>* first = begin, last = end;
+                IntPtr* first = (IntPtr*)begin, last = (IntPtr*)end;
                 begin = end = null;
                 if (first == null)
                 {
@@ -141,9 +141,9 @@ namespace PageMaster
                 }
                 while (--last >= first)
                 {
-                    if (*last != null)
+                    if (*last != IntPtr.Zero)
                     {
-                        (*last)();
+                        ((delegate*<void>)*last)();
                     }
                 }
                 Marshal.FreeHGlobal((IntPtr)first);

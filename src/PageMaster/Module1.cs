@@ -526,9 +526,9 @@ namespace PageMaster
         {
             // Removes groups one by one until the list reports empty, so gum must take each group
             // off the list or the loop never ends.
-            while (PageMaster.Module1.fdv((CPtrList*)b) != null)
+            while (PageMaster.Module1.GetPtrListHead((CPtrList*)b) != null)
             {
-                PageMaster.Module1.gum(b, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.fmu((CPtrList*)b)));
+                PageMaster.Module1.gum(b, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.PtrListGetHead((CPtrList*)b)));
             }
         }
 
@@ -584,7 +584,8 @@ namespace PageMaster
         {
             
             // Builds the date from the current time given by _time64.
-            PageMaster.Module1.gnc(b, PageMaster.Module1._time64(0));
+            System.DateTime now = System.DateTimeOffset.FromUnixTimeSeconds(PageMaster.Module1._time64(null)).LocalDateTime;
+            PageMaster.Module1.gnc(b, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
             
             return (ATL.COleDateTime*)b;
         }
@@ -966,6 +967,7 @@ namespace PageMaster
             PageMaster.Module1.igp(p, -22, 101);
             PageMaster.Module1.igp(p, -23, 101);
             PageMaster.Module1.igp(p, -24, 101);
+            PageMaster.Module1.igp(p, -25, 99);
             PageMaster.Module1.igp(p, -27, 97);
             PageMaster.Module1.igp(p, -28, 97);
             PageMaster.Module1.igp(p, -29, 97);
@@ -1039,7 +1041,7 @@ namespace PageMaster
 
                 if((pszChar >= 48 && pszChar <= 57 || pszChar == 42 || pszChar == 35))
                 {
-                    PageMaster.Module1.igr(*((int*)((int)message + 28)), pszChar);
+                    PageMaster.Module1.igr((void*)*((int*)((int)message + 28)), pszChar);
                 }
 
                 iPos++;
@@ -1103,7 +1105,7 @@ namespace PageMaster
 
             PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.ihe((ATL.eg *)csStringIn)), -1, pString, nNumChars);
         
-            *((int*)pStringOut) = PageMaster.Module1.SysAllocString(pString);
+            *((int*)pStringOut) = (int)PageMaster.Module1.SysAllocString(pString);
 
 
             PageMaster.Module1.free((void *)pString);
@@ -1115,7 +1117,7 @@ namespace PageMaster
             int iResult;
 
             // PBM_SETPOS (1026) returns the previous position.
-            iResult = PageMaster.Module1.SendMessage(*((void**)((int)b + 32)), 1026, (uint)nPos, 0);
+            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)b + 32)), 1026, (uint)nPos, 0);
             
             return iResult;
         }
@@ -1140,7 +1142,7 @@ namespace PageMaster
             int iResult;
 
             // PBM_STEPIT (1029) advances by the step set with PBM_SETSTEP (1028).
-            iResult = PageMaster.Module1.SendMessage(*((void**)((int)b + 32)), 1029, 0, 0);
+            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)b + 32)), 1029, 0, 0);
 
             return iResult;
         }
@@ -1149,7 +1151,7 @@ namespace PageMaster
         {
             int iResult;
 
-            iResult = PageMaster.Module1.SendMessage(*((void**)((int)b + 32)), 1028, (uint)nStep, 0);
+            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)b + 32)), 1028, (uint)nStep, 0);
             
             return iResult;
         }
@@ -1159,7 +1161,7 @@ namespace PageMaster
             // Packs the range for PBM_SETRANGE (1025): lower bound in the low word, upper bound in
             // the high word. For example, 0 and 100 give 0x00640000. Both bounds are limited to 16
             // bits.
-            PageMaster.Module1.SendMessage(*((void **)((int)b + 32)), 1025, 0, (uint)(ushort)nLower | (uint)(ushort)nUpper << 16);
+            PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)b + 32)), 1025, 0, (int)((uint)(ushort)nLower | (uint)(ushort)nUpper << 16));
         }
 
         public static unsafe IClassFactory *hcm(IClassFactory *b)
@@ -1310,7 +1312,7 @@ namespace PageMaster
 
             // WM_SETICON (128): wParam picks the big or small icon, and the previous icon handle
             // is returned.
-            result = PageMaster.Module1.SendMessage(*((void **)((int)b + 32)), 128, (uint)bBigIcon, hIcon);
+            result = (HICON__*)PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)b + 32)), 128, (uint)bBigIcon, (int)hIcon);
             return result;
         }
 
@@ -1346,14 +1348,14 @@ namespace PageMaster
             CMessage *pMessage;
             // Pops messages until the list is empty and deletes each non-null one, so the list
             // owns its messages.
-            while (PageMaster.Module1.fdh((CPtrList*)b) == 0)
+            while (PageMaster.Module1.IsPtrListEmpty((CPtrList*)b) == 0)
             {
                 CMessage* msg = (CMessage*)PageMaster.Module1.iku((CPtrList*)b);
                 pMessage = msg;
 
                 if (pMessage != null)
                 {
-                    puVar1 = PageMaster.Module1.gbr(pMessage, 1);
+                    puVar1 = PageMaster.Module1.Message_Destroy(pMessage, 1);
                 }
                 else
                 {
@@ -1381,7 +1383,7 @@ namespace PageMaster
                 msg = pMessage;
                 if (msg != null)
                 {
-                    puVar1 = PageMaster.Module1.gbr(msg, 1);
+                    puVar1 = PageMaster.Module1.Message_Destroy(msg, 1);
                 }
                 else
                 {

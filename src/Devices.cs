@@ -1,0 +1,232 @@
+// Devices, groups and messages: removal from their lists, the device view's refresh modes, the destructors and
+// the constructors that a run needs. The layouts are described in src/DeviceTypes.cs.
+namespace PageMaster;
+
+internal partial class Module1
+{
+    // Zero-filled memory holds empty CStrings and empty lists (see stubs/MfcStrings.cs, MfcCollections.cs).
+    private static unsafe void ZeroBytes(void* b, int size)
+    {
+        for (int offset = 0; offset < size; offset += 4)
+        {
+            *(int*)((int)b + offset) = 0;
+        }
+    }
+
+    // A new, empty CPtrList (or CStringList, the same 32-bit layout) on the heap; @new fills it with zeros.
+    private static unsafe CPtrList* PtrListCreate()
+    {
+        return (CPtrList*)@new(28u);
+    }
+
+    // Empties and frees a list made by PtrListCreate; for a CStringList each element's CString is released.
+    private static unsafe void PtrListDelete(CPtrList* list, bool strings)
+    {
+        while (IsPtrListEmpty(list) == 0)
+        {
+            void* data = iku(list);
+            if (strings)
+            {
+                ihk((ATL.cf*)&data);
+            }
+        }
+        delete((void*)list);
+    }
+
+    internal static unsafe CDevice* DeviceCreate(CDevice* b, CDeviceList* list)
+    {
+        ZeroBytes(b, sizeof(CDevice));
+        *(CDeviceList**)((int)b + 8) = list;
+        *(CPtrList**)((int)b + 276) = PtrListCreate();
+        return b;
+    }
+
+    internal static unsafe void fpn(CDevice* b)
+    {
+        PtrListDelete(*(CPtrList**)((int)b + 276), false);
+        ihk((ATL.cf*)((int)b + 4));
+    }
+
+    internal static unsafe CGroup* GroupCreate(CGroup* b)
+    {
+        ZeroBytes(b, sizeof(CGroup));
+        for (int offset = 44; offset <= 56; offset += 4)
+        {
+            *(CPtrList**)((int)b + offset) = PtrListCreate();
+        }
+        return b;
+    }
+
+    internal static unsafe void gtc(CGroup* b)
+    {
+        // +44 and +48 hold GUID strings, +52 and +56 plain pointers that the group does not own.
+        for (int offset = 44; offset <= 56; offset += 4)
+        {
+            PtrListDelete(*(CPtrList**)((int)b + offset), offset < 52);
+        }
+    }
+
+    internal static unsafe void gzj(CMessage* b)
+    {
+        for (int offset = 104; offset <= 116; offset += 4)
+        {
+            ihk((ATL.cf*)((int)b + offset));
+        }
+    }
+
+    internal static unsafe CDeviceList* DeviceListCreate(CDeviceList* b, int view)
+    {
+        ZeroBytes(b, sizeof(CDeviceList));
+        *(int*)((int)b + 28) = view;
+        return b;
+    }
+
+    /// <summary>
+    /// Takes a device out of the list, out of every group that holds it and out of the view, then deletes it.
+    /// A device that is not in the list is left alone.
+    /// </summary>
+    internal static unsafe void fsz(CDeviceList* b, CDevice* pDevice)
+    {
+        __POSITION* position = igd((CPtrList*)b, (void*)pDevice, 0);
+        if (position == null)
+        {
+            return;
+        }
+        igc((CPtrList*)b, position);
+        CPtrList* groups = *(CPtrList**)((int)pDevice + 276);
+        while (IsPtrListEmpty(groups) == 0)
+        {
+            gtm((CGroup*)iku(groups), pDevice);
+        }
+        CXTPReportControl* control = DeviceViewControl(*(int*)((int)b + 28));
+        int index = DeviceViewFind(control, pDevice);
+        if (index >= 0)
+        {
+            ReportControl_RemoveRecordAt(control, index);
+            ReportControl_Populate(control);
+        }
+        DeviceDelete(pDevice, 1u);
+    }
+
+    /// <summary>
+    /// Takes a group out of the list, out of its devices and out of the groups that nest it, then deletes it.
+    /// A group that is not in the list is left alone.
+    /// </summary>
+    internal static unsafe void gum(CGroupList* b, CGroup* pGroup)
+    {
+        __POSITION* position = igd((CPtrList*)b, (void*)pGroup, 0);
+        if (position == null)
+        {
+            return;
+        }
+        igc((CPtrList*)b, position);
+        CPtrList* devices = *(CPtrList**)((int)pGroup + 52);
+        while (IsPtrListEmpty(devices) == 0)
+        {
+            DeviceRemoveGroup((CDevice*)iku(devices), pGroup);
+        }
+        for (__POSITION* p = GetPtrListHead((CPtrList*)b); p != null;)
+        {
+            gtn((CGroup*)*GetNextPtr((CPtrList*)b, &p), pGroup);
+        }
+        GroupDelete(pGroup, 1u);
+    }
+
+    private static unsafe CXTPReportControl* DeviceViewControl(int view)
+    {
+        return view != 0 ? *(CXTPReportControl**)view : null;
+    }
+
+    private static unsafe int DeviceViewFind(CXTPReportControl* control, CDevice* pDevice)
+    {
+        for (int i = 0; control != null && i < ReportControl_GetRecordCount(control); i++)
+        {
+            if (ReportControl_GetRecordData(control, i) == pDevice)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    internal static unsafe CGroup* gup(int view, int bLocal)
+    {
+        return view != 0 ? *(CGroup**)(view + (bLocal != 0 ? 4 : 8)) : null;
+    }
+
+    // Rebuilds the view's rows from a list of devices: all of them, or those whose name holds the filter.
+    private static unsafe void DeviceViewRebuild(CDeviceList* b, CPtrList* devices, ATL.cf* filter)
+    {
+        CXTPReportControl* control = DeviceViewControl(*(int*)((int)b + 28));
+        if (control == null)
+        {
+            return;
+        }
+        ReportControl_ResetContent(control);
+        string text = filter != null ? new string(ihe((ATL.eg*)filter)) : "";
+        for (__POSITION* p = devices != null ? GetPtrListHead(devices) : null; p != null;)
+        {
+            CDevice* device = (CDevice*)*GetNextPtr(devices, &p);
+            sbyte* name = ihe((ATL.eg*)((int)device + 4));
+            if (new string(name).Contains(text))
+            {
+                ReportControl_AddRecord(control, device, name);
+            }
+        }
+        ReportControl_Populate(control);
+    }
+
+    private static unsafe CPtrList* DeviceViewGroupDevices(CDeviceList* b, int bLocal)
+    {
+        CGroup* group = DeviceListGetGroup(b, bLocal);
+        return group != null ? *(CPtrList**)((int)group + 52) : null;
+    }
+
+    internal static unsafe void fto(CDeviceList* b)
+    {
+        DeviceViewRebuild(b, (CPtrList*)b, null);
+    }
+
+    internal static unsafe void ftp(CDeviceList* b, ATL.cf* csFilter)
+    {
+        DeviceViewRebuild(b, (CPtrList*)b, csFilter);
+    }
+
+    // Mode 4 shows the devices of the local group, mode 5 those of the global group.
+    internal static unsafe void ftq(CDeviceList* b)
+    {
+        DeviceViewRebuild(b, DeviceViewGroupDevices(b, 1), null);
+    }
+
+    internal static unsafe void ftr(CDeviceList* b)
+    {
+        DeviceViewRebuild(b, DeviceViewGroupDevices(b, 0), null);
+    }
+
+    // Refreshes the rows in place: each row's text is read again from its device.
+    internal static unsafe void gut(int view)
+    {
+        CXTPReportControl* control = DeviceViewControl(view);
+        if (control == null)
+        {
+            return;
+        }
+        for (int i = 0; i < ReportControl_GetRecordCount(control); i++)
+        {
+            ReportControl_SetRecordText(control, i, ihe((ATL.eg*)((int)ReportControl_GetRecordData(control, i) + 4)));
+        }
+        ReportControl_Populate(control);
+    }
+
+    internal static unsafe void frp(CDevice* pDevice)
+    {
+        CDeviceList* list = *(CDeviceList**)((int)pDevice + 8);
+        CXTPReportControl* control = list != null ? DeviceViewControl(*(int*)((int)list + 28)) : null;
+        int index = DeviceViewFind(control, pDevice);
+        if (index >= 0)
+        {
+            ReportControl_SetRecordText(control, index, ihe((ATL.eg*)((int)pDevice + 4)));
+            ReportControl_Populate(control);
+        }
+    }
+}

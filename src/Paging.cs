@@ -1,0 +1,496 @@
+// The call list and its call thread, modem calls, the SNPP and WCTP engines and the log file (layouts in PagingTypes.cs).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace PageMaster;
+
+internal partial class Module1
+{
+    // A call's results besides 0: PlaceCall retries the two busy ones.
+    internal const int CallLineBusy = -1073740819, CallModemsBusy = -1073740818, CallNoAnswer = -1073740817,
+        CallBad = -1073740816, CallPageLimit = -1073740815;
+
+    private static readonly Encoding s_ansi = Encoding.GetEncoding(28591);
+    private static readonly Dictionary<int, Socket> s_connections = new();
+    private static int s_lastConnection;
+
+    private static unsafe string Ansi(sbyte* p)
+    {
+        int n = 0;
+        while (p != null && p[n] != 0)
+        {
+            n++;
+        }
+        return n == 0 ? "" : new string(p, 0, n, s_ansi);
+    }
+
+    private static unsafe string Ansi(ATL.cf* s) => s == null ? "" : Ansi(ihe((ATL.eg*)s));
+
+    private static unsafe sbyte* AnsiDup(sbyte* p)
+    {
+        if (p == null)
+        {
+            return null;
+        }
+        uint n = strlen(p);
+        sbyte* copy = (sbyte*)calloc(n + 1u, 1u);
+        Buffer.MemoryCopy(p, copy, n, n);
+        return copy;
+    }
+
+    private static unsafe void* Zeroed(void* b, int size)
+    {
+        for (int i = 0; i < size; i += 4)
+        {
+            *(int*)((int)b + i) = 0;
+        }
+        return b;
+    }
+
+    internal static unsafe CallList* ConstructCallList(CallList* b) => (CallList*)Zeroed(b, sizeof(CallList));
+
+    internal static unsafe CallThread* ConstructCallThread(CallThread* b) => (CallThread*)Zeroed(b, sizeof(CallThread));
+
+    internal static unsafe CModemList* ConstructModemList(CModemList* b) => (CModemList*)Zeroed(b, sizeof(CModemList));
+
+    internal static unsafe void ModemListAdd(CModemList* b, int hModem) => igl(b, (void*)hModem);
+
+    internal static unsafe CLogFile* ConstructLogFile(CLogFile* b, sbyte* path)
+    {
+        Zeroed(b, sizeof(CLogFile));
+        *(sbyte**)((int)b + 12) = AnsiDup(path);
+        return b;
+    }
+
+    internal static unsafe CPageEngineSNPP* ConstructSnppEngine(CPageEngineSNPP* b)
+    {
+        Zeroed(b, sizeof(CPageEngineSNPP));
+        *(int*)((int)b + 36) = -1;
+        return b;
+    }
+
+    /// <summary>Points the engine at its server; the address also names the server in the log.</summary>
+    internal static unsafe void SetSnppServer(CPageEngineSNPP* b, sbyte* address, int port)
+    {
+        igz((ATL.cf*)((int)b + 344), address);
+        igz((ATL.cf*)((int)b + 352), address);
+        *(int*)((int)b + 340) = port;
+    }
+
+    internal static unsafe CPageEngineWCTP* ConstructWctpEngine(CPageEngineWCTP* b)
+    {
+        Zeroed(b, sizeof(CPageEngineWCTP));
+        *(int*)((int)b + 36) = -1;
+        return b;
+    }
+
+    internal static unsafe void SetWctpGateway(CPageEngineWCTP* b, sbyte* address, int port)
+    {
+        igz((ATL.cf*)((int)b + 56), address);
+        *(int*)((int)b + 52) = port;
+    }
+
+    // ---- The call list and its thread ----
+
+    /// <summary>Queues a copy of the message's call on the list and shows its recipient in the queue report.</summary>
+    internal static unsafe void fcy(CallList* b, MessageQueueStru* message, ATL.cf* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
+    {
+        int m = (int)message;
+        int call = (int)calloc(1u, (uint)sizeof(CallStru));
+        *(int*)call = (int)pCtrlQueue;
+        *(int*)(call + 4) = *(int*)(m + 4);
+        *(int*)(call + 8) = fFinalPart;
+        *(int*)(call + 12) = *(int*)m;
+        *(sbyte**)(call + 16) = AnsiDup(*(sbyte**)(m + 12));
+        *(sbyte**)(call + 36) = AnsiDup(*(sbyte**)(m + 8));
+        *(sbyte**)(call + 40) = AnsiDup(*(sbyte**)(m + 16));
+        *(sbyte**)(call + 44) = AnsiDup(*(int*)(m + 24) == 0 ? null : ihe(*(ATL.eg**)(m + 24)));
+        *(int*)(call + 48) = *(int*)(m + 20);
+        if (pCtrlQueue != null)
+        {
+            ReportControl_AddRecord(pCtrlQueue, (void*)call, ihe((ATL.eg*)csRecipient));
+            ReportControl_Populate(pCtrlQueue);
+        }
+        LockCallList(b);
+        igl(b, (void*)call);
+        UnlockCallList(b);
+    }
+
+    private static unsafe void FreeCall(CallStru* call)
+    {
+        CXTPReportControl* report = *(CXTPReportControl**)call;
+        for (int i = 0; report != null && i < ReportControl_GetRecordCount(report); i++)
+        {
+            if (ReportControl_GetRecordData(report, i) == call)
+            {
+                ReportControl_RemoveRecordAt(report, i);
+                ReportControl_Populate(report);
+                break;
+            }
+        }
+        foreach (int offset in new[] { 16, 36, 40, 44 })
+        {
+            free(*(void**)((int)call + offset));
+        }
+        free(call);
+    }
+
+    /// <summary>CallThread's destructor: the thread stops, and the calls still queued go.</summary>
+    internal static unsafe void fec(CallThread* b)
+    {
+        StopCallThread(b);
+        while (*(int*)((int)b + 12) != 0)
+        {
+            FreeCall((CallStru*)iku((CPtrList*)b));
+        }
+    }
+
+    /// <summary>Starts the call thread unless it runs; it is running (+76) from here on.</summary>
+    internal static unsafe void CallThreadStart(CallThread* b)
+    {
+        if (*(int*)((int)b + 76) != 0)
+        {
+            return;
+        }
+        *(int*)((int)b + 80) = 0;
+        *(int*)((int)b + 76) = 1;
+        IntPtr thread = (IntPtr)b;
+        new Thread(() => CallThreadProc((CallThread*)thread)) { IsBackground = true, Name = "CallThread" }.Start();
+    }
+
+    /// <summary>Takes the queued calls one by one until a stop is asked (+80), holding while paused (+108).</summary>
+    internal static unsafe void CallThreadProc(CallThread* b)
+    {
+        *(int*)((int)b + 76) = 1;
+        while (*(int*)((int)b + 80) == 0)
+        {
+            CallStru* call = null;
+            if (*(int*)((int)b + 108) == 0)
+            {
+                LockCallList((CallList*)b);
+                if (*(int*)((int)b + 12) != 0)
+                {
+                    call = (CallStru*)iku((CPtrList*)b);
+                }
+                UnlockCallList((CallList*)b);
+            }
+            if (call == null)
+            {
+                Sleep(100);
+            }
+            else
+            {
+                CallThreadPlace(b, call);
+            }
+        }
+        *(int*)((int)b + 76) = 0;
+    }
+
+    /// <summary>
+    /// Places one call unless its device has had its pages (+64), counts a page sent, logs the result, and queues
+    /// a failed call again while it has retries left (+84).
+    /// </summary>
+    private static unsafe void CallThreadPlace(CallThread* b, CallStru* call)
+    {
+        int* counter = null;
+        int result;
+        int limit = *(int*)((int)b + 64);
+        if (GetDeviceCounter((CallList*)b, *(CDevice**)((int)call + 4), &counter) != 0 && limit > 0 && *counter >= limit)
+        {
+            result = CallPageLimit;
+        }
+        else
+        {
+            result = PlaceCall(*(CModemList**)((int)b + 116), call);
+            if (result == 0 && counter != null)
+            {
+                *counter += 1;
+            }
+        }
+        int messages = *(int*)((int)b + 112);
+        gvx(*(int*)((int)b + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.cf*)(messages + 72), *(int*)((int)call + 8));
+        if (result != 0 && result != CallPageLimit && *(int*)((int)call + 20) < *(int*)((int)b + 84))
+        {
+            *(int*)((int)call + 20) += 1;
+            LockCallList((CallList*)b);
+            igl(b, call);
+            UnlockCallList((CallList*)b);
+            return;
+        }
+        FreeCall(call);
+    }
+
+    /// <summary>
+    /// Dials through the first free modem of the list and, connected, hands it the password, pin and text.
+    /// The call's id and tries left show at +28/+32 while it is dialled.
+    /// </summary>
+    internal static unsafe int fgd(CModemList* b, int id, int pin, int text, int password, int maxLength, int phone, int triesLeft)
+    {
+        if (b == null || *(int*)((int)b + 12) == 0)
+        {
+            return CallBad;
+        }
+        *(int*)((int)b + 28) = id;
+        *(int*)((int)b + 32) = triesLeft;
+        Modem modem = null;
+        for (__POSITION* position = GetPtrListHead((CPtrList*)b); position != null && modem == null;)
+        {
+            Modem next = Modem.FromHandle(*(int*)GetNextPtr((CPtrList*)b, &position));
+            modem = next.TakeLine() ? next : null;
+        }
+        if (modem == null)
+        {
+            return CallModemsBusy;
+        }
+        try
+        {
+            switch (modem.Dial(Ansi((sbyte*)phone)))
+            {
+                case "CONNECT": break;
+                case "BUSY": return CallLineBusy;
+                case "NO DIALTONE": return CallModemsBusy;
+                default: return CallNoAnswer;
+            }
+            if (password != 0)
+            {
+                modem.Send(Ansi((sbyte*)password));
+            }
+            modem.Send(Ansi((sbyte*)pin));
+            string page = Ansi((sbyte*)text);
+            modem.Send(maxLength > 0 && page.Length > maxLength ? page.Substring(0, maxLength) : page);
+            return 0;
+        }
+        finally
+        {
+            modem.HangUp();
+        }
+    }
+
+    // ---- Connections (a handle: a number, -1 when closed) ----
+
+    private static unsafe int Connect(ATL.cf* address, int port)
+    {
+        var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 30000, SendTimeout = 30000 };
+        try
+        {
+            socket.Connect(Ansi(address), port);
+        }
+        catch (Exception e) when (e is SocketException || e is ArgumentException)
+        {
+            socket.Close();
+            return -1;
+        }
+        lock (s_connections)
+        {
+            s_connections[++s_lastConnection] = socket;
+            return s_lastConnection;
+        }
+    }
+
+    private static Socket Connection(int handle)
+    {
+        lock (s_connections)
+        {
+            return s_connections.TryGetValue(handle, out Socket socket) ? socket : null;
+        }
+    }
+
+    private static unsafe void Disconnect(int* handle)
+    {
+        Connection(*handle)?.Close();
+        lock (s_connections)
+        {
+            s_connections.Remove(*handle);
+        }
+        *handle = -1;
+    }
+
+    private static bool Send(int handle, string text)
+    {
+        try
+        {
+            Socket socket = Connection(handle);
+            return socket != null && socket.Send(s_ansi.GetBytes(text)) > 0;
+        }
+        catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>One line from the peer, null when the connection dropped or timed out.</summary>
+    private static string ReadLine(int handle)
+    {
+        Socket socket = Connection(handle);
+        var line = new List<byte>();
+        var one = new byte[1];
+        try
+        {
+            while (socket != null && socket.Receive(one) == 1)
+            {
+                if (one[0] == '\n')
+                {
+                    return s_ansi.GetString(line.ToArray()).TrimEnd('\r');
+                }
+                line.Add(one[0]);
+            }
+        }
+        catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+        {
+        }
+        return null;
+    }
+
+    private static int ReplyCode(string reply) => reply != null && reply.Length >= 3 && int.TryParse(reply.Substring(0, 3), out int code) ? code : 0;
+
+    // ---- SNPP (RFC 1861) ----
+
+    /// <summary>Connects to the SNPP server (+344, +340) and reads its greeting; 1 when it is ready.</summary>
+    internal static unsafe int flm(CPageEngineSNPP* b)
+    {
+        int* handle = (int*)((int)b + 36);
+        Disconnect(handle);
+        *handle = Connect((ATL.cf*)((int)b + 344), *(int*)((int)b + 340));
+        if (*handle != -1 && ReplyCode(ReadLine(*handle)) / 100 == 2)
+        {
+            return 1;
+        }
+        Disconnect(handle);
+        return 0;
+    }
+
+    /// <summary>
+    /// Sends one page: 2WAY, PAGE, CALL (the caller), ACKR 1 (delivery receipt), MESS and SEND, each reply going to
+    /// the list and its code to +0. A refusal resets the transaction (RESE); a dropped connection closes the handle.
+    /// </summary>
+    internal static unsafe int fln(CPageEngineSNPP* b, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt)
+    {
+        string caller = (Ansi(from_name) + " " + Ansi(f2way != 0 && Ansi(return_address) != "" ? return_address : from_address)).Trim();
+        var commands = new List<string>();
+        if (f2way != 0)
+        {
+            commands.Add("2WAY");
+        }
+        commands.Add("PAGE " + Ansi(pin));
+        if (caller != "")
+        {
+            commands.Add("CALL " + caller);
+        }
+        if (fdelivery_receipt != 0)
+        {
+            commands.Add("ACKR 1");
+        }
+        commands.Add("MESS " + Ansi(message).Replace('\r', ' ').Replace('\n', ' '));
+        commands.Add("SEND");
+        int* handle = (int*)((int)b + 36);
+        foreach (string command in commands)
+        {
+            string reply = Send(*handle, command + "\r\n") ? ReadLine(*handle) : null;
+            if (reply == null || ReplyCode(reply) == 421)
+            {
+                Disconnect(handle);
+                return 0;
+            }
+            *(int*)b = ReplyCode(reply);
+            if (replies != null)
+            {
+                fixed (byte* text = s_ansi.GetBytes(reply + "\0"))
+                {
+                    int copy = 0;
+                    igz((ATL.cf*)&copy, (sbyte*)text);
+                    igq(replies, (ATL.cf*)&copy);
+                    ihk((ATL.cf*)&copy);
+                }
+            }
+            if (*(int*)b / 100 != 2 && *(int*)b / 100 != 9)
+            {
+                Send(*handle, "RESE\r\n");
+                ReadLine(*handle);
+                return 0;
+            }
+        }
+        return 1;
+    }
+
+    /// <summary>One WCTP connection attempt: connects to the gateway (+56, +52) and asks its version; 1 on HTTP 200.</summary>
+    internal static unsafe int fne(CPageEngineWCTP* b)
+    {
+        int* handle = (int*)((int)b + 36);
+        Disconnect(handle);
+        *handle = Connect((ATL.cf*)((int)b + 56), *(int*)((int)b + 52));
+        const string query = "<?xml version=\"1.0\"?><wctp-Operation wctpVersion=\"wctp-dtd-v1r1\"><wctp-VersionQuery inquirer=\"PageMaster\"/></wctp-Operation>";
+        string status = *handle != -1 && Send(*handle, "POST /wctp HTTP/1.1\r\nHost: " + Ansi((ATL.cf*)((int)b + 56)) + "\r\nContent-Type: text/xml\r\nContent-Length: " + query.Length + "\r\n\r\n" + query) ? ReadLine(*handle) : null;
+        *(int*)b = status != null && status.StartsWith("HTTP/") && status.Length >= 12 ? ReplyCode(status.Substring(9)) : 0;
+        if (*(int*)b == 200)
+        {
+            return 1;
+        }
+        Disconnect(handle);
+        return 0;
+    }
+
+    // ---- Engine teardowns: each closes its connection ----
+
+    internal static unsafe void fma(CPageEngineTAP* b) => Disconnect((int*)((int)b + 36));
+
+    internal static unsafe void fkd(CPageEngineSMTP* b) => Disconnect((int*)((int)b + 36));
+
+    internal static unsafe void fjd(CPageEngineSMPP* b) => Disconnect((int*)((int)b + 36));
+
+    /// <summary>The SNPP engine says QUIT to a connected server before closing.</summary>
+    internal static unsafe void fla(CPageEngineSNPP* b)
+    {
+        int* handle = (int*)((int)b + 36);
+        if (*handle != -1 && Send(*handle, "QUIT\r\n"))
+        {
+            ReadLine(*handle);
+        }
+        Disconnect(handle);
+        ihk((ATL.cf*)((int)b + 344));
+        ihk((ATL.cf*)((int)b + 352));
+    }
+
+    internal static unsafe void fmw(CPageEngineWCTP* b)
+    {
+        Disconnect((int*)((int)b + 36));
+        ihk((ATL.cf*)((int)b + 56));
+    }
+
+    // ---- The log file and the service provider ----
+
+    /// <summary>
+    /// Appends one page's result to the log file (none when b is 0): time, message id, result code, server name (the
+    /// log file's own when none is given) and the final-part flag, tab-separated, under the log file's lock.
+    /// </summary>
+    internal static unsafe void gvx(int b, uint id, int result, ATL.cf* pserver_name, int final_part)
+    {
+        if (b == 0)
+        {
+            return;
+        }
+        string server = Ansi(pserver_name);
+        gve((CLogFile*)b);
+        try
+        {
+            File.AppendAllText(Ansi(*(sbyte**)(b + 12)), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + id + "\t" + result + "\t"
+                + (server != "" ? server : Ansi((ATL.cf*)(b + 8))) + "\t" + final_part + "\r\n", s_ansi);
+        }
+        finally
+        {
+            gvf((CLogFile*)b);
+        }
+    }
+
+    internal static unsafe void gvc(CLogFile* b)
+    {
+        ihk((ATL.cf*)((int)b + 8));
+        free(*(void**)((int)b + 12));
+        *(void**)((int)b + 12) = null;
+    }
+
+    internal static unsafe void hie(CServiceProvider* b) => ihk((ATL.cf*)b);
+}

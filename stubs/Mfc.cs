@@ -1,0 +1,423 @@
+// Stand-in for MFC's window classes (32-bit layouts: the class table pointer at +0, CWnd's HWND at +32). An
+// object's class table holds its virtual functions: [0] GetMessageMap, [1] DoDataExchange, [2] OnInitDialog,
+// [3] PreTranslateMessage, [4] OnSetActive, [5] OnApply. A window attached to an object has MfcWndProc as its
+// procedure: the message goes through the class's message map and its base maps (AFX_MSGMAP: base-map
+// function at +0, entries at +4; an entry is message, code, first id, last id, signature, handler, 24 bytes),
+// else to the window's own behaviour, as MFC's AfxWndProc does. CDialog Create builds the dialog from its
+// template (src/DialogTemplates.cs) and sends WM_INITDIALOG; UpdateData runs the object's DoDataExchange with
+// the dialog's notifications locked out, as MFC does.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace PageMaster;
+
+/// <summary>BEGIN_MESSAGE_MAP ... END_MESSAGE_MAP for class T: each call adds one entry.</summary>
+internal sealed unsafe class MsgMap<T> where T : unmanaged
+{
+    private readonly List<int> e = new();
+
+    internal MsgMap<T> Add(uint msg, uint code, int sig, void* f, params int[] ids)
+    {
+        foreach (int id in ids.Length == 0 ? new[] { 0 } : ids) e.AddRange(new[] { (int)msg, (int)code, id, id, sig, (int)f });
+        return this;
+    }
+
+    internal MsgMap<T> Click(delegate*<T*, void> f, params int[] ids) => Add(273, 0, 0, f, ids);
+    internal MsgMap<T> Change(delegate*<T*, void> f, params int[] ids) => Add(273, 0x300, 0, f, ids);
+    internal MsgMap<T> SelChange(delegate*<T*, void> f, params int[] ids) => Add(273, 1, 0, f, ids);
+    internal MsgMap<T> On(uint msg, delegate*<T*, void> f) => Add(msg, 0, 0, f);
+    internal MsgMap<T> Mouse(uint msg, delegate*<T*, uint, CPoint, void> f) => Add(msg, 0, 1, f);
+
+    internal AFX_MSGMAP* End(ref int cache, delegate*<AFX_MSGMAP*> baseMap)
+    {
+        if (cache != 0) return (AFX_MSGMAP*)cache;
+        int* p = (int*)Module1.calloc((uint)(e.Count + 8), 4);
+        for (int i = 0; i < e.Count; i++) p[i + 2] = e[i];
+        p[0] = (int)baseMap;
+        p[1] = (int)(p + 2);
+        cache = (int)p;
+        return (AFX_MSGMAP*)p;
+    }
+}
+
+internal partial class Module1
+{
+    private static int s_lockout, s_wndTable, s_wndMap, s_dlgMap, s_cmdMap, s_moduleState;
+    internal static int s_focus, g_appObject;
+    private static readonly Dictionary<int, nint> s_gdi = new(), s_menuObjects = new(), s_rtc = new();
+    private static readonly Dictionary<int, int> s_selected = new();
+    private static readonly Dictionary<int, List<int>> s_imageLists = new();
+    private static readonly Dictionary<string, nint> s_wndClasses = new();
+    [ThreadStatic] private static Stack<int[]> s_current;
+
+    private sealed class DdxFail : Exception { }
+
+    internal static unsafe sbyte* Ansi(string s) => (sbyte*)Marshal.StringToHGlobalAnsi(s);
+
+    /// <summary>A class table: the virtual functions of a class; null takes the MFC base's.</summary>
+    internal static unsafe int ClassTable(void* map, void* ddx = null, void* init = null, void* pre = null, void* active = null, void* apply = null)
+    {
+        void** t = (void**)calloc(6, 4);
+        t[0] = map != null ? map : (delegate*<void*, AFX_MSGMAP*>)&WndGetMessageMap;
+        t[1] = ddx != null ? ddx : (delegate*<CWnd*, CDataExchange*, void>)&ffi;
+        t[2] = init != null ? init : (delegate*<CDialog*, int>)&iqz;
+        t[3] = pre != null ? pre : (delegate*<CDialog*, tagMSG*, int>)&iqv;
+        t[4] = active != null ? active : (delegate*<CPropertyPage*, int>)&ivm;
+        t[5] = apply != null ? apply : (delegate*<CPropertyPage*, int>)&ivn;
+        return (int)t;
+    }
+
+    private static unsafe void* Slot(void* obj, int i) => ((void**)*(int*)obj)[i];
+
+    private static unsafe int WndTable() => s_wndTable != 0 ? s_wndTable : s_wndTable = ClassTable(null);
+
+    private static unsafe AFX_MSGMAP* WndGetMessageMap(void* b) => WndMap();
+    internal static unsafe AFX_MSGMAP* WndMap() => new MsgMap<CWnd>().End(ref s_wndMap, null);
+    internal static unsafe AFX_MSGMAP* CmdTargetMap() => new MsgMap<CCmdTarget>().End(ref s_cmdMap, null);
+    internal static unsafe AFX_MSGMAP* DialogMap() => new MsgMap<CDialog>().Click(&DialogOnOK, 1).Click(&iqn, 2).End(ref s_dlgMap, &WndMap);
+
+    private static unsafe void DialogOnOK(CDialog* d) { if (irj((CWnd*)d, 1) != 0) EndDialog((CWnd*)d, 1); }
+
+    internal static unsafe void EndDialog(CWnd* d, int result) { Win w = W(*(int*)((int)d + 32)); w.Result = result; w.Visible = false; }
+
+    private static unsafe int Hwnd(void* w) => w == null ? 0 : *(int*)((int)w + 32);
+
+    /// <summary>AfxWndProc: the message goes to the object's message map, else to the window's own behaviour.</summary>
+    internal static int MfcWndProc(Win w, uint m, uint wp, int lp)
+    {
+        (s_current ??= new()).Push(new[] { w.Handle, (int)m, (int)wp, lp });
+        try { return w.Obj != 0 && OnWndMsg(w.Obj, w, m, wp, lp, out int r) ? r : DefProc(w, m, wp, lp); }
+        finally { s_current.Pop(); }
+    }
+
+    private static unsafe bool OnWndMsg(nint obj, Win w, uint m, uint wp, int lp, out int r)
+    {
+        r = 0;
+        uint code = 0, id = 0;
+        if (m == 0x110) { r = ((delegate*<void*, int>)Slot((void*)obj, 2))((void*)obj); return true; }
+        if (m == 273)
+        {
+            code = wp >> 16; id = wp & 0xFFFF;
+            if (lp != 0 && s_lockout == w.Handle) return true; // notifications are locked out during UpdateData
+            Win c = lp != 0 ? W(lp) : null;
+            if (c != null && c.Obj != 0 && Dispatch(c.Obj, 0xBC00 + 273, code, 0, wp, lp, out r)) return true; // reflected to the control
+        }
+        if (m == 78)
+        {
+            id = (uint)*(int*)(lp + 4); code = *(uint*)(lp + 8);
+            if (code == 0xFFFFFF38 || code == 0xFFFFFF36) { r = ((delegate*<void*, int>)Slot((void*)obj, code == 0xFFFFFF38 ? 4 : 5))((void*)obj) != 0 ? 0 : -1; return true; } // PSN_SETACTIVE, PSN_APPLY
+        }
+        if (Dispatch(obj, m, code, id, wp, lp, out r)) return true;
+        return m == 273 && w.Parent == 0 && g_appObject != 0 && Dispatch(g_appObject, m, code, id, wp, lp, out r); // commands go on to the application
+    }
+
+    private static unsafe bool Dispatch(nint obj, uint m, uint code, uint id, uint wp, int lp, out int r)
+    {
+        r = 0;
+        bool keyed = m == 273 || m == 78 || m == 0xBC00 + 273;
+        for (int* map = (int*)((delegate*<void*, AFX_MSGMAP*>)Slot((void*)obj, 0))((void*)obj); map != null; map = map[0] == 0 ? null : (int*)((delegate*<AFX_MSGMAP*>)map[0])())
+            for (int* e = (int*)map[1]; e[5] != 0; e += 6)
+            {
+                if (e[0] != (int)m || keyed && (e[1] != (int)code || id < (uint)e[2] || id > (uint)e[3])) continue;
+                void* f = (void*)e[5], o = (void*)obj;
+                switch (e[4])
+                {
+                    case 0: ((delegate*<void*, void>)f)(o); break;
+                    case 1: CPoint pt; ((int*)&pt)[0] = (short)lp; ((int*)&pt)[1] = lp >> 16; ((delegate*<void*, uint, CPoint, void>)f)(o, wp, pt); break;
+                    case 2: ((delegate*<void*, tagWINDOWPOS*, void>)f)(o, (tagWINDOWPOS*)lp); break;
+                    case 3: ((delegate*<void*, uint, uint, uint, void>)f)(o, wp, (uint)lp & 0xFFFF, (uint)lp >> 16); break;
+                    case 4: int res = 0; ((delegate*<void*, tagNMHDR*, int*, void>)f)(o, (tagNMHDR*)lp, &res); r = res; break;
+                    case 5: r = ((delegate*<void*, tagCREATESTRUCTA*, int>)f)(o, (tagCREATESTRUCTA*)lp); break;
+                    case 6: ((delegate*<void*, uint, int, int, void>)f)(o, wp, (short)lp, lp >> 16); break;
+                    case 7: ((delegate*<void*, CWnd*, void>)f)(o, jcm((HWND__*)wp)); break;
+                    case 8: r = ((delegate*<void*, int>)f)(o); break;
+                    case 9: ((delegate*<void*, int, void>)f)(o, (int)wp); break;
+                }
+                return true;
+            }
+        return false;
+    }
+
+    /// <summary>Gives an object its class table (the constructor's first step) when it has none.</summary>
+    internal static unsafe void SetClassTable(void* obj, int table) { if (*(int*)obj == 0) *(int*)obj = table; }
+
+    /// <summary>Attaches the object to the window: its messages go through the object's message map.</summary>
+    internal static unsafe void Attach(void* obj, int h)
+    {
+        SetClassTable(obj, WndTable());
+        *(int*)((int)obj + 32) = h;
+        Win w = W(h);
+        w.Obj = (nint)obj;
+        w.Proc = MfcWndProc;
+    }
+
+    // ---- CWnd ----
+    internal static unsafe int fdj(CWnd* w, uint m, uint wp, int lp) => SendMessageA((HWND__*)Hwnd(w), m, wp, lp);
+    internal static unsafe int fdj(CWnd* w, uint m, uint wp, void* lp) => fdj(w, m, wp, (int)lp);
+    internal static unsafe int iri(CWnd* w, int enable) => EnableWindow(Hwnd(w), enable);
+    internal static unsafe int irk(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA((HWND__*)Hwnd(w), text, caption != null ? caption : AfxGetAppName(), type);
+    internal static unsafe CWnd* irl(void* w) { int old = s_focus; s_focus = Hwnd(w); return jcm((HWND__*)old); }
+    internal static unsafe void isu(CWnd* w) => ijv(w);
+    internal static unsafe void ffi(CWnd* w, CDataExchange* pDX) { }
+
+    /// <summary>CWnd::Default: the current message goes to the window's own behaviour.</summary>
+    internal static unsafe int ijv(CWnd* w)
+    {
+        if (s_current == null || s_current.Count == 0) return 0;
+        int[] c = s_current.Peek();
+        return DefProc(W(c[0]), (uint)c[1], (uint)c[2], c[3]);
+    }
+
+    /// <summary>CWnd::FromHandle: the attached object, else a temporary CWnd kept with the window.</summary>
+    internal static unsafe CWnd* jcm(HWND__* h)
+    {
+        Win w = W((int)h);
+        if (w == null) return null;
+        if (w.Obj != 0) return (CWnd*)w.Obj;
+        if (w.TempObj == 0) { void* o = calloc(1, 84); *(int*)o = WndTable(); *(int*)((int)o + 32) = w.Handle; w.TempObj = (nint)o; }
+        return (CWnd*)w.TempObj;
+    }
+
+    internal static unsafe int ika(CWnd* w, tagCREATESTRUCTA* cs) { if (*(int*)((int)cs + 40) == 0) *(int*)((int)cs + 40) = (int)Ansi("AfxWnd"); return 1; }
+
+    /// <summary>CFrameWnd::PreCreateWindow: the frame class and a sunken client edge.</summary>
+    internal static unsafe int izt(CFrameWnd* f, tagCREATESTRUCTA* cs)
+    {
+        if (*(int*)((int)cs + 40) == 0) *(int*)((int)cs + 40) = (int)Ansi("AfxFrameOrView");
+        *(int*)((int)cs + 44) |= 0x200;
+        return 1;
+    }
+
+    internal static unsafe void ize(CFrameWnd* f, int ending) { if (ending != 0) DestroyWindowRecord(Hwnd(f)); }
+    internal static unsafe void gzg(CCommonDialog* d) => DestroyWindowRecord(Hwnd(d));
+    internal static unsafe void ifx(CCmdTarget* t) => delete(t);
+
+    // ---- CDialog, CPropertyPage ----
+    /// <summary>CDialog::Create: the dialog and its controls from the template, then WM_INITDIALOG and show.</summary>
+    internal static unsafe int fvs(CDialog* d, ushort id, CWnd* parent)
+    {
+        string t = DialogTemplate(id);
+        if (t == null) return 0;
+        int h = CreateWindowRecord("#32770", "", Hwnd(parent), 0);
+        W(h).Owner = Hwnd(parent);
+        foreach (string tok in (t + " B1 B2").Split(' '))
+        {
+            if (tok.Length == 0) continue;
+            string[] ids = tok.Substring(1).Split(',');
+            if (tok[0] == 'B' && Child(h, int.Parse(ids[0])) != null) continue;
+            for (int i = 0; i < ids.Length; i++)
+            {
+                string cls = "Edit"; int kind = 0;
+                switch (tok[0])
+                {
+                    case 'C': cls = "Button"; kind = BS_CHECK; break;
+                    case 'R': cls = "Button"; kind = BS_RADIO; break;
+                    case 'B': cls = "Button"; break;
+                    case 'L': cls = "ListBox"; break;
+                    case 'M': cls = "ComboBox"; break;
+                    case 'D': cls = "SysDateTimePick32"; break;
+                    case 'P': cls = "msctls_progress32"; break;
+                    case 'S': cls = "Static"; break;
+                    case 'X': cls = "XTPReport"; break;
+                    case 'K': cls = "XTColorPicker"; break;
+                }
+                Win c = W(CreateWindowRecord(cls, "", h, int.Parse(ids[i]), kind));
+                c.Group = i == 0;
+                c.Visible = true;
+            }
+        }
+        Attach(d, h);
+        Deliver(W(h), 0x110, 0, 0);
+        ShowWindowRecord(h, true);
+        return 1;
+    }
+
+    internal static unsafe int iqz(CDialog* d) { irj((CWnd*)d, 0); return 1; }
+    internal static unsafe void iqn(CDialog* d) => EndDialog((CWnd*)d, 2);
+
+    /// <summary>CDialog::PreTranslateMessage (IsDialogMessage): Enter is OK, Escape is Cancel.</summary>
+    internal static unsafe int iqv(CDialog* d, tagMSG* msg)
+    {
+        int* m = (int*)msg, h = (int*)((int)d + 32);
+        Win w = W(m[0]);
+        if (m[1] != 256 || w == null || w.Handle != *h && w.Parent != *h || m[2] != 13 && m[2] != 27) return 0;
+        int id = m[2] == 13 ? 1 : 2;
+        SendMessageA((HWND__*)*h, 273, (uint)id, Child(*h, id)?.Handle ?? 0);
+        return 1;
+    }
+
+    /// <summary>CWnd::UpdateData: the object's DoDataExchange, the dialog's notifications locked out.</summary>
+    internal static unsafe int irj(CWnd* w, int save)
+    {
+        int* dx = stackalloc int[3];
+        dx[0] = save; dx[1] = (int)w;
+        int old = s_lockout;
+        s_lockout = Hwnd(w);
+        try { ((delegate*<void*, CDataExchange*, void>)Slot(w, 1))(w, (CDataExchange*)dx); return 1; }
+        catch (DdxFail) { return 0; }
+        finally { s_lockout = old; }
+    }
+
+    internal static unsafe int ivm(CPropertyPage* p)
+    {
+        Win w = W(Hwnd(p));
+        if (w.Active) irj((CWnd*)p, 0);
+        w.Active = true;
+        return 1;
+    }
+
+    internal static unsafe int ivn(CPropertyPage* p) { W(Hwnd(p)).Modified = false; return 1; }
+    internal static unsafe void ivu(CPropertyPage* p, int changed) => W(Hwnd(p)).Modified = changed != 0;
+
+    // ---- DDX ----
+    private static unsafe Win Ctl(CDataExchange* pDX, int id)
+    {
+        ((int*)pDX)[2] = id;
+        return Child(Hwnd((void*)((int*)pDX)[1]), id) ?? throw new InvalidOperationException("The dialog has no control " + id + ".");
+    }
+
+    private static unsafe bool Saving(CDataExchange* pDX) => *(int*)pDX != 0;
+
+    private static unsafe string GetText(Win c) { sbyte* b = stackalloc sbyte[1024]; Deliver(c, 13, 1024, (int)b); return Str(b); }
+
+    private static unsafe void SetText(Win c, string s) { if (GetText(c) == s) return; sbyte* a = Ansi(s); Deliver(c, 12, 0, (int)a); Marshal.FreeHGlobal((IntPtr)a); }
+
+    private static unsafe void Fail(Win c, string text) { sbyte* a = Ansi(text); MessageBoxA((HWND__*)c.Handle, a, AfxGetAppName(), 0x30); Marshal.FreeHGlobal((IntPtr)a); throw new DdxFail(); }
+
+    internal static unsafe void DDX_Control(CDataExchange* pDX, int id, CWnd* control) { if (Hwnd(control) == 0) Attach(control, Ctl(pDX, id).Handle); }
+
+    internal static unsafe void DDX_Text(CDataExchange* pDX, int id, ATL.cf* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (!Saving(pDX)) { SetText(c, Str(ihe((ATL.eg*)value))); return; }
+        sbyte* a = Ansi(GetText(c)); igz(value, a); Marshal.FreeHGlobal((IntPtr)a);
+    }
+
+    internal static unsafe void DDX_Text(CDataExchange* pDX, int id, int* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (!Saving(pDX)) SetText(c, (*value).ToString());
+        else if (!int.TryParse(GetText(c).Trim(), out *value)) Fail(c, "Please enter an integer.");
+    }
+
+    /// <summary>DDX_Text for an unsigned number.</summary>
+    internal static unsafe void jed(CDataExchange* pDX, int id, int* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (!Saving(pDX)) SetText(c, ((uint)*value).ToString());
+        else if (uint.TryParse(GetText(c).Trim(), out uint u)) *value = (int)u;
+        else Fail(c, "Please enter a positive integer.");
+    }
+
+    internal static unsafe void DDX_Check(CDataExchange* pDX, int id, int* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (Saving(pDX)) { *value = Deliver(c, 0xF0, 0, 0); return; }
+        if (*value < 0 || *value > 2) *value = 0;
+        Deliver(c, 0xF1, (uint)*value, 0);
+    }
+
+    /// <summary>The index of the checked button of the group that starts at id; -1 when none is.</summary>
+    internal static unsafe void DDX_Radio(CDataExchange* pDX, int id, int* value)
+    {
+        List<Win> g = RadioGroup(Ctl(pDX, id));
+        if (Saving(pDX)) *value = g.FindIndex(r => Deliver(r, 0xF0, 0, 0) != 0);
+        else for (int i = 0; i < g.Count; i++) Deliver(g[i], 0xF1, i == *value ? 1u : 0u, 0);
+    }
+
+    internal static unsafe void DDX_CBIndex(CDataExchange* pDX, int id, int* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (Saving(pDX)) *value = Deliver(c, 0x147, 0, 0);
+        else Deliver(c, 0x14E, (uint)*value, 0);
+    }
+
+    internal static unsafe void DDX_CBString(CDataExchange* pDX, int id, ATL.cf* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (Saving(pDX)) { DDX_Text(pDX, id, value); return; }
+        sbyte* s = ihe((ATL.eg*)value);
+        if (*s == 0 || Deliver(c, 0x14D, uint.MaxValue, (int)s) < 0) Deliver(c, 12, 0, (int)s);
+    }
+
+    internal static unsafe void DDX_DateTimeCtrl(CDataExchange* pDX, int id, ATL.CTime* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (Saving(pDX)) *(long*)value = c.Time; else c.Time = *(long*)value;
+    }
+
+    internal static unsafe void DDX_XTColorPicker(CDataExchange* pDX, int id, uint* value)
+    {
+        Win c = Ctl(pDX, id);
+        if (Saving(pDX)) *value = c.Color; else c.Color = *value;
+    }
+
+    // ---- menus, GDI objects, image lists ----
+    private static unsafe void* HandleObject(Dictionary<int, nint> map, int h)
+    {
+        if (h == 0) return null;
+        lock (map) { if (!map.TryGetValue(h, out nint o)) { o = (nint)calloc(1, 8); *(int*)(o + 4) = h; map[h] = o; } return (void*)o; }
+    }
+
+    internal static unsafe CMenu* iwn(int menu) => (CMenu*)HandleObject(s_menuObjects, menu);
+    internal static unsafe int iwo(CMenu* m, int menu) { if (menu == 0) return 0; *(int*)((int)m + 4) = menu; return 1; }
+    internal static unsafe CGdiObject* ikg(void* h) => (CGdiObject*)HandleObject(s_gdi, (int)h);
+    internal static unsafe int iki(CGdiObject* o, void* h) { if (h == null) return 0; *(int*)((int)o + 4) = (int)h; return 1; }
+
+    /// <summary>CDC::SelectObject: the object that the device context held before.</summary>
+    internal static unsafe CGdiObject* ikh(int hdc, void* h)
+    {
+        lock (s_selected) { s_selected.TryGetValue(hdc, out int old); s_selected[hdc] = (int)h; return ikg((void*)old); }
+    }
+
+    internal static unsafe int AfxImageList_ReplaceIcon(int list, int index, HICON__* icon)
+    {
+        lock (s_imageLists)
+        {
+            if (!s_imageLists.TryGetValue(list, out var l)) s_imageLists[list] = l = new();
+            if (index == -1) { l.Add((int)icon); return l.Count - 1; }
+            if (index < 0 || index >= l.Count) return -1;
+            l[index] = (int)icon;
+            return index;
+        }
+    }
+
+    // ---- module state, resources, window classes, runtime classes ----
+    internal static unsafe byte* AfxGetModuleState()
+    {
+        if (s_moduleState == 0) { int* s = (int*)calloc(16, 4); s[2] = 0x400000; s[4] = (int)Ansi("PageMaster"); s_moduleState = (int)s; }
+        return (byte*)s_moduleState;
+    }
+
+    internal static unsafe HINSTANCE__* AfxFindResourceHandle(ushort id, int type) => *(HINSTANCE__**)(AfxGetModuleState() + 8);
+
+    /// <summary>Registers (once) and names a window class as MFC does: Afx:instance:style:cursor:brush:icon.</summary>
+    internal static unsafe int AfxRegisterWndClass(uint style, int cursor, int brush, int icon)
+    {
+        string name = string.Format("Afx:{0:x8}:{1:x}:{2:x8}:{3:x8}:{4:x8}", (int)AfxFindResourceHandle(0, 0), style, cursor, brush, icon);
+        lock (s_wndClasses) { if (!s_wndClasses.TryGetValue(name, out nint p)) s_wndClasses[name] = p = (nint)Ansi(name); return (int)p; }
+    }
+
+    internal static unsafe int AfxRegisterWndClass(uint style, int cursor, int brush, void* icon) => AfxRegisterWndClass(style, cursor, brush, (int)icon);
+
+    /// <summary>A CRuntimeClass: name +0, object size +4, schema +8, base class +16.</summary>
+    internal static unsafe CRuntimeClass* RuntimeClass(int key, string name, int size, CRuntimeClass* baseClass)
+    {
+        lock (s_rtc)
+        {
+            if (s_rtc.TryGetValue(key, out nint c)) return (CRuntimeClass*)c;
+            int* p = (int*)calloc(6, 4);
+            p[0] = (int)Ansi(name); p[1] = size; p[2] = 0xFFFF; p[4] = (int)baseClass;
+            s_rtc[key] = (nint)p;
+            return (CRuntimeClass*)p;
+        }
+    }
+
+    internal static unsafe CRuntimeClass* ill() => RuntimeClass(1, "CCmdTarget", 32, null);
+    private static unsafe CRuntimeClass* WndClass() => RuntimeClass(2, "CWnd", 84, ill());
+    internal static unsafe CRuntimeClass* irh() => RuntimeClass(3, "CDialog", 116, WndClass());
+    internal static unsafe CRuntimeClass* ivy() => RuntimeClass(4, "CPropertyPage", 136, irh());
+    internal static unsafe CRuntimeClass* ivg() => RuntimeClass(5, "CPropertySheet", 116, WndClass());
+    internal static unsafe CRuntimeClass* jau() => RuntimeClass(6, "CFrameWnd", 240, WndClass());
+}

@@ -1,0 +1,131 @@
+// Stand-in for MFC's CPtrList, CStringList and CWordArray in their 32-bit layouts: a list has its head
+// at +4, tail at +8 and count at +12; a node (12 bytes, one heap block each) has next at 0, prev at +4
+// and its data (a pointer, or a CString) at +8. A word array has its data at +4, size at +8 and
+// capacity at +12. Zero-filled memory is an empty list or array.
+namespace PageMaster;
+
+internal partial class Module1
+{
+    private static unsafe __POSITION* ListAddTail(void* b, void* data)
+    {
+        int* node = (int*)@new(12u);
+        int tail = *(int*)((nint)b + 8);
+        node[1] = tail;
+        node[2] = (int)data;
+        if (tail != 0)
+        {
+            *(int*)tail = (int)node;
+        }
+        else
+        {
+            *(int*)((nint)b + 4) = (int)node;
+        }
+        *(int*)((nint)b + 8) = (int)node;
+        *(int*)((nint)b + 12) += 1;
+        return (__POSITION*)node;
+    }
+
+    /// <summary>CPtrList::AddTail.</summary>
+    internal static unsafe __POSITION* igl(void* b, void* newElement) => ListAddTail(b, newElement);
+
+    /// <summary>CStringList::AddTail: the node holds its own copy of the string.</summary>
+    internal static unsafe __POSITION* igq(void* b, ATL.cf* newElement)
+    {
+        __POSITION* position = ListAddTail(b, null);
+        igz((ATL.cf*)((nint)position + 8), newElement);
+        return position;
+    }
+
+    /// <summary>CPtrList::Find: the first node after startAfter (or from the head) holding the value.</summary>
+    internal static unsafe __POSITION* igd(CPtrList* b, void* searchValue, int startAfter)
+    {
+        int node = startAfter == 0 ? *(int*)((nint)b + 4) : *(int*)startAfter;
+        while (node != 0 && *(void**)(node + 8) != searchValue)
+        {
+            node = *(int*)node;
+        }
+        return (__POSITION*)node;
+    }
+
+    /// <summary>CStringList::Find: compares the text.</summary>
+    internal static unsafe __POSITION* ipu(void* b, sbyte* searchValue, int startAfter)
+    {
+        int node = startAfter == 0 ? *(int*)((nint)b + 4) : *(int*)startAfter;
+        while (node != 0 && igt((ATL.cf*)(node + 8), searchValue) != 0)
+        {
+            node = *(int*)node;
+        }
+        return (__POSITION*)node;
+    }
+
+    /// <summary>CPtrList::RemoveAt: unlinks the node and frees it.</summary>
+    internal static unsafe void igc(CPtrList* b, __POSITION* position)
+    {
+        int* node = (int*)position;
+        if (node == null)
+        {
+            AfxThrowInvalidArgExceptionManaged();
+        }
+        if (node[1] != 0)
+        {
+            *(int*)node[1] = node[0];
+        }
+        else
+        {
+            *(int*)((nint)b + 4) = node[0];
+        }
+        if (node[0] != 0)
+        {
+            *(int*)(node[0] + 4) = node[1];
+        }
+        else
+        {
+            *(int*)((nint)b + 8) = node[1];
+        }
+        *(int*)((nint)b + 12) -= 1;
+        delete(node);
+    }
+
+    /// <summary>CPtrList::RemoveHead: an empty list throws.</summary>
+    internal static unsafe void* iku(CPtrList* b)
+    {
+        __POSITION* head = *(__POSITION**)((nint)b + 4);
+        if (head == null)
+        {
+            AfxThrowInvalidArgExceptionManaged();
+        }
+        void* data = *(void**)((nint)head + 8);
+        igc(b, head);
+        return data;
+    }
+
+    /// <summary>CWordArray::SetAtGrow: a negative index throws; the elements it adds before the index are 0.</summary>
+    internal static unsafe void ipw(CWordArray* b, int index, ushort newElement)
+    {
+        if (index < 0)
+        {
+            AfxThrowInvalidArgExceptionManaged();
+        }
+        int size = *(int*)((nint)b + 8);
+        if (index >= size)
+        {
+            if (index >= *(int*)((nint)b + 12))
+            {
+                int capacity = index + 1 + size / 2;
+                void* data = _recalloc(*(void**)((nint)b + 4), (uint)capacity, 2u);
+                if (data == null)
+                {
+                    AfxThrowMemoryException();
+                }
+                *(void**)((nint)b + 4) = data;
+                *(int*)((nint)b + 12) = capacity;
+            }
+            for (int i = size; i < index; i++)
+            {
+                (*(ushort**)((nint)b + 4))[i] = 0;
+            }
+            *(int*)((nint)b + 8) = index + 1;
+        }
+        (*(ushort**)((nint)b + 4))[index] = newElement;
+    }
+}

@@ -1,0 +1,263 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace PageMaster.Tests;
+
+public unsafe class DeviceGroupMessageTests
+{
+    private static byte[] Ansi(string latin1) => latin1.Select(c => (byte)c).Concat(new byte[] { 0 }).ToArray();
+
+    private static void Set(void* cs, string latin1)
+    {
+        fixed (byte* p = Ansi(latin1))
+        {
+            Module1.igz((ATL.cf*)cs, (sbyte*)p);
+        }
+    }
+
+    private static string Text(void* cs) => new string(Module1.ihe((ATL.eg*)cs), 0, (int)Module1.strlen(Module1.ihe((ATL.eg*)cs)), System.Text.Encoding.GetEncoding(28591));
+
+    // A queued message: +24 points at its text, +28 at the keypad text (CStrings).
+    private static MessageQueueStru* NewQueued()
+    {
+        MessageQueueStru* m = (MessageQueueStru*)Module1.@new(32u);
+        *(void**)((int)m + 24) = Module1.@new(4u);
+        *(void**)((int)m + 28) = Module1.@new(4u);
+        return m;
+    }
+
+    private static string Queued(MessageQueueStru* m, int offset) => Text(*(void**)((int)m + offset));
+
+    private static void FreeQueued(MessageQueueStru* m)
+    {
+        Module1.fcz(*(ATL.cf**)((int)m + 24), 1u);
+        Module1.fcz(*(ATL.cf**)((int)m + 28), 1u);
+        Module1.delete(m);
+    }
+
+    private static int Count(void* owner, int offset) => Module1.GetPtrListCount(*(CPtrList**)((int)owner + offset));
+
+    // A device list with its view (report control, local group, global group).
+    private sealed class Devices : IDisposable
+    {
+        internal readonly CDeviceList* List;
+        internal readonly CXTPReportControl* Control = (CXTPReportControl*)Module1.@new(84u);
+        internal readonly CGroup* Local = Module1.GroupCreate((CGroup*)Module1.@new(60u));
+        internal readonly CGroup* Global = Module1.GroupCreate((CGroup*)Module1.@new(60u));
+        private readonly int* view = (int*)Module1.@new(12u);
+
+        internal Devices()
+        {
+            view[0] = (int)Control;
+            view[1] = (int)Local;
+            view[2] = (int)Global;
+            List = Module1.DeviceListCreate((CDeviceList*)Module1.@new(64u), (int)view);
+            Module1.ReportControl_ResetContent(Control);
+            Module1.ReportControl_Populate(Control);
+        }
+
+        internal CDevice* Add(string name)
+        {
+            CDevice* device = Module1.DeviceCreate((CDevice*)Module1.@new(324u), List);
+            Set((byte*)device + 4, name);
+            Module1.igl(List, device);
+            return device;
+        }
+
+        internal string Rows => string.Join(" ", Module1.ReportControl_Get(Control).Rows.Select(r => r.Value));
+
+        internal int Flag
+        {
+            get => *(int*)((int)List + 36);
+            set => *(int*)((int)List + 36) = value;
+        }
+
+        public void Dispose()
+        {
+            Module1.DeviceListRemoveAll(List);
+            Module1.GroupDelete(Local, 1u);
+            Module1.GroupDelete(Global, 1u);
+            Module1.ihk((ATL.cf*)((int)List + 52));
+            Module1.delete(List);
+            Module1.delete(view);
+            Module1.delete(Control);
+        }
+    }
+
+    [Fact]
+    public void Job6_DevicesJoinGroupsShowInTheViewAndLeaveWithTheList()
+    {
+        using var f = new Devices();
+        CDevice* alpha = f.Add("alpha");
+        f.Add("beta");
+        Module1.DeviceListAddDeviceToGroup(f.List, alpha, f.Local);
+        Module1.DeviceListOnChanged(f.List);
+        Assert.Equal("alpha beta", f.Rows);
+        Assert.Equal(1, Module1.gtk(f.Local, alpha));
+
+        Module1.DeviceListRemoveAll(f.List);
+        Assert.Equal((0, 0, ""), (Module1.GetPtrListCount((CPtrList*)f.List), Count(f.Local, 52), f.Rows));
+    }
+
+    [Fact]
+    public void AddingTwiceChangesNothingAndRemovingSetsTheFlagOnlyOnAChange()
+    {
+        using var f = new Devices();
+        CDevice* d = f.Add("alpha");
+        int* changed = (int*)((int)d + 320);
+        Module1.DeviceListAddDeviceToGroup(f.List, d, f.Local);
+        *changed = 0;
+        Module1.DeviceListAddDeviceToGroup(f.List, d, f.Local);
+        Assert.Equal((1, 1, 0), (Count(d, 276), Count(f.Local, 52), *changed));
+
+        Module1.DeviceListRemoveDeviceFromGroup(f.List, d, f.Local);
+        Assert.Equal((0, 0, 1), (Count(d, 276), Count(f.Local, 52), *changed));
+        *changed = 0;
+        Module1.DeviceListRemoveDeviceFromGroup(f.List, d, f.Local);
+        Assert.Equal(0, *changed);
+    }
+
+    // The view shows alpha, beta and gamma; then alpha becomes "alef", beta "bet", and delta joins the list.
+    // Alpha is in the local group, beta in the global one; the filter is "l".
+    [Theory]
+    [InlineData(false, 0, 1, "alef bet gamma delta", 0)]
+    [InlineData(false, 1, 1, "alef delta", 0)]
+    [InlineData(false, 2, 1, "alef bet gamma", 1)]
+    [InlineData(false, 3, 0, "alef bet gamma", 0)]
+    [InlineData(false, 4, 0, "alef", 0)]
+    [InlineData(false, 4, 1, "alef bet gamma", 1)]
+    [InlineData(false, 5, 0, "bet", 0)]
+    [InlineData(false, 5, 1, "alef bet gamma", 0)]
+    [InlineData(true, 1, 1, "alef delta", 0)]
+    [InlineData(true, 5, 1, "alef beta gamma", 0)]
+    public void EachModeRebuildsOrRefreshesTheView(bool oneDevice, int mode, int flag, string rows, int flagAfter)
+    {
+        using var f = new Devices();
+        CDevice* alpha = f.Add("alpha");
+        CDevice* beta = f.Add("beta");
+        f.Add("gamma");
+        Module1.DeviceListAddDeviceToGroup(f.List, alpha, f.Local);
+        Module1.DeviceListAddDeviceToGroup(f.List, beta, f.Global);
+        Module1.DeviceListOnChanged(f.List);
+        f.Add("delta");
+        Set((byte*)alpha + 4, "alef");
+        Set((byte*)beta + 4, "bet");
+        Set((byte*)f.List + 52, "l");
+        *(int*)((int)f.List + 44) = mode;
+        f.Flag = flag;
+
+        if (oneDevice)
+        {
+            Module1.DeviceListOnDeviceChanged(f.List, alpha);
+        }
+        else
+        {
+            Module1.DeviceListOnChanged(f.List);
+        }
+        Assert.Equal((rows, flagAfter), (f.Rows, f.Flag));
+    }
+
+    [Fact]
+    public void RemovingAGroupLeavesNoDeviceOrGroupHoldingIt()
+    {
+        using var f = new Devices();
+        CGroupList* groups = (CGroupList*)Module1.@new(64u);
+        CGroup* outer = Module1.GroupCreate((CGroup*)Module1.@new(60u));
+        CGroup* inner = Module1.GroupCreate((CGroup*)Module1.@new(60u));
+        Module1.igl(groups, outer);
+        Module1.igl(groups, inner);
+        Module1.igl(*(void**)((int)outer + 56), inner);
+        CDevice* e = f.Add("beta");
+        Module1.DeviceListAddDeviceToGroup(f.List, e, inner);
+        Module1.DeviceListAddDeviceToGroup(f.List, e, outer);
+
+        Module1.gum(groups, inner);
+        Assert.Equal((0, 1), (Module1.gtk(outer, inner), Count(e, 276)));
+        Module1.gun(groups);
+        Assert.Equal((0, 0), (Module1.GetPtrListCount((CPtrList*)groups), Count(e, 276)));
+        Module1.delete(groups);
+    }
+
+    [Fact]
+    public void Job7_MessageTextIsPreparedForPagers()
+    {
+        MessageQueueStru* m = NewQueued();
+        fixed (byte* p = Ansi("Caf\u00e9 \u00c7a #1\u0010*2\r"))
+        {
+            Module1.hba(null, m, (sbyte*)p);
+        }
+        Module1.haz(null, m);
+        Module1.hbb(null, m);
+        Assert.Equal(("Cafe Ca #1*2\r", "#1*2"), (Queued(m, 24), Queued(m, 28)));
+        FreeQueued(m);
+    }
+
+    [Theory]
+    [InlineData("hba", "a\t\r\u000e\u001f \u007f\u00ff", "a\t\r \u007f\u00ff")]
+    [InlineData("haz", "\u00e0\u00e1\u00e2\u00e3\u00e4\u00e5\u00e7\u00e8\u00e9\u00ea\u00eb\u00ec\u00ed\u00ee\u00ef\u00f1\u00f2\u00f3\u00f4\u00f5\u00f6\u00f9\u00fa\u00fb\u00fc\u00fd\u00ff", "aaaaaaceeeeiiiinooooouuuuyy")]
+    [InlineData("haz", "\u00c0\u00c1\u00c2\u00c3\u00c4\u00c5\u00c6\u00c7\u00c8\u00c9\u00ca\u00cb\u00cc\u00cd\u00ce\u00cf\u00d0\u00d1\u00d2\u00d3\u00d4\u00d5\u00d6\u00d9\u00da\u00db\u00dc\u00dd", "AAAAAAACEEEEIIIIDNOOOOOUUUUY")]
+    [InlineData("hbb", "/0 9:*#+", "09*#")]
+    public void EachTextStepKeepsOnlyWhatPagersTake(string step, string input, string output)
+    {
+        MessageQueueStru* m = NewQueued();
+        fixed (byte* p = Ansi(input))
+        {
+            if (step == "hba")
+            {
+                Module1.hba(null, m, (sbyte*)p);
+            }
+            else
+            {
+                Module1.igz(*(ATL.cf**)((int)m + 24), (sbyte*)p);
+            }
+        }
+        if (step == "haz")
+        {
+            Module1.haz(null, m);
+        }
+        if (step == "hbb")
+        {
+            Module1.hbb(null, m);
+        }
+        Assert.Equal(output, Queued(m, step == "hbb" ? 28 : 24));
+        FreeQueued(m);
+    }
+
+    [Fact]
+    public void ListsDeleteOnlyTheirOwnEntriesAndRememberTheLowestFreedId()
+    {
+        CPDMList* pdm = (CPDMList*)Module1.@new(64u);
+        CMessage* inList = (CMessage*)Module1.@new(128u);
+        CMessage* outside = (CMessage*)Module1.@new(128u);
+        Set((byte*)inList + 104, "hello");
+        Module1.igl(pdm, inList);
+        Module1.hen(pdm, outside);
+        Assert.Equal(1, Module1.GetPtrListCount((CPtrList*)pdm));
+        Module1.hen(pdm, inList);
+        Assert.Equal(0, Module1.GetPtrListCount((CPtrList*)pdm));
+        Module1.igl(pdm, outside);
+        Module1.igl(pdm, Module1.@new(128u));
+        Module1.hem(pdm);
+        Assert.Equal(0, Module1.GetPtrListCount((CPtrList*)pdm));
+        Module1.delete(pdm);
+
+        CPMEXServiceList* services = (CPMEXServiceList*)Module1.@new(64u);
+        *(int*)((int)services + 32) = 5;
+        foreach ((int id, int lowest) in new[] { (7, 5), (3, 3), (0, 3) })
+        {
+            ServicelistStru* entry = (ServicelistStru*)Module1.malloc(40u);
+            entry->service_id = id;
+            for (int offset = 8; offset <= 36; offset += 4)
+            {
+                ATL.cf* cs = (ATL.cf*)Module1.@new(4u);
+                Set(cs, "x");
+                *(ATL.cf**)((int)entry + offset) = cs;
+            }
+            Module1.igl(services, entry);
+            Module1.het(services, entry);
+            Assert.Equal((0, lowest), (Module1.GetPtrListCount((CPtrList*)services), *(int*)((int)services + 32)));
+        }
+        Module1.delete(services);
+    }
+}

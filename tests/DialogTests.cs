@@ -1,0 +1,430 @@
+using System.Linq;
+using Xunit;
+using static PageMaster.Module1;
+
+namespace PageMaster.Tests;
+
+// Dialogs (job 10) and controls (job 11): each dialog is made by its constructor, created through
+// DialogCreate with its template, and driven by the messages that a user's actions send.
+public unsafe class DialogTests
+{
+    static void* Open(string cls, params (int off, int value)[] fields)
+    {
+        void* d = NewObject(cls);
+        foreach (var f in fields) *(int*)((int)d + f.off) = f.value;
+        Assert.Equal(1, DialogCreate((CDialog*)d, IddOf(cls), null));
+        return d;
+    }
+    static int H(void* d) => *(int*)((int)d + 32);
+    static Win C(void* d, int id) => Child(H(d), id);
+    static void Click(void* d, int id) => SendMessageA((HWND__*)C(d, id).Handle, 0xF5, 0, 0);
+    static void Type(void* d, int id, string s) => SendMessageA((HWND__*)C(d, id).Handle, 12, 0, (int)Ansi(s));
+    static string S(void* d, int off) => Str(ihe((ATL.eg*)((int)d + off)));
+    static void SetS(void* d, int off, string s) => igz((ATL.cf*)((int)d + off), Ansi(s));
+    static bool On(void* d, int id) => C(d, id).Enabled;
+    static int Notify(void* d, int id, int code)
+    {
+        int* hdr = stackalloc int[6];
+        hdr[0] = H(d); hdr[1] = id; hdr[2] = code;
+        return SendMessageA((HWND__*)H(d), 78, (uint)id, (int)hdr);
+    }
+
+    [Fact]
+    public void DataExchangeOnlyDialogsLoadAndSaveTheirFields()
+    {
+        var cases = new (string cls, int id, int off)[] { ("CallComplete", 1038, 116), ("DeactivateViaPhone", 1028, 116), ("DTMFProps", 1107, 124),
+            ("ProductActivation", 1053, 116), ("ProductEvaluation", 1053, 116), ("ProductLicensing", 1053, 116), ("SMPPProps", 1012, 136),
+            ("SMTPProps", 1005, 116), ("ValidatePassword", 1028, 116), ("WCTPProps", 1010, 136), ("GroupProperties", 1001, 128) };
+        foreach (var (cls, id, off) in cases)
+        {
+            void* d = NewObject(cls);
+            SetS(d, off, "in " + cls);
+            Assert.Equal(1, DialogCreate((CDialog*)d, IddOf(cls), null));
+            Assert.Equal("in " + cls, C(d, id).Text);
+            Type(d, id, "out");
+            Assert.Equal(1, irj((CWnd*)d, 1));
+            Assert.Equal("out", S(d, off));
+        }
+        foreach (string cls in new[] { "AboutBox", "CCProperties", "FieldChooser", "GroupMembership", "MessageRecipients", "ViewScheduledMessages", "Preferences" })
+            Assert.True(W(H(Open(cls))).Visible);
+
+        void* smtp = Open("SMTPProps", (120, 25));
+        Assert.Equal("25", C(smtp, 1029).Text);
+        Type(smtp, 1029, "-3");
+        Assert.Equal(0, irj((CWnd*)smtp, 1)); // an unsigned number refuses a sign
+        Assert.Equal(25, *(int*)((int)smtp + 120));
+
+        void* lic = Open("ProductLicensing", (124, 1));
+        Assert.Equal(new[] { 0, 1 }, new[] { C(lic, 1096).Check, C(lic, 1097).Check });
+        Click(lic, 1096);
+        irj((CWnd*)lic, 1);
+        Assert.Equal(0, *(int*)((int)lic + 124));
+
+        void* group = Open("GroupProperties", (2660, 0xFF00), (2664, 1));
+        Assert.Equal(0xFF00u, C(group, 1101).Color);
+        Assert.Equal(1, C(group, 1033).Check);
+    }
+
+    [Theory]
+    [InlineData("ActivateViaInternet")]
+    [InlineData("DeactivateViaInternet")]
+    public void ProxyChecksEnableTheProxyFields(string cls)
+    {
+        void* d = Open(cls, (300, 1));
+        Assert.False(On(d, 1037) || On(d, 1038) || On(d, 1034) || On(d, 1039) || On(d, 1093));
+        Click(d, 1033);
+        Assert.True(On(d, 1037) && On(d, 1038) && On(d, 1034) && On(d, 1039) && On(d, 1093));
+        Click(d, 1034);
+        Assert.True(On(d, 1037) && !On(d, 1039) && !On(d, 1093));
+        Click(d, 1033);
+        Assert.False(On(d, 1037) || On(d, 1034));
+    }
+
+    [Fact]
+    public void ActivateViaPhoneAndAddServerInitialise()
+    {
+        void* p = Open("ActivateViaPhone", (120, -1), (140, 7));
+        Assert.Equal(0, *(int*)((int)p + 140));
+        Assert.Equal(1, C(p, 1094).Check);
+        void* a = NewObject("AddServer");
+        DialogCreate((CDialog*)a, IddOf("AddServer"), null);
+        Assert.Equal(C(a, 1028).Handle, s_focus);
+    }
+
+    [Fact]
+    public void ConnectionProgressCancelsOrSignalsAndStaysHidden()
+    {
+        void* hidden = Open("ConnectionProgress");
+        Assert.False(W(H(hidden)).Visible);
+        void* d = Open("ConnectionProgress", (220, 1), (124, 1), (316, 0x7731));
+        Assert.True(W(H(d)).Visible);
+        Click(d, 2);
+        Assert.True(EventIsSet(0x7731));
+        Assert.Equal(0, W(H(d)).Result);
+        SendMessageA((HWND__*)H(d), 273, 1, 0); // Enter does not close it
+        Assert.Equal(0, W(H(d)).Result);
+        *(int*)((int)d + 124) = 0;
+        Click(d, 2);
+        Assert.Equal(2, W(H(d)).Result);
+        Assert.False(W(H(d)).Visible);
+    }
+
+    [Fact]
+    public void DevicePropertiesRadiosListCopyAndIcons()
+    {
+        void* d = Open("DeviceProperties");
+        Click(d, 1018);
+        Assert.True(On(d, 1019));
+        Click(d, 1017);
+        Assert.False(On(d, 1019));
+        SendMessageA((HWND__*)C(d, 1153).Handle, 0x180, 0, (int)Ansi("row"));
+        UserSelect(C(d, 1153).Handle, 0);
+        Assert.True(On(d, 1030));
+        UserSelect(C(d, 1153).Handle, -1);
+        Assert.False(On(d, 1030));
+        Type(d, 1020, "555");
+        Assert.Equal(new[] { "555", "555", "555", "555" }, new[] { 1021, 1022, 1031, 1033 }.Select(i => C(d, i).Text));
+        Click(d, 1000);
+        Type(d, 1020, "666");
+        Assert.Equal("555", C(d, 1021).Text);
+        HICON__* i1 = LoadIconA(null, 1), i2 = LoadIconA(null, 2);
+        *(HICON__**)((int)d + 1088) = i1; *(HICON__**)((int)d + 1092) = i2;
+        DestroyWindowRecord(H(d));
+        Assert.Equal(0, DestroyIconManaged(i1) + DestroyIconManaged(i2));
+    }
+
+    [Fact]
+    public void MessagePromptLoadsThePickedMessage()
+    {
+        byte* picked = (byte*)calloc(1, 128), current = (byte*)calloc(1, 128);
+        igz((ATL.cf*)(picked + 104), Ansi("hello"));
+        igz((ATL.cf*)(picked + 116), Ansi("subject"));
+        *(int*)(picked + 84) = 1; *(int*)(picked + 100) = 1;
+        void* d = NewObject("MessagePrompt");
+        *(byte**)((int)d + 208) = current;
+        DialogCreate((CDialog*)d, IddOf("MessagePrompt"), null);
+        int combo = C(d, 1026).Handle;
+        ComboBox_SetItemData((CComboBox*)((int)d + 388), ComboBox_AddString((CComboBox*)((int)d + 388), Ansi("first")), (uint)picked);
+        UserSelect(combo, 0);
+        Assert.Equal("subject", C(d, 1038).Text);
+        Assert.Equal("hello", C(d, 1037).Text);
+        Assert.Equal(1, C(d, 1033).Check);
+        Assert.Equal("hello", Str(ihe((ATL.eg*)(current + 104))));
+        Assert.Equal("5", C(d, 1040).Text);
+        Assert.True(On(d, 1) && On(d, 1038) && !On(d, 1088) && On(d, 5));
+        Type(d, 1037, "hey");
+        Assert.Equal("hey", Str(ihe((ATL.eg*)(current + 104))));
+        Assert.Equal("3", C(d, 1040).Text);
+    }
+
+    [Fact]
+    public void PasswordEnablesOkOnlyWhileTheTextsMatch()
+    {
+        void* d = NewObject("Password");
+        SetS(d, 296, "secret");
+        DialogCreate((CDialog*)d, IddOf("Password"), null);
+        Type(d, 1028, "secr");
+        Assert.False(On(d, 1));
+        Type(d, 1028, "secret");
+        Assert.True(On(d, 1));
+    }
+
+    [Fact]
+    public void PreDefinedMessagesRenamesTheSelectedRowAndKeepsItSelected()
+    {
+        byte* m = (byte*)calloc(1, 128);
+        void* d = Open("PreDefinedMessages");
+        var list = (CListBox*)((int)d + 120);
+        foreach (string s in new[] { "a", "b", "c" }) ListBox_AddString(list, Ansi(s));
+        ListBox_SetItemData(list, 0, (uint)m);
+        ListBox_SetCurSel(list, 0);
+        *(byte**)((int)d + 380) = m;
+        Type(d, 1112, "renamed");
+        Assert.Equal(new[] { "b", "c", "renamed" }, C(d, 1040).Items.Select(i => i.Key));
+        Assert.Equal(2, ListBox_GetCurSel(list));
+        Assert.Equal((uint)m, ListBox_GetItemData(list, 2));
+        Assert.Equal("renamed", Str(ihe((ATL.eg*)(m + 112))));
+        Type(d, 1037, "text");
+        Assert.Equal("text", Str(ihe((ATL.eg*)(m + 104))));
+        Assert.Equal("4", C(d, 1038).Text);
+    }
+
+    [Fact]
+    public void PreferencesConnectivityModeAndCheckSetTheControls()
+    {
+        void* d = Open("PreferencesConnectivity");
+        Click(d, 1019);
+        Assert.True(On(d, 1030) && On(d, 1033) && !On(d, 1026) && !On(d, 1034));
+        Assert.True(W(H(d)).Modified);
+        Click(d, 1033);
+        Assert.True(On(d, 1026) && On(d, 1057));
+        Click(d, 1018);
+        Assert.True(!On(d, 1030) && !On(d, 1033) && On(d, 1026));
+    }
+
+    [Fact]
+    public void PreferencesContentEditFollowsItsCheck()
+    {
+        void* d = Open("PreferencesContent", (144, 1));
+        Assert.True(On(d, 1037));
+        Click(d, 1035);
+        Assert.False(On(d, 1037));
+    }
+
+    [Fact]
+    public void PreferencesDatabaseServerModeAndApply()
+    {
+        byte* settings = (byte*)calloc(1, 160);
+        igz((ATL.cf*)(settings + 140), Ansi("srv"));
+        void* d = Open("PreferencesDatabase", (1180, (int)settings), (1696, 1));
+        UserSelect(C(d, 1016).Handle, -1);
+        Click(d, 1042); // the radio at index 4
+        Assert.True(new[] { 1027, 1028, 1026, 1031, 1032, 1033, 1039, 1025, 1030, 1037, 1029 }.All(i => On(d, i)));
+        Assert.True(new[] { 1020, 1015, 1021, 1023, 1016, 1040, 1041, 1038, 1036 }.All(i => !On(d, i)));
+        Click(d, 1033);
+        Assert.False(On(d, 1037) || On(d, 1029));
+        Assert.True(W(H(d)).Modified);
+        Assert.Equal(0, Notify(d, 0, unchecked((int)0xFFFFFF36))); // PSN_APPLY
+        Assert.Equal("srv", S(d, 1168));
+        Assert.False(W(H(d)).Modified);
+    }
+
+    [Fact]
+    public void PreferencesLoggingEnablesByLoggingAndMode()
+    {
+        void* d = Open("PreferencesLogging");
+        Assert.False(On(d, 1033) || On(d, 1042) || On(d, 1030) || On(d, 1035));
+        Click(d, 1034);
+        Assert.True(On(d, 1033) && On(d, 1042) && On(d, 1030) && !On(d, 1035));
+        Click(d, 1043);
+        Assert.True(On(d, 1035));
+        W(H(d)).Modified = false;
+        Type(d, 1037, "5");
+        Assert.True(W(H(d)).Modified);
+    }
+
+    [Fact]
+    public void PreferencesOptionsReloadsOnEveryLaterActivation()
+    {
+        void* d = Open("PreferencesOptions");
+        SetS(d, 140, "x");
+        Notify(d, 0, unchecked((int)0xFFFFFF38)); // PSN_SETACTIVE, the first
+        Assert.Equal("", C(d, 1028).Text);
+        Notify(d, 0, unchecked((int)0xFFFFFF38));
+        Assert.Equal("x", C(d, 1028).Text);
+    }
+
+    [Fact]
+    public void ScheduleDeliveryEnablesItsFiveControlsOnlyForMode1WithTheCheck()
+    {
+        int[] five = { 1116, 1032, 1080, 1149, 1117 };
+        void* d = Open("ScheduleDelivery", (576, 1));
+        Click(d, 1087);
+        Assert.True(five.All(i => On(d, i)));
+        Click(d, 1082);
+        Assert.True(five.All(i => !On(d, i)));
+        Click(d, 1087);
+        Click(d, 1145);
+        Assert.True(five.All(i => !On(d, i)));
+        Assert.True(new[] { 1078, 1079, 1082, 1087, 1144 }.All(i => !On(d, i)));
+    }
+
+    [Fact]
+    public void SelectProtocolStartsFromItsMode()
+    {
+        void* a = Open("SelectProtocol");
+        Assert.Equal(1, C(a, 1157).Check);
+        void* b = Open("SelectProtocol", (624, 1));
+        Assert.True(C(b, 1154).Check == 1 && !On(b, 1157));
+    }
+
+    [Fact]
+    public void ServiceProviderSelectionAndIcons()
+    {
+        void* d = Open("ServiceProviderProperties");
+        ListBox_AddString((CListBox*)((int)d + 124), Ansi("p"));
+        UserSelect(C(d, 1153).Handle, 0);
+        Assert.True(On(d, 1030));
+        HICON__* i = LoadIconA(null, 3);
+        *(HICON__**)((int)d + 292) = i;
+        DestroyWindowRecord(H(d));
+        Assert.Equal(0, DestroyIconManaged(i));
+    }
+
+    [Fact]
+    public void SnppAndTapChecksEnableTheirField()
+    {
+        void* s = Open("SNPPProps");
+        Assert.False(On(s, 1015));
+        Click(s, 1006);
+        Assert.True(On(s, 1015));
+        void* t = Open("TAPProps", (132, 1));
+        Assert.True(On(t, 1024));
+        Click(t, 1023);
+        Assert.False(On(t, 1024));
+    }
+
+    [Fact]
+    public void ViewScheduledMessagesRedrawsOnAColumnClick()
+    {
+        void* d = Open("ViewScheduledMessages");
+        int* nm = stackalloc int[6];
+        nm[0] = C(d, 1081).Handle; nm[1] = 1081; nm[2] = -2;
+        SendMessageA((HWND__*)H(d), 78, 1081, (int)nm);
+        Assert.Equal(0, C(d, 1081).Redraws);
+        nm[3] = 1; // a column
+        SendMessageA((HWND__*)H(d), 78, 1081, (int)nm);
+        Assert.Equal(1, C(d, 1081).Redraws);
+    }
+
+    // ---- job 11 ----
+    [Fact]
+    public void ViewDevicesShortcutsFoldShiftAndCtrlAndStillReachTheBase()
+    {
+        void* d = Open("ViewDevices");
+        int* table = *(int**)((int)d + 2532);
+        table[0] = 1; table[1] = 0x20000041; table[2] = 0x5150;
+        int* msg = stackalloc int[7];
+        msg[0] = H(d); msg[1] = 256; msg[2] = 0x41;
+        W(H(d)).Log.Clear();
+        Assert.Equal(0, grj((CDlgViewDevices*)d, (tagMSG*)msg));
+        Assert.DoesNotContain(1025u, W(H(d)).Log);
+        SetKeyState(163, true);
+        grj((CDlgViewDevices*)d, (tagMSG*)msg);
+        SetKeyState(163, false);
+        Assert.Contains(1025u, W(H(d)).Log);
+        msg[2] = 27;
+        Assert.Equal(1, grj((CDlgViewDevices*)d, (tagMSG*)msg)); // Escape goes to the base: Cancel, which View Devices ignores
+        Assert.Equal(0, W(H(d)).Result);
+    }
+
+    [Fact]
+    public void ColoredCheckBoxClickTogglesAndDragCopies()
+    {
+        int parent = CreateWindowRecord("#32770", "", 0, 0);
+        void* a = NewObject("ColoredCheckBox"), b = NewObject("ColoredCheckBox");
+        Attach(a, CreateWindowRecord("Button", "", parent, 1, BS_CHECK));
+        Attach(b, CreateWindowRecord("Button", "", parent, 2, BS_CHECK));
+        SendMessageA((HWND__*)H(a), 0x201, 1, 0);
+        Assert.Equal(1, GetCheckState((CColoredCheckBox*)a));
+        Assert.Equal(1, m_ccbGlobalState);
+        SendMessageA((HWND__*)H(b), 0x200, 0, 0);
+        Assert.Equal(0, GetCheckState((CColoredCheckBox*)b));
+        SendMessageA((HWND__*)H(b), 0x200, 1, 0);
+        Assert.Equal(1, GetCheckState((CColoredCheckBox*)b));
+        Assert.Equal(0, GetCapture());
+        SendMessageA((HWND__*)H(a), 0x201, 1, 0);
+        SendMessageA((HWND__*)H(b), 0x200, 1, 0);
+        Assert.Equal(0, GetCheckState((CColoredCheckBox*)b));
+        m_ccbGlobalState = 0;
+    }
+
+    [Fact]
+    public void FindAndToolbarEditControlsPassTheirInputOn()
+    {
+        int frame = CreateWindowRecord("AfxFrameOrView", "PageMaster", 0, 0);
+        void* mainFrame = NewObject("MainFrame");
+        Attach(mainFrame, frame);
+        int old = g_hMainWindow;
+        g_hMainWindow = frame;
+        void* find = NewObject("CtrlFind"), edit = NewObject("CtrlToolbarEdit");
+        Attach(find, CreateWindowRecord("Edit", "", frame, 4131));
+        Attach(edit, CreateWindowRecord("Edit", "", frame, 0xE124));
+        SendMessageA((HWND__*)H(find), 258, 'a', 1);
+        SendMessageA((HWND__*)H(find), 258, 'b', 1);
+        Assert.Equal("ab", W(H(find)).Text);
+        SendMessageA((HWND__*)H(edit), 12, 0, (int)Ansi("pager"));
+        tagMSG posted;
+        Assert.Equal(1, TakePostedMessage(&posted));
+        W(frame).Log.Clear();
+        DispatchMessageA(&posted);
+        Assert.Contains(1027u, W(frame).Log);
+        g_hMainWindow = old;
+    }
+
+    [Fact]
+    public void ControlWrappersDriveTheirControls()
+    {
+        int p = CreateWindowRecord("#32770", "", 0, 0);
+        void* obj = calloc(1, 84);
+        Attach(obj, CreateWindowRecord("ComboBox", "", p, 1));
+        var combo = (CComboBox*)obj;
+        ComboBox_AddString(combo, Ansi("alpha"));
+        gjt(combo, 0, Ansi("beta"));
+        Assert.Equal(1, gjs(combo, -1, Ansi("al")));
+        Assert.Equal(1, ComboBox_GetCurSel(combo));
+        ComboBox_ResetContent(combo);
+        Assert.Equal(-1, ComboBox_GetCurSel(combo));
+
+        void* bar = calloc(1, 84);
+        Attach(bar, CreateWindowRecord("msctls_progress32", "", p, 2));
+        hci((CProgressCtrl*)bar, 0, 10);
+        hch((CProgressCtrl*)bar, 4);
+        hce((CProgressCtrl*)bar, 8);
+        Assert.Equal(8, hcg((CProgressCtrl*)bar));
+        Assert.Equal(2, W(H(bar)).Pos);
+
+        void* button = calloc(1, 84);
+        Attach(button, CreateWindowRecord("Button", "", p, 3));
+        HICON__* icon = WinAppLoadIcon(null, 7);
+        Assert.True(Button_SetIcon((CButton*)button, icon) == null && Button_SetIcon((CButton*)button, null) == icon);
+        int* list = stackalloc int[2]; list[1] = 0x99;
+        Assert.Equal(0, ImageListAddIcon((CImageList*)list, icon));
+        Assert.Equal(1, ImageListAddIcon((CImageList*)list, icon));
+
+        int* menu = stackalloc int[2];
+        Assert.Equal(1, gru((CMenu*)menu, 128));
+        CMenu* sub = grs((CMenu*)menu, 0);
+        Assert.Equal(0u, grt(sub, 32771, 1));
+        Assert.Equal(1u, grt(sub, 32771, 0));
+
+        int* bitmap = stackalloc int[2];
+        int* info = stackalloc int[6];
+        Assert.Equal(1, LoadBitmapResource((CBitmap*)bitmap, 130));
+        Assert.Equal(24, QueryGdiObjectData((CGdiObject*)bitmap, 24, info));
+        Assert.Equal(16, info[1]);
+        int* dc = stackalloc int[4]; dc[1] = 0x77;
+        Assert.True(SelectBitmap((CDC*)dc, (CBitmap*)bitmap) == null);
+        Assert.Equal(bitmap[1], *(int*)((int)SelectBitmap((CDC*)dc, null) + 4));
+    }
+}
