@@ -10,7 +10,7 @@ namespace PageMaster;
 
 internal partial class Module1
 {
-    private const int E_NOINTERFACE = -2147467262, E_POINTER = -2147467261, E_INVALIDARG = -2147024809;
+    private const int E_NOINTERFACE = -2147467262, E_INVALIDARG = -2147024809;
     private const int E_OUTOFMEMORY = -2147024882, REGDB_E_CLASSNOTREG = -2147221164, CLASS_E_NOAGGREGATION = -2147221232;
 
     [UnmanagedFunctionPointer(CallingConvention.StdCall)] private unsafe delegate int QueryInterfaceFunction(int* self, _GUID* iid, void** result);

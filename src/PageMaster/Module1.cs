@@ -967,7 +967,6 @@ namespace PageMaster
             PageMaster.Module1.igp(p, -22, 101);
             PageMaster.Module1.igp(p, -23, 101);
             PageMaster.Module1.igp(p, -24, 101);
-            PageMaster.Module1.igp(p, -25, 99);
             PageMaster.Module1.igp(p, -27, 97);
             PageMaster.Module1.igp(p, -28, 97);
             PageMaster.Module1.igp(p, -29, 97);
