@@ -3,6 +3,7 @@
 # program, its native stand-in library and its tests, then:
 #   ./build.sh test [xunit.console options]   runs the tests under the 32-bit Mono
 #   ./build.sh start [args]                   runs the program under the 32-bit Mono
+#   ./build.sh snpp-server PORT PIN...        runs the stand-in SNPP server (stubs/) that the start sends to
 #   ./build.sh build                          builds only
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -26,7 +27,7 @@ install_missing() {
   sed 's#\$mono_libdir#/opt/mono32/usr/lib#g' /etc/mono/config > /opt/mono32/config
 }
 
-run32() { MONO_CONFIG=/opt/mono32/config MONO_IOMAP=all "$mono32" "$@"; }
+run32() { MONO_CONFIG=/opt/mono32/config MONO_IOMAP=all MONO_EVENTLOG_TYPE="${MONO_EVENTLOG_TYPE:-local:$PWD/events}" "$mono32" "$@"; }
 
 install_missing
 command=${1:-test}; shift || true
@@ -39,5 +40,8 @@ case "$command" in
   start)
     dotnet build -v q -nologo PageMaster.csproj -p:NativeCompiler="$cc32" >&2
     run32 bin/Debug/net48/PageMaster.exe "$@" ;;
-  *) echo "usage: ./build.sh [build|test|start] ..." >&2; exit 2 ;;
+  snpp-server)
+    dotnet build -v q -nologo stubs/SnppServer.csproj >&2
+    run32 stubs/bin/Debug/net48/SnppServer.exe "$@" ;;
+  *) echo "usage: ./build.sh [build|test|start|snpp-server] ..." >&2; exit 2 ;;
 esac

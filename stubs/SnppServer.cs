@@ -25,6 +25,7 @@ internal sealed class SnppServer : IDisposable
     internal readonly List<Page> Pages = new();
     internal readonly List<string> Commands = new();
     internal int Connections;
+    internal TextWriter Out;
 
     internal SnppServer(int port, params string[] pins)
     {
@@ -38,7 +39,7 @@ internal sealed class SnppServer : IDisposable
 
     internal static void RunSnppServer(int port, string[] pins)
     {
-        var server = new SnppServer(port, pins);
+        var server = new SnppServer(port, pins) { Out = Console.Out };
         Console.WriteLine("SNPP server on 127.0.0.1:" + server.Port);
         Thread.Sleep(Timeout.Infinite);
     }
@@ -86,6 +87,7 @@ internal sealed class SnppServer : IDisposable
                         case "PAGE":
                             page.Pin = _pins.Contains(argument) ? argument : page.Pin;
                             reply = _pins.Contains(argument) ? "250 Pager ID Accepted" : "550 Error, Invalid Pager ID";
+                            Out?.WriteLine("PAGE " + argument + ": " + reply);
                             break;
                         case "MESS": page.Text = argument; reply = "250 Message OK"; break;
                         case "CALL": page.Caller = argument; reply = "250 Caller ID Accepted"; break;
@@ -96,6 +98,7 @@ internal sealed class SnppServer : IDisposable
                         case "SEND" when page.Pin == null || page.Text == null: reply = "503 Error, Pager ID or Message Incomplete"; break;
                         case "SEND":
                             Pages.Add(page);
+                            Out?.WriteLine("page for " + page.Pin + ": " + page.Text);
                             reply = page.TwoWay ? "960 " + Pages.Count + " " + Pages.Count + " OK, Message QUEUED for Delivery" : "250 Message Sent Successfully";
                             page = new Page();
                             break;

@@ -328,8 +328,6 @@ internal partial class Module1
         }
     }
 
-    internal static int MenuItemState(int menu, uint id) { lock (s_menus) return s_menus.TryGetValue(menu, out var i) && i.TryGetValue(id, out uint s) ? (int)s : 0; }
-
     internal static int SetEventManaged(int hEvent) { if (hEvent == 0) return 0; lock (s_events) s_events.Add(hEvent); return 1; }
 
     internal static bool EventIsSet(int hEvent) { lock (s_events) return s_events.Contains(hEvent); }
