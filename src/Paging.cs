@@ -14,19 +14,10 @@ internal partial class Module1
     internal const int CallLineBusy = -1073740819, CallModemsBusy = -1073740818, CallNoAnswer = -1073740817,
         CallBad = -1073740816, CallPageLimit = -1073740815;
 
-    private static readonly Encoding s_ansi = Encoding.GetEncoding(28591);
     private static readonly Dictionary<int, Socket> s_connections = new();
     private static int s_lastConnection;
 
-    private static unsafe string Ansi(sbyte* p)
-    {
-        int n = 0;
-        while (p != null && p[n] != 0)
-        {
-            n++;
-        }
-        return n == 0 ? "" : new string(p, 0, n, s_ansi);
-    }
+    private static unsafe string Ansi(sbyte* p) => Str(p) ?? "";
 
     private static unsafe string Ansi(ATL.cf* s) => s == null ? "" : Ansi(ihe((ATL.eg*)s));
 

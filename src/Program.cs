@@ -1,13 +1,97 @@
+using System;
+using System.Diagnostics;
+using Microsoft.Win32;
+
 namespace PageMaster;
 
 internal partial class Module1
 {
-    /// <summary>The program's start: the module loads as the C++/CLI runtime loads it.</summary>
+    /// <summary>The program's start: the module loads as the C++/CLI runtime loads it, then the application runs.</summary>
     internal static unsafe int Main(string[] args)
     {
         d.LanguageSupport languageSupport;
         ConstructLanguageSupport(&languageSupport);
         InitializeLanguageSupport(&languageSupport);
+        return RunApplication(args);
+    }
+
+    /// <summary>
+    /// One instance only: where the program's main window exists, it is brought forward and the start ends (1).
+    /// Else the main frame and its view are made, the call thread runs, and the pages given as pin and text pairs
+    /// go to the SNPP server of the settings; then the application closes its main window and the loop ends (0).
+    /// </summary>
+    internal static unsafe int RunApplication(string[] args)
+    {
+        CPageMasterApp* app = (CPageMasterApp*)NewObject("App");
+        CWnd* running = heh(null, Ansi("PageMaster"));
+        if (running != null)
+        {
+            heg(running);
+            hef(running);
+            return 1;
+        }
+        g_appObject = (int)app;
+
+        CMainFrame* frame = (CMainFrame*)NewObject("MainFrame");
+        tagCREATESTRUCTA frameCreate = default;
+        gwz(frame, &frameCreate);
+        Attach(frame, CreateWindowRecord(Str(*(sbyte**)((int)&frameCreate + 40)), "PageMaster", 0, 0));
+        g_hMainWindow = *(int*)((int)frame + 32);
+        hee((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 1);
+        hee((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 0);
+        CChildView* view = (CChildView*)NewObject("ChildView");
+        tagCREATESTRUCTA viewCreate = default;
+        PreCreateChildView(view, &viewCreate);
+        Attach(view, CreateWindowRecord(Str(*(sbyte**)((int)&viewCreate + 40)), "", g_hMainWindow, 59648));
+        OnCreateChildView(view, &viewCreate);
+        *(CChildView**)((int)frame + 236) = view;
+        gxa(frame, null);
+        CMenu* menu = (CMenu*)calloc(1, 8);
+        gru(menu, 128);
+        grt(grs(menu, 0), 57665, 0);
+
+        sbyte* key = Ansi(@"Software\PageMaster");
+        if (Registry.GetValue(@"HKEY_CURRENT_USER\Software\PageMaster", "SnppServer", null) == null)
+        {
+            hdm(app, 0, key, Ansi("SnppServer"), Ansi("127.0.0.1"));
+            hdm(app, 0, key, Ansi("SnppPort"), Ansi("4444"));
+            hdm(app, 0, key, Ansi("LogFile"), Ansi("PageMaster.log"));
+        }
+        RegistryKey settings = Registry.CurrentUser.OpenSubKey(@"Software\PageMaster");
+        hda(app, EventLogEntryType.Information, 1, "PageMaster started");
+
+        CLogFile* log = ConstructLogFile((CLogFile*)calloc(1, (uint)sizeof(CLogFile)), Ansi((string)settings.GetValue("LogFile")));
+        CallThread* calls = ConstructCallThread((CallThread*)calloc(1, (uint)sizeof(CallThread)));
+        SetLogFile((CallList*)calls, log);
+        SetModemList(calls, ConstructModemList((CModemList*)calloc(1, (uint)sizeof(CModemList))));
+        CallThreadStart(calls);
+
+        CPageEngineSNPP* snpp = ConstructSnppEngine((CPageEngineSNPP*)calloc(1, (uint)sizeof(CPageEngineSNPP)));
+        SetSnppServer(snpp, Ansi((string)settings.GetValue("SnppServer")), int.Parse((string)settings.GetValue("SnppPort")));
+        *(CLogFile**)((int)snpp + 356) = log;
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            MessageQueueStru* message = (MessageQueueStru*)calloc(1, (uint)sizeof(MessageQueueStru));
+            *(int*)message = i / 2 + 1;
+            *(ATL.cf**)((int)message + 24) = (ATL.cf*)calloc(1, 4);
+            hba(null, message, Ansi(args[i + 1]));
+            haz(null, message);
+            ATL.cf* none = (ATL.cf*)calloc(1, 4);
+            int sent = *(int*)((int)snpp + 36) != -1 || flm(snpp) != 0
+                ? SnppSendPage(snpp, (uint)(i / 2 + 1), Ansi(args[i]), ihe((ATL.eg*)*(ATL.cf**)((int)message + 24)), 0, none, none, none, (CStringList*)calloc(1, 28), 0, 1)
+                : 0;
+            Console.WriteLine("page " + (i / 2 + 1) + " to " + args[i] + ": " + (sent != 0 ? "sent" : "not sent, status " + *(int*)snpp));
+        }
+        DeleteSnppEngine(snpp, 1);
+
+        hcy(app);
+        tagMSG msg;
+        while (W(g_hMainWindow) != null && TakePostedMessage(&msg) != 0)
+        {
+            DispatchMessageA(&msg);
+        }
+        StopCallThread(calls);
+        hda(app, EventLogEntryType.Information, 2, "PageMaster stopped");
         return 0;
     }
 }

@@ -43,7 +43,7 @@ internal sealed unsafe class MsgMap<T> where T : unmanaged
 
 internal partial class Module1
 {
-    private static int s_lockout, s_wndTable, s_wndMap, s_dlgMap, s_cmdMap, s_moduleState;
+    private static int s_lockout, s_wndTable, s_wndMap, s_frameMap, s_dlgMap, s_cmdMap, s_moduleState;
     internal static int s_focus, g_appObject;
     private static readonly Dictionary<int, nint> s_gdi = new(), s_menuObjects = new(), s_rtc = new();
     private static readonly Dictionary<int, int> s_selected = new();
@@ -53,7 +53,14 @@ internal partial class Module1
 
     private sealed class DdxFail : Exception { }
 
-    internal static unsafe sbyte* Ansi(string s) => (sbyte*)Marshal.StringToHGlobalAnsi(s);
+    internal static unsafe sbyte* Ansi(string s)
+    {
+        if (s == null) return null;
+        byte[] bytes = s_ansi.GetBytes(s + "\0");
+        IntPtr p = Marshal.AllocHGlobal(bytes.Length);
+        Marshal.Copy(bytes, 0, p, bytes.Length);
+        return (sbyte*)p;
+    }
 
     /// <summary>A class table: the virtual functions of a class; null takes the MFC base's.</summary>
     internal static unsafe int ClassTable(void* map, void* ddx = null, void* init = null, void* pre = null, void* active = null, void* apply = null)
@@ -75,6 +82,22 @@ internal partial class Module1
     private static unsafe AFX_MSGMAP* WndGetMessageMap(void* b) => WndMap();
     internal static unsafe AFX_MSGMAP* WndMap() => new MsgMap<CWnd>().End(ref s_wndMap, null);
     internal static unsafe AFX_MSGMAP* CmdTargetMap() => new MsgMap<CCmdTarget>().End(ref s_cmdMap, null);
+    internal static unsafe AFX_MSGMAP* FrameMap() => new MsgMap<CFrameWnd>().On(16, &FrameOnClose).End(ref s_frameMap, &WndMap);
+
+    /// <summary>CFrameWnd::OnClose: the application's main window ends the application's session (WM_QUERYENDSESSION,
+    /// then WM_ENDSESSION); another frame is destroyed.</summary>
+    private static unsafe void FrameOnClose(CFrameWnd* f)
+    {
+        if (Hwnd(f) != g_hMainWindow)
+        {
+            DestroyWindowRecord(Hwnd(f));
+        }
+        else if (fdj((CWnd*)f, 0x11, 0, 0) != 0)
+        {
+            fdj((CWnd*)f, 0x16, 1, 0);
+        }
+    }
+
     internal static unsafe AFX_MSGMAP* DialogMap() => new MsgMap<CDialog>().Click(&DialogOnOK, 1).Click(&iqn, 2).End(ref s_dlgMap, &WndMap);
 
     private static unsafe void DialogOnOK(CDialog* d) { if (irj((CWnd*)d, 1) != 0) EndDialog((CWnd*)d, 1); }

@@ -66,7 +66,10 @@ internal partial class Module1
 
     internal static void SetKeyState(int vk, bool down) => s_keys[vk & 255] = down ? unchecked((short)0x8000) : (short)0;
 
-    internal static unsafe string Str(sbyte* s) => s == null ? null : Marshal.PtrToStringAnsi((IntPtr)s);
+    /// <summary>ANSI is the machine's single-byte code page, ISO-8859-1.</summary>
+    internal static readonly System.Text.Encoding s_ansi = System.Text.Encoding.GetEncoding(28591);
+
+    internal static unsafe string Str(sbyte* s) => s == null ? null : new string(s, 0, (int)strlen(s), s_ansi);
 
     private static unsafe int CopyOut(string s, int buf, int size)
     {
@@ -129,6 +132,8 @@ internal partial class Module1
             case 13: return CopyOut(WindowText(w), lp, i); // WM_GETTEXT
             case 14: return WindowText(w).Length;
             case 128: { int old = w.Icon; w.Icon = lp; return old; } // WM_SETICON
+            case 274: return (wp & 0xFFF0) == 0xF060 ? Deliver(w, 16, 0, 0) : 0; // WM_SYSCOMMAND: SC_CLOSE sends WM_CLOSE
+            case 16: DestroyWindowRecord(w.Handle); return 0; // WM_CLOSE
             case 258: // WM_CHAR
                 if (w.Class != "Edit") return 0;
                 w.Text = wp == 8 ? (w.Text.Length > 0 ? w.Text.Substring(0, w.Text.Length - 1) : "") : w.Text + (char)wp;

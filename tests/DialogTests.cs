@@ -380,6 +380,7 @@ public unsafe class DialogTests
         DispatchMessageA(&posted);
         Assert.Contains(1027u, W(frame).Log);
         g_hMainWindow = old;
+        DestroyWindowRecord(frame);
     }
 
     [Fact]
