@@ -15,8 +15,8 @@ esac
 mono32=/opt/mono32/usr/bin/mono-sgen
 
 install_missing() {
-  [ -x "$mono32" ] && [ -f /opt/mono32/config ] && command -v mono >/dev/null && command -v ${cc32%% *} >/dev/null \
-    && dpkg -s "libc6:$arch32" >/dev/null 2>&1 && return 0
+  [ -x "$mono32" ] && [ -f /opt/mono32/config ] \
+    && dpkg -s mono-devel "$ccpkg" "libc6:$arch32" "zlib1g:$arch32" >/dev/null 2>&1 && return 0
   export DEBIAN_FRONTEND=noninteractive
   dpkg --add-architecture "$arch32"
   apt-get update -qq
