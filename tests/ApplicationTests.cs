@@ -31,6 +31,7 @@ public unsafe class ApplicationTests
         Assert.Null(Module1.W(Module1.g_hMainWindow));
         Assert.Equal(new[] { "PageMaster started", "PageMaster stopped" },
             new EventLog("Application").Entries.Cast<EventLogEntry>().Skip(before).Select(e => e.ReplacementStrings.Single()));
+        Registry.CurrentUser.DeleteSubKeyTree(@"Software\PageMaster");
     }
 
     [Fact]
@@ -46,6 +47,7 @@ public unsafe class ApplicationTests
         Assert.Equal(1, result);
         Assert.Empty(server.Pages);
         Module1.DestroyWindowRecord(running);
+        Registry.CurrentUser.DeleteSubKeyTree(@"Software\PageMaster");
     }
 
     [Fact]
@@ -58,5 +60,7 @@ public unsafe class ApplicationTests
 
         Assert.Equal("user", Registry.GetValue(@"HKEY_CURRENT_USER\Software\PageMaster\Test", "Value", null));
         Assert.Equal("all", Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\PageMaster\Test", "Value", null));
+        Registry.CurrentUser.DeleteSubKeyTree(@"Software\PageMaster");
+        Registry.LocalMachine.DeleteSubKeyTree(@"Software\PageMaster");
     }
 }
