@@ -4,15 +4,6 @@ namespace PageMaster;
 
 internal partial class Module1
 {
-    // Zero-filled memory holds empty CStrings and empty lists (see stubs/MfcStrings.cs, MfcCollections.cs).
-    private static unsafe void ZeroBytes(void* b, int size)
-    {
-        for (int offset = 0; offset < size; offset += 4)
-        {
-            *(int*)((int)b + offset) = 0;
-        }
-    }
-
     // A new, empty CPtrList (or CStringList, the same 32-bit layout) on the heap; @new fills it with zeros.
     private static unsafe CPtrList* PtrListCreate()
     {
@@ -35,7 +26,7 @@ internal partial class Module1
 
     internal static unsafe CDevice* DeviceCreate(CDevice* b, CDeviceList* list)
     {
-        ZeroBytes(b, sizeof(CDevice));
+        Zeroed(b, sizeof(CDevice));
         *(CDeviceList**)((int)b + 8) = list;
         *(CPtrList**)((int)b + 276) = PtrListCreate();
         return b;
@@ -49,7 +40,7 @@ internal partial class Module1
 
     internal static unsafe CGroup* GroupCreate(CGroup* b)
     {
-        ZeroBytes(b, sizeof(CGroup));
+        Zeroed(b, sizeof(CGroup));
         for (int offset = 44; offset <= 56; offset += 4)
         {
             *(CPtrList**)((int)b + offset) = PtrListCreate();
@@ -76,7 +67,7 @@ internal partial class Module1
 
     internal static unsafe CDeviceList* DeviceListCreate(CDeviceList* b, int view)
     {
-        ZeroBytes(b, sizeof(CDeviceList));
+        Zeroed(b, sizeof(CDeviceList));
         *(int*)((int)b + 28) = view;
         return b;
     }

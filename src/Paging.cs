@@ -33,7 +33,8 @@ internal partial class Module1
         return copy;
     }
 
-    private static unsafe void* Zeroed(void* b, int size)
+    /// <summary>Zero-filled memory holds empty CStrings and empty lists (see stubs/MfcStrings.cs, MfcCollections.cs).</summary>
+    internal static unsafe void* Zeroed(void* b, int size)
     {
         for (int i = 0; i < size; i += 4)
         {
@@ -41,8 +42,6 @@ internal partial class Module1
         }
         return b;
     }
-
-    internal static unsafe CallList* ConstructCallList(CallList* b) => (CallList*)Zeroed(b, sizeof(CallList));
 
     internal static unsafe CallThread* ConstructCallThread(CallThread* b) => (CallThread*)Zeroed(b, sizeof(CallThread));
 

@@ -18,8 +18,6 @@ internal sealed class CMemoryException : Exception
 internal sealed class COleException : Exception
 {
     internal COleException(int sc) : base("OLE error 0x" + sc.ToString("X8") + ".") { HResult = sc; }
-
-    internal int m_sc => HResult;
 }
 
 internal partial class Module1

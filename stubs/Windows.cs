@@ -27,7 +27,7 @@ internal sealed class Win
 
 internal partial class Module1
 {
-    internal const int BS_PUSH = 0, BS_CHECK = 3, BS_RADIO = 9;
+    internal const int BS_CHECK = 3, BS_RADIO = 9;
     private static readonly Dictionary<int, Win> s_windows = new();
     private static readonly Queue<int[]> s_posted = new();
     private static readonly short[] s_keys = new short[256];
