@@ -60,10 +60,10 @@ public unsafe class TextComListsTests
             M.ConverterCreate(converter, Ansi("retry"));
             Assert.Equal("retry", new string(M.ConverterGetString(converter)));
             M.s_conversionFailures = 2;
-            Assert.Equal(unchecked((int)0x8007007A), Assert.Throws<COleException>(() => M.ConverterCreate(converter, Ansi("twice"))).m_sc);
+            Assert.Equal(unchecked((int)0x8007007A), Assert.Throws<COleException>(() => M.ConverterCreate(converter, Ansi("twice"))).HResult);
             M.s_conversionError = 87u;
             M.s_conversionFailures = 1;
-            Assert.Equal(unchecked((int)0x80070057), Assert.Throws<COleException>(() => M.ConverterCreate(converter, Ansi("other"))).m_sc);
+            Assert.Equal(unchecked((int)0x80070057), Assert.Throws<COleException>(() => M.ConverterCreate(converter, Ansi("other"))).HResult);
             Assert.Equal(0, M.s_conversionFailures);
         }
         finally
@@ -140,7 +140,7 @@ public unsafe class TextComListsTests
     public void HResultsBecomeMfcExceptions()
     {
         Assert.Throws<CMemoryException>(() => M.ThrowHResult(unchecked((int)0x8007000E)));
-        Assert.Equal(unchecked((int)0x80004005), Assert.Throws<COleException>(() => M.ThrowHResult(unchecked((int)0x80004005))).m_sc);
+        Assert.Equal(unchecked((int)0x80004005), Assert.Throws<COleException>(() => M.ThrowHResult(unchecked((int)0x80004005))).HResult);
         Assert.Equal(1, M.IsEqualGuid(M.ConnectionPtrGetIid(), M.ConnectionPtrGetIid()));
         Assert.Equal(0, M.IsEqualGUID(M.ConnectionPtrGetIid(), M.RecordsetPtrGetIid()));
     }
