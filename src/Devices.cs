@@ -65,13 +65,6 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CDeviceList* DeviceListCreate(CDeviceList* b, int view)
-    {
-        Zeroed(b, sizeof(CDeviceList));
-        *(int*)((int)b + 28) = view;
-        return b;
-    }
-
     /// <summary>
     /// Takes a device out of the list, out of every group that holds it and out of the view, then deletes it.
     /// A device that is not in the list is left alone.
@@ -128,11 +121,12 @@ internal partial class Module1
         return view != 0 ? *(CXTPReportControl**)view : null;
     }
 
-    private static unsafe int DeviceViewFind(CXTPReportControl* control, CDevice* pDevice)
+    // The row of a report control (none: -1) that shows the data, a device or a queued call.
+    private static unsafe int DeviceViewFind(CXTPReportControl* control, void* data)
     {
         for (int i = 0; control != null && i < ReportControl_GetRecordCount(control); i++)
         {
-            if (ReportControl_GetRecordData(control, i) == pDevice)
+            if (ReportControl_GetRecordData(control, i) == data)
             {
                 return i;
             }
@@ -154,12 +148,12 @@ internal partial class Module1
             return;
         }
         ReportControl_ResetContent(control);
-        string text = filter != null ? new string(ihe((ATL.eg*)filter)) : "";
+        string text = Ansi(filter);
         for (__POSITION* p = devices != null ? GetPtrListHead(devices) : null; p != null;)
         {
             CDevice* device = (CDevice*)*GetNextPtr(devices, &p);
             sbyte* name = ihe((ATL.eg*)((int)device + 4));
-            if (new string(name).Contains(text))
+            if (Ansi(name).Contains(text))
             {
                 ReportControl_AddRecord(control, device, name);
             }

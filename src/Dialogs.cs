@@ -20,7 +20,7 @@ internal partial class Module1
 
     private static unsafe void ShowLength(CWnd* dialog, int textField, int countField)
     {
-        sbyte* n = Ansi(((int)strlen(ihe((ATL.eg*)((int)dialog + textField)))).ToString());
+        sbyte* n = Ansi(ihg((void*)((int)dialog + textField)).ToString());
         igz((ATL.cf*)((int)dialog + countField), n);
         System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)n);
         irj(dialog, 0);

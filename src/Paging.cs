@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 
 namespace PageMaster;
@@ -47,8 +46,6 @@ internal partial class Module1
 
     internal static unsafe CModemList* ConstructModemList(CModemList* b) => (CModemList*)Zeroed(b, sizeof(CModemList));
 
-    internal static unsafe void ModemListAdd(CModemList* b, int hModem) => igl(b, (void*)hModem);
-
     internal static unsafe CLogFile* ConstructLogFile(CLogFile* b, sbyte* path)
     {
         Zeroed(b, sizeof(CLogFile));
@@ -69,19 +66,6 @@ internal partial class Module1
         igz((ATL.cf*)((int)b + 344), address);
         igz((ATL.cf*)((int)b + 352), address);
         *(int*)((int)b + 340) = port;
-    }
-
-    internal static unsafe CPageEngineWCTP* ConstructWctpEngine(CPageEngineWCTP* b)
-    {
-        Zeroed(b, sizeof(CPageEngineWCTP));
-        *(int*)((int)b + 36) = -1;
-        return b;
-    }
-
-    internal static unsafe void SetWctpGateway(CPageEngineWCTP* b, sbyte* address, int port)
-    {
-        igz((ATL.cf*)((int)b + 56), address);
-        *(int*)((int)b + 52) = port;
     }
 
     // ---- The call list and its thread ----
@@ -113,14 +97,11 @@ internal partial class Module1
     private static unsafe void FreeCall(CallStru* call)
     {
         CXTPReportControl* report = *(CXTPReportControl**)call;
-        for (int i = 0; report != null && i < ReportControl_GetRecordCount(report); i++)
+        int index = DeviceViewFind(report, call);
+        if (index >= 0)
         {
-            if (ReportControl_GetRecordData(report, i) == call)
-            {
-                ReportControl_RemoveRecordAt(report, i);
-                ReportControl_Populate(report);
-                break;
-            }
+            ReportControl_RemoveRecordAt(report, index);
+            ReportControl_Populate(report);
         }
         foreach (int offset in new[] { 16, 36, 40, 44 })
         {
@@ -155,7 +136,6 @@ internal partial class Module1
     /// <summary>Takes the queued calls one by one until a stop is asked (+80), holding while paused (+108).</summary>
     internal static unsafe void CallThreadProc(CallThread* b)
     {
-        *(int*)((int)b + 76) = 1;
         while (*(int*)((int)b + 80) == 0)
         {
             CallStru* call = null;
@@ -216,7 +196,7 @@ internal partial class Module1
 
     /// <summary>
     /// Dials through the first free modem of the list and, connected, hands it the password, pin and text.
-    /// The call's id and tries left show at +28/+32 while it is dialled.
+    /// The call's tries left show at +32 while it is dialled.
     /// </summary>
     internal static unsafe int fgd(CModemList* b, int id, int pin, int text, int password, int maxLength, int phone, int triesLeft)
     {
@@ -224,7 +204,6 @@ internal partial class Module1
         {
             return CallBad;
         }
-        *(int*)((int)b + 28) = id;
         *(int*)((int)b + 32) = triesLeft;
         Modem modem = null;
         for (__POSITION* position = GetPtrListHead((CPtrList*)b); position != null && modem == null;)

@@ -4,7 +4,7 @@
 //   CallStru: +0 queue report, +4 CDevice*, +8 final part, +12 message id, +16 phone, +20 retries made, +36 pin, +40 password,
 //     +44 text, +48 longest text (0: any); the strings are the call's own copies.
 //   MessageQueueStru: +0 message id, +4 CDevice*, +8 pin, +12 phone, +16 password, +20 longest text, +24 CString* text, +28 CString* numeric text.
-//   CModemList (a CPtrList of modem handles): +28 message id and +32 tries left of the call being dialled.
+//   CModemList (a CPtrList of modem handles): +32 tries left of the call being dialled.
 //   CLogFile: +4 busy flag, +8 server name (CString), +12 file path.
 //   An engine: +0 status (the last reply code), +36 connection handle (-1: closed). SNPP: +336 retry limit, +340 server port,
 //     +344 server address (CString), +352 server name (CString), +356 CLogFile*. WCTP: +48 retry limit, +52 gateway port,

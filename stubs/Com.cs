@@ -10,8 +10,7 @@ namespace PageMaster;
 
 internal partial class Module1
 {
-    private const int E_NOINTERFACE = -2147467262, E_INVALIDARG = -2147024809;
-    private const int E_OUTOFMEMORY = -2147024882, REGDB_E_CLASSNOTREG = -2147221164, CLASS_E_NOAGGREGATION = -2147221232;
+    private const int E_NOINTERFACE = -2147467262, E_OUTOFMEMORY = -2147024882, REGDB_E_CLASSNOTREG = -2147221164;
 
     [UnmanagedFunctionPointer(CallingConvention.StdCall)] private unsafe delegate int QueryInterfaceFunction(int* self, _GUID* iid, void** result);
     [UnmanagedFunctionPointer(CallingConvention.StdCall)] private unsafe delegate uint CountFunction(int* self);
@@ -90,23 +89,15 @@ internal partial class Module1
     internal static unsafe void fiq(IUnknown* b) { }
 
     /// <summary>_com_ptr_t::CreateInstance(LPCSTR progId, ...) through the stand-in class table.</summary>
-    private static unsafe int CreateInstance(void** b, sbyte* progId, IUnknown* outer, _GUID* iid)
+    private static unsafe int CreateInstance(void** b, sbyte* progId, _GUID* iid)
     {
         ComPtrRelease(b);
         *b = null;
-        if (progId == null)
-        {
-            return E_INVALIDARG;
-        }
         string name = new string(progId);
         _GUID* classIid = name == "ADODB.Connection" ? s_iidConnection : name == "ADODB.Recordset" ? s_iidRecordset : null;
         if (classIid == null)
         {
             return REGDB_E_CLASSNOTREG;
-        }
-        if (outer != null)
-        {
-            return CLASS_E_NOAGGREGATION;
         }
         int* instance = (int*)@new(12u);
         instance[0] = (int)s_standInVtable;
@@ -117,9 +108,9 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe int fuk(cu* b, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)b, progId, outer, fuq());
+    internal static unsafe int fuk(cu* b, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)b, progId, fuq());
 
-    internal static unsafe int fum(cv* b, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)b, progId, outer, fur());
+    internal static unsafe int fum(cv* b, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)b, progId, fur());
 
     internal static unsafe _GUID* fuq() => s_iidConnection;
 

@@ -4,7 +4,7 @@
 // procedure: the message goes through the class's message map and its base maps (AFX_MSGMAP: base-map
 // function at +0, entries at +4; an entry is message, code, first id, last id, signature, handler, 24 bytes),
 // else to the window's own behaviour, as MFC's AfxWndProc does. CDialog Create builds the dialog from its
-// template (src/DialogTemplates.cs) and sends WM_INITDIALOG; UpdateData runs the object's DoDataExchange with
+// template (src/DialogClasses.cs) and sends WM_INITDIALOG; UpdateData runs the object's DoDataExchange with
 // the dialog's notifications locked out, as MFC does.
 using System;
 using System.Collections.Generic;
@@ -162,13 +162,10 @@ internal partial class Module1
         return false;
     }
 
-    /// <summary>Gives an object its class table (the constructor's first step) when it has none.</summary>
-    internal static unsafe void SetClassTable(void* obj, int table) { if (*(int*)obj == 0) *(int*)obj = table; }
-
     /// <summary>Attaches the object to the window: its messages go through the object's message map.</summary>
     internal static unsafe void Attach(void* obj, int h)
     {
-        SetClassTable(obj, WndTable());
+        if (*(int*)obj == 0) *(int*)obj = WndTable(); // an object not made by its constructor is a plain CWnd
         *(int*)((int)obj + 32) = h;
         Win w = W(h);
         w.Obj = (nint)obj;
@@ -224,11 +221,9 @@ internal partial class Module1
         if (t == null) return 0;
         int h = CreateWindowRecord("#32770", "", Hwnd(parent), 0);
         W(h).Owner = Hwnd(parent);
-        foreach (string tok in (t + " B1 B2").Split(' '))
+        foreach (string tok in (t + " B1 B2").Trim().Split(' '))
         {
-            if (tok.Length == 0) continue;
             string[] ids = tok.Substring(1).Split(',');
-            if (tok[0] == 'B' && Child(h, int.Parse(ids[0])) != null) continue;
             for (int i = 0; i < ids.Length; i++)
             {
                 string cls = "Edit"; int kind = 0;
@@ -252,7 +247,7 @@ internal partial class Module1
         }
         Attach(d, h);
         Deliver(W(h), 0x110, 0, 0);
-        ShowWindowRecord(h, true);
+        ShowWindowRecord(h);
         return 1;
     }
 

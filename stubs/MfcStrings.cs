@@ -38,7 +38,6 @@ internal partial class Module1
     {
         if (*(int*)((nint)b + 4) > 0)
         {
-            *(int*)((nint)b + 8) = 1;
             delete(b);
         }
     }

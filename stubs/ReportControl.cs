@@ -37,7 +37,7 @@ internal partial class Module1
     internal static unsafe void ReportControl_ResetContent(CXTPReportControl* b) => ReportControl_Get(b).Records.Clear();
 
     internal static unsafe void ReportControl_AddRecord(CXTPReportControl* b, void* data, sbyte* text) =>
-        ReportControl_Get(b).Records.Add(new KeyValuePair<int, string>((int)data, new string(text)));
+        ReportControl_Get(b).Records.Add(new KeyValuePair<int, string>((int)data, Str(text)));
 
     internal static unsafe int ReportControl_GetRecordCount(CXTPReportControl* b) => ReportControl_Get(b).Records.Count;
 
@@ -46,7 +46,7 @@ internal partial class Module1
     internal static unsafe void ReportControl_SetRecordText(CXTPReportControl* b, int index, sbyte* text)
     {
         List<KeyValuePair<int, string>> records = ReportControl_Get(b).Records;
-        records[index] = new KeyValuePair<int, string>(records[index].Key, new string(text));
+        records[index] = new KeyValuePair<int, string>(records[index].Key, Str(text));
     }
 
     internal static unsafe void ReportControl_RemoveRecordAt(CXTPReportControl* b, int index) => ReportControl_Get(b).Records.RemoveAt(index);

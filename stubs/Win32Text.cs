@@ -64,7 +64,7 @@ internal partial class Module1
         return length;
     }
 
-    /// <summary>Characters outside the code page become '?' and set *usedDefault.</summary>
+    /// <summary>Characters outside the code page become '?'.</summary>
     internal static unsafe int WideCharToMultiByte(uint codePage, uint flags, void* src, int srcLength, void* dest, int destLength, void* defaultChar, int* usedDefault)
     {
         char* s = (char*)src;
@@ -86,18 +86,9 @@ internal partial class Module1
         {
             return ConversionFails(122u);
         }
-        if (usedDefault != null)
-        {
-            *usedDefault = 0;
-        }
         for (int i = 0; i < length; i++)
         {
-            bool inPage = s[i] <= 255;
-            ((sbyte*)dest)[i] = inPage ? (sbyte)s[i] : defaultChar != null ? *(sbyte*)defaultChar : (sbyte)'?';
-            if (!inPage && usedDefault != null)
-            {
-                *usedDefault = 1;
-            }
+            ((sbyte*)dest)[i] = s[i] <= 255 ? (sbyte)s[i] : (sbyte)'?';
         }
         return length;
     }
@@ -177,31 +168,20 @@ internal partial class Module1
         return ansi;
     }
 
-    /// <summary>FORMAT_MESSAGE_FROM_SYSTEM (0x1000) only, into the buffer or, with 0x100, a new LocalAlloc'd one.</summary>
+    /// <summary>FORMAT_MESSAGE_FROM_SYSTEM (0x1000) only, into the caller's buffer.</summary>
     internal static unsafe uint FormatMessageA(uint flags, void* source, uint messageId, uint languageId, sbyte* buffer, uint size, sbyte** arguments)
     {
-        if ((flags & 0x1000u) == 0)
+        if ((flags & 0x1100u) != 0x1000u)
         {
             return (uint)ConversionFails(87u);
         }
-        string text = new System.ComponentModel.Win32Exception((int)messageId).Message + "\r\n";
-        uint length = (uint)text.Length;
-        sbyte* target = buffer;
-        if ((flags & 0x100u) != 0)
-        {
-            target = (sbyte*)malloc(length + 1u);
-            *(sbyte**)buffer = target;
-        }
-        else if (size <= length)
+        byte[] text = s_ansi.GetBytes(new System.ComponentModel.Win32Exception((int)messageId).Message + "\r\n\0");
+        if (size < text.Length)
         {
             return (uint)ConversionFails(122u);
         }
-        for (int i = 0; i < text.Length; i++)
-        {
-            target[i] = text[i] <= 255 ? (sbyte)text[i] : (sbyte)'?';
-        }
-        target[length] = 0;
-        return length;
+        Marshal.Copy(text, 0, (IntPtr)buffer, text.Length);
+        return (uint)text.Length - 1u;
     }
 
     internal static unsafe int DeleteFileA(sbyte* path)

@@ -7,7 +7,6 @@
 // WM_COMMAND (BN_CLICKED, EN_CHANGE, LBN_SELCHANGE, CBN_SELCHANGE).
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 namespace PageMaster;
 
@@ -39,10 +38,10 @@ internal partial class Module1
 
     internal static int NewHandle() { lock (s_windows) return s_nextHandle += 4; }
 
-    /// <summary>Creates a window record; proc null means the control's own behaviour (DefProc).</summary>
-    internal static int CreateWindowRecord(string cls, string text, int parent, int id, int kind = 0, Func<Win, uint, uint, int, int> proc = null)
+    /// <summary>Creates a window record with the control's own behaviour (DefProc) until an object is attached.</summary>
+    internal static int CreateWindowRecord(string cls, string text, int parent, int id, int kind = 0)
     {
-        var w = new Win { Handle = NewHandle(), Class = cls, Text = text ?? "", Parent = parent, Id = id, Kind = kind, Proc = proc };
+        var w = new Win { Handle = NewHandle(), Class = cls, Text = text, Parent = parent, Id = id, Kind = kind };
         lock (s_windows) s_windows[w.Handle] = w;
         return w.Handle;
     }
@@ -114,7 +113,7 @@ internal partial class Module1
         bool ok = i >= 0 && i < w.Items.Count;
         w.Sel = ok ? i : -1;
         if (w.Class == "ComboBox") w.Text = ok ? w.Items[i].Key : "";
-        return ok || i == -1 ? w.Sel : -1;
+        return w.Sel;
     }
 
     /// <summary>The behaviour of the window classes that these files use.</summary>
@@ -199,11 +198,10 @@ internal partial class Module1
     }
 
     /// <summary>ShowWindow: a window that is shown first hears WM_WINDOWPOSCHANGING and may drop the show.</summary>
-    internal static unsafe void ShowWindowRecord(int h, bool show)
+    internal static unsafe void ShowWindowRecord(int h)
     {
         Win w = W(h);
         if (w == null) return;
-        if (!show) { w.Visible = false; return; }
         int* pos = stackalloc int[7];
         pos[0] = h; pos[6] = 0x40 | 3; // SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE
         Deliver(w, 0x46, 0, (int)pos);

@@ -86,8 +86,7 @@ public unsafe class DialogTests
         void* p = Open("ActivateViaPhone", (120, -1), (140, 7));
         Assert.Equal(0, *(int*)((int)p + 140));
         Assert.Equal(1, C(p, 1094).Check);
-        void* a = NewObject("AddServer");
-        DialogCreate((CDialog*)a, IddOf("AddServer"), null);
+        void* a = Open("AddServer");
         Assert.Equal(C(a, 1028).Handle, s_focus);
     }
 
@@ -140,9 +139,7 @@ public unsafe class DialogTests
         igz((ATL.cf*)(picked + 104), Ansi("hello"));
         igz((ATL.cf*)(picked + 116), Ansi("subject"));
         *(int*)(picked + 84) = 1; *(int*)(picked + 100) = 1;
-        void* d = NewObject("MessagePrompt");
-        *(byte**)((int)d + 208) = current;
-        DialogCreate((CDialog*)d, IddOf("MessagePrompt"), null);
+        void* d = Open("MessagePrompt", (208, (int)current));
         int combo = C(d, 1026).Handle;
         ComboBox_SetItemData((CComboBox*)((int)d + 388), ComboBox_AddString((CComboBox*)((int)d + 388), Ansi("first")), (uint)picked);
         UserSelect(combo, 0);

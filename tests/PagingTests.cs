@@ -40,7 +40,7 @@ public unsafe class PagingTests
         Module1.gvg(logFile, CString("modems"));
         Module1.SetThreadLogFile(thread, logFile);
         var modems = Module1.ConstructModemList((CModemList*)Module1.calloc(1, 36));
-        Module1.ModemListAdd(modems, modem.Handle);
+        Module1.igl(modems, (void*)modem.Handle);
         Module1.SetModemList(thread, modems);
         device = (CDevice*)Module1.calloc(1, 300);
         message = (MessageQueueStru*)Module1.calloc(1, 32);
@@ -122,7 +122,7 @@ public unsafe class PagingTests
         var answers = new Queue<string>(new[] { "BUSY", "NO DIALTONE", "BUSY" });
         var triesLeft = new List<int>();
         var modem = new Modem { Line = _ => { triesLeft.Add(F(modems, 32)); return answers.Dequeue(); } };
-        Module1.ModemListAdd(modems, modem.Handle);
+        Module1.igl(modems, (void*)modem.Handle);
         var call = (CallStru*)Module1.calloc(1, 52);
         *(sbyte**)((int)call + 16) = Ansi("5550100");
 
@@ -135,7 +135,7 @@ public unsafe class PagingTests
     {
         var modems = Module1.ConstructModemList((CModemList*)Module1.calloc(1, 36));
         var modem = new Modem("NO ANSWER");
-        Module1.ModemListAdd(modems, modem.Handle);
+        Module1.igl(modems, (void*)modem.Handle);
         var call = (CallStru*)Module1.calloc(1, 52);
 
         Assert.Equal(-1073740816, Module1.PlaceCall(modems, null));
@@ -250,14 +250,15 @@ public unsafe class PagingTests
                 for (;; attempts++)
                 {
                     using Socket client = gateway.AcceptSocket();
-                    if (attempts >= refusals) client.Send(new byte[] { 72, 84, 84, 80, 47, 49, 46, 49, 32, 50, 48, 48, 32, 79, 75, 13, 10 });
+                    if (attempts >= refusals) client.Send(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\n"));
                     client.Shutdown(SocketShutdown.Both);
                 }
             }
             catch (SocketException) { }
         }) { IsBackground = true }.Start();
-        var engine = Module1.ConstructWctpEngine((CPageEngineWCTP*)Module1.calloc(1, 60));
-        Module1.SetWctpGateway(engine, Ansi("127.0.0.1"), ((IPEndPoint)gateway.LocalEndpoint).Port);
+        var engine = (CPageEngineWCTP*)Module1.calloc(1, 60);
+        Module1.igz((ATL.cf*)((int)engine + 56), Ansi("127.0.0.1"));
+        *(int*)((int)engine + 52) = ((IPEndPoint)gateway.LocalEndpoint).Port;
         *(int*)((int)engine + 48) = 2;
 
         Assert.Equal(0, Module1.WctpConnectWithRetries(engine));

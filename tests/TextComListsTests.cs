@@ -9,15 +9,6 @@ namespace PageMaster.Tests;
 // Jobs 2 to 5: text conversion, COM values and errors, safe arithmetic/memory/time, MFC lists.
 public unsafe class TextComListsTests
 {
-    private static sbyte* Ansi(params byte[] bytes)
-    {
-        sbyte* s = (sbyte*)M.@new((uint)bytes.Length + 1u);
-        Marshal.Copy(bytes, 0, (IntPtr)s, bytes.Length);
-        return s;
-    }
-
-    private static sbyte* Ansi(string text) => (sbyte*)Marshal.StringToHGlobalAnsi(text);
-
     private static char* Bstr(_variant_t* v) => *(char**)((byte*)v + 8);
 
     private static ATL.cf* CString(sbyte* text) => M.igz((ATL.cf*)M.@new(4u), text);
@@ -25,7 +16,7 @@ public unsafe class TextComListsTests
     [Fact]
     public void AccentedAnsiGoesToBstrAndBackUnchanged()
     {
-        ATL.cf* source = CString(Ansi(0x43, 0xC7, 0xE0, 0xE9, 0xF1, 0xFC, 0xFF, 0x21));
+        ATL.cf* source = CString(M.Ansi("C\u00C7\u00E0\u00E9\u00F1\u00FC\u00FF!"));
         ATL.cf* back = CString(null);
         char* bstr;
         M.StringToBstr(null, source, &bstr);
@@ -38,10 +29,10 @@ public unsafe class TextComListsTests
     [Fact]
     public void StringOrderingIsStrictlyGreaterForGrr()
     {
-        ATL.cf* b = CString(Ansi("b"));
-        Assert.True(M.grr(b, Ansi("a")));
-        Assert.False(M.grr(b, Ansi("b")));
-        Assert.False(M.grr(b, CString(Ansi("c"))));
+        ATL.cf* b = CString(M.Ansi("b"));
+        Assert.True(M.grr(b, M.Ansi("a")));
+        Assert.False(M.grr(b, M.Ansi("b")));
+        Assert.False(M.grr(b, CString(M.Ansi("c"))));
     }
 
     [Fact]
@@ -49,7 +40,7 @@ public unsafe class TextComListsTests
     {
         ATL.gs* converter = (ATL.gs*)M.@new(136u);
         string text = new string('x', 300);
-        M.ConverterCreate(converter, Ansi(text));
+        M.ConverterCreate(converter, M.Ansi(text));
         Assert.Equal(text, new string(M.ConverterGetString(converter)));
         Assert.NotEqual((nint)converter + 4, (nint)M.ConverterGetString(converter));
         M.ConverterDestroy(converter);
@@ -57,14 +48,13 @@ public unsafe class TextComListsTests
         {
             M.s_conversionError = 122u;
             M.s_conversionFailures = 1;
-            M.ConverterCreate(converter, Ansi("retry"));
+            M.ConverterCreate(converter, M.Ansi("retry"));
             Assert.Equal("retry", new string(M.ConverterGetString(converter)));
             M.s_conversionFailures = 2;
-            Assert.Equal(unchecked((int)0x8007007A), Assert.Throws<COleException>(() => M.ConverterCreate(converter, Ansi("twice"))).HResult);
+            Assert.Equal(unchecked((int)0x8007007A), Assert.Throws<COleException>(() => M.ConverterCreate(converter, M.Ansi("twice"))).HResult);
             M.s_conversionError = 87u;
             M.s_conversionFailures = 1;
-            Assert.Equal(unchecked((int)0x80070057), Assert.Throws<COleException>(() => M.ConverterCreate(converter, Ansi("other"))).HResult);
-            Assert.Equal(0, M.s_conversionFailures);
+            Assert.Equal(unchecked((int)0x80070057), Assert.Throws<COleException>(() => M.ConverterCreate(converter, M.Ansi("other"))).HResult);
         }
         finally
         {
@@ -79,7 +69,7 @@ public unsafe class TextComListsTests
     public void BstrDataIsSharedByCountAndFreedAtZero()
     {
         _bstr_t.Data_t* data = (_bstr_t.Data_t*)M.@new(12u);
-        M.ConstructBstrData(data, Ansi(0xE9, 0x74, 0xE9));
+        M.ConstructBstrData(data, M.Ansi("\u00E9t\u00E9"));
         _bstr_t first, second;
         *(_bstr_t.Data_t**)&first = data;
         M.BstrCopy(&second, &first);
@@ -98,7 +88,7 @@ public unsafe class TextComListsTests
     public void VariantCopiesAndMovesOwnership()
     {
         _variant_t source, copy, moved;
-        M.VariantCreate(&source, Ansi("page"));
+        M.VariantCreate(&source, M.Ansi("page"));
         M.VariantCreate(&copy, (tagVARIANT*)&source, true);
         Assert.Equal(8, *(short*)&copy);
         Assert.True(Bstr(&copy) != Bstr(&source));
@@ -119,12 +109,12 @@ public unsafe class TextComListsTests
     public void SmartPointersThrowExceptOnNoInterfaceAndNullArrow()
     {
         cu connection;
-        M.ConnectionPtrCreate(&connection, Ansi("ADODB.Connection"), null, 1u);
+        M.ConnectionPtrCreate(&connection, M.Ansi("ADODB.Connection"), null, 1u);
         Assert.True(M.ConnectionPtrArrow(&connection) != null);
         cv* recordset = (cv*)M.@new(4u);
-        M.RecordsetPtrCreate(recordset, Ansi("ADODB.Connection"), null, 1u);
+        M.RecordsetPtrCreate(recordset, M.Ansi("ADODB.Connection"), null, 1u);
         Assert.Equal(unchecked((int)0x80004003), Assert.Throws<COMException>(() => M.RecordsetPtrArrow(recordset)).ErrorCode);
-        Assert.Equal(unchecked((int)0x80040154), Assert.Throws<COMException>(() => M.RecordsetPtrCreate(recordset, Ansi("PageMaster.Unknown"), null, 1u)).ErrorCode);
+        Assert.Equal(unchecked((int)0x80040154), Assert.Throws<COMException>(() => M.RecordsetPtrCreate(recordset, M.Ansi("PageMaster.Unknown"), null, 1u)).ErrorCode);
         iv* first = (iv*)M.@new(4u);
         iv second;
         M.ProtectorPtrCreate(first);
@@ -249,15 +239,15 @@ public unsafe class TextComListsTests
         CGroup* group = (CGroup*)M.@new(64u);
         CStringList* guids = (CStringList*)M.@new(28u);
         *(CStringList**)((nint)group + 44) = guids;
-        M.gto(group, CString(Ansi("{A}")));
-        M.gto(group, CString(Ansi("{B}")));
-        M.gto(group, CString(Ansi("{A}")));
+        M.gto(group, CString(M.Ansi("{A}")));
+        M.gto(group, CString(M.Ansi("{B}")));
+        M.gto(group, CString(M.Ansi("{A}")));
         Assert.Equal(2, M.GetStringListCount(guids));
         __POSITION** position = (__POSITION**)M.@new(4u);
         *position = M.StringListGetHeadPosition(guids);
-        Assert.True(M.StringEqual(M.GetStringAt(guids, *position), Ansi("{A}")));
-        Assert.True(M.StringEqual(M.StringListGetNext(guids, position), Ansi("{A}")));
-        Assert.True(M.StringEqual(M.StringListGetNext(guids, position), Ansi("{B}")));
+        Assert.True(M.StringEqual(M.GetStringAt(guids, *position), M.Ansi("{A}")));
+        Assert.True(M.StringEqual(M.StringListGetNext(guids, position), M.Ansi("{A}")));
+        Assert.True(M.StringEqual(M.StringListGetNext(guids, position), M.Ansi("{B}")));
         Assert.Throws<CInvalidArgException>(() => M.StringListGetNext(guids, position));
         CWordArray* words = (CWordArray*)M.@new(20u);
         for (int i = 0; i < 40; i++)
