@@ -20,7 +20,7 @@ internal partial class Module1
 
     private static unsafe void Reg<T>(List<WndClassInfo> l, string name, string template, delegate*<T*, AFX_MSGMAP*> map, delegate*<T*, CDataExchange*, void> ddx = null,
         delegate*<T*, int> init = null, delegate*<T*, tagMSG*, int> pre = null, delegate*<T*, int> active = null, delegate*<T*, int> apply = null) where T : unmanaged
-        => l.Add(new WndClassInfo { Name = name, Template = template, Size = sizeof(T), Table = ClassTable(map, ddx, init, pre, active, apply) });
+        => l.Add(new WndClassInfo { Name = name, Template = template, Size = sizeof(T), Table = ClassTable(map, ddx, init, pre != null || template == null ? (void*)pre : (delegate*<CDialog*, tagMSG*, int>)&iqv, active, apply) });
 
     private static unsafe List<WndClassInfo> Classes()
     {
@@ -72,6 +72,29 @@ internal partial class Module1
         Reg<CPageMasterApp>(l, "App", null, &hcn);
         Reg<CCPSink>(l, "CPSink", null, &CPSinkGetMessageMap);
         return s_classList = l;
+    }
+
+    /// <summary>
+    /// The program's other resources by type (RT_BITMAP 2, RT_MENU 4, RT_GROUP_ICON 14) and id; null for one that it
+    /// does not hold. IDR_MAINFRAME (128) is the main frame's icon, its toolbar bitmap (blank art: width and height)
+    /// and its menu (pop-ups separated by '|', each the ids of the items that the code uses).
+    /// </summary>
+    internal static string Resource(int type, int id)
+    {
+        if (id != 128)
+        {
+            return null;
+        }
+        switch (type)
+        {
+            case 2:
+                return "16 15";
+            case 4:
+                return "57665";
+            case 14:
+                return "";
+        }
+        return null;
     }
 
     internal static ushort IddOf(string name) => (ushort)(100 + Classes().FindIndex(c => c.Name == name));

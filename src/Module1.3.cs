@@ -807,7 +807,7 @@ internal partial class Module1
 
     internal static unsafe int ComboBox_SelectString(CComboBox* comboBox, int nStartAfter, sbyte* lpszString)
     {
-        return SendMessage(*(HWND__**)((byte*)comboBox + 32), 0x14Cu, (uint)nStartAfter, (int)lpszString);
+        return SendMessage(*(HWND__**)((byte*)comboBox + 32), 0x14Du, (uint)nStartAfter, (int)lpszString);
     }
 
     internal static unsafe CRuntimeClass* PreferencesContent_GetRuntimeClass()

@@ -16,9 +16,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// One instance only: where the program's main window exists, it is brought forward and the start ends (1).
-    /// Else the main frame and its view are made, the call thread runs, and the pages given as pin and text pairs
-    /// go to the SNPP server of the settings; then the application closes its main window and the loop ends (0).
+    /// One instance only: where the program's main window exists, it is restored when minimized, its last active
+    /// pop-up is brought to the foreground and the start ends (1). Else the main frame and its view are made, the call
+    /// thread runs, and the pages given as pin and text pairs go to the SNPP server of the settings; then Exit is
+    /// picked from the frame's menu, and the loop runs until the main window is closed (0).
     /// </summary>
     internal static unsafe int RunApplication(string[] args)
     {
@@ -26,28 +27,35 @@ internal partial class Module1
         CWnd* running = heh(null, Ansi("PageMaster"));
         if (running != null)
         {
-            heg(running);
-            hef(running);
+            CWnd* popup = heg(running);
+            if (hef(running) != 0)
+            {
+                fdj(running, 274, 0xF120, 0);
+            }
+            SetForegroundWindow((int)gry(popup));
             return 1;
         }
         g_appObject = (int)app;
 
         CMainFrame* frame = (CMainFrame*)NewObject("MainFrame");
         tagCREATESTRUCTA frameCreate = default;
+        *(sbyte**)((int)&frameCreate + 36) = Ansi("PageMaster");
         gwz(frame, &frameCreate);
-        Attach(frame, CreateWindowRecord(Str(*(sbyte**)((int)&frameCreate + 40)), "PageMaster", 0, 0));
+        CreateWindowObject(frame, &frameCreate);
         g_hMainWindow = *(int*)((int)frame + 32);
         hee((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 1);
         hee((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 0);
         CChildView* view = (CChildView*)NewObject("ChildView");
         tagCREATESTRUCTA viewCreate = default;
+        *(int*)((int)&viewCreate + 8) = 59648;
+        *(int*)((int)&viewCreate + 12) = g_hMainWindow;
         PreCreateChildView(view, &viewCreate);
-        Attach(view, CreateWindowRecord(Str(*(sbyte**)((int)&viewCreate + 40)), "", g_hMainWindow, 59648));
-        OnCreateChildView(view, &viewCreate);
+        CreateWindowObject(view, &viewCreate);
         *(CChildView**)((int)frame + 236) = view;
-        gxa(frame, null);
+        irl(frame);
         CMenu* menu = (CMenu*)calloc(1, 8);
         gru(menu, 128);
+        SetMenu(g_hMainWindow, *(int*)((int)menu + 4));
         grt(grs(menu, 0), 57665, 0);
 
         sbyte* key = Ansi(@"Software\PageMaster");
@@ -84,11 +92,9 @@ internal partial class Module1
         }
         DeleteSnppEngine(snpp, 1);
 
-        hcy(app);
-        tagMSG msg;
-        while (W(g_hMainWindow) != null && TakePostedMessage(&msg) != 0)
+        UserPickMenuItem(g_hMainWindow, 57665);
+        while (W(g_hMainWindow) != null && PumpMessage() != 0)
         {
-            DispatchMessageA(&msg);
         }
         StopCallThread(calls);
         hda(app, EventLogEntryType.Information, 2, "PageMaster stopped");

@@ -69,7 +69,7 @@ internal partial class Module1
         t[0] = map != null ? map : (delegate*<void*, AFX_MSGMAP*>)&WndGetMessageMap;
         t[1] = ddx != null ? ddx : (delegate*<CWnd*, CDataExchange*, void>)&ffi;
         t[2] = init != null ? init : (delegate*<CDialog*, int>)&iqz;
-        t[3] = pre != null ? pre : (delegate*<CDialog*, tagMSG*, int>)&iqv;
+        t[3] = pre != null ? pre : (delegate*<CWnd*, tagMSG*, int>)&WndPreTranslateMessage;
         t[4] = active != null ? active : (delegate*<CPropertyPage*, int>)&ivm;
         t[5] = apply != null ? apply : (delegate*<CPropertyPage*, int>)&ivn;
         return (int)t;
@@ -84,18 +84,10 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* CmdTargetMap() => new MsgMap<CCmdTarget>().End(ref s_cmdMap, null);
     internal static unsafe AFX_MSGMAP* FrameMap() => new MsgMap<CFrameWnd>().On(16, &FrameOnClose).End(ref s_frameMap, &WndMap);
 
-    /// <summary>CFrameWnd::OnClose: the application's main window ends the application's session (WM_QUERYENDSESSION,
-    /// then WM_ENDSESSION); another frame is destroyed.</summary>
+    /// <summary>CFrameWnd::OnClose: the frame is destroyed.</summary>
     private static unsafe void FrameOnClose(CFrameWnd* f)
     {
-        if (Hwnd(f) != g_hMainWindow)
-        {
-            DestroyWindowRecord(Hwnd(f));
-        }
-        else if (fdj((CWnd*)f, 0x11, 0, 0) != 0)
-        {
-            fdj((CWnd*)f, 0x16, 1, 0);
-        }
+        DestroyWindowRecord(Hwnd(f));
     }
 
     internal static unsafe AFX_MSGMAP* DialogMap() => new MsgMap<CDialog>().Click(&DialogOnOK, 1).Click(&iqn, 2).End(ref s_dlgMap, &WndMap);
@@ -162,6 +154,46 @@ internal partial class Module1
         return false;
     }
 
+    /// <summary>
+    /// CWinThread::PumpMessage: takes the oldest posted message (0 when none is queued); PreTranslateMessage of the
+    /// target window's object and then of its parents' may take it, else it is dispatched.
+    /// </summary>
+    internal static unsafe int PumpMessage()
+    {
+        tagMSG msg;
+        if (TakePostedMessage(&msg) == 0)
+        {
+            return 0;
+        }
+        for (Win w = W(*(int*)&msg); w != null; w = W(w.Parent))
+        {
+            if (w.Obj != 0 && ((delegate*<void*, tagMSG*, int>)Slot((void*)w.Obj, 3))((void*)w.Obj, &msg) != 0)
+            {
+                return 1;
+            }
+        }
+        DispatchMessageA(&msg);
+        return 1;
+    }
+
+    /// <summary>
+    /// CWnd::CreateEx: the window of the class (+40), name (+36), parent (+12) and id (+8) of cs for the object, which
+    /// hears WM_CREATE and then WM_SIZE through its message map; 0 when WM_CREATE refuses it (-1).
+    /// </summary>
+    internal static unsafe int CreateWindowObject(void* obj, tagCREATESTRUCTA* cs)
+    {
+        int* c = (int*)cs;
+        int h = CreateWindowRecord(Str((sbyte*)c[10]), Str((sbyte*)c[9]) ?? "", c[3], c[2]);
+        Attach(obj, h);
+        if (Deliver(W(h), 1, 0, (int)cs) == -1)
+        {
+            DestroyWindowRecord(h);
+            return 0;
+        }
+        Deliver(W(h), 5, 0, (W(h).R - W(h).L) | (W(h).B - W(h).T) << 16);
+        return 1;
+    }
+
     /// <summary>Attaches the object to the window: its messages go through the object's message map.</summary>
     internal static unsafe void Attach(void* obj, int h)
     {
@@ -177,9 +209,22 @@ internal partial class Module1
     internal static unsafe int fdj(CWnd* w, uint m, uint wp, void* lp) => fdj(w, m, wp, (int)lp);
     internal static unsafe int iri(CWnd* w, int enable) => EnableWindow(Hwnd(w), enable);
     internal static unsafe int irk(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA((HWND__*)Hwnd(w), text, caption != null ? caption : AfxGetAppName(), type);
-    internal static unsafe CWnd* irl(void* w) { int old = s_focus; s_focus = Hwnd(w); return jcm((HWND__*)old); }
+    /// <summary>CWnd::SetFocus: the window hears WM_SETFOCUS with the one that had the focus, which is returned.</summary>
+    internal static unsafe CWnd* irl(void* w)
+    {
+        int old = s_focus;
+        s_focus = Hwnd(w);
+        Deliver(W(s_focus), 7, (uint)old, 0);
+        return jcm((HWND__*)old);
+    }
     internal static unsafe void isu(CWnd* w) => ijv(w);
     internal static unsafe void ffi(CWnd* w, CDataExchange* pDX) { }
+
+    /// <summary>CWnd::PreTranslateMessage: a window that is no dialog takes no message.</summary>
+    private static unsafe int WndPreTranslateMessage(CWnd* w, tagMSG* msg)
+    {
+        return 0;
+    }
 
     /// <summary>CWnd::Default: the current message goes to the window's own behaviour.</summary>
     internal static unsafe int ijv(CWnd* w)
@@ -254,13 +299,17 @@ internal partial class Module1
     internal static unsafe int iqz(CDialog* d) { irj((CWnd*)d, 0); return 1; }
     internal static unsafe void iqn(CDialog* d) => EndDialog((CWnd*)d, 2);
 
-    /// <summary>CDialog::PreTranslateMessage (IsDialogMessage): Enter is OK, Escape is Cancel.</summary>
+    /// <summary>CDialog::PreTranslateMessage (IsDialogMessage): Enter is OK while OK is enabled, Escape is Cancel.</summary>
     internal static unsafe int iqv(CDialog* d, tagMSG* msg)
     {
         int* m = (int*)msg, h = (int*)((int)d + 32);
         Win w = W(m[0]);
         if (m[1] != 256 || w == null || w.Handle != *h && w.Parent != *h || m[2] != 13 && m[2] != 27) return 0;
         int id = m[2] == 13 ? 1 : 2;
+        if (id == 1 && Child(*h, 1)?.Enabled == false)
+        {
+            return 1;
+        }
         SendMessageA((HWND__*)*h, 273, (uint)id, Child(*h, id)?.Handle ?? 0);
         return 1;
     }

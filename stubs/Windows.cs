@@ -12,7 +12,7 @@ namespace PageMaster;
 
 internal sealed class Win
 {
-    internal int Handle, Id, Parent, Owner, Kind, Check, Sel = -1, Icon, Image, Pos, Lo, Hi = 100, Step = 10, Redraws, Result;
+    internal int Handle, Id, Parent, Owner, Kind, Check, Sel = -1, Image, Pos, Lo, Hi = 100, Step = 10, Redraws, Result, Menu;
     internal string Class = "", Text = "";
     internal bool Enabled = true, Visible, Group, Iconic, Modified, Active;
     internal long Time;
@@ -20,6 +20,7 @@ internal sealed class Win
     internal int L, T, R = 100, B = 20;
     internal readonly List<KeyValuePair<string, uint>> Items = new();
     internal readonly List<uint> Log = new();
+    internal readonly int[] Icons = new int[2];
     internal nint Obj, TempObj;
     internal Func<Win, uint, uint, int, int> Proc;
 }
@@ -31,8 +32,10 @@ internal partial class Module1
     private static readonly Queue<int[]> s_posted = new();
     private static readonly short[] s_keys = new short[256];
     private static readonly HashSet<int> s_icons = new(), s_events = new();
+    private static readonly Dictionary<int, int[]> s_bitmaps = new();
     private static readonly Dictionary<int, Dictionary<uint, uint>> s_menus = new();
     private static int s_nextHandle = 0x1000, s_capture;
+    internal static int s_foreground;
 
     internal static Win W(int h) { lock (s_windows) return s_windows.TryGetValue(h, out Win w) ? w : null; }
 
@@ -83,6 +86,11 @@ internal partial class Module1
         if (w == null) return 0;
         lock (w.Log) w.Log.Add(m);
         if (m == 256 || m == 257) SetKeyState((int)wp, m == 256);
+        if ((m == 256 || m == 257) && (wp == 16 || wp == 17))
+        {
+            // The side of Shift is in the scan code (0x36 the right one), the side of Ctrl in the extended-key bit.
+            SetKeyState(wp == 16 ? (((lp >> 16) & 0xFF) == 0x36 ? 161 : 160) : ((lp & 0x1000000) != 0 ? 163 : 162), m == 256);
+        }
         return w.Proc != null ? w.Proc(w, m, wp, lp) : DefProc(w, m, wp, lp);
     }
 
@@ -130,8 +138,12 @@ internal partial class Module1
                 return 1;
             case 13: return CopyOut(WindowText(w), lp, i); // WM_GETTEXT
             case 14: return WindowText(w).Length;
-            case 128: { int old = w.Icon; w.Icon = lp; return old; } // WM_SETICON
-            case 274: return (wp & 0xFFF0) == 0xF060 ? Deliver(w, 16, 0, 0) : 0; // WM_SYSCOMMAND: SC_CLOSE sends WM_CLOSE
+            case 128: // WM_SETICON: the big (1) and the small (0) icon are kept apart
+                int oldIcon = w.Icons[i & 1];
+                w.Icons[i & 1] = lp;
+                return oldIcon;
+            case 274: // WM_SYSCOMMAND
+                return SysCommand(w, wp & 0xFFF0);
             case 16: DestroyWindowRecord(w.Handle); return 0; // WM_CLOSE
             case 258: // WM_CHAR
                 if (w.Class != "Edit") return 0;
@@ -177,12 +189,32 @@ internal partial class Module1
         if (w.Class == "msctls_progress32")
             switch (m)
             {
-                case 1025: { int old = w.Lo | w.Hi << 16; w.Lo = lp & 0xFFFF; w.Hi = (lp >> 16) & 0xFFFF; return old; }
-                case 1026: { int old = w.Pos; w.Pos = i; return old; }
+                case 1025: { int old = w.Lo | w.Hi << 16; w.Lo = lp & 0xFFFF; w.Hi = (lp >> 16) & 0xFFFF; w.Pos = InRange(w, w.Pos); return old; }
+                case 1026: { int old = w.Pos; w.Pos = InRange(w, i); return old; }
                 case 1028: { int old = w.Step; w.Step = i; return old; }
-                case 1029: { int old = w.Pos; w.Pos += w.Step; if (w.Pos > w.Hi) w.Pos = w.Lo + (w.Pos - w.Hi); return old; }
+                case 1029: { int old = w.Pos; w.Pos += w.Step; if (w.Pos > w.Hi) w.Pos = w.Lo + (w.Pos - w.Hi); w.Pos = InRange(w, w.Pos); return old; }
             }
         return 0;
+    }
+
+    /// <summary>SC_CLOSE sends WM_CLOSE; SC_MINIMIZE and SC_RESTORE set and clear the minimized state.</summary>
+    private static int SysCommand(Win w, uint command)
+    {
+        if (command == 0xF060)
+        {
+            return Deliver(w, 16, 0, 0);
+        }
+        if (command == 0xF020 || command == 0xF120)
+        {
+            w.Iconic = command == 0xF020;
+        }
+        return 0;
+    }
+
+    /// <summary>A progress bar's position stays in its range.</summary>
+    private static int InRange(Win w, int pos)
+    {
+        return Math.Max(w.Lo, Math.Min(w.Hi, pos));
     }
 
     private static string WindowText(Win w) => w.Class == "ComboBox" && w.Sel >= 0 ? w.Items[w.Sel].Key : w.Text;
@@ -289,46 +321,143 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe HICON__* LoadIconA(HINSTANCE__* inst, ushort id) { int h = NewHandle(); lock (s_icons) s_icons.Add(h); return (HICON__*)h; }
+    /// <summary>An icon of the program's resources (src/DialogClasses.cs); null for an id that it does not hold.</summary>
+    internal static unsafe HICON__* LoadIconA(HINSTANCE__* inst, ushort id)
+    {
+        if (Resource(14, id) == null)
+        {
+            return null;
+        }
+        int h = NewHandle();
+        lock (s_icons)
+        {
+            s_icons.Add(h);
+        }
+        return (HICON__*)h;
+    }
 
     internal static unsafe int DestroyIconManaged(HICON__* h) { lock (s_icons) return s_icons.Remove((int)h) ? 1 : 0; }
 
     internal static unsafe int LoadCursorA(HINSTANCE__* inst, ushort id) => 0x10000 + id;
 
-    internal static unsafe HBITMAP__* LoadBitmapA(void* inst, ushort id) => (HBITMAP__*)NewHandle();
+    /// <summary>A bitmap of the program's resources, blank, of the width and height that it declares; null for another id.</summary>
+    internal static unsafe HBITMAP__* LoadBitmapA(void* inst, ushort id)
+    {
+        string size = Resource(2, id);
+        if (size == null)
+        {
+            return null;
+        }
+        int h = NewHandle();
+        lock (s_bitmaps)
+        {
+            s_bitmaps[h] = Array.ConvertAll(size.Split(' '), int.Parse);
+        }
+        return (HBITMAP__*)h;
+    }
 
-    /// <summary>GetObject on a bitmap: a BITMAP of 16 x 16 at 32 bits per pixel; 0 for no handle.</summary>
+    /// <summary>GetObject on a bitmap: a BITMAP of its own size at 32 bits per pixel; 0 for a handle that is no bitmap.</summary>
     internal static unsafe int GetObjectA(void* h, int size, void* buffer)
     {
-        if (h == null || size < 24) return 0;
-        int* b = (int*)buffer; b[0] = 0; b[1] = 16; b[2] = 16; b[3] = 64; b[4] = 1 | 32 << 16; b[5] = 0;
+        int[] bitmap;
+        lock (s_bitmaps)
+        {
+            s_bitmaps.TryGetValue((int)h, out bitmap);
+        }
+        if (bitmap == null || size < 24)
+        {
+            return 0;
+        }
+        int* b = (int*)buffer;
+        b[0] = 0;
+        b[1] = bitmap[0];
+        b[2] = bitmap[1];
+        b[3] = bitmap[0] * 4;
+        b[4] = 1 | 32 << 16;
+        b[5] = 0;
         return 24;
     }
 
-    internal static unsafe int LoadMenuA(HINSTANCE__* inst, ushort id) { int h = NewHandle(); lock (s_menus) s_menus[h] = new(); return h; }
+    /// <summary>A menu of the program's resources with its pop-ups and their items, all enabled; 0 for another id.</summary>
+    internal static unsafe int LoadMenuA(HINSTANCE__* inst, ushort id)
+    {
+        string popups = Resource(4, id);
+        if (popups == null)
+        {
+            return 0;
+        }
+        int h = NewHandle();
+        lock (s_menus)
+        {
+            s_menus[h] = new();
+            string[] each = popups.Split('|');
+            for (int pos = 0; pos < each.Length; pos++)
+            {
+                int sub = NewHandle();
+                s_menus[sub] = new();
+                foreach (string item in each[pos].Split(' '))
+                {
+                    s_menus[sub][uint.Parse(item)] = 0;
+                }
+                s_menus[h][0x80000000u | (uint)pos] = (uint)sub;
+            }
+        }
+        return h;
+    }
 
-    /// <summary>The pop-up at position pos, made on first use; 0 for no menu.</summary>
+    /// <summary>The pop-up at position pos; 0 for no menu or past its last pop-up.</summary>
     internal static int GetSubMenu(int menu, int pos)
     {
         lock (s_menus)
         {
-            if (!s_menus.TryGetValue(menu, out var items)) return 0;
-            uint key = 0x80000000u | (uint)pos;
-            if (!items.TryGetValue(key, out uint sub)) { sub = (uint)NewHandle(); s_menus[(int)sub] = new(); items[key] = sub; }
+            if (!s_menus.TryGetValue(menu, out var items) || !items.TryGetValue(0x80000000u | (uint)pos, out uint sub))
+            {
+                return 0;
+            }
             return (int)sub;
         }
     }
 
-    /// <summary>Sets MF_GRAYED/MF_DISABLED of an item; returns its former state, -1 for no menu.</summary>
+    /// <summary>Sets MF_GRAYED/MF_DISABLED of an item; returns its former state, -1 for an item that the menu lacks.</summary>
     internal static int EnableMenuItem(int menu, uint id, uint flags)
     {
         lock (s_menus)
         {
-            if (!s_menus.TryGetValue(menu, out var items)) return -1;
-            items.TryGetValue(id, out uint old);
+            if (!s_menus.TryGetValue(menu, out var items) || !items.TryGetValue(id, out uint old))
+            {
+                return -1;
+            }
             items[id] = flags & 3;
             return (int)old;
         }
+    }
+
+    internal static int SetMenu(int h, int menu)
+    {
+        W(h).Menu = menu;
+        return 1;
+    }
+
+    /// <summary>A user picks the item id from a pop-up of the window's menu: WM_COMMAND is posted; 0 when the item is missing or grayed.</summary>
+    internal static int UserPickMenuItem(int h, uint id)
+    {
+        lock (s_menus)
+        {
+            foreach (KeyValuePair<uint, uint> popup in s_menus[W(h).Menu])
+            {
+                if (s_menus[(int)popup.Value].TryGetValue(id, out uint state) && state == 0)
+                {
+                    return PostMessageA(h, 273, id, 0);
+                }
+            }
+        }
+        return 0;
+    }
+
+    internal static int SetForegroundWindow(int h)
+    {
+        s_foreground = h;
+        return 1;
     }
 
     internal static int SetEventManaged(int hEvent) { if (hEvent == 0) return 0; lock (s_events) s_events.Add(hEvent); return 1; }

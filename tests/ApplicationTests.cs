@@ -11,10 +11,22 @@ public unsafe class ApplicationTests
 {
     const string Settings = @"HKEY_CURRENT_USER\Software\PageMaster";
 
+    // The main frame's and its view's windows, as they are while a page arrives at the server.
+    sealed class WindowsAtAPage : StringWriter
+    {
+        internal Win Frame, View;
+        public override void WriteLine(string value)
+        {
+            Frame ??= Module1.W(Module1.g_hMainWindow);
+            View ??= Module1.Children(Module1.g_hMainWindow)[0];
+        }
+    }
+
     [Fact]
     public void TheStartSendsEachPageWithPlainLettersLogsItAndClosesTheFrame()
     {
-        using var server = new SnppServer(0, "1234");
+        var windows = new WindowsAtAPage();
+        using var server = new SnppServer(0, "1234") { Out = windows };
         string log = Path.GetFullPath("start-test.log");
         File.Delete(log);
         Registry.SetValue(Settings, "SnppServer", "127.0.0.1");
@@ -29,25 +41,26 @@ public unsafe class ApplicationTests
         string[] lines = File.ReadAllLines(log);
         Assert.Equal(new[] { "1\t0\t127.0.0.1\t1", "2\t550\t127.0.0.1\t1" }, lines.Select(l => l.Substring(l.IndexOf('\t') + 1)));
         Assert.Null(Module1.W(Module1.g_hMainWindow));
+        Assert.Equal(new uint[] { 1, 5 }, windows.View.Log.Take(2)); // made through WM_CREATE and WM_SIZE
+        Assert.Equal(new uint[] { 1, 5 }, windows.Frame.Log.Take(2));
+        Assert.Equal(new uint[] { 273, 274, 16, 2 }, windows.Frame.Log.Skip(windows.Frame.Log.Count - 4)); // Exit, SC_CLOSE, WM_CLOSE, WM_DESTROY
         Assert.Equal(new[] { "PageMaster started", "PageMaster stopped" },
             new EventLog("Application").Entries.Cast<EventLogEntry>().Skip(before).Select(e => e.ReplacementStrings.Single()));
         Registry.CurrentUser.DeleteSubKeyTree(@"Software\PageMaster");
     }
 
     [Fact]
-    public void AnotherMainWindowOfTheProgramEndsTheStart()
+    public void AMinimizedMainWindowOfTheProgramIsRestoredItsPopupBroughtForwardAndTheStartEnds()
     {
-        using var server = new SnppServer(0, "1234");
-        Registry.SetValue(Settings, "SnppServer", "127.0.0.1");
-        Registry.SetValue(Settings, "SnppPort", server.Port.ToString());
         int running = Module1.CreateWindowRecord("Afx:PageMaster", "PageMaster", 0, 0);
+        Module1.SendMessageA((HWND__*)running, 274, 0xF020, 0);
+        void* about = Module1.NewObject("AboutBox");
+        Module1.DialogCreate((CDialog*)about, Module1.IddOf("AboutBox"), Module1.jcm((HWND__*)running));
 
         int result = Module1.RunApplication(new[] { "1234", "hello" });
 
-        Assert.Equal(1, result);
-        Assert.Empty(server.Pages);
+        Assert.Equal((1, false, *(int*)((int)about + 32)), (result, Module1.W(running).Iconic, Module1.s_foreground));
         Module1.DestroyWindowRecord(running);
-        Registry.CurrentUser.DeleteSubKeyTree(@"Software\PageMaster");
     }
 
     [Fact]

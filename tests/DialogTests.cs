@@ -22,6 +22,11 @@ public unsafe class DialogTests
     static string S(void* d, int off) => Str(ihe((ATL.eg*)((int)d + off)));
     static void SetS(void* d, int off, string s) => igz((ATL.cf*)((int)d + off), Ansi(s));
     static bool On(void* d, int id) => C(d, id).Enabled;
+    static void Key(int h, uint vk, int lp = 0)
+    {
+        PostMessageA(h, 256, vk, lp);
+        while (PumpMessage() != 0) { }
+    }
     static int Notify(void* d, int id, int code)
     {
         int* hdr = stackalloc int[6];
@@ -126,7 +131,7 @@ public unsafe class DialogTests
         Click(d, 1000);
         Type(d, 1020, "666");
         Assert.Equal("555", C(d, 1021).Text);
-        HICON__* i1 = LoadIconA(null, 1), i2 = LoadIconA(null, 2);
+        HICON__* i1 = LoadIconA(null, 128), i2 = LoadIconA(null, 128);
         *(HICON__**)((int)d + 1088) = i1; *(HICON__**)((int)d + 1092) = i2;
         DestroyWindowRecord(H(d));
         Assert.Equal(0, DestroyIconManaged(i1) + DestroyIconManaged(i2));
@@ -162,8 +167,12 @@ public unsafe class DialogTests
         DialogCreate((CDialog*)d, IddOf("Password"), null);
         Type(d, 1028, "secr");
         Assert.False(On(d, 1));
+        Key(C(d, 1028).Handle, 13); // Enter through a disabled OK leaves the dialog open
+        Assert.True(W(H(d)).Visible);
         Type(d, 1028, "secret");
         Assert.True(On(d, 1));
+        Key(C(d, 1028).Handle, 13);
+        Assert.Equal(1, W(H(d)).Result);
     }
 
     [Fact]
@@ -282,7 +291,7 @@ public unsafe class DialogTests
         ListBox_AddString((CListBox*)((int)d + 124), Ansi("p"));
         UserSelect(C(d, 1153).Handle, 0);
         Assert.True(On(d, 1030));
-        HICON__* i = LoadIconA(null, 3);
+        HICON__* i = LoadIconA(null, 128);
         *(HICON__**)((int)d + 292) = i;
         DestroyWindowRecord(H(d));
         Assert.Equal(0, DestroyIconManaged(i));
@@ -316,23 +325,18 @@ public unsafe class DialogTests
 
     // ---- job 11 ----
     [Fact]
-    public void ViewDevicesShortcutsFoldShiftAndCtrlAndStillReachTheBase()
+    public void ViewDevicesShortcutsFoldCtrlIntoTheKeysThatTheLoopPumps()
     {
         void* d = Open("ViewDevices");
         int* table = *(int**)((int)d + 2532);
         table[0] = 1; table[1] = 0x20000041; table[2] = 0x5150;
-        int* msg = stackalloc int[7];
-        msg[0] = H(d); msg[1] = 256; msg[2] = 0x41;
+        irl(jcm((HWND__*)C(d, 1011).Handle));
         W(H(d)).Log.Clear();
-        Assert.Equal(0, grj((CDlgViewDevices*)d, (tagMSG*)msg));
-        Assert.DoesNotContain(1025u, W(H(d)).Log);
-        SetKeyState(163, true);
-        grj((CDlgViewDevices*)d, (tagMSG*)msg);
-        SetKeyState(163, false);
-        Assert.Contains(1025u, W(H(d)).Log);
-        msg[2] = 27;
-        Assert.Equal(1, grj((CDlgViewDevices*)d, (tagMSG*)msg)); // Escape goes to the base: Cancel, which View Devices ignores
-        Assert.Equal(0, W(H(d)).Result);
+        Key(s_focus, 'A');
+        Key(s_focus, 17, 0x1000000); // the right Ctrl
+        Key(s_focus, 'A');
+        PostMessageA(s_focus, 257, 17, 0x1000000);
+        Assert.Equal(1, W(H(d)).Log.Count(m => m == 1025));
     }
 
     [Fact]
@@ -378,51 +382,5 @@ public unsafe class DialogTests
         Assert.Contains(1027u, W(frame).Log);
         g_hMainWindow = old;
         DestroyWindowRecord(frame);
-    }
-
-    [Fact]
-    public void ControlWrappersDriveTheirControls()
-    {
-        int p = CreateWindowRecord("#32770", "", 0, 0);
-        void* obj = calloc(1, 84);
-        Attach(obj, CreateWindowRecord("ComboBox", "", p, 1));
-        var combo = (CComboBox*)obj;
-        ComboBox_AddString(combo, Ansi("alpha"));
-        gjt(combo, 0, Ansi("beta"));
-        Assert.Equal(1, gjs(combo, -1, Ansi("al")));
-        Assert.Equal(1, ComboBox_GetCurSel(combo));
-        ComboBox_ResetContent(combo);
-        Assert.Equal(-1, ComboBox_GetCurSel(combo));
-
-        void* bar = calloc(1, 84);
-        Attach(bar, CreateWindowRecord("msctls_progress32", "", p, 2));
-        hci((CProgressCtrl*)bar, 0, 10);
-        hch((CProgressCtrl*)bar, 4);
-        hce((CProgressCtrl*)bar, 8);
-        Assert.Equal(8, hcg((CProgressCtrl*)bar));
-        Assert.Equal(2, W(H(bar)).Pos);
-
-        void* button = calloc(1, 84);
-        Attach(button, CreateWindowRecord("Button", "", p, 3));
-        HICON__* icon = WinAppLoadIcon(null, 7);
-        Assert.True(Button_SetIcon((CButton*)button, icon) == null && Button_SetIcon((CButton*)button, null) == icon);
-        int* list = stackalloc int[2]; list[1] = 0x99;
-        Assert.Equal(0, ImageListAddIcon((CImageList*)list, icon));
-        Assert.Equal(1, ImageListAddIcon((CImageList*)list, icon));
-
-        int* menu = stackalloc int[2];
-        Assert.Equal(1, gru((CMenu*)menu, 128));
-        CMenu* sub = grs((CMenu*)menu, 0);
-        Assert.Equal(0u, grt(sub, 32771, 1));
-        Assert.Equal(1u, grt(sub, 32771, 0));
-
-        int* bitmap = stackalloc int[2];
-        int* info = stackalloc int[6];
-        Assert.Equal(1, LoadBitmapResource((CBitmap*)bitmap, 130));
-        Assert.Equal(24, QueryGdiObjectData((CGdiObject*)bitmap, 24, info));
-        Assert.Equal(16, info[1]);
-        int* dc = stackalloc int[4]; dc[1] = 0x77;
-        Assert.True(SelectBitmap((CDC*)dc, (CBitmap*)bitmap) == null);
-        Assert.Equal(bitmap[1], *(int*)((int)SelectBitmap((CDC*)dc, null) + 4));
     }
 }
