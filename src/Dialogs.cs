@@ -26,8 +26,12 @@ internal partial class Module1
         irj(dialog, 0);
     }
 
-    /// <summary>Message Prompt, text changed: the length of the text (+236) is shown in 1040 (+216).</summary>
-    internal static unsafe void ges(CDlgMessagePrompt* d) => ShowLength((CWnd*)d, 236, 216);
+    /// <summary>Message Prompt, text changed: the length of the text (+236) is shown in 1040 (+216), and OK follows the text (gev).</summary>
+    internal static unsafe void ges(CDlgMessagePrompt* d)
+    {
+        ShowLength((CWnd*)d, 236, 216);
+        gev(d);
+    }
 
     /// <summary>Message Prompt: OK (+556) only while there is a text (+236).</summary>
     internal static unsafe void gev(CDlgMessagePrompt* d) => iri((CWnd*)((int)d + 556), *ihe((ATL.eg*)((int)d + 236)) != 0 ? 1 : 0);

@@ -36,7 +36,7 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* gfq() => DialogMap();
     internal static unsafe AFX_MSGMAP* ggd() => new MsgMap<CDlgPassword>().Change(&Password_OnEditChanged, 1028).End(ref s_ggd, &DialogMap);
     internal static unsafe AFX_MSGMAP* ggp() => new MsgMap<CDlgPreDefinedMessages>().Change(&PreDefinedMessages_OnNameChanged, 1112).Change(&PreDefinedMessages_OnTextChanged, 1037).End(ref s_ggp, &DialogMap);
-    internal static unsafe AFX_MSGMAP* ghm() => WndMap();
+    internal static unsafe AFX_MSGMAP* ghm() => SheetMap();
     internal static unsafe AFX_MSGMAP* ghv() => new MsgMap<CDlgPreferencesConnectivity>().Click(&PreferencesConnectivity_OnSettingClicked, 1018, 1019, 1033).End(ref s_ghv, &DialogMap);
     internal static unsafe AFX_MSGMAP* gis() => new MsgMap<CDlgPreferencesContent>().Click(&PreferencesContent_OnCheckClicked, 1035).End(ref s_gis, &DialogMap);
     internal static unsafe AFX_MSGMAP* gjf() => new MsgMap<CDlgPreferencesDatabase>().Click(&gjh, 1018, 1019, 1022, 1024, 1042, 1043).Click(&gjo, 1033).Click(&gjp, 1039)

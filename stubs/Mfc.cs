@@ -121,6 +121,11 @@ internal partial class Module1
         if (m == 78)
         {
             id = (uint)*(int*)(lp + 4); code = *(uint*)(lp + 8);
+            if (code == 0xFFFFFF37)
+            {
+                r = irj((CWnd*)obj, 1) != 0 ? 0 : 1; // PSN_KILLACTIVE: CPropertyPage::OnKillActive, UpdateData(TRUE); 1 keeps the page
+                return true;
+            }
             if (code == 0xFFFFFF38 || code == 0xFFFFFF36) { r = ((delegate*<void*, int>)Slot((void*)obj, code == 0xFFFFFF38 ? 4 : 5))((void*)obj) != 0 ? 0 : -1; return true; } // PSN_SETACTIVE, PSN_APPLY
         }
         if (Dispatch(obj, m, code, id, wp, lp, out r)) return true;
@@ -259,16 +264,18 @@ internal partial class Module1
     internal static unsafe void ifx(CCmdTarget* t) => delete(t);
 
     // ---- CDialog, CPropertyPage ----
-    /// <summary>CDialog::Create: the dialog and its controls from the template, then WM_INITDIALOG and show.</summary>
-    internal static unsafe int fvs(CDialog* d, ushort id, CWnd* parent)
+    /// <summary>CDialog::Create: the dialog and its controls from the template (a property page without OK and Cancel),
+    /// then WM_INITDIALOG and show.</summary>
+    internal static unsafe int fvs(CDialog* d, ushort id, CWnd* parent, bool page = false)
     {
         string t = DialogTemplate(id);
         if (t == null) return 0;
         int h = CreateWindowRecord("#32770", "", Hwnd(parent), 0);
         W(h).Owner = Hwnd(parent);
-        foreach (string tok in (t + " B1 B2").Trim().Split(' '))
+        foreach (string tok in (page ? t : t + " B1 B2").Trim().Split(' '))
         {
-            string[] ids = tok.Substring(1).Split(',');
+            string[] entries = tok.Split(':');
+            string[] ids = entries[0].Substring(1).Split(',');
             for (int i = 0; i < ids.Length; i++)
             {
                 string cls = "Edit"; int kind = 0;
@@ -288,6 +295,10 @@ internal partial class Module1
                 Win c = W(CreateWindowRecord(cls, "", h, int.Parse(ids[i]), kind));
                 c.Group = i == 0;
                 c.Visible = true;
+                for (int e = 1; e < entries.Length; e++)
+                {
+                    c.Items.Add(new(entries[e], 0));
+                }
             }
         }
         Attach(d, h);
@@ -336,6 +347,109 @@ internal partial class Module1
 
     internal static unsafe int ivn(CPropertyPage* p) { W(Hwnd(p)).Modified = false; return 1; }
     internal static unsafe void ivu(CPropertyPage* p, int changed) => W(Hwnd(p)).Modified = changed != 0;
+
+    // ---- CPropertySheet: its pages (m_pages, a CPtrArray at +84: data +88, count +92); the window's Sel is the page shown ----
+    private static int s_sheetMap;
+
+    /// <summary>CPropertySheet's map: OK, Cancel, Apply (ID_APPLY_NOW) and PSM_SETCURSEL (a tab picked).</summary>
+    internal static unsafe AFX_MSGMAP* SheetMap()
+    {
+        return new MsgMap<CPropertySheet>().Click(&SheetOnOK, 1).Click(&SheetOnCancel, 2).Click(&SheetOnApply, 0x3021)
+            .Add(0x465, 0, 9, (delegate*<CPropertySheet*, int, void>)&SheetSetCurSel).End(ref s_sheetMap, &WndMap);
+    }
+
+    /// <summary>CPropertySheet::AddPage.</summary>
+    internal static unsafe void PropertySheetAddPage(CPropertySheet* s, CPropertyPage* page)
+    {
+        int* pages = (int*)((int)s + 84);
+        pages[1] = (int)_recalloc((void*)pages[1], (uint)pages[2] + 1, 4);
+        ((int*)pages[1])[pages[2]] = (int)page;
+        pages[2] += 1;
+    }
+
+    /// <summary>CPropertySheet::Create: the sheet with OK, Cancel and Apply, showing its first page.</summary>
+    internal static unsafe int PropertySheetCreate(CPropertySheet* s, CWnd* parent)
+    {
+        int h = CreateWindowRecord("#32770", "", Hwnd(parent), 0);
+        W(h).Owner = Hwnd(parent);
+        foreach (int id in new[] { 1, 2, 0x3021 })
+        {
+            W(CreateWindowRecord("Button", "", h, id)).Visible = true;
+        }
+        Attach(s, h);
+        ShowWindowRecord(h);
+        fdj((CWnd*)s, 0x465, 0, 0);
+        return 1;
+    }
+
+    private static unsafe void* SheetPage(CPropertySheet* s, int index)
+    {
+        return (void*)(*(int**)((int)s + 88))[index];
+    }
+
+    /// <summary>A PSN_ notification from the sheet to a page; a page not yet made hears nothing (0).</summary>
+    private static unsafe int SheetNotify(CPropertySheet* s, int index, int code)
+    {
+        int* hdr = stackalloc int[3];
+        hdr[0] = Hwnd(s);
+        hdr[2] = code;
+        return fdj((CWnd*)SheetPage(s, index), 78, 0, (int)hdr);
+    }
+
+    /// <summary>PSM_SETCURSEL: the page shown lets go (PSN_KILLACTIVE; a refusal keeps it) and is hidden; the page
+    /// picked is made from its template as a child of the sheet when first shown, hears PSN_SETACTIVE and shows.</summary>
+    private static unsafe void SheetSetCurSel(CPropertySheet* s, int index)
+    {
+        Win w = W(Hwnd(s));
+        if (w.Sel >= 0)
+        {
+            if (SheetNotify(s, w.Sel, -201) != 0)
+            {
+                return;
+            }
+            W(Hwnd(SheetPage(s, w.Sel))).Visible = false;
+        }
+        void* page = SheetPage(s, index);
+        if (Hwnd(page) == 0)
+        {
+            fvs((CDialog*)page, IddOf(page), (CWnd*)s, true);
+        }
+        w.Sel = index;
+        SheetNotify(s, index, -200);
+        W(Hwnd(page)).Visible = true;
+    }
+
+    /// <summary>OK and Apply: the page shown lets go (PSN_KILLACTIVE; a refusal stops here), then each page made hears PSN_APPLY.</summary>
+    private static unsafe int SheetApply(CPropertySheet* s)
+    {
+        if (SheetNotify(s, W(Hwnd(s)).Sel, -201) != 0)
+        {
+            return 0;
+        }
+        for (int i = 0; i < *(int*)((int)s + 92); i++)
+        {
+            SheetNotify(s, i, -202);
+        }
+        return 1;
+    }
+
+    private static unsafe void SheetOnOK(CPropertySheet* s)
+    {
+        if (SheetApply(s) != 0)
+        {
+            EndDialog((CWnd*)s, 1);
+        }
+    }
+
+    private static unsafe void SheetOnApply(CPropertySheet* s)
+    {
+        SheetApply(s);
+    }
+
+    private static unsafe void SheetOnCancel(CPropertySheet* s)
+    {
+        EndDialog((CWnd*)s, 2);
+    }
 
     // ---- DDX ----
     private static unsafe Win Ctl(CDataExchange* pDX, int id)

@@ -47,3 +47,4 @@ internal unsafe partial struct CComCtlWrapper { [StructLayout(LayoutKind.Sequent
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct HRGN__ { }
 [StructLayout(LayoutKind.Sequential, Size = 240)] internal unsafe struct CFrameWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 120)] internal unsafe struct CCommonDialog { }
+[StructLayout(LayoutKind.Sequential, Size = 116)] internal unsafe struct CPropertySheet { }

@@ -27,6 +27,17 @@ public unsafe class DialogTests
         PostMessageA(h, 256, vk, lp);
         while (PumpMessage() != 0) { }
     }
+    static void* Sheet()
+    {
+        void* s = NewObject("Preferences");
+        Assert.Equal(1, PropertySheetCreate((CPropertySheet*)s, null));
+        return s;
+    }
+    static void* Tab(void* s, int i) // the user picks tab i (PSM_SETCURSEL); its page
+    {
+        SendMessageA((HWND__*)H(s), 0x465, (uint)i, 0);
+        return (void*)(*(int**)((int)s + 88))[i];
+    }
     static int Notify(void* d, int id, int code)
     {
         int* hdr = stackalloc int[6];
@@ -50,7 +61,7 @@ public unsafe class DialogTests
             Assert.Equal(1, irj((CWnd*)d, 1));
             Assert.Equal("out", S(d, off));
         }
-        foreach (string cls in new[] { "AboutBox", "CCProperties", "FieldChooser", "GroupMembership", "MessageRecipients", "ViewScheduledMessages", "Preferences" })
+        foreach (string cls in new[] { "AboutBox", "CCProperties", "FieldChooser", "GroupMembership", "MessageRecipients", "ViewScheduledMessages" })
             Assert.True(W(H(Open(cls))).Visible);
 
         void* smtp = Open("SMTPProps", (120, 25));
@@ -157,6 +168,11 @@ public unsafe class DialogTests
         Type(d, 1037, "hey");
         Assert.Equal("hey", Str(ihe((ATL.eg*)(current + 104))));
         Assert.Equal("3", C(d, 1040).Text);
+        igz((ATL.cf*)(picked + 104), Ansi(""));
+        UserSelect(combo, 0);
+        Assert.False(On(d, 1));
+        Type(d, 1037, "x");
+        Assert.True(On(d, 1));
     }
 
     [Fact]
@@ -218,27 +234,55 @@ public unsafe class DialogTests
     }
 
     [Fact]
+    public void PreferencesSheetShowsOnePageAtATime()
+    {
+        void* s = Sheet();
+        void* connectivity = Tab(s, 0);
+        Assert.True(W(H(connectivity)).Visible && C(connectivity, 1) == null);
+        Type(connectivity, 1037, "-3");
+        Assert.Equal(0, H(Tab(s, 1))); // refused: the page stays
+        Type(connectivity, 1037, "3");
+        void* content = Tab(s, 1);
+        Assert.True(W(H(content)).Visible && !W(H(connectivity)).Visible);
+    }
+
+    [Fact]
+    public void PreferencesSheetSavesTwoPagesOnOk()
+    {
+        void* s = Sheet(), connectivity = Tab(s, 0);
+        Type(connectivity, 1028, "COM2");
+        void* options = Tab(s, 4);
+        Type(options, 1028, "me");
+        Click(s, 1);
+        Assert.Equal(1, W(H(s)).Result);
+        Assert.Equal("COM2", S(connectivity, 936));
+        Assert.Equal("me", S(options, 140));
+    }
+
+    [Fact]
     public void PreferencesDatabaseServerModeAndApply()
     {
-        byte* settings = (byte*)calloc(1, 160);
-        igz((ATL.cf*)(settings + 140), Ansi("srv"));
-        void* d = Open("PreferencesDatabase", (1180, (int)settings), (1696, 1));
+        void* s = Sheet();
+        void* options = Tab(s, 4);
+        foreach (int i in new[] { 1028, 1029, 1030 }) Type(options, i, "t" + i);
+        void* d = Tab(s, 2);
         UserSelect(C(d, 1016).Handle, -1);
         Click(d, 1042); // the radio at index 4
-        Assert.True(new[] { 1027, 1028, 1026, 1031, 1032, 1033, 1039, 1025, 1030, 1037, 1029 }.All(i => On(d, i)));
-        Assert.True(new[] { 1020, 1015, 1021, 1023, 1016, 1040, 1041, 1038, 1036 }.All(i => !On(d, i)));
+        Assert.True(new[] { 1027, 1028, 1026, 1031, 1032, 1033, 1039, 1025, 1030 }.All(i => On(d, i)));
+        Assert.True(new[] { 1020, 1015, 1021, 1023, 1016, 1040, 1041, 1038, 1036, 1037, 1029 }.All(i => !On(d, i)));
         Click(d, 1033);
-        Assert.False(On(d, 1037) || On(d, 1029));
+        Assert.True(On(d, 1037) && On(d, 1029));
         Assert.True(W(H(d)).Modified);
-        Assert.Equal(0, Notify(d, 0, unchecked((int)0xFFFFFF36))); // PSN_APPLY
-        Assert.Equal("srv", S(d, 1168));
+        Click(s, 0x3021); // Apply
+        Assert.Equal(new[] { "t1028", "t1029", "t1030" }, new[] { 1048, 1049, 1050 }.Select(i => C(d, i).Text));
         Assert.False(W(H(d)).Modified);
     }
 
     [Fact]
     public void PreferencesLoggingEnablesByLoggingAndMode()
     {
-        void* d = Open("PreferencesLogging");
+        void* d = Open("PreferencesLogging", (140, 2));
+        Assert.Equal(2, C(d, 1033).Sel);
         Assert.False(On(d, 1033) || On(d, 1042) || On(d, 1030) || On(d, 1035));
         Click(d, 1034);
         Assert.True(On(d, 1033) && On(d, 1042) && On(d, 1030) && !On(d, 1035));
@@ -247,6 +291,7 @@ public unsafe class DialogTests
         W(H(d)).Modified = false;
         Type(d, 1037, "5");
         Assert.True(W(H(d)).Modified);
+        Assert.Equal(2, *(int*)((int)d + 140));
     }
 
     [Fact]
