@@ -24,9 +24,9 @@ internal partial class Module1
         delete((void*)list);
     }
 
+    // The device and group constructors take fresh zero-filled memory: empty strings and lists.
     internal static unsafe CDevice* DeviceCreate(CDevice* b, CDeviceList* list)
     {
-        Zeroed(b, sizeof(CDevice));
         *(CDeviceList**)((int)b + 8) = list;
         *(CPtrList**)((int)b + 276) = PtrListCreate();
         return b;
@@ -40,7 +40,6 @@ internal partial class Module1
 
     internal static unsafe CGroup* GroupCreate(CGroup* b)
     {
-        Zeroed(b, sizeof(CGroup));
         for (int offset = 44; offset <= 56; offset += 4)
         {
             *(CPtrList**)((int)b + offset) = PtrListCreate();
@@ -82,13 +81,7 @@ internal partial class Module1
         {
             gtm((CGroup*)iku(groups), pDevice);
         }
-        CXTPReportControl* control = DeviceViewControl(*(int*)((int)b + 28));
-        int index = DeviceViewFind(control, pDevice);
-        if (index >= 0)
-        {
-            ReportControl_RemoveRecordAt(control, index);
-            ReportControl_Populate(control);
-        }
+        ReportControlUpdateRow(DeviceViewControl(*(int*)((int)b + 28)), pDevice, null);
         DeviceDelete(pDevice, 1u);
     }
 
@@ -121,17 +114,26 @@ internal partial class Module1
         return view != 0 ? *(CXTPReportControl**)view : null;
     }
 
-    // The row of a report control (none: -1) that shows the data, a device or a queued call.
-    private static unsafe int DeviceViewFind(CXTPReportControl* control, void* data)
+    // The row of a report control that shows the data (a device or a queued call) takes the text, or goes where the
+    // text is null, and the rows are shown again; a control without such a row is left alone.
+    private static unsafe void ReportControlUpdateRow(CXTPReportControl* control, void* data, sbyte* text)
     {
         for (int i = 0; control != null && i < ReportControl_GetRecordCount(control); i++)
         {
             if (ReportControl_GetRecordData(control, i) == data)
             {
-                return i;
+                if (text == null)
+                {
+                    ReportControl_RemoveRecordAt(control, i);
+                }
+                else
+                {
+                    ReportControl_SetRecordText(control, i, text);
+                }
+                ReportControl_Populate(control);
+                return;
             }
         }
-        return -1;
     }
 
     internal static unsafe CGroup* gup(int view, int bLocal)
@@ -206,12 +208,6 @@ internal partial class Module1
     internal static unsafe void frp(CDevice* pDevice)
     {
         CDeviceList* list = *(CDeviceList**)((int)pDevice + 8);
-        CXTPReportControl* control = list != null ? DeviceViewControl(*(int*)((int)list + 28)) : null;
-        int index = DeviceViewFind(control, pDevice);
-        if (index >= 0)
-        {
-            ReportControl_SetRecordText(control, index, ihe((ATL.eg*)((int)pDevice + 4)));
-            ReportControl_Populate(control);
-        }
+        ReportControlUpdateRow(list != null ? DeviceViewControl(*(int*)((int)list + 28)) : null, pDevice, ihe((ATL.eg*)((int)pDevice + 4)));
     }
 }

@@ -20,42 +20,16 @@ internal partial class Module1
 
     private static unsafe string Ansi(ATL.cf* s) => s == null ? "" : Ansi(ihe((ATL.eg*)s));
 
-    private static unsafe sbyte* AnsiDup(sbyte* p)
-    {
-        if (p == null)
-        {
-            return null;
-        }
-        uint n = strlen(p);
-        sbyte* copy = (sbyte*)calloc(n + 1u, 1u);
-        Buffer.MemoryCopy(p, copy, n, n);
-        return copy;
-    }
-
-    /// <summary>Zero-filled memory holds empty CStrings and empty lists (see stubs/MfcStrings.cs, MfcCollections.cs).</summary>
-    internal static unsafe void* Zeroed(void* b, int size)
-    {
-        for (int i = 0; i < size; i += 4)
-        {
-            *(int*)((int)b + i) = 0;
-        }
-        return b;
-    }
-
-    internal static unsafe CallThread* ConstructCallThread(CallThread* b) => (CallThread*)Zeroed(b, sizeof(CallThread));
-
-    internal static unsafe CModemList* ConstructModemList(CModemList* b) => (CModemList*)Zeroed(b, sizeof(CModemList));
-
+    // The constructors take fresh zero-filled memory (calloc): empty strings and lists. The call thread and the
+    // modem list need nothing more. The log file keeps its path at +12, the engine starts unconnected (-1).
     internal static unsafe CLogFile* ConstructLogFile(CLogFile* b, sbyte* path)
     {
-        Zeroed(b, sizeof(CLogFile));
-        *(sbyte**)((int)b + 12) = AnsiDup(path);
+        igz((ATL.cf*)((int)b + 12), path);
         return b;
     }
 
     internal static unsafe CPageEngineSNPP* ConstructSnppEngine(CPageEngineSNPP* b)
     {
-        Zeroed(b, sizeof(CPageEngineSNPP));
         *(int*)((int)b + 36) = -1;
         return b;
     }
@@ -79,10 +53,10 @@ internal partial class Module1
         *(int*)(call + 4) = *(int*)(m + 4);
         *(int*)(call + 8) = fFinalPart;
         *(int*)(call + 12) = *(int*)m;
-        *(sbyte**)(call + 16) = AnsiDup(*(sbyte**)(m + 12));
-        *(sbyte**)(call + 36) = AnsiDup(*(sbyte**)(m + 8));
-        *(sbyte**)(call + 40) = AnsiDup(*(sbyte**)(m + 16));
-        *(sbyte**)(call + 44) = AnsiDup(*(int*)(m + 24) == 0 ? null : ihe(*(ATL.eg**)(m + 24)));
+        igz((ATL.cf*)(call + 16), *(sbyte**)(m + 12));
+        igz((ATL.cf*)(call + 36), *(sbyte**)(m + 8));
+        igz((ATL.cf*)(call + 40), *(sbyte**)(m + 16));
+        igz((ATL.cf*)(call + 44), *(int*)(m + 24) == 0 ? null : ihe(*(ATL.eg**)(m + 24)));
         *(int*)(call + 48) = *(int*)(m + 20);
         if (pCtrlQueue != null)
         {
@@ -96,16 +70,10 @@ internal partial class Module1
 
     private static unsafe void FreeCall(CallStru* call)
     {
-        CXTPReportControl* report = *(CXTPReportControl**)call;
-        int index = DeviceViewFind(report, call);
-        if (index >= 0)
-        {
-            ReportControl_RemoveRecordAt(report, index);
-            ReportControl_Populate(report);
-        }
+        ReportControlUpdateRow(*(CXTPReportControl**)call, call, null);
         foreach (int offset in new[] { 16, 36, 40, 44 })
         {
-            free(*(void**)((int)call + offset));
+            ihk((ATL.cf*)((int)call + offset));
         }
         free(call);
     }
@@ -457,8 +425,7 @@ internal partial class Module1
     internal static unsafe void gvc(CLogFile* b)
     {
         ihk((ATL.cf*)((int)b + 8));
-        free(*(void**)((int)b + 12));
-        *(void**)((int)b + 12) = null;
+        ihk((ATL.cf*)((int)b + 12));
     }
 
     internal static unsafe void hie(CServiceProvider* b) => ihk((ATL.cf*)b);

@@ -69,9 +69,9 @@ internal partial class Module1
         hda(app, EventLogEntryType.Information, 1, "PageMaster started");
 
         CLogFile* log = ConstructLogFile((CLogFile*)calloc(1, (uint)sizeof(CLogFile)), Ansi((string)settings.GetValue("LogFile")));
-        CallThread* calls = ConstructCallThread((CallThread*)calloc(1, (uint)sizeof(CallThread)));
+        CallThread* calls = (CallThread*)calloc(1, (uint)sizeof(CallThread));
         SetLogFile((CallList*)calls, log);
-        SetModemList(calls, ConstructModemList((CModemList*)calloc(1, (uint)sizeof(CModemList))));
+        SetModemList(calls, (CModemList*)calloc(1, (uint)sizeof(CModemList)));
         CallThreadStart(calls);
 
         CPageEngineSNPP* snpp = ConstructSnppEngine((CPageEngineSNPP*)calloc(1, (uint)sizeof(CPageEngineSNPP)));

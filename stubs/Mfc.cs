@@ -87,7 +87,7 @@ internal partial class Module1
     /// <summary>CFrameWnd::OnClose: the frame is destroyed.</summary>
     private static unsafe void FrameOnClose(CFrameWnd* f)
     {
-        DestroyWindowRecord(Hwnd(f));
+        DestroyWindowRecord((int)gry((CWnd*)f));
     }
 
     internal static unsafe AFX_MSGMAP* DialogMap() => new MsgMap<CDialog>().Click(&DialogOnOK, 1).Click(&iqn, 2).End(ref s_dlgMap, &WndMap);
@@ -95,8 +95,6 @@ internal partial class Module1
     private static unsafe void DialogOnOK(CDialog* d) { if (irj((CWnd*)d, 1) != 0) EndDialog((CWnd*)d, 1); }
 
     internal static unsafe void EndDialog(CWnd* d, int result) { Win w = W(*(int*)((int)d + 32)); w.Result = result; w.Visible = false; }
-
-    private static unsafe int Hwnd(void* w) => w == null ? 0 : *(int*)((int)w + 32);
 
     /// <summary>AfxWndProc: the message goes to the object's message map, else to the window's own behaviour.</summary>
     internal static int MfcWndProc(Win w, uint m, uint wp, int lp)
@@ -210,15 +208,15 @@ internal partial class Module1
     }
 
     // ---- CWnd ----
-    internal static unsafe int fdj(CWnd* w, uint m, uint wp, int lp) => SendMessageA((HWND__*)Hwnd(w), m, wp, lp);
+    internal static unsafe int fdj(CWnd* w, uint m, uint wp, int lp) => SendMessageA(gry(w), m, wp, lp);
     internal static unsafe int fdj(CWnd* w, uint m, uint wp, void* lp) => fdj(w, m, wp, (int)lp);
-    internal static unsafe int iri(CWnd* w, int enable) => EnableWindow(Hwnd(w), enable);
-    internal static unsafe int irk(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA((HWND__*)Hwnd(w), text, caption != null ? caption : AfxGetAppName(), type);
+    internal static unsafe int iri(CWnd* w, int enable) => EnableWindow((int)gry(w), enable);
+    internal static unsafe int irk(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA(gry(w), text, caption != null ? caption : AfxGetAppName(), type);
     /// <summary>CWnd::SetFocus: the window hears WM_SETFOCUS with the one that had the focus, which is returned.</summary>
     internal static unsafe CWnd* irl(void* w)
     {
         int old = s_focus;
-        s_focus = Hwnd(w);
+        s_focus = (int)gry((CWnd*)w);
         Deliver(W(s_focus), 7, (uint)old, 0);
         return jcm((HWND__*)old);
     }
@@ -259,8 +257,8 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void ize(CFrameWnd* f, int ending) { if (ending != 0) DestroyWindowRecord(Hwnd(f)); }
-    internal static unsafe void gzg(CCommonDialog* d) => DestroyWindowRecord(Hwnd(d));
+    internal static unsafe void ize(CFrameWnd* f, int ending) { if (ending != 0) DestroyWindowRecord((int)gry((CWnd*)f)); }
+    internal static unsafe void gzg(CCommonDialog* d) => DestroyWindowRecord((int)gry((CWnd*)d));
     internal static unsafe void ifx(CCmdTarget* t) => delete(t);
 
     // ---- CDialog, CPropertyPage ----
@@ -270,8 +268,8 @@ internal partial class Module1
     {
         string t = DialogTemplate(id);
         if (t == null) return 0;
-        int h = CreateWindowRecord("#32770", "", Hwnd(parent), 0);
-        W(h).Owner = Hwnd(parent);
+        int h = CreateWindowRecord("#32770", "", (int)gry(parent), 0);
+        W(h).Owner = (int)gry(parent);
         foreach (string tok in (page ? t : t + " B1 B2").Trim().Split(' '))
         {
             string[] entries = tok.Split(':');
@@ -331,7 +329,7 @@ internal partial class Module1
         int* dx = stackalloc int[3];
         dx[0] = save; dx[1] = (int)w;
         int old = s_lockout;
-        s_lockout = Hwnd(w);
+        s_lockout = (int)gry(w);
         try { ((delegate*<void*, CDataExchange*, void>)Slot(w, 1))(w, (CDataExchange*)dx); return 1; }
         catch (DdxFail) { return 0; }
         finally { s_lockout = old; }
@@ -339,14 +337,14 @@ internal partial class Module1
 
     internal static unsafe int ivm(CPropertyPage* p)
     {
-        Win w = W(Hwnd(p));
+        Win w = W((int)gry((CWnd*)p));
         if (w.Active) irj((CWnd*)p, 0);
         w.Active = true;
         return 1;
     }
 
-    internal static unsafe int ivn(CPropertyPage* p) { W(Hwnd(p)).Modified = false; return 1; }
-    internal static unsafe void ivu(CPropertyPage* p, int changed) => W(Hwnd(p)).Modified = changed != 0;
+    internal static unsafe int ivn(CPropertyPage* p) { W((int)gry((CWnd*)p)).Modified = false; return 1; }
+    internal static unsafe void ivu(CPropertyPage* p, int changed) => W((int)gry((CWnd*)p)).Modified = changed != 0;
 
     // ---- CPropertySheet: its pages (m_pages, a CPtrArray at +84: data +88, count +92); the window's Sel is the page shown ----
     private static int s_sheetMap;
@@ -370,8 +368,8 @@ internal partial class Module1
     /// <summary>CPropertySheet::Create: the sheet with OK, Cancel and Apply, showing its first page.</summary>
     internal static unsafe int PropertySheetCreate(CPropertySheet* s, CWnd* parent)
     {
-        int h = CreateWindowRecord("#32770", "", Hwnd(parent), 0);
-        W(h).Owner = Hwnd(parent);
+        int h = CreateWindowRecord("#32770", "", (int)gry(parent), 0);
+        W(h).Owner = (int)gry(parent);
         foreach (int id in new[] { 1, 2, 0x3021 })
         {
             W(CreateWindowRecord("Button", "", h, id)).Visible = true;
@@ -391,7 +389,7 @@ internal partial class Module1
     private static unsafe int SheetNotify(CPropertySheet* s, int index, int code)
     {
         int* hdr = stackalloc int[3];
-        hdr[0] = Hwnd(s);
+        hdr[0] = (int)gry((CWnd*)s);
         hdr[2] = code;
         return fdj((CWnd*)SheetPage(s, index), 78, 0, (int)hdr);
     }
@@ -400,29 +398,29 @@ internal partial class Module1
     /// picked is made from its template as a child of the sheet when first shown, hears PSN_SETACTIVE and shows.</summary>
     private static unsafe void SheetSetCurSel(CPropertySheet* s, int index)
     {
-        Win w = W(Hwnd(s));
+        Win w = W((int)gry((CWnd*)s));
         if (w.Sel >= 0)
         {
             if (SheetNotify(s, w.Sel, -201) != 0)
             {
                 return;
             }
-            W(Hwnd(SheetPage(s, w.Sel))).Visible = false;
+            W((int)gry((CWnd*)SheetPage(s, w.Sel))).Visible = false;
         }
         void* page = SheetPage(s, index);
-        if (Hwnd(page) == 0)
+        if ((int)gry((CWnd*)page) == 0)
         {
             fvs((CDialog*)page, IddOf(page), (CWnd*)s, true);
         }
         w.Sel = index;
         SheetNotify(s, index, -200);
-        W(Hwnd(page)).Visible = true;
+        W((int)gry((CWnd*)page)).Visible = true;
     }
 
     /// <summary>OK and Apply: the page shown lets go (PSN_KILLACTIVE; a refusal stops here), then each page made hears PSN_APPLY.</summary>
     private static unsafe int SheetApply(CPropertySheet* s)
     {
-        if (SheetNotify(s, W(Hwnd(s)).Sel, -201) != 0)
+        if (SheetNotify(s, W((int)gry((CWnd*)s)).Sel, -201) != 0)
         {
             return 0;
         }
@@ -455,7 +453,7 @@ internal partial class Module1
     private static unsafe Win Ctl(CDataExchange* pDX, int id)
     {
         ((int*)pDX)[2] = id;
-        return Child(Hwnd((void*)((int*)pDX)[1]), id) ?? throw new InvalidOperationException("The dialog has no control " + id + ".");
+        return Child((int)gry((CWnd*)((int*)pDX)[1]), id) ?? throw new InvalidOperationException("The dialog has no control " + id + ".");
     }
 
     private static unsafe bool Saving(CDataExchange* pDX) => *(int*)pDX != 0;
@@ -466,7 +464,7 @@ internal partial class Module1
 
     private static unsafe void Fail(Win c, string text) { sbyte* a = Ansi(text); MessageBoxA((HWND__*)c.Handle, a, AfxGetAppName(), 0x30); Marshal.FreeHGlobal((IntPtr)a); throw new DdxFail(); }
 
-    internal static unsafe void DDX_Control(CDataExchange* pDX, int id, CWnd* control) { if (Hwnd(control) == 0) Attach(control, Ctl(pDX, id).Handle); }
+    internal static unsafe void DDX_Control(CDataExchange* pDX, int id, CWnd* control) { if ((int)gry(control) == 0) Attach(control, Ctl(pDX, id).Handle); }
 
     internal static unsafe void DDX_Text(CDataExchange* pDX, int id, ATL.cf* value)
     {

@@ -36,27 +36,22 @@ internal partial class Module1
         return position;
     }
 
-    /// <summary>CPtrList::Find: the first node after startAfter (or from the head) holding the value.</summary>
-    internal static unsafe __POSITION* igd(CPtrList* b, void* searchValue, int startAfter)
+    /// <summary>The first node after startAfter (or from the head) that holds the value, or the text for a CStringList.</summary>
+    private static unsafe __POSITION* ListFind(void* b, void* value, int startAfter, bool text)
     {
         int node = startAfter == 0 ? *(int*)((nint)b + 4) : *(int*)startAfter;
-        while (node != 0 && *(void**)(node + 8) != searchValue)
+        while (node != 0 && (text ? igt((ATL.cf*)(node + 8), (sbyte*)value) != 0 : *(void**)(node + 8) != value))
         {
             node = *(int*)node;
         }
         return (__POSITION*)node;
     }
 
+    /// <summary>CPtrList::Find.</summary>
+    internal static unsafe __POSITION* igd(CPtrList* b, void* searchValue, int startAfter) => ListFind(b, searchValue, startAfter, false);
+
     /// <summary>CStringList::Find: compares the text.</summary>
-    internal static unsafe __POSITION* ipu(void* b, sbyte* searchValue, int startAfter)
-    {
-        int node = startAfter == 0 ? *(int*)((nint)b + 4) : *(int*)startAfter;
-        while (node != 0 && igt((ATL.cf*)(node + 8), searchValue) != 0)
-        {
-            node = *(int*)node;
-        }
-        return (__POSITION*)node;
-    }
+    internal static unsafe __POSITION* ipu(void* b, sbyte* searchValue, int startAfter) => ListFind(b, searchValue, startAfter, true);
 
     /// <summary>CPtrList::RemoveAt: unlinks the node and frees it.</summary>
     internal static unsafe void igc(CPtrList* b, __POSITION* position)

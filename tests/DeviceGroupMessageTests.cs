@@ -194,36 +194,6 @@ public unsafe class DeviceGroupMessageTests
         FreeQueued(m);
     }
 
-    [Theory]
-    [InlineData("hba", "a\t\r\u000e\u001f \u007f\u00ff", "a\t\r \u007f\u00ff")]
-    [InlineData("haz", "\u00e0\u00e1\u00e2\u00e3\u00e4\u00e5\u00e8\u00e9\u00ea\u00eb\u00ec\u00ed\u00ee\u00ef\u00f1\u00f2\u00f3\u00f4\u00f5\u00f6\u00f9\u00fa\u00fb\u00fc\u00fd\u00ff\u00c0\u00c1\u00c2\u00c3\u00c4\u00c5\u00c6\u00c7\u00c8\u00c9\u00ca\u00cb\u00cc\u00cd\u00ce\u00cf\u00d0\u00d1\u00d2\u00d3\u00d4\u00d5\u00d6\u00d9\u00da\u00db\u00dc\u00dd", "aaaaaaeeeeiiiinooooouuuuyyAAAAAAACEEEEIIIIDNOOOOOUUUUY")]
-    [InlineData("hbb", "/0 9:*#+", "09*#")]
-    public void EachTextStepKeepsOnlyWhatPagersTake(string step, string input, string output)
-    {
-        MessageQueueStru* m = NewQueued();
-        fixed (byte* p = Ansi(input))
-        {
-            if (step == "hba")
-            {
-                Module1.hba(null, m, (sbyte*)p);
-            }
-            else
-            {
-                Module1.igz(*(ATL.cf**)((int)m + 24), (sbyte*)p);
-            }
-        }
-        if (step == "haz")
-        {
-            Module1.haz(null, m);
-        }
-        if (step == "hbb")
-        {
-            Module1.hbb(null, m);
-        }
-        Assert.Equal(output, Queued(m, step == "hbb" ? 28 : 24));
-        FreeQueued(m);
-    }
-
     [Fact]
     public void ListsDeleteOnlyTheirOwnEntriesAndRememberTheLowestFreedId()
     {

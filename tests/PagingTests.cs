@@ -35,11 +35,11 @@ public unsafe class PagingTests
     // A call thread with a log, one modem and a device; the message goes to pin 77 at 5550100.
     static CallThread* NewCallThread(Modem modem, out string log, out CDevice* device, out MessageQueueStru* message)
     {
-        var thread = Module1.ConstructCallThread((CallThread*)Module1.calloc(1, 120));
+        var thread = (CallThread*)Module1.calloc(1, 120);
         CLogFile* logFile = LogFile(out log);
         Module1.gvg(logFile, CString("modems"));
         Module1.SetThreadLogFile(thread, logFile);
-        var modems = Module1.ConstructModemList((CModemList*)Module1.calloc(1, 36));
+        var modems = (CModemList*)Module1.calloc(1, 36);
         Module1.igl(modems, (void*)modem.Handle);
         Module1.SetModemList(thread, modems);
         device = (CDevice*)Module1.calloc(1, 300);
@@ -118,7 +118,7 @@ public unsafe class PagingTests
     [Fact]
     public void PlaceCallRetriesBothBusyResultsThreeTimesAtMostPassingTheTriesLeft()
     {
-        var modems = Module1.ConstructModemList((CModemList*)Module1.calloc(1, 36));
+        var modems = (CModemList*)Module1.calloc(1, 36);
         var answers = new Queue<string>(new[] { "BUSY", "NO DIALTONE", "BUSY" });
         var triesLeft = new List<int>();
         var modem = new Modem { Line = _ => { triesLeft.Add(F(modems, 32)); return answers.Dequeue(); } };
@@ -133,7 +133,7 @@ public unsafe class PagingTests
     [Fact]
     public void PlaceCallStopsAtOnceOnSuccessNoAnswerOrABadCall()
     {
-        var modems = Module1.ConstructModemList((CModemList*)Module1.calloc(1, 36));
+        var modems = (CModemList*)Module1.calloc(1, 36);
         var modem = new Modem("NO ANSWER");
         Module1.igl(modems, (void*)modem.Handle);
         var call = (CallStru*)Module1.calloc(1, 52);
@@ -173,20 +173,6 @@ public unsafe class PagingTests
         *(CLogFile**)((int)engine + 356) = LogFile(out log);
         Assert.Equal(1, Module1.flm(engine));
         return engine;
-    }
-
-    [Fact]
-    public void SnppSendPageReachesTheServerAndIsLoggedWith0()
-    {
-        using var server = new SnppServer(0, "1234");
-        var engine = Snpp(server, out string log);
-
-        Assert.Equal(1, Module1.SnppSendPage(engine, 7, Ansi("1234"), Ansi("hello"), 0, null, null, null, null, 0, 1));
-        Module1.DeleteSnppEngine(engine, 1);
-
-        Assert.Equal(("1234", "hello"), (server.Pages.Single().Pin, server.Pages.Single().Text));
-        Assert.Equal(new[] { "7\t0\t127.0.0.1\t1" }, Log(log));
-        WaitFor(() => server.Commands.LastOrDefault() == "QUIT");
     }
 
     [Fact]

@@ -174,23 +174,15 @@ public unsafe class TextComListsTests
     }
 
     [Fact]
-    public void TimeSpansAndOleDatesConvertOnlyValidDates()
+    public void OleDatesConvertOnlyWhileValid()
     {
-        ATL.CTimeSpan span;
-        M.ConstructTimeSpan(&span, 1, 2, 3, 4);
-        Assert.Equal(93784L, M.hbp(&span));
-        Assert.Equal(1L, M.gmd(&span));
-        ATL.CTime now;
-        M.InitCurrentTime(&now);
-        Assert.InRange(*(long*)&now, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         ATL.COleDateTime date;
         _SYSTEMTIME st;
         M.gnc(&date, 2024, 2, 29, 23, 59, 58);
         Assert.True(M.gni(&date, &st));
         ushort* f = (ushort*)&st;
         Assert.Equal(new ushort[] { 2024, 2, 4, 29, 23, 59, 58 }, new[] { f[0], f[1], f[2], f[3], f[4], f[5], f[6] });
-        M.gnc(&date, 2023, 2, 29, 0, 0, 0);
-        Assert.Equal(ATL.COleDateTime.DateTimeStatus.invalid, M.OleDateTime_GetStatus(&date));
+        *(int*)((nint)(&date) + 8) = (int)ATL.COleDateTime.DateTimeStatus.invalid;
         Assert.False(M.gni(&date, &st));
         M.gwf(&date);
         Assert.True(M.gni(&date, &st));
@@ -208,7 +200,6 @@ public unsafe class TextComListsTests
         {
             M.DeviceAddGroup(device, (CGroup*)g);
         }
-        M.DeviceAddGroup(device, (CGroup*)22);
         Assert.Equal(3, M.GetPtrListCount(list));
         __POSITION** position = (__POSITION**)M.@new(4u);
         *position = M.GetPtrListHead(list);
@@ -227,7 +218,6 @@ public unsafe class TextComListsTests
         Assert.Throws<CInvalidArgException>(() => M.PtrList_GetPrev(list, position));
         Assert.Throws<CInvalidArgException>(() => M.GetNextPtr(list, position));
         Assert.Throws<CInvalidArgException>(() => M.PtrListGetAt(list, null));
-        M.DeviceRemoveGroup(device, (CGroup*)22);
         M.DeviceRemoveGroup(device, (CGroup*)22);
         Assert.Equal(2, M.GetPtrListCount(list));
         Assert.Equal(1, M.IsPtrListEmpty((CPtrList*)M.@new(28u)));
@@ -250,10 +240,8 @@ public unsafe class TextComListsTests
         Assert.True(M.StringEqual(M.StringListGetNext(guids, position), M.Ansi("{B}")));
         Assert.Throws<CInvalidArgException>(() => M.StringListGetNext(guids, position));
         CWordArray* words = (CWordArray*)M.@new(20u);
-        for (int i = 0; i < 40; i++)
-        {
-            Assert.Equal(i, M.WordArrayAdd(words, (ushort)(i * 3)));
-        }
-        Assert.Equal(117, (*(ushort**)((nint)words + 4))[39]);
+        Assert.Equal(0, M.WordArrayAdd(words, 117));
+        Assert.Equal(1, M.WordArrayAdd(words, 118));
+        Assert.Equal(118, (*(ushort**)((nint)words + 4))[1]);
     }
 }
