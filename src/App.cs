@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
 namespace PageMaster;
@@ -32,7 +31,7 @@ internal partial class Module1
 
     internal static unsafe int RegistryOpen(RegistryKey hive, sbyte* pSubKey)
     {
-        using (RegistryKey key = hive.CreateSubKey(Marshal.PtrToStringAnsi((IntPtr)pSubKey)))
+        using (RegistryKey key = hive.CreateSubKey(Str(pSubKey)))
         {
             return key != null ? 1 : 0;
         }
@@ -40,13 +39,13 @@ internal partial class Module1
 
     internal static unsafe int RegistryWrite(RegistryKey hive, sbyte* pSubKey, sbyte* pValueName, sbyte* pValue)
     {
-        using (RegistryKey key = hive.CreateSubKey(Marshal.PtrToStringAnsi((IntPtr)pSubKey)))
+        using (RegistryKey key = hive.CreateSubKey(Str(pSubKey)))
         {
             if (key == null)
             {
                 return 0;
             }
-            key.SetValue(Marshal.PtrToStringAnsi((IntPtr)pValueName), Marshal.PtrToStringAnsi((IntPtr)pValue));
+            key.SetValue(Str(pValueName), Str(pValue));
             return 1;
         }
     }

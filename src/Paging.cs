@@ -302,7 +302,8 @@ internal partial class Module1
 
     /// <summary>
     /// Sends one page: 2WAY, PAGE, CALL (the caller), ACKR 1 (delivery receipt), MESS and SEND, each reply going to
-    /// the list and its code to +0. A refusal resets the transaction (RESE); a dropped connection closes the handle.
+    /// the list and its code to +0. A refusal resets the transaction (RESE); a dropped connection closes the handle
+    /// and leaves at +0 -1 where no reply came, the reply's code (421) otherwise.
     /// </summary>
     internal static unsafe int fln(CPageEngineSNPP* b, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt)
     {
@@ -329,6 +330,7 @@ internal partial class Module1
             string reply = Send(*handle, command + "\r\n") ? ReadLine(*handle) : null;
             if (reply == null || ReplyCode(reply) == 421)
             {
+                *(int*)b = reply == null ? -1 : ReplyCode(reply);
                 Disconnect(handle);
                 return 0;
             }

@@ -12,7 +12,9 @@ internal partial class Module1
         d.LanguageSupport languageSupport;
         ConstructLanguageSupport(&languageSupport);
         InitializeLanguageSupport(&languageSupport);
-        return RunApplication(args);
+        int result = RunApplication(args);
+        DestructLanguageSupport(&languageSupport);
+        return result;
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ namespace ATL;
 
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct cf { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct eg { }
-[StructLayout(LayoutKind.Sequential, Size = 136)] internal unsafe struct gs { }
+[StructLayout(LayoutKind.Sequential, Size = 260)] internal unsafe struct gs { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct CComBSTR { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal unsafe struct CTime { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal unsafe struct CTimeSpan { }

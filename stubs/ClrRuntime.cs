@@ -114,22 +114,28 @@ namespace PageMaster
         /// <summary>No pointer encoding on this platform: pointers are kept as they are.</summary>
         internal static unsafe void* _encode_pointer(void* ptr) { return ptr; }
 
-        /// <summary>Runs the app domain's at-exit list from its last entry to its first, then frees it.</summary>
+        /// <summary>Runs the app domain's at-exit list from its last entry to its first, frees it and gives back its reference on the lock.</summary>
         internal static unsafe void _app_exit_callback()
         {
-            RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
+            if (RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain))
+            {
+                RemoveRefAtExitLock();
+            }
         }
 
         internal static unsafe void _exit_callback()
         {
-            RunExitList(ref asw, ref asx);
+            if (RunExitList(ref asw, ref asx))
+            {
+                ReleaseAtExitLock();
+            }
         }
 
-        internal static unsafe void RunExitList(ref void* begin, ref void* end)
+        internal static unsafe bool RunExitList(ref void* begin, ref void* end)
         {
             if (!TryEnterAtExitLock())
             {
-                return;
+                return false;
             }
             try
             {
@@ -137,7 +143,7 @@ namespace PageMaster
                 begin = end = null;
                 if (first == null)
                 {
-                    return;
+                    return false;
                 }
                 while (--last >= first)
                 {
@@ -147,6 +153,7 @@ namespace PageMaster
                     }
                 }
                 Marshal.FreeHGlobal((IntPtr)first);
+                return true;
             }
             finally
             {

@@ -45,6 +45,8 @@ public unsafe class ModuleLoadTests
         Assert.Equal(0, Module1.asj);
         Assert.False(Module1.asr);
         Assert.Equal(__enative_startup_state.__uninitialized, Module1.__native_startup_state);
+        Assert.Equal(0, Module1.asz);
+        Assert.False(Module1.IsAtExitLockInitialized());
         Module1.DestructLanguageSupport(&support);
     }
 

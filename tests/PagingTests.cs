@@ -207,20 +207,17 @@ public unsafe class PagingTests
     }
 
     [Fact]
-    public void ADroppedConnectionIsReopenedAndWhenThatFailsNothingIsLogged()
+    public void ADroppedConnectionIsLoggedWithMinus1AndAClosedHandleSendsNothing()
     {
-        var server = new SnppServer(0, "1234");
+        using var server = new SnppServer(0, "1234");
         var engine = Snpp(server, out string log);
         server.DropClients();
-        Assert.Equal(1, Module1.SnppSendPage(engine, 1, Ansi("1234"), Ansi("a"), 0, null, null, null, null, 0, 1));
-        Assert.Equal(2, server.Connections);
-
-        server.DropClients();
-        server.Dispose();
-        Assert.Equal(0, Module1.SnppSendPage(engine, 2, Ansi("1234"), Ansi("b"), 0, null, null, null, null, 0, 1));
+        Assert.Equal(0, Module1.SnppSendPage(engine, 1, Ansi("1234"), Ansi("a"), 0, null, null, null, null, 0, 1));
         Assert.Equal(-1, F(engine, 36));
-        Assert.Equal(0, Module1.SnppSendPage(engine, 3, Ansi("1234"), Ansi("c"), 0, null, null, null, null, 0, 1));
-        Assert.Single(Log(log));
+        Assert.Equal(0, Module1.SnppSendPage(engine, 2, Ansi("1234"), Ansi("b"), 0, null, null, null, null, 0, 1));
+
+        Assert.Equal(1, server.Connections);
+        Assert.Equal(new[] { "1\t-1\t127.0.0.1\t1" }, Log(log));
     }
 
     [Fact]

@@ -38,7 +38,11 @@ public unsafe class TextComListsTests
     [Fact]
     public void ConverterUsesHeapForLongTextRetriesOnceOn122AndThrowsOtherwise()
     {
-        ATL.gs* converter = (ATL.gs*)M.@new(136u);
+        ATL.gs* converter = (ATL.gs*)M.@new((uint)sizeof(ATL.gs) + 4u);
+        *(int*)((nint)converter + sizeof(ATL.gs)) = 0x5A5A5A5A;
+        M.ConverterCreate(converter, M.Ansi(new string('y', 127)));
+        Assert.Equal(new string('y', 127), new string(M.ConverterGetString(converter)));
+        Assert.Equal(0x5A5A5A5A, *(int*)((nint)converter + sizeof(ATL.gs)));
         string text = new string('x', 300);
         M.ConverterCreate(converter, M.Ansi(text));
         Assert.Equal(text, new string(M.ConverterGetString(converter)));
