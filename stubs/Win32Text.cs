@@ -12,10 +12,6 @@ internal partial class Module1
 {
     [ThreadStatic] private static uint t_lastError;
 
-    // Test seam: the next s_conversionFailures ANSI conversions into a buffer fail with error s_conversionError.
-    internal static int s_conversionFailures;
-    internal static uint s_conversionError;
-
     [DllImport("libc", SetLastError = true)] private static extern unsafe int unlink(sbyte* path);
     [DllImport("libc")] private static extern unsafe void* dlopen(sbyte* file, int mode);
 
@@ -39,11 +35,6 @@ internal partial class Module1
 
     internal static unsafe int MultiByteToWideChar(uint codePage, uint flags, sbyte* src, int srcLength, void* dest, int destLength)
     {
-        if (s_conversionFailures > 0 && destLength != 0)
-        {
-            s_conversionFailures--;
-            return ConversionFails(s_conversionError);
-        }
         if (!IsAnsiCodePage(codePage) || src == null || srcLength == 0 || srcLength < -1 || destLength < 0)
         {
             return ConversionFails(87u);

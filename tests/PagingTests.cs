@@ -165,10 +165,10 @@ public unsafe class PagingTests
         Assert.Equal(1, F(logFile, 4));
     }
 
-    static CPageEngineSNPP* Snpp(SnppServer server, out string log)
+    static CPageEngineSNPP* Snpp(int port, out string log)
     {
         var engine = Module1.ConstructSnppEngine((CPageEngineSNPP*)Module1.calloc(1, 360));
-        Module1.SetSnppServer(engine, Ansi("127.0.0.1"), server.Port);
+        Module1.SetSnppServer(engine, Ansi("127.0.0.1"), port);
         *(int*)((int)engine + 336) = 2;
         *(CLogFile**)((int)engine + 356) = LogFile(out log);
         Assert.Equal(1, Module1.flm(engine));
@@ -179,7 +179,7 @@ public unsafe class PagingTests
     public void ARefusedPageIsTriedLimitPlusOneTimesAndLoggedWithItsStatus()
     {
         using var server = new SnppServer(0, "1234");
-        var engine = Snpp(server, out string log);
+        var engine = Snpp(server.Port, out string log);
 
         Assert.Equal(0, Module1.SnppSendPage(engine, 8, Ansi("9999"), Ansi("hello"), 0, null, null, null, null, 0, 0));
 
@@ -193,7 +193,7 @@ public unsafe class PagingTests
     public void TheOptionsOfAPageReachTheServerAndItsRepliesTheList()
     {
         using var server = new SnppServer(0, "1234");
-        var engine = Snpp(server, out _);
+        var engine = Snpp(server.Port, out _);
         var replies = (CStringList*)Module1.calloc(1, 28);
 
         Assert.Equal(1, Module1.SnppSendPage(engine, 9, Ansi("1234"), Ansi("hi"), 1, CString("reply@here"), CString("Bob"), CString("5551234"), replies, 1, 1));
@@ -210,7 +210,7 @@ public unsafe class PagingTests
     public void ADroppedConnectionIsLoggedWithMinus1AndAClosedHandleSendsNothing()
     {
         using var server = new SnppServer(0, "1234");
-        var engine = Snpp(server, out string log);
+        var engine = Snpp(server.Port, out string log);
         server.DropClients();
         Assert.Equal(0, Module1.SnppSendPage(engine, 1, Ansi("1234"), Ansi("a"), 0, null, null, null, null, 0, 1));
         Assert.Equal(-1, F(engine, 36));
@@ -218,6 +218,37 @@ public unsafe class PagingTests
 
         Assert.Equal(1, server.Connections);
         Assert.Equal(new[] { "1\t-1\t127.0.0.1\t1" }, Log(log));
+    }
+
+    [Fact]
+    public void AConnectionClosedWith421IsReopenedForTheNextTry()
+    {
+        var gateway = new TcpListener(IPAddress.Loopback, 0);
+        gateway.Start();
+        int connections = 0;
+        new Thread(() =>
+        {
+            for (;; connections++)
+            {
+                using var stream = new NetworkStream(gateway.AcceptSocket(), true);
+                var reader = new StreamReader(stream);
+                try
+                {
+                    for (string reply = "220 ready"; reply != null; reply = reader.ReadLine() == null ? null : connections == 0 ? "421 closing" : "250 OK")
+                    {
+                        byte[] line = System.Text.Encoding.ASCII.GetBytes(reply + "\r\n");
+                        stream.Write(line, 0, line.Length);
+                    }
+                }
+                catch (IOException) { }
+            }
+        }) { IsBackground = true }.Start();
+        var engine = Snpp(((IPEndPoint)gateway.LocalEndpoint).Port, out string log);
+
+        Assert.Equal(1, Module1.SnppSendPage(engine, 5, Ansi("1234"), Ansi("hi"), 0, null, null, null, null, 0, 1));
+
+        Assert.Equal(new[] { "5\t0\t127.0.0.1\t1" }, Log(log));
+        Assert.Equal(1, connections);
     }
 
     [Fact]

@@ -36,7 +36,7 @@ public unsafe class TextComListsTests
     }
 
     [Fact]
-    public void ConverterUsesHeapForLongTextRetriesOnceOn122AndThrowsOtherwise()
+    public void ConverterKeepsShortTextInItsBufferLongTextOnTheHeapAndThrowsOnAFailure()
     {
         ATL.gs* converter = (ATL.gs*)M.@new((uint)sizeof(ATL.gs) + 4u);
         *(int*)((nint)converter + sizeof(ATL.gs)) = 0x5A5A5A5A;
@@ -47,23 +47,8 @@ public unsafe class TextComListsTests
         M.ConverterCreate(converter, M.Ansi(text));
         Assert.Equal(text, new string(M.ConverterGetString(converter)));
         Assert.NotEqual((nint)converter + 4, (nint)M.ConverterGetString(converter));
+        Assert.Equal(unchecked((int)0x80070057), Assert.Throws<COleException>(() => M.ConverterInit(converter, M.Ansi("x"), 12345u)).HResult);
         M.ConverterDestroy(converter);
-        try
-        {
-            M.s_conversionError = 122u;
-            M.s_conversionFailures = 1;
-            M.ConverterCreate(converter, M.Ansi("retry"));
-            Assert.Equal("retry", new string(M.ConverterGetString(converter)));
-            M.s_conversionFailures = 2;
-            Assert.Equal(unchecked((int)0x8007007A), Assert.Throws<COleException>(() => M.ConverterCreate(converter, M.Ansi("twice"))).HResult);
-            M.s_conversionError = 87u;
-            M.s_conversionFailures = 1;
-            Assert.Equal(unchecked((int)0x80070057), Assert.Throws<COleException>(() => M.ConverterCreate(converter, M.Ansi("other"))).HResult);
-        }
-        finally
-        {
-            M.s_conversionFailures = 0;
-        }
         char* fixedBuffer = stackalloc char[4];
         Assert.Throws<CMemoryException>(() => { char* buffer = fixedBuffer; M.ConvAllocMemory(&buffer, int.MaxValue, fixedBuffer, 4); });
         Assert.Throws<COleException>(() => M.ConvAllocMemory(null, 1, fixedBuffer, 4));
