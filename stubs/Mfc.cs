@@ -212,6 +212,7 @@ internal partial class Module1
     internal static unsafe int fdj(CWnd* w, uint m, uint wp, void* lp) => fdj(w, m, wp, (int)lp);
     internal static unsafe int iri(CWnd* w, int enable) => EnableWindow((int)gry(w), enable);
     internal static unsafe int irk(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA(gry(w), text, caption != null ? caption : AfxGetAppName(), type);
+
     /// <summary>CWnd::SetFocus: the window hears WM_SETFOCUS with the one that had the focus, which is returned.</summary>
     internal static unsafe CWnd* irl(void* w)
     {
