@@ -44,7 +44,7 @@ internal partial class Module1
         Reg<CDlgMessageRecipients>(l, "MessageRecipients", "X6 X5", &MessageRecipients_GetMessageMap, &MessageRecipients_DoDataExchange);
         Reg<CDlgPassword>(l, "Password", "E1028 E1029 E1031", &Password_GetMessageMap, &Password_DoDataExchange);
         Reg<CDlgPreDefinedMessages>(l, "PreDefinedMessages", "L1040 E1112 B1041 E1038 E1039 C1033 C1034 C1035 C1036 E1037", &PreDefinedMessages_GetMessageMap, &PreDefinedMessages_DoDataExchange);
-        Reg<CDlgPreferences>(l, "Preferences", null, &Preferences_GetMessageMap);
+        Reg<CDlgPreferences>(l, "Preferences", "B12321", &Preferences_GetMessageMap);
         Reg<CDlgPreferencesConnectivity>(l, "PreferencesConnectivity", "B1030 B1055 B1056 R1018,1019 B1025 B1036 M1026 M1027 E1028 C1033 M1057:1 E1037 E1039 C1034 C1035", &PreferencesConnectivity_GetMessageMap, &PreferencesConnectivity_DoDataExchange);
         Reg<CDlgPreferencesContent>(l, "PreferencesContent", "C1033 C1034 C1035 C1036 E1037 E1043 E1045 E1038 C1039 C1099", &PreferencesContent_GetMessageMap, &PreferencesContent_DoDataExchange, &giv);
         Reg<CDlgPreferencesDatabase>(l, "PreferencesDatabase", "R1018,1019,1022,1024,1042,1043 M1016 E1020 E1015 E1025 B1021 B1023 E1027 E1028 M1026 M1031 M1032 E1048 E1049 E1050 M1041 M1029 E1037 E1040 C1033 C1039 E1030 C1034 B1038 E1036", &gje, &gjd, apply: &gjl);

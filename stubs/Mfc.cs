@@ -366,17 +366,13 @@ internal partial class Module1
         pages[2] += 1;
     }
 
-    /// <summary>CPropertySheet::Create: the sheet with OK, Cancel and Apply, showing its first page.</summary>
+    /// <summary>CPropertySheet::Create: the sheet from its template (OK, Cancel and Apply), showing its first page.</summary>
     internal static unsafe int PropertySheetCreate(CPropertySheet* s, CWnd* parent)
     {
-        int h = CreateWindowRecord("#32770", "", (int)gry(parent), 0);
-        W(h).Owner = (int)gry(parent);
-        foreach (int id in new[] { 1, 2, 0x3021 })
+        if (fvs((CDialog*)s, IddOf(s), parent) == 0)
         {
-            W(CreateWindowRecord("Button", "", h, id)).Visible = true;
+            return 0;
         }
-        Attach(s, h);
-        ShowWindowRecord(h);
         fdj((CWnd*)s, 0x465, 0, 0);
         return 1;
     }

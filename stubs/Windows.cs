@@ -85,11 +85,14 @@ internal partial class Module1
     {
         if (w == null) return 0;
         lock (w.Log) w.Log.Add(m);
-        if (m == 256 || m == 257) SetKeyState((int)wp, m == 256);
-        if ((m == 256 || m == 257) && (wp == 16 || wp == 17))
+        if (m == 256 || m == 257)
         {
-            // The side of Shift is in the scan code (0x36 the right one), the side of Ctrl in the extended-key bit.
-            SetKeyState(wp == 16 ? (((lp >> 16) & 0xFF) == 0x36 ? 161 : 160) : ((lp & 0x1000000) != 0 ? 163 : 162), m == 256);
+            SetKeyState((int)wp, m == 256);
+            if (wp == 16 || wp == 17)
+            {
+                // The side of Shift is in the scan code (0x36 the right one), the side of Ctrl in the extended-key bit.
+                SetKeyState(wp == 16 ? (((lp >> 16) & 0xFF) == 0x36 ? 161 : 160) : ((lp & 0x1000000) != 0 ? 163 : 162), m == 256);
+            }
         }
         return w.Proc != null ? w.Proc(w, m, wp, lp) : DefProc(w, m, wp, lp);
     }
