@@ -363,15 +363,14 @@ internal partial class Module1
   return (delegate*<void*>)intptr_.ToPointer();
  }
  /// <summary>
- /// Waits at most 1000 polls of 10 ms (about 10 seconds) for the flag at offset 60 to clear, then
- /// sets it whether or not it cleared. The check and the set are separate steps, not one atomic
- /// operation.
+ /// Waits at most 1000 polls of 10 ms (about 10 seconds) to take the flag at offset 60 in one atomic
+ /// step, then sets it whether or not it was taken.
  /// </summary>
  unsafe internal static void LockCallList(CallList* param0)
  {
   {
    int tries = 0;
-   while (*(int*)((int)param0 + 60) != 0 && tries < 1000)
+   while (System.Threading.Interlocked.CompareExchange(ref *(int*)((int)param0 + 60), 1, 0) != 0 && tries < 1000)
    {
     Sleep(10);
     tries = tries + 1;

@@ -142,6 +142,8 @@ public unsafe class DialogTests
         void* d = Open("MessagePrompt", (208, (int)current));
         int combo = C(d, 1026).Handle;
         ComboBox_SetItemData((CComboBox*)((int)d + 388), ComboBox_AddString((CComboBox*)((int)d + 388), Ansi("first")), (uint)picked);
+        Assert.Equal(0, ComboBox_SelectString((CComboBox*)((int)d + 388), -1, Ansi("fir")));
+        Assert.Equal(0, W(combo).Sel);
         UserSelect(combo, 0);
         Assert.Equal("subject", C(d, 1038).Text);
         Assert.Equal("hello", C(d, 1037).Text);

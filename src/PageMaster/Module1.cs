@@ -541,9 +541,9 @@ namespace PageMaster
 
             i = 0;
 
-            // Waits up to 6000 × 10 ms, about 60 seconds, for the busy flag to clear. After the
-            // timeout the flag is taken anyway, so a stuck holder cannot block logging forever.
-            while (*((System.Int32 *)((int)b + 4)) != 0 && i < 6000)
+            // Waits up to 6000 × 10 ms, about 60 seconds, to take the busy flag in one atomic step. After
+            // the timeout the flag is taken anyway, so a stuck holder cannot block logging forever.
+            while (System.Threading.Interlocked.CompareExchange(ref *((System.Int32 *)((int)b + 4)), 1, 0) != 0 && i < 6000)
             {
                 PageMaster.Module1.Sleep(10);
                 i++;
@@ -878,9 +878,9 @@ namespace PageMaster
 
             i = 0;
 
-            // Waits up to 1000 × 10 ms, about 10 seconds, for the list's busy flag at offset 84,
-            // then takes it regardless.
-            while (*((System.Int32 *)((int)b + 84)) != 0 && i < 1000)
+            // Waits up to 1000 × 10 ms, about 10 seconds, to take the list's busy flag at offset 84 in
+            // one atomic step, then takes it regardless.
+            while (System.Threading.Interlocked.CompareExchange(ref *((System.Int32 *)((int)b + 84)), 1, 0) != 0 && i < 1000)
             {
                 PageMaster.Module1.Sleep(10);
                 i++;
