@@ -13,12 +13,12 @@ internal partial class Module1
     /// CPMClient's destructor. The client owns nothing beyond its reference count at +4, which has
     /// reached zero when it runs.
     /// </summary>
-    internal static unsafe void fib(CPMClient* b)
+    internal static unsafe void fib(CPMClient* client)
     {
     }
 
     /// <summary>CFactoryClient's destructor: the factory, too, owns only its reference count.</summary>
-    internal static unsafe void fhy(CFactoryClient* b)
+    internal static unsafe void fhy(CFactoryClient* factory)
     {
     }
 

@@ -25,42 +25,42 @@ internal partial class Module1
     }
 
     // The device and group constructors take fresh zero-filled memory: empty strings and lists.
-    internal static unsafe CDevice* DeviceCreate(CDevice* b, CDeviceList* list)
+    internal static unsafe CDevice* DeviceCreate(CDevice* device, CDeviceList* list)
     {
-        *(CDeviceList**)((int)b + 8) = list;
-        *(CPtrList**)((int)b + 276) = PtrListCreate();
-        return b;
+        *(CDeviceList**)((int)device + 8) = list;
+        *(CPtrList**)((int)device + 276) = PtrListCreate();
+        return device;
     }
 
-    internal static unsafe void fpn(CDevice* b)
+    internal static unsafe void fpn(CDevice* device)
     {
-        PtrListDelete(*(CPtrList**)((int)b + 276), false);
-        ihk((ATL.cf*)((int)b + 4));
+        PtrListDelete(*(CPtrList**)((int)device + 276), false);
+        ihk((ATL.cf*)((int)device + 4));
     }
 
-    internal static unsafe CGroup* GroupCreate(CGroup* b)
+    internal static unsafe CGroup* GroupCreate(CGroup* group)
     {
         for (int offset = 44; offset <= 56; offset += 4)
         {
-            *(CPtrList**)((int)b + offset) = PtrListCreate();
+            *(CPtrList**)((int)group + offset) = PtrListCreate();
         }
-        return b;
+        return group;
     }
 
-    internal static unsafe void gtc(CGroup* b)
+    internal static unsafe void gtc(CGroup* group)
     {
         // +44 and +48 hold GUID strings, +52 and +56 plain pointers that the group does not own.
         for (int offset = 44; offset <= 56; offset += 4)
         {
-            PtrListDelete(*(CPtrList**)((int)b + offset), offset < 52);
+            PtrListDelete(*(CPtrList**)((int)group + offset), offset < 52);
         }
     }
 
-    internal static unsafe void gzj(CMessage* b)
+    internal static unsafe void gzj(CMessage* message)
     {
         for (int offset = 104; offset <= 116; offset += 4)
         {
-            ihk((ATL.cf*)((int)b + offset));
+            ihk((ATL.cf*)((int)message + offset));
         }
     }
 
@@ -68,20 +68,20 @@ internal partial class Module1
     /// Takes a device out of the list, out of every group that holds it and out of the view, then deletes it.
     /// A device that is not in the list is left alone.
     /// </summary>
-    internal static unsafe void fsz(CDeviceList* b, CDevice* pDevice)
+    internal static unsafe void fsz(CDeviceList* deviceList, CDevice* pDevice)
     {
-        __POSITION* position = igd((CPtrList*)b, (void*)pDevice, 0);
+        __POSITION* position = igd((CPtrList*)deviceList, (void*)pDevice, 0);
         if (position == null)
         {
             return;
         }
-        igc((CPtrList*)b, position);
+        igc((CPtrList*)deviceList, position);
         CPtrList* groups = *(CPtrList**)((int)pDevice + 276);
         while (IsPtrListEmpty(groups) == 0)
         {
             gtm((CGroup*)iku(groups), pDevice);
         }
-        ReportControlUpdateRow(DeviceViewControl(*(int*)((int)b + 28)), pDevice, null);
+        ReportControlUpdateRow(DeviceViewControl(*(int*)((int)deviceList + 28)), pDevice, null);
         DeviceDelete(pDevice, 1u);
     }
 
@@ -89,22 +89,22 @@ internal partial class Module1
     /// Takes a group out of the list, out of its devices and out of the groups that nest it, then deletes it.
     /// A group that is not in the list is left alone.
     /// </summary>
-    internal static unsafe void gum(CGroupList* b, CGroup* pGroup)
+    internal static unsafe void gum(CGroupList* groupList, CGroup* pGroup)
     {
-        __POSITION* position = igd((CPtrList*)b, (void*)pGroup, 0);
+        __POSITION* position = igd((CPtrList*)groupList, (void*)pGroup, 0);
         if (position == null)
         {
             return;
         }
-        igc((CPtrList*)b, position);
+        igc((CPtrList*)groupList, position);
         CPtrList* devices = *(CPtrList**)((int)pGroup + 52);
         while (IsPtrListEmpty(devices) == 0)
         {
             DeviceRemoveGroup((CDevice*)iku(devices), pGroup);
         }
-        for (__POSITION* p = GetPtrListHead((CPtrList*)b); p != null;)
+        for (__POSITION* p = GetPtrListHead((CPtrList*)groupList); p != null;)
         {
-            gtn((CGroup*)*GetNextPtr((CPtrList*)b, &p), pGroup);
+            gtn((CGroup*)*GetNextPtr((CPtrList*)groupList, &p), pGroup);
         }
         GroupDelete(pGroup, 1u);
     }
@@ -142,9 +142,9 @@ internal partial class Module1
     }
 
     // Rebuilds the view's rows from a list of devices: all of them, or those whose name holds the filter.
-    private static unsafe void DeviceViewRebuild(CDeviceList* b, CPtrList* devices, ATL.cf* filter)
+    private static unsafe void DeviceViewRebuild(CDeviceList* deviceList, CPtrList* devices, ATL.cf* filter)
     {
-        CXTPReportControl* control = DeviceViewControl(*(int*)((int)b + 28));
+        CXTPReportControl* control = DeviceViewControl(*(int*)((int)deviceList + 28));
         if (control == null)
         {
             return;
@@ -163,31 +163,31 @@ internal partial class Module1
         ReportControl_Populate(control);
     }
 
-    private static unsafe CPtrList* DeviceViewGroupDevices(CDeviceList* b, int bLocal)
+    private static unsafe CPtrList* DeviceViewGroupDevices(CDeviceList* deviceList, int bLocal)
     {
-        CGroup* group = DeviceListGetGroup(b, bLocal);
+        CGroup* group = DeviceListGetGroup(deviceList, bLocal);
         return group != null ? *(CPtrList**)((int)group + 52) : null;
     }
 
-    internal static unsafe void fto(CDeviceList* b)
+    internal static unsafe void fto(CDeviceList* deviceList)
     {
-        DeviceViewRebuild(b, (CPtrList*)b, null);
+        DeviceViewRebuild(deviceList, (CPtrList*)deviceList, null);
     }
 
-    internal static unsafe void ftp(CDeviceList* b, ATL.cf* csFilter)
+    internal static unsafe void ftp(CDeviceList* deviceList, ATL.cf* csFilter)
     {
-        DeviceViewRebuild(b, (CPtrList*)b, csFilter);
+        DeviceViewRebuild(deviceList, (CPtrList*)deviceList, csFilter);
     }
 
     // Mode 4 shows the devices of the local group, mode 5 those of the global group.
-    internal static unsafe void ftq(CDeviceList* b)
+    internal static unsafe void ftq(CDeviceList* deviceList)
     {
-        DeviceViewRebuild(b, DeviceViewGroupDevices(b, 1), null);
+        DeviceViewRebuild(deviceList, DeviceViewGroupDevices(deviceList, 1), null);
     }
 
-    internal static unsafe void ftr(CDeviceList* b)
+    internal static unsafe void ftr(CDeviceList* deviceList)
     {
-        DeviceViewRebuild(b, DeviceViewGroupDevices(b, 0), null);
+        DeviceViewRebuild(deviceList, DeviceViewGroupDevices(deviceList, 0), null);
     }
 
     // Refreshes the rows in place: each row's text is read again from its device.

@@ -13,7 +13,7 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* fgw() => new MsgMap<CColoredCheckBox>().Mouse(0x201, &OnCheckBoxClick).Mouse(0x200, &OnCheckBoxMouseMove).End(ref s_fgw, &WndMap);
     internal static unsafe AFX_MSGMAP* foi() => CmdTargetMap();
     internal static unsafe AFX_MSGMAP* foz() => new MsgMap<CCtrlFind>().Add(258, 0, 3, (delegate*<CCtrlFind*, uint, uint, uint, void>)&CtrlFindOnChar).End(ref s_foz, &WndMap);
-    internal static unsafe AFX_MSGMAP* ToolbarEditGetMessageMap(CCtrlToolbarEdit* b) => new MsgMap<CCtrlToolbarEdit>().Add(0xBC00 + 273, 0x300, 0, (delegate*<CCtrlToolbarEdit*, void>)&CtrlToolbarEditOnChange).End(ref s_edit, &WndMap);
+    internal static unsafe AFX_MSGMAP* ToolbarEditGetMessageMap(CCtrlToolbarEdit* edit) => new MsgMap<CCtrlToolbarEdit>().Add(0xBC00 + 273, 0x300, 0, (delegate*<CCtrlToolbarEdit*, void>)&CtrlToolbarEditOnChange).End(ref s_edit, &WndMap);
     internal static unsafe AFX_MSGMAP* fvm() => DialogMap();
     internal static unsafe AFX_MSGMAP* fwg() => new MsgMap<CDlgActivateViaInternet>().Click(&ActivateViaInternetOnProxyUsedChanged, 1033).Click(&ActivateViaInternetOnProxyAuthChanged, 1034).End(ref s_fwg, &DialogMap);
     internal static unsafe AFX_MSGMAP* fwv() => DialogMap();

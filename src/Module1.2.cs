@@ -1,44 +1,44 @@
 namespace PageMaster;
 internal partial class Module1
 {
-    internal static unsafe int SnppSendPage(CPageEngineSNPP* b, uint id, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)
+    internal static unsafe int SnppSendPage(CPageEngineSNPP* engine, uint id, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)
     {
         int attempt = 0;
         // A connection handle of -1 at offset 36 means there is nothing to send on, so nothing is
         // logged and 0 is returned without touching the status word.
-        if (*(int*)((nint)b + 36) == -1)
+        if (*(int*)((nint)engine + 36) == -1)
         {
             return 0;
         }
-        *(int*)b = 0;
+        *(int*)engine = 0;
         // Up to (limit at offset 336) + 1 attempts are made, since the loop runs while attempt <=
         // limit; a limit of 0 still gives one try. The loop also stops early once the status word
         // at offset 0 becomes -1.
-        while (attempt <= *(int*)((nint)b + 336) && *(int*)b != -1)
+        while (attempt <= *(int*)((nint)engine + 336) && *(int*)engine != -1)
         {
             // The handle can drop to -1 between tries, so each retry reconnects through flm first;
             // if that reconnect fails, the method returns 0 at once without logging.
-            if (*(int*)((nint)b + 36) == -1)
+            if (*(int*)((nint)engine + 36) == -1)
             {
-                if (flm(b) == 0)
+                if (flm(engine) == 0)
                 {
                     return 0;
                 }
             }
-            if (fln(b, pin, message, f2way, return_address, from_name, from_address, replies, fdelivery_receipt) != 0)
+            if (fln(engine, pin, message, f2way, return_address, from_name, from_address, replies, fdelivery_receipt) != 0)
             {
                 // A successful send is logged with a result code of 0; a failure after all
                 // attempts is logged with whatever status word is left at offset 0.
-                gvx(*(int*)((nint)b + 356), id, 0, (ATL.cf*)((nint)b + 352), filan_part);
+                gvx(*(int*)((nint)engine + 356), id, 0, (ATL.cf*)((nint)engine + 352), filan_part);
                 return 1;
             }
             attempt = attempt + 1;
         }
-        gvx(*(int*)((nint)b + 356), id, *(int*)b, (ATL.cf*)((nint)b + 352), filan_part);
+        gvx(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.cf*)((nint)engine + 352), filan_part);
         return 0;
     }
 
-    internal static unsafe ATL.cf* StringListGetNext(CStringList* b, __POSITION** rPosition)
+    internal static unsafe ATL.cf* StringListGetNext(CStringList* list, __POSITION** rPosition)
     {
         CStringList.CNode* node = (CStringList.CNode*)*rPosition;
         if (node == null)
@@ -49,28 +49,28 @@ internal partial class Module1
         return (ATL.cf*)((nint)node + 8);
     }
 
-    internal static unsafe __POSITION* StringListGetHeadPosition(CStringList* b)
+    internal static unsafe __POSITION* StringListGetHeadPosition(CStringList* list)
     {
-        return *(__POSITION**)((nint)b + 4);
+        return *(__POSITION**)((nint)list + 4);
     }
 
-    internal static unsafe void TapWait(CPageEngineTAP* b, uint dwTimeout)
+    internal static unsafe void TapWait(CPageEngineTAP* engine, uint dwTimeout)
     {
         Sleep(dwTimeout);
     }
 
-    internal static unsafe void** PtrListGetHead(CPtrList* b)
+    internal static unsafe void** PtrListGetHead(CPtrList* list)
     {
-        return (void**)((nint)(*(void**)((nint)b + 4)) + 8);
+        return (void**)((nint)(*(void**)((nint)list + 4)) + 8);
     }
 
-    internal static unsafe int WctpConnectWithRetries(CPageEngineWCTP* b)
+    internal static unsafe int WctpConnectWithRetries(CPageEngineWCTP* engine)
     {
         // As with the SNPP loop, a limit of N at offset 48 allows N + 1 connection tries, and the
         // first success returns 1.
-        for (int attempt = 0; attempt <= *(int*)((nint)b + 48); attempt++)
+        for (int attempt = 0; attempt <= *(int*)((nint)engine + 48); attempt++)
         {
-            if (fne(b) != 0)
+            if (fne(engine) != 0)
             {
                 return 1;
             }
@@ -78,9 +78,9 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe char* ConverterGetString(ATL.gs* b)
+    internal static unsafe char* ConverterGetString(ATL.gs* converter)
     {
-        return *(char**)b;
+        return *(char**)converter;
     }
 
     internal static unsafe void FreeConvBuffer(char* pBuff, char* pszFixedBuffer, int nFixedBufferLength)
@@ -93,9 +93,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ConverterDestroy(ATL.gs* b)
+    internal static unsafe void ConverterDestroy(ATL.gs* converter)
     {
-        FreeConvBuffer(*(char**)b, (char*)((nint)b + 4), 128);
+        FreeConvBuffer(*(char**)converter, (char*)((nint)converter + 4), 128);
     }
 
     internal static unsafe void ConvAllocMemory(char** ppBuff, int nLength, char* pszFixedBuffer, int nFixedBufferLength)
@@ -168,28 +168,28 @@ internal partial class Module1
         ThrowHResult(HRESULT_FROM_WIN32(error));
     }
 
-    internal static unsafe void ConverterInit(ATL.gs* b, sbyte* psz, uint nCodePage)
+    internal static unsafe void ConverterInit(ATL.gs* converter, sbyte* psz, uint nCodePage)
     {
         // A null source gives a null string pointer rather than an empty string.
         if (psz == null)
         {
-            *(char**)b = null;
+            *(char**)converter = null;
             return;
         }
         // The +1 includes the terminator in the conversion, so the wide result is already
         // terminated.
         int sourceLength = lstrlenA(psz) + 1;
         int length = sourceLength;
-        ConvAllocMemory((char**)b, length, (char*)((nint)b + 4), 128);
-        bool failed = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, *(char**)b, length) == 0;
+        ConvAllocMemory((char**)converter, length, (char*)((nint)converter + 4), 128);
+        bool failed = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, *(char**)converter, length) == 0;
         // Error 122 means the first guess (one wide char per source byte) was too small. The
         // required length is then queried and the conversion repeated once; any other failure, or
         // a second failure, throws.
         if (failed && GetLastError() == 122u)
         {
             length = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, null, 0);
-            ConvAllocMemory((char**)b, length, (char*)((nint)b + 4), 128);
-            failed = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, *(char**)b, length) == 0;
+            ConvAllocMemory((char**)converter, length, (char*)((nint)converter + 4), 128);
+            failed = MultiByteToWideChar(nCodePage, 0u, psz, sourceLength, *(char**)converter, length) == 0;
         }
         if (failed)
         {
@@ -202,11 +202,11 @@ internal partial class Module1
         return 3u;
     }
 
-    internal static unsafe ATL.gs* ConverterCreate(ATL.gs* b, sbyte* psz)
+    internal static unsafe ATL.gs* ConverterCreate(ATL.gs* converter, sbyte* psz)
     {
-        *(char**)b = (char*)((nint)b + 4);
-        ConverterInit(b, psz, GetConversionCodePage());
-        return b;
+        *(char**)converter = (char*)((nint)converter + 4);
+        ConverterInit(converter, psz, GetConversionCodePage());
+        return converter;
     }
 
     internal static unsafe CRuntimeClass* CPSinkGetBaseClass()
@@ -214,25 +214,25 @@ internal partial class Module1
         return ill();
     }
 
-    internal static unsafe void CPSinkOnFinalRelease(CCPSink* b)
+    internal static unsafe void CPSinkOnFinalRelease(CCPSink* sink)
     {
-        ifx((CCmdTarget*)b);
+        ifx((CCmdTarget*)sink);
     }
 
-    internal static unsafe AFX_MSGMAP* CPSinkGetMessageMap(CCPSink* b)
+    internal static unsafe AFX_MSGMAP* CPSinkGetMessageMap(CCPSink* sink)
     {
         return foi();
     }
 
-    internal static unsafe void CPSinkOnDownloadStart(CCPSink* b, sbyte* ExpectedFileNamePath)
+    internal static unsafe void CPSinkOnDownloadStart(CCPSink* sink, sbyte* ExpectedFileNamePath)
     {
     }
 
-    internal static unsafe void CPSinkOnDownloadEnd(CCPSink* b, sbyte* ExpectedFileNamePath, char** ActualFileNamePath)
+    internal static unsafe void CPSinkOnDownloadEnd(CCPSink* sink, sbyte* ExpectedFileNamePath, char** ActualFileNamePath)
     {
     }
 
-    internal static unsafe void CPSinkInfoFinished(CCPSink* b, sbyte* AuthRequestCode, short CheckPointConnectionDetected, char** SerialNumber, short* RequestActivateMethod, short* UseProxy, short* UseProxyAuth, char** ProxyServerName, short* ProxyServerPort, char** ProxyServerUserName, char** ProxyServerPassword)
+    internal static unsafe void CPSinkInfoFinished(CCPSink* sink, sbyte* AuthRequestCode, short CheckPointConnectionDetected, char** SerialNumber, short* RequestActivateMethod, short* UseProxy, short* UseProxyAuth, char** ProxyServerName, short* ProxyServerPort, char** ProxyServerUserName, char** ProxyServerPassword)
     {
     }
 
@@ -241,29 +241,29 @@ internal partial class Module1
         return ilo();
     }
 
-    internal static unsafe AFX_MSGMAP* CtrlFindGetMessageMap(CCtrlFind* b)
+    internal static unsafe AFX_MSGMAP* CtrlFindGetMessageMap(CCtrlFind* find)
     {
         return foz();
     }
 
-    internal static unsafe void CtrlFindOnChar(CCtrlFind* b, uint nChar, uint nRepCnt, uint nFlags)
+    internal static unsafe void CtrlFindOnChar(CCtrlFind* find, uint nChar, uint nRepCnt, uint nFlags)
     {
-        WndOnChar((CWnd*)b, nChar, nRepCnt, nFlags);
+        WndOnChar((CWnd*)find, nChar, nRepCnt, nFlags);
     }
 
-    internal static unsafe void WndOnChar(CWnd* b, uint nChar, uint nRepCnt, uint nFlags)
+    internal static unsafe void WndOnChar(CWnd* window, uint nChar, uint nRepCnt, uint nFlags)
     {
-        ijv(b);
+        ijv(window);
     }
 
-    internal static unsafe void CtrlToolbarEditOnChange(CCtrlToolbarEdit* b)
+    internal static unsafe void CtrlToolbarEditOnChange(CCtrlToolbarEdit* edit)
     {
         // A WM_COMMAND is posted to the main window so the edit change is handled asynchronously
         // there.
         PostMessageA(g_hMainWindow, 273u, 50389284u, 0);
     }
 
-    internal static unsafe void DeviceFreePagerBlob(CDevice* b, PagerBlob* pBlob)
+    internal static unsafe void DeviceFreePagerBlob(CDevice* device, PagerBlob* pBlob)
     {
         if (pBlob != null)
         {
@@ -281,90 +281,90 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DeviceAddGroup(CDevice* b, CGroup* pGroup)
+    internal static unsafe void DeviceAddGroup(CDevice* device, CGroup* pGroup)
     {
         // A group is added only if it is not already in the list, so duplicates are ignored. The
         // changed flag at offset 320 is set only when the list actually changes.
-        if (igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, 0) == null)
+        if (igd(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0) == null)
         {
-            igl(*(CPtrList**)((nint)b + 276), (void*)pGroup);
-            *(int*)((nint)b + 320) = 1;
+            igl(*(CPtrList**)((nint)device + 276), (void*)pGroup);
+            *(int*)((nint)device + 320) = 1;
         }
     }
 
-    internal static unsafe void DeviceRemoveGroup(CDevice* b, CGroup* pGroup)
+    internal static unsafe void DeviceRemoveGroup(CDevice* device, CGroup* pGroup)
     {
-        __POSITION* position = igd(*(CPtrList**)((nint)b + 276), (void*)pGroup, 0);
+        __POSITION* position = igd(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0);
         // Removing a group that is not in the list does nothing and leaves the changed flag alone.
         if (position != null)
         {
-            igc(*(CPtrList**)((nint)b + 276), position);
-            *(int*)((nint)b + 320) = 1;
+            igc(*(CPtrList**)((nint)device + 276), position);
+            *(int*)((nint)device + 320) = 1;
         }
     }
 
-    internal static unsafe System.Guid DeviceToManagedGuid(CDevice* b, _GUID* guid)
+    internal static unsafe System.Guid DeviceToManagedGuid(CDevice* device, _GUID* guid)
     {
         return new System.Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
     }
 
-    internal static unsafe co* FieldPtrCreate(co* b, Field* pInterface, bool fAddRef)
+    internal static unsafe co* FieldPtrCreate(co* fieldPtr, Field* pInterface, bool fAddRef)
     {
-        *(Field**)b = pInterface;
+        *(Field**)fieldPtr = pInterface;
         if (fAddRef)
         {
-            frz(b);
+            frz(fieldPtr);
         }
-        return b;
+        return fieldPtr;
     }
 
-    internal static unsafe void FieldPtrDestroy(co* b)
+    internal static unsafe void FieldPtrDestroy(co* fieldPtr)
     {
-        fry(b);
+        fry(fieldPtr);
     }
 
-    internal static unsafe Field* FieldPtrArrow(co* b)
+    internal static unsafe Field* FieldPtrArrow(co* fieldPtr)
     {
         // Dereferencing an empty smart pointer raises E_POINTER as a COM error instead of crashing
         // on null.
-        if (*(Field**)b == null)
+        if (*(Field**)fieldPtr == null)
         {
             _com_issue_error(-2147467261);
         }
-        return *(Field**)b;
+        return *(Field**)fieldPtr;
     }
 
-    internal static unsafe _Recordset* RecordsetPtrArrow(cv* b)
+    internal static unsafe _Recordset* RecordsetPtrArrow(cv* recordsetPtr)
     {
-        if (*(_Recordset**)b == null)
+        if (*(_Recordset**)recordsetPtr == null)
         {
             _com_issue_error(-2147467261);
         }
-        return *(_Recordset**)b;
+        return *(_Recordset**)recordsetPtr;
     }
 
-    internal static unsafe da* FieldsPtrCreate(da* b, Fields* pInterface, bool fAddRef)
+    internal static unsafe da* FieldsPtrCreate(da* fieldsPtr, Fields* pInterface, bool fAddRef)
     {
-        *(Fields**)b = pInterface;
+        *(Fields**)fieldsPtr = pInterface;
         if (fAddRef)
         {
-            fsb(b);
+            fsb(fieldsPtr);
         }
-        return b;
+        return fieldsPtr;
     }
 
-    internal static unsafe void FieldsPtrDestroy(da* b)
+    internal static unsafe void FieldsPtrDestroy(da* fieldsPtr)
     {
-        fsa(b);
+        fsa(fieldsPtr);
     }
 
-    internal static unsafe Fields* FieldsPtrArrow(da* b)
+    internal static unsafe Fields* FieldsPtrArrow(da* fieldsPtr)
     {
-        if (*(Fields**)b == null)
+        if (*(Fields**)fieldsPtr == null)
         {
             _com_issue_error(-2147467261);
         }
-        return *(Fields**)b;
+        return *(Fields**)fieldsPtr;
     }
 
     internal static unsafe int IsEqualGuid(_GUID* guidOne, _GUID* guidOther)
@@ -386,28 +386,28 @@ internal partial class Module1
         return MessageBoxA(hWnd, lpText, lpCaption, uType);
     }
 
-    internal static unsafe _variant_t* VariantCreate(_variant_t* b, sbyte* pSrc)
+    internal static unsafe _variant_t* VariantCreate(_variant_t* variant, sbyte* pSrc)
     {
-        *(short*)b = 8;
-        *(char**)((nint)b + 8) = ikf(pSrc);
-        return b;
+        *(short*)variant = 8;
+        *(char**)((nint)variant + 8) = ikf(pSrc);
+        return variant;
     }
 
-    internal static unsafe _variant_t* VariantAssign(_variant_t* b, _variant_t* varSrc)
+    internal static unsafe _variant_t* VariantAssign(_variant_t* variant, _variant_t* varSrc)
     {
-        CheckHResult(VariantCopy((tagVARIANT*)b, (tagVARIANT*)varSrc));
-        return b;
+        CheckHResult(VariantCopy((tagVARIANT*)variant, (tagVARIANT*)varSrc));
+        return variant;
     }
 
-    internal static unsafe _variant_t* VariantCreate(_variant_t* b)
+    internal static unsafe _variant_t* VariantCreate(_variant_t* variant)
     {
-        VariantInit((tagVARIANT*)b);
-        return b;
+        VariantInit((tagVARIANT*)variant);
+        return variant;
     }
 
-    internal static unsafe void VariantDestroy(_variant_t* b)
+    internal static unsafe void VariantDestroy(_variant_t* variant)
     {
-        VariantClear((tagVARIANT*)b);
+        VariantClear((tagVARIANT*)variant);
     }
 
     internal static void CheckHResult(int hr)
@@ -418,24 +418,24 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe _variant_t* VariantCreate(_variant_t* b, tagVARIANT* varSrc, bool fCopy)
+    internal static unsafe _variant_t* VariantCreate(_variant_t* variant, tagVARIANT* varSrc, bool fCopy)
     {
         if (fCopy)
         {
-            VariantInit((tagVARIANT*)b);
-            CheckHResult(VariantCopy((tagVARIANT*)b, varSrc));
+            VariantInit((tagVARIANT*)variant);
+            CheckHResult(VariantCopy((tagVARIANT*)variant, varSrc));
         }
         else
         {
             // In the non-copy path, ownership moves by a raw 16-byte copy, and the source type is
             // set to VT_EMPTY so the value is not cleared twice.
-            memcpy_s((void*)b, 16u, (void*)varSrc, 16u);
+            memcpy_s((void*)variant, 16u, (void*)varSrc, 16u);
             *(short*)varSrc = 0;
         }
-        return b;
+        return variant;
     }
 
-    internal static unsafe System.Guid DeviceListToManagedGuid(CDeviceList* b, _GUID* guid)
+    internal static unsafe System.Guid DeviceListToManagedGuid(CDeviceList* deviceList, _GUID* guid)
     {
         return new System.Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
     }
@@ -444,173 +444,173 @@ internal partial class Module1
     /// The link is kept both ways: the device records the group and the group records the device.
     /// Both sides must change together.
     /// </summary>
-    internal static unsafe void DeviceListAddDeviceToGroup(CDeviceList* b, CDevice* pDevice, CGroup* pGroup)
+    internal static unsafe void DeviceListAddDeviceToGroup(CDeviceList* deviceList, CDevice* pDevice, CGroup* pGroup)
     {
         DeviceAddGroup(pDevice, pGroup);
         gto(pGroup, pDevice);
     }
 
-    internal static unsafe void DeviceListRemoveDeviceFromGroup(CDeviceList* b, CDevice* pDevice, CGroup* pGroup)
+    internal static unsafe void DeviceListRemoveDeviceFromGroup(CDeviceList* deviceList, CDevice* pDevice, CGroup* pGroup)
     {
         DeviceRemoveGroup(pDevice, pGroup);
         gtm(pGroup, pDevice);
     }
 
-    internal static unsafe void* DeviceDelete(CDevice* b, uint flags)
+    internal static unsafe void* DeviceDelete(CDevice* device, uint flags)
     {
-        fpn(b);
+        fpn(device);
         // Bit 0 of flags selects whether the memory is freed after cleanup. Without it, only the
         // destructor work runs.
         if ((flags & 1u) != 0u)
         {
-            delete((void*)b);
+            delete((void*)device);
         }
-        return (void*)b;
+        return (void*)device;
     }
 
-    internal static unsafe void DeviceListRemoveAll(CDeviceList* b)
+    internal static unsafe void DeviceListRemoveAll(CDeviceList* deviceList)
     {
         // Each pass removes the current head through fsz, so the loop ends only if fsz takes that
         // device out of the list; otherwise it would never finish.
-        while (GetPtrListHead((CPtrList*)b) != null)
+        while (GetPtrListHead((CPtrList*)deviceList) != null)
         {
-            fsz(b, (CDevice*)*PtrListGetHead((CPtrList*)b));
+            fsz(deviceList, (CDevice*)*PtrListGetHead((CPtrList*)deviceList));
         }
     }
 
-    internal static unsafe void* GroupDelete(CGroup* b, uint flags)
+    internal static unsafe void* GroupDelete(CGroup* group, uint flags)
     {
-        gtc(b);
+        gtc(group);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)b);
+            delete((void*)group);
         }
-        return (void*)b;
+        return (void*)group;
     }
 
-    internal static unsafe void DeviceListOnChanged(CDeviceList* b)
+    internal static unsafe void DeviceListOnChanged(CDeviceList* deviceList)
     {
         // The mode at offset 44 picks the refresh action. In modes 4 and 5, the rebuild runs only
         // while the flag at offset 36 is 0, and modes 0, 1 and 5 clear that flag afterwards.
-        switch (*(int*)((nint)b + 44))
+        switch (*(int*)((nint)deviceList + 44))
         {
             case 0:
-                fto(b);
-                *(int*)((nint)b + 36) = 0;
+                fto(deviceList);
+                *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 1:
-                ftp(b, (ATL.cf*)((nint)b + 52));
-                *(int*)((nint)b + 36) = 0;
+                ftp(deviceList, (ATL.cf*)((nint)deviceList + 52));
+                *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 2:
-                gut(*(int*)((nint)b + 28));
+                gut(*(int*)((nint)deviceList + 28));
                 break;
             case 3:
-                gut(*(int*)((nint)b + 28));
+                gut(*(int*)((nint)deviceList + 28));
                 break;
             case 4:
-                if (*(int*)((nint)b + 36) == 0)
+                if (*(int*)((nint)deviceList + 36) == 0)
                 {
-                    ftq(b);
+                    ftq(deviceList);
                 }
-                gut(*(int*)((nint)b + 28));
+                gut(*(int*)((nint)deviceList + 28));
                 break;
             case 5:
-                if (*(int*)((nint)b + 36) == 0)
+                if (*(int*)((nint)deviceList + 36) == 0)
                 {
-                    ftr(b);
+                    ftr(deviceList);
                 }
-                gut(*(int*)((nint)b + 28));
-                *(int*)((nint)b + 36) = 0;
+                gut(*(int*)((nint)deviceList + 28));
+                *(int*)((nint)deviceList + 36) = 0;
                 break;
         }
     }
 
-    internal static unsafe void DeviceListOnDeviceChanged(CDeviceList* b, CDevice* pDevice)
+    internal static unsafe void DeviceListOnDeviceChanged(CDeviceList* deviceList, CDevice* pDevice)
     {
-        switch (*(int*)((nint)b + 44))
+        switch (*(int*)((nint)deviceList + 44))
         {
             case 0:
-                fto(b);
-                *(int*)((nint)b + 36) = 0;
+                fto(deviceList);
+                *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 1:
-                ftp(b, (ATL.cf*)((nint)b + 52));
-                *(int*)((nint)b + 36) = 0;
+                ftp(deviceList, (ATL.cf*)((nint)deviceList + 52));
+                *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 2:
-                gut(*(int*)((nint)b + 28));
+                gut(*(int*)((nint)deviceList + 28));
                 break;
             case 3:
-                gut(*(int*)((nint)b + 28));
+                gut(*(int*)((nint)deviceList + 28));
                 break;
             case 4:
-                if (*(int*)((nint)b + 36) == 0)
+                if (*(int*)((nint)deviceList + 36) == 0)
                 {
-                    ftq(b);
+                    ftq(deviceList);
                 }
-                gut(*(int*)((nint)b + 28));
+                gut(*(int*)((nint)deviceList + 28));
                 break;
             case 5:
                 // Unlike the list-wide handler, mode 5 here refreshes only the changed device.
                 frp(pDevice);
-                *(int*)((nint)b + 36) = 0;
+                *(int*)((nint)deviceList + 36) = 0;
                 break;
         }
     }
 
-    internal static unsafe CGroup* DeviceListGetGroup(CDeviceList* b, int bLocal)
+    internal static unsafe CGroup* DeviceListGetGroup(CDeviceList* deviceList, int bLocal)
     {
-        return gup(*(int*)((nint)b + 28), bLocal);
+        return gup(*(int*)((nint)deviceList + 28), bLocal);
     }
 
-    internal static unsafe cu* ConnectionPtrCreate(cu* b, sbyte* str, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe cu* ConnectionPtrCreate(cu* connectionPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)
     {
-        *(_Connection**)b = null;
-        int hr = fuk(b, str, pOuter, dwClsContext);
+        *(_Connection**)connectionPtr = null;
+        int hr = fuk(connectionPtr, str, pOuter, dwClsContext);
         // E_NOINTERFACE is tolerated, leaving the pointer null. Later use through the arrow
         // accessor then raises E_POINTER instead of failing here.
         if (hr < 0 && hr != -2147467262)
         {
             _com_issue_error(hr);
         }
-        return b;
+        return connectionPtr;
     }
 
-    internal static unsafe void ConnectionPtrDestroy(cu* b)
+    internal static unsafe void ConnectionPtrDestroy(cu* connectionPtr)
     {
-        ful(b);
+        ful(connectionPtr);
     }
 
-    internal static unsafe _Connection* ConnectionPtrGet(cu* b)
+    internal static unsafe _Connection* ConnectionPtrGet(cu* connectionPtr)
     {
-        return *(_Connection**)b;
+        return *(_Connection**)connectionPtr;
     }
 
-    internal static unsafe _Connection* ConnectionPtrArrow(cu* b)
+    internal static unsafe _Connection* ConnectionPtrArrow(cu* connectionPtr)
     {
-        if (*(_Connection**)b == null)
+        if (*(_Connection**)connectionPtr == null)
         {
             _com_issue_error(-2147467261);
         }
-        return *(_Connection**)b;
+        return *(_Connection**)connectionPtr;
     }
 
-    internal static unsafe cv* RecordsetPtrCreate(cv* b, sbyte* str, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe cv* RecordsetPtrCreate(cv* recordsetPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)
     {
-        *(_Recordset**)b = null;
-        int hr = fum(b, str, pOuter, dwClsContext);
+        *(_Recordset**)recordsetPtr = null;
+        int hr = fum(recordsetPtr, str, pOuter, dwClsContext);
         // As with the connection, E_NOINTERFACE leaves a null recordset rather than throwing.
         if (hr < 0 && hr != -2147467262)
         {
             _com_issue_error(hr);
         }
-        return b;
+        return recordsetPtr;
     }
 
-    internal static unsafe void RecordsetPtrDestroy(cv* b)
+    internal static unsafe void RecordsetPtrDestroy(cv* recordsetPtr)
     {
-        fun(b);
+        fun(recordsetPtr);
     }
 
     internal static unsafe _GUID* ConnectionPtrGetIid()
@@ -648,7 +648,7 @@ internal partial class Module1
         return _Ptr;
     }
 
-    internal static unsafe void** PtrListGetAt(CPtrList* b, __POSITION* position)
+    internal static unsafe void** PtrListGetAt(CPtrList* list, __POSITION* position)
     {
         CPtrList.CNode* node = (CPtrList.CNode*)position;
         if (node == null)
@@ -658,90 +658,90 @@ internal partial class Module1
         return (void**)((nint)node + 8);
     }
 
-    internal static unsafe int WordArrayAdd(CWordArray* b, ushort newElement)
+    internal static unsafe int WordArrayAdd(CWordArray* array, ushort newElement)
     {
         // The current size becomes the new index, so the element is appended at the end.
-        int index = *(int*)((nint)b + 8);
-        ipw(b, index, newElement);
+        int index = *(int*)((nint)array + 8);
+        ipw(array, index, newElement);
         return index;
     }
 
-    internal static unsafe void ExceptionDelete(CException* b)
+    internal static unsafe void ExceptionDelete(CException* exception)
     {
-        fhp((CObject*)b);
+        fhp((CObject*)exception);
     }
 
-    internal static unsafe uint BstrDataAddRef(_bstr_t.Data_t* b)
+    internal static unsafe uint BstrDataAddRef(_bstr_t.Data_t* data)
     {
         // The count is read back after the atomic increment, so under concurrent use the returned
         // value may already be stale.
-        InterlockedIncrement((int*)((nint)b + 8));
-        return *(uint*)((nint)b + 8);
+        InterlockedIncrement((int*)((nint)data + 8));
+        return *(uint*)((nint)data + 8);
     }
 
-    internal static unsafe void BstrAddRef(_bstr_t* b)
+    internal static unsafe void BstrAddRef(_bstr_t* bstr)
     {
-        if (*(_bstr_t.Data_t**)b != null)
+        if (*(_bstr_t.Data_t**)bstr != null)
         {
-            BstrDataAddRef(*(_bstr_t.Data_t**)b);
+            BstrDataAddRef(*(_bstr_t.Data_t**)bstr);
         }
     }
 
-    internal static unsafe _bstr_t* BstrCopy(_bstr_t* b, _bstr_t* s)
+    internal static unsafe _bstr_t* BstrCopy(_bstr_t* bstr, _bstr_t* s)
     {
-        *(_bstr_t.Data_t**)b = *(_bstr_t.Data_t**)s;
-        BstrAddRef(b);
-        return b;
+        *(_bstr_t.Data_t**)bstr = *(_bstr_t.Data_t**)s;
+        BstrAddRef(bstr);
+        return bstr;
     }
 
-    internal static unsafe sbyte* BstrDataGetString(_bstr_t.Data_t* b)
+    internal static unsafe sbyte* BstrDataGetString(_bstr_t.Data_t* data)
     {
         // The narrow copy is built lazily on first request and then cached at offset 4.
-        if (*(sbyte**)((nint)b + 4) == null)
+        if (*(sbyte**)((nint)data + 4) == null)
         {
-            *(sbyte**)((nint)b + 4) = iqi(*(char**)b);
+            *(sbyte**)((nint)data + 4) = iqi(*(char**)data);
         }
-        return *(sbyte**)((nint)b + 4);
+        return *(sbyte**)((nint)data + 4);
     }
 
-    internal static unsafe int ComErrorGetHResult(_com_error* b)
+    internal static unsafe int ComErrorGetHResult(_com_error* error)
     {
-        return *(int*)((nint)b + 4);
+        return *(int*)((nint)error + 4);
     }
 
-    internal static unsafe _bstr_t.Data_t* BstrDataCreate(_bstr_t.Data_t* b, char* s)
+    internal static unsafe _bstr_t.Data_t* BstrDataCreate(_bstr_t.Data_t* data, char* s)
     {
-        *(sbyte**)((nint)b + 4) = null;
-        *(int*)((nint)b + 8) = 1;
-        *(char**)b = SysAllocString(s);
+        *(sbyte**)((nint)data + 4) = null;
+        *(int*)((nint)data + 8) = 1;
+        *(char**)data = SysAllocString(s);
         // A null result from a non-null source means allocation failed; a null source is allowed
         // to stay null.
-        if (*(char**)b == null && s != null)
+        if (*(char**)data == null && s != null)
         {
             _com_issue_error(-2147024882);
         }
-        return b;
+        return data;
     }
 
-    internal static unsafe _bstr_t.Data_t* BstrDataCreate(_bstr_t.Data_t* b, char* bstr, bool fCopy)
+    internal static unsafe _bstr_t.Data_t* BstrDataCreate(_bstr_t.Data_t* data, char* bstr, bool fCopy)
     {
-        *(sbyte**)((nint)b + 4) = null;
-        *(int*)((nint)b + 8) = 1;
+        *(sbyte**)((nint)data + 4) = null;
+        *(int*)((nint)data + 8) = 1;
         // When fCopy is false, the wrapper takes ownership of the BSTR passed in rather than
         // duplicating it.
         if (fCopy && bstr != null)
         {
-            *(char**)b = SysAllocStringByteLen((sbyte*)bstr, SysStringByteLen(bstr));
-            if (*(char**)b == null)
+            *(char**)data = SysAllocStringByteLen((sbyte*)bstr, SysStringByteLen(bstr));
+            if (*(char**)data == null)
             {
                 _com_issue_error(-2147024882);
             }
         }
         else
         {
-            *(char**)b = bstr;
+            *(char**)data = bstr;
         }
-        return b;
+        return data;
     }
 
     internal static unsafe CRuntimeClass* AboutBoxGetBaseClass()
@@ -749,31 +749,31 @@ internal partial class Module1
         return irh();
     }
 
-    internal static unsafe void AboutBoxDoDataExchange(CDlgAboutBox* b, CDataExchange* pDX)
+    internal static unsafe void AboutBoxDoDataExchange(CDlgAboutBox* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)b, pDX);
-        DDX_Control(pDX, 1039, (CWnd*)((nint)b + 116));
-        DDX_Control(pDX, 1038, (CWnd*)((nint)b + 200));
-        DDX_Control(pDX, 1040, (CWnd*)((nint)b + 284));
+        ffi((CWnd*)dialog, pDX);
+        DDX_Control(pDX, 1039, (CWnd*)((nint)dialog + 116));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)dialog + 200));
+        DDX_Control(pDX, 1040, (CWnd*)((nint)dialog + 284));
     }
 
-    internal static unsafe AFX_MSGMAP* AboutBoxGetMessageMap(CDlgAboutBox* b)
+    internal static unsafe AFX_MSGMAP* AboutBoxGetMessageMap(CDlgAboutBox* dialog)
     {
         return fvm();
     }
 
-    internal static unsafe int DialogCreate(CDialog* b, uint nIDTemplate, CWnd* pParentWnd)
+    internal static unsafe int DialogCreate(CDialog* dialog, uint nIDTemplate, CWnd* pParentWnd)
     {
-        return fvs(b, (ushort)nIDTemplate, pParentWnd);
+        return fvs(dialog, (ushort)nIDTemplate, pParentWnd);
     }
 
-    internal static unsafe HBRUSH__* BrushGetSafeHandle(CBrush* b)
+    internal static unsafe HBRUSH__* BrushGetSafeHandle(CBrush* brush)
     {
-        if (b == null)
+        if (brush == null)
         {
             return null;
         }
-        return *(HBRUSH__**)((nint)b + 4);
+        return *(HBRUSH__**)((nint)brush + 4);
     }
 
     internal static unsafe CRuntimeClass* ActivateViaInternetGetBaseClass()
@@ -886,9 +886,9 @@ internal partial class Module1
         return *(ISSCProtector**)b;
     }
 
-    internal static unsafe int WndMessageBox(CWnd* b, sbyte* lpszText, sbyte* lpszCaption, uint nType)
+    internal static unsafe int WndMessageBox(CWnd* window, sbyte* lpszText, sbyte* lpszCaption, uint nType)
     {
-        return irk(b, lpszText, lpszCaption, nType);
+        return irk(window, lpszText, lpszCaption, nType);
     }
 
     internal static unsafe CRuntimeClass* AddServerGetBaseClass()
@@ -896,23 +896,23 @@ internal partial class Module1
         return irh();
     }
 
-    internal static unsafe void AddServerDoDataExchange(CDlgAddServer* b, CDataExchange* pDX)
+    internal static unsafe void AddServerDoDataExchange(CDlgAddServer* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)b, pDX);
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 116));
-        DDX_Control(pDX, 1028, (CWnd*)((nint)b + 120));
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 116));
+        DDX_Control(pDX, 1028, (CWnd*)((nint)dialog + 120));
     }
 
-    internal static unsafe AFX_MSGMAP* AddServerGetMessageMap(CDlgAddServer* b)
+    internal static unsafe AFX_MSGMAP* AddServerGetMessageMap(CDlgAddServer* dialog)
     {
         return fxp();
     }
 
-    internal static unsafe int AddServerOnInitDialog(CDlgAddServer* b)
+    internal static unsafe int AddServerOnInitDialog(CDlgAddServer* dialog)
     {
-        iqz((CDialog*)b);
-        irj((CWnd*)b, 1);
-        irl((CWnd*)((nint)b + 120));
+        iqz((CDialog*)dialog);
+        irj((CWnd*)dialog, 1);
+        irl((CWnd*)((nint)dialog + 120));
         // Returning 0 tells MFC that focus was set manually, to the server edit, so the default
         // focus is not applied.
         return 0;
@@ -923,14 +923,14 @@ internal partial class Module1
         return irh();
     }
 
-    internal static unsafe void CallCompleteDoDataExchange(CDlgCallComplete* b, CDataExchange* pDX)
+    internal static unsafe void CallCompleteDoDataExchange(CDlgCallComplete* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)b, pDX);
-        DDX_Text(pDX, 1038, (ATL.cf*)((nint)b + 116));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 120));
+        ffi((CWnd*)dialog, pDX);
+        DDX_Text(pDX, 1038, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 120));
     }
 
-    internal static unsafe AFX_MSGMAP* CallCompleteGetMessageMap(CDlgCallComplete* b)
+    internal static unsafe AFX_MSGMAP* CallCompleteGetMessageMap(CDlgCallComplete* dialog)
     {
         return fya();
     }
@@ -940,45 +940,45 @@ internal partial class Module1
         return irh();
     }
 
-    internal static unsafe void CCPropertiesDoDataExchange(CDlgCCProperties* b, CDataExchange* pDX)
+    internal static unsafe void CCPropertiesDoDataExchange(CDlgCCProperties* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)b, pDX);
-        DDX_Control(pDX, 1011, (CWnd*)((nint)b + 136));
+        ffi((CWnd*)dialog, pDX);
+        DDX_Control(pDX, 1011, (CWnd*)((nint)dialog + 136));
     }
 
-    internal static unsafe AFX_MSGMAP* CCPropertiesGetMessageMap(CDlgCCProperties* b)
+    internal static unsafe AFX_MSGMAP* CCPropertiesGetMessageMap(CDlgCCProperties* dialog)
     {
         return fyk();
     }
 
-    internal static unsafe bool ReplaceIconFunctionIsNull(CComCtlWrapper.ImageList_ReplaceIcon_Type* b)
+    internal static unsafe bool ReplaceIconFunctionIsNull(CComCtlWrapper.ImageList_ReplaceIcon_Type* function)
     {
-        return *(void**)b == null;
+        return *(void**)function == null;
     }
 
-    internal static unsafe HINSTANCE__* DllWrapperGetModule(CDllIsolationWrapperBase* b)
+    internal static unsafe HINSTANCE__* DllWrapperGetModule(CDllIsolationWrapperBase* wrapper)
     {
         // The module is resolved once and cached. An already-loaded module is reused, and the flag
         // at offset 8 records whether LoadLibraryA loaded it here.
-        if (*(HINSTANCE__**)((nint)b + 4) == null)
+        if (*(HINSTANCE__**)((nint)wrapper + 4) == null)
         {
-            *(HINSTANCE__**)((nint)b + 4) = GetModuleHandleA(ihh((ATL.eg*)((nint)b + 12)));
-            if (*(HINSTANCE__**)((nint)b + 4) == null)
+            *(HINSTANCE__**)((nint)wrapper + 4) = GetModuleHandleA(ihh((ATL.eg*)((nint)wrapper + 12)));
+            if (*(HINSTANCE__**)((nint)wrapper + 4) == null)
             {
-                *(HINSTANCE__**)((nint)b + 4) = LoadLibraryA(ihh((ATL.eg*)((nint)b + 12)));
-                *(sbyte*)((nint)b + 8) = (sbyte)(*(HINSTANCE__**)((nint)b + 4) != null ? 1 : 0);
+                *(HINSTANCE__**)((nint)wrapper + 4) = LoadLibraryA(ihh((ATL.eg*)((nint)wrapper + 12)));
+                *(sbyte*)((nint)wrapper + 8) = (sbyte)(*(HINSTANCE__**)((nint)wrapper + 4) != null ? 1 : 0);
             }
         }
-        return *(HINSTANCE__**)((nint)b + 4);
+        return *(HINSTANCE__**)((nint)wrapper + 4);
     }
 
-    internal static unsafe int ImageListAddIcon(CImageList* b, HICON__* hIcon)
+    internal static unsafe int ImageListAddIcon(CImageList* imageList, HICON__* hIcon)
     {
         // Index -1 makes ReplaceIcon append the icon instead of replacing one.
-        return AfxImageList_ReplaceIcon(*(int*)((nint)b + 4), -1, hIcon);
+        return AfxImageList_ReplaceIcon(*(int*)((nint)imageList + 4), -1, hIcon);
     }
 
-    internal static unsafe HICON__* WinAppLoadIcon(CWinApp* b, uint nIDResource)
+    internal static unsafe HICON__* WinAppLoadIcon(CWinApp* app, uint nIDResource)
     {
         // Resource type 14 is RT_GROUP_ICON, so the search looks in the module that holds the icon
         // group.

@@ -73,14 +73,14 @@ internal partial class Module1
  {
   arq = d.Progress.State.Uninitialized;
  }
- unsafe internal static void InitializeDefaultAppDomain(d.LanguageSupport* param0)
+ unsafe internal static void InitializeDefaultAppDomain(d.LanguageSupport* languageSupport)
  {
-  AssignGcRoot((n*)param0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+  AssignGcRoot((n*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
   fad();
  }
- [DebuggerStepThrough] unsafe internal static void RegisterUnloadEvents(d.LanguageSupport* param0)
+ [DebuggerStepThrough] unsafe internal static void RegisterUnloadEvents(d.LanguageSupport* languageSupport)
  {
-  AssignGcRoot((n*)param0, "The C++ module failed to load during registration for the unload events.\n");
+  AssignGcRoot((n*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
   iby(new EventHandler(OnDomainUnload));
  }
  unsafe internal static void CallAppExitCallback()
@@ -126,7 +126,7 @@ internal partial class Module1
  /// Undoes the reference taken in InitializeLanguageSupport after a failed load; an error raised
  /// while cleaning up is passed on together with the load error.
  /// </summary>
- [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough] unsafe internal static void CleanupOnFailure(d.LanguageSupport* param0, Exception innerException)
+ [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough] unsafe internal static void CleanupOnFailure(d.LanguageSupport* languageSupport, Exception innerException)
  {
   try
   {
@@ -151,13 +151,13 @@ internal partial class Module1
  /// asynchronous abort cannot land between the increment and setting has_cleanup. Cleanup then runs
  /// only if the count was actually raised.
  /// </summary>
- [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)] unsafe internal static void InitializeLanguageSupport(d.LanguageSupport* param0)
+ [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)] unsafe internal static void InitializeLanguageSupport(d.LanguageSupport* languageSupport)
  {
   bool has_cleanup = false;
   RuntimeHelpers.PrepareConstrainedRegions();
   try
   {
-   AssignGcRoot((n*)param0, "The C++ module failed to load.\n");
+   AssignGcRoot((n*)languageSupport, "The C++ module failed to load.\n");
    RuntimeHelpers.PrepareConstrainedRegions();
    try
    {
@@ -167,7 +167,7 @@ internal partial class Module1
     Interlocked.Increment(ref asj);
     has_cleanup = true;
    }
-   far(param0);
+   far(languageSupport);
   }
   catch (Exception exception)
   {
@@ -175,60 +175,60 @@ internal partial class Module1
    // without a matching increment.
    if (has_cleanup)
    {
-    CleanupOnFailure(param0, exception);
+    CleanupOnFailure(languageSupport, exception);
    }
    // The handle was given the load-failure message earlier, so the error raised here carries the
    // text for the stage that failed.
-   ibv(GetGcRootTarget((n*)param0), exception);
+   ibv(GetGcRootTarget((n*)languageSupport), exception);
   }
   catch
   {
    if (has_cleanup)
    {
-    CleanupOnFailure(param0, null);
+    CleanupOnFailure(languageSupport, null);
    }
-   ibv(GetGcRootTarget((n*)param0), null);
+   ibv(GetGcRootTarget((n*)languageSupport), null);
   }
  }
- unsafe internal static d.LanguageSupport* ConstructLanguageSupport(d.LanguageSupport* param0)
+ unsafe internal static d.LanguageSupport* ConstructLanguageSupport(d.LanguageSupport* languageSupport)
  {
-  ConstructGcRoot((n*)param0);
-  return param0;
+  ConstructGcRoot((n*)languageSupport);
+  return languageSupport;
  }
- unsafe internal static void DestructLanguageSupport(d.LanguageSupport* param0)
+ unsafe internal static void DestructLanguageSupport(d.LanguageSupport* languageSupport)
  {
-  DestructGcRoot((n*)param0);
+  DestructGcRoot((n*)languageSupport);
  }
  /// <summary>
  /// The GCHandle is stored in the first four bytes of the native object, which assumes a 32-bit
  /// process; DestructGcRoot must free it exactly once.
  /// </summary>
- [DebuggerStepThrough] unsafe internal static n* ConstructGcRoot(n* param0)
+ [DebuggerStepThrough] unsafe internal static n* ConstructGcRoot(n* root)
  {
   IntPtr gch_ = (IntPtr) GCHandle.Alloc(null);
-  *(int*) param0 = (int) gch_;
-  return param0;
+  *(int*) root = (int) gch_;
+  return root;
  }
- [DebuggerStepThrough] unsafe internal static void DestructGcRoot(n* param0)
+ [DebuggerStepThrough] unsafe internal static void DestructGcRoot(n* root)
  {
-  IntPtr gch_ = new IntPtr(*(int*) param0);
+  IntPtr gch_ = new IntPtr(*(int*) root);
   ((GCHandle)gch_).Free();
-  *(int*) param0 = 0;
+  *(int*) root = 0;
  }
  /// <summary>
  /// Reuses the existing handle so the failure message can be read back with GetGcRootTarget when an
  /// error is reported.
  /// </summary>
- [DebuggerStepThrough] unsafe internal static n* AssignGcRoot(n* param0, string param1)
+ [DebuggerStepThrough] unsafe internal static n* AssignGcRoot(n* root, string message)
  {
-  IntPtr gch_ = new IntPtr(*(int*) param0);
+  IntPtr gch_ = new IntPtr(*(int*) root);
   GCHandle handle = (GCHandle)gch_;
-  handle.Target = param1;
-  return param0;
+  handle.Target = message;
+  return root;
  }
- unsafe internal static string GetGcRootTarget(n* param0)
+ unsafe internal static string GetGcRootTarget(n* root)
  {
-  IntPtr gch_ = new IntPtr(*(int*) param0);
+  IntPtr gch_ = new IntPtr(*(int*) root);
   return (String)((GCHandle)gch_).Target;
  }
  [DebuggerStepThrough] unsafe internal static ValueType GetAtExitLockHandle()
@@ -240,10 +240,10 @@ internal partial class Module1
   }
   return null;
  }
- [DebuggerStepThrough] unsafe internal static void SetAtExitLock(object param0)
+ [DebuggerStepThrough] unsafe internal static void SetAtExitLock(object @lock)
  {
   asy = 0;
-  fbh(param0);
+  fbh(@lock);
  }
  [DebuggerStepThrough] [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool IsAtExitLockInitialized()
  {
@@ -366,44 +366,44 @@ internal partial class Module1
  /// Waits at most 1000 polls of 10 ms (about 10 seconds) to take the flag at offset 60 in one atomic
  /// step, then sets it whether or not it was taken.
  /// </summary>
- unsafe internal static void LockCallList(CallList* param0)
+ unsafe internal static void LockCallList(CallList* callList)
  {
   {
    int tries = 0;
-   while (System.Threading.Interlocked.CompareExchange(ref *(int*)((int)param0 + 60), 1, 0) != 0 && tries < 1000)
+   while (System.Threading.Interlocked.CompareExchange(ref *(int*)((int)callList + 60), 1, 0) != 0 && tries < 1000)
    {
     Sleep(10);
     tries = tries + 1;
    }
   }
-  *(int*)((int)param0 + 60) = 1;
+  *(int*)((int)callList + 60) = 1;
  }
- unsafe internal static void UnlockCallList(CallList* param0)
+ unsafe internal static void UnlockCallList(CallList* callList)
  {
-  *(int*)((int)param0 + 60) = 0;
+  *(int*)((int)callList + 60) = 0;
  }
- unsafe internal static void SetMaxPages(CallList* param0, int param1)
+ unsafe internal static void SetMaxPages(CallList* callList, int maxPages)
  {
-  *(int*)((int)param0 + 64) = param1;
+  *(int*)((int)callList + 64) = maxPages;
  }
- unsafe internal static void SetLogFile(CallList* param0, CLogFile* param1)
+ unsafe internal static void SetLogFile(CallList* callList, CLogFile* logFile)
  {
-  *(CLogFile**)((int)param0 + 56) = param1;
+  *(CLogFile**)((int)callList + 56) = logFile;
  }
  /// <summary>
  /// Returns 0 and leaves the output untouched when the device is null; otherwise it returns 1 and
  /// writes the address of the counter at offset 296.
  /// </summary>
- unsafe internal static int GetDeviceCounter(CallList* param0, CDevice* param1, int** param2)
+ unsafe internal static int GetDeviceCounter(CallList* callList, CDevice* device, int** counter)
  {
-  if (param1 == null)
+  if (device == null)
   {
    return 0;
   }
-  *(int*)param2 = (int) param1 + 296;
+  *(int*)counter = (int) device + 296;
   return 1;
  }
- unsafe internal static int CheckDn(CallList* param0, DNStru* param1)
+ unsafe internal static int CheckDn(CallList* callList, DNStru* dn)
  {
   return 0;
  }
@@ -411,74 +411,74 @@ internal partial class Module1
  /// Bit 0 of the flags means free the memory after destruction; without it, only the destructor
  /// runs. The engine, client and factory delete helpers follow the same rule.
  /// </summary>
- unsafe internal static void* DeleteString(ATL.cf* param0, uint param1)
+ unsafe internal static void* DeleteString(ATL.cf* str, uint flags)
  {
-  ihk(param0);
-  if ((param1 & 1) != 0)
+  ihk(str);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)str);
   }
-  return (void*)param0;
+  return (void*)str;
  }
- [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringNotEqual(ATL.cf* param0, sbyte* param1)
+ [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringNotEqual(ATL.cf* str, sbyte* psz)
  {
-  return igt(param0, param1) != 0;
+  return igt(str, psz) != 0;
  }
- unsafe internal static void DumpObject(CObject* param0, CDumpContext* param1)
- {
- }
- unsafe internal static void AssertValidObject(CObject* param0)
+ unsafe internal static void DumpObject(CObject* obj, CDumpContext* dumpContext)
  {
  }
- unsafe internal static void SerializeObject(CObject* param0, CArchive* param1)
+ unsafe internal static void AssertValidObject(CObject* obj)
  {
  }
- unsafe internal static int IsPtrListEmpty(CPtrList* param0)
+ unsafe internal static void SerializeObject(CObject* obj, CArchive* archive)
  {
-  return *(int*)((int)param0 + 12) == 0 ? 1 : 0;
  }
- unsafe internal static int GetPtrListCount(CPtrList* param0)
+ unsafe internal static int IsPtrListEmpty(CPtrList* list)
  {
-  return *(int*)((int)param0 + 12);
+  return *(int*)((int)list + 12) == 0 ? 1 : 0;
  }
- unsafe internal static int PostWindowMessage(CWnd* param0, uint param1, uint param2, int param3)
+ unsafe internal static int GetPtrListCount(CPtrList* list)
  {
-  return PostMessageA(*(int*)((int)param0 + 32), param1, param2, param3);
+  return *(int*)((int)list + 12);
  }
- unsafe internal static ATL.CTime* ConstructTime(ATL.CTime* param0, long param1)
+ unsafe internal static int PostWindowMessage(CWnd* window, uint message, uint wParam, int lParam)
  {
-  *(long*)param0 = param1;
-  return param0;
+  return PostMessageA(*(int*)((int)window + 32), message, wParam, lParam);
  }
- unsafe internal static ATL.CTime* InitCurrentTime(ATL.CTime* param0)
+ unsafe internal static ATL.CTime* ConstructTime(ATL.CTime* time, long value)
  {
-  ConstructTime(param0, _time64(null));
-  return param0;
+  *(long*)time = value;
+  return time;
  }
- unsafe internal static void FreeMemory(void* param0)
+ unsafe internal static ATL.CTime* InitCurrentTime(ATL.CTime* time)
  {
-  delete(param0);
+  ConstructTime(time, _time64(null));
+  return time;
  }
- unsafe internal static void* AllocateMemory(uint param0)
+ unsafe internal static void FreeMemory(void* memory)
  {
-  return @new(param0);
+  delete(memory);
  }
- unsafe internal static ATL.CTime* ConstructTime(ATL.CTime* param0)
+ unsafe internal static void* AllocateMemory(uint size)
  {
-  *(long*) param0 = 0;
-  return param0;
+  return @new(size);
  }
- [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.cf* param0, ATL.cf* param1)
+ unsafe internal static ATL.CTime* ConstructTime(ATL.CTime* time)
  {
-  return igt(param0, ihe((ATL.eg*)param1)) == 0;
+  *(long*) time = 0;
+  return time;
  }
- [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.cf* param0, sbyte* param1)
+ [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.cf* str1, ATL.cf* str2)
  {
-  return igt(param0, param1) == 0;
+  return igt(str1, ihe((ATL.eg*)str2)) == 0;
  }
- unsafe internal static ATL.cf* GetStringAt(CStringList* param0, __POSITION* param1)
+ [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.cf* str1, sbyte* str2)
  {
-  CStringList.CNode* __this = (CStringList.CNode*) param1;
+  return igt(str1, str2) == 0;
+ }
+ unsafe internal static ATL.cf* GetStringAt(CStringList* list, __POSITION* position)
+ {
+  CStringList.CNode* __this = (CStringList.CNode*) position;
   if (__this == null)
   {
    AfxThrowInvalidArgException();
@@ -489,140 +489,140 @@ internal partial class Module1
  /// Advances the position to the next node, whose link is the node's first field, and returns the
  /// address of the data at offset 8. A null position throws.
  /// </summary>
- unsafe internal static void** GetNextPtr(CPtrList* param0, __POSITION** param1)
+ unsafe internal static void** GetNextPtr(CPtrList* list, __POSITION** rPosition)
  {
-  CPtrList.CNode* __this = (CPtrList.CNode*)*(int*) param1;
+  CPtrList.CNode* __this = (CPtrList.CNode*)*(int*) rPosition;
   if (__this == null)
   {
    AfxThrowInvalidArgException();
   }
-  *(int*) param1 = *(int*) __this;
+  *(int*) rPosition = *(int*) __this;
   return (void**)((int) __this + 8);
  }
- unsafe internal static __POSITION* GetPtrListHead(CPtrList* param0)
+ unsafe internal static __POSITION* GetPtrListHead(CPtrList* list)
  {
-  return (__POSITION*)*(int*)((int)param0 + 4);
+  return (__POSITION*)*(int*)((int)list + 4);
  }
  /// <summary>
  /// The value -2147024882 is E_OUTOFMEMORY and becomes a memory exception; every other HRESULT
  /// becomes an OLE exception.
  /// </summary>
- unsafe internal static void ThrowHResult(int param0)
+ unsafe internal static void ThrowHResult(int hr)
  {
-  if (param0 == -2147024882)
+  if (hr == -2147024882)
   {
    AfxThrowMemoryException();
   }
   else
   {
-   AfxThrowOleException(param0);
+   AfxThrowOleException(hr);
   }
  }
- unsafe internal static void* DeleteTapEngine(CPageEngineTAP* param0, uint param1)
+ unsafe internal static void* DeleteTapEngine(CPageEngineTAP* engine, uint flags)
  {
-  fma(param0);
-  if ((param1 & 1) != 0)
+  fma(engine);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)engine);
   }
-  return (void*)param0;
+  return (void*)engine;
  }
- unsafe internal static void* DeleteSmtpEngine(CPageEngineSMTP* param0, uint param1)
+ unsafe internal static void* DeleteSmtpEngine(CPageEngineSMTP* engine, uint flags)
  {
-  fkd(param0);
-  if ((param1 & 1) != 0)
+  fkd(engine);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)engine);
   }
-  return (void*)param0;
+  return (void*)engine;
  }
- unsafe internal static void* DeleteSnppEngine(CPageEngineSNPP* param0, uint param1)
+ unsafe internal static void* DeleteSnppEngine(CPageEngineSNPP* engine, uint flags)
  {
-  fla(param0);
-  if ((param1 & 1) != 0)
+  fla(engine);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)engine);
   }
-  return (void*)param0;
+  return (void*)engine;
  }
- unsafe internal static void* DeleteWctpEngine(CPageEngineWCTP* param0, uint param1)
+ unsafe internal static void* DeleteWctpEngine(CPageEngineWCTP* engine, uint flags)
  {
-  fmw(param0);
-  if ((param1 & 1) != 0)
+  fmw(engine);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)engine);
   }
-  return (void*)param0;
+  return (void*)engine;
  }
- unsafe internal static void SetThreadLogFile(CallThread* param0, CLogFile* param1)
+ unsafe internal static void SetThreadLogFile(CallThread* callThread, CLogFile* logFile)
  {
-  SetLogFile((CallList*) param0, param1);
+  SetLogFile((CallList*) callThread, logFile);
  }
- unsafe internal static void SetPauseFlag(CallThread* param0, int param1)
+ unsafe internal static void SetPauseFlag(CallThread* callThread, int pause)
  {
-  *(int*)((int)param0 + 108) = param1;
+  *(int*)((int)callThread + 108) = pause;
  }
  /// <summary>
  /// Does nothing if the running flag at offset 76 is already zero. Otherwise it sets the stop
  /// request at offset 80 and polls every 100 ms with no timeout until the thread clears offset 76.
  /// </summary>
- unsafe internal static void StopCallThread(CallThread* param0)
+ unsafe internal static void StopCallThread(CallThread* callThread)
  {
-  if (*(int*)((int)param0 + 76) == 0)
+  if (*(int*)((int)callThread + 76) == 0)
   {
    return;
   }
-  *(int*)((int)param0 + 80) = 1;
-  while (*(int*)((int)param0 + 76) != 0)
+  *(int*)((int)callThread + 80) = 1;
+  while (*(int*)((int)callThread + 76) != 0)
   {
    Sleep(100);
   }
  }
- unsafe internal static void SetMessageList(CallThread* param0, MessageList* param1)
+ unsafe internal static void SetMessageList(CallThread* callThread, MessageList* messageList)
  {
-  *(MessageList**)((int)param0 + 112) = param1;
+  *(MessageList**)((int)callThread + 112) = messageList;
  }
- unsafe internal static void SetModemList(CallThread* param0, CModemList* param1)
+ unsafe internal static void SetModemList(CallThread* callThread, CModemList* modemList)
  {
-  *(CModemList**)((int)param0 + 116) = param1;
+  *(CModemList**)((int)callThread + 116) = modemList;
  }
- unsafe internal static void SetRetries(CallThread* param0, int param1)
+ unsafe internal static void SetRetries(CallThread* callThread, int retries)
  {
-  *(int*)((int)param0 + 84) = param1;
+  *(int*)((int)callThread + 84) = retries;
  }
- unsafe internal static void QueueMessage(CallThread* param0, MessageQueueStru* param1, ATL.cf* param2, CXTPReportControl* param3, int param4)
+ unsafe internal static void QueueMessage(CallThread* callThread, MessageQueueStru* message, ATL.cf* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
  {
-  fcy((CallList*) param0, param1, param2, param3, param4);
+  fcy((CallList*) callThread, message, csRecipient, pCtrlQueue, fFinalPart);
  }
- unsafe internal static void* DeleteSmppEngine(CPageEngineSMPP* param0, uint param1)
+ unsafe internal static void* DeleteSmppEngine(CPageEngineSMPP* engine, uint flags)
  {
-  fjd(param0);
-  if ((param1 & 1) != 0)
+  fjd(engine);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)engine);
   }
-  return (void*)param0;
+  return (void*)engine;
  }
  /// <summary>
  /// The result is in seconds: ((days*24 + hours)*60 + minutes)*60 + seconds. For example, 1 day, 2
  /// h, 3 min and 4 s gives 93784. The day term is widened to long before multiplying, so large day
  /// counts do not overflow int.
  /// </summary>
- unsafe internal static ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* param0, int param1, int param2, int param3, int param4)
+ unsafe internal static ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* span, int days, int hours, int minutes, int seconds)
  {
-  *(long*)param0 = param4 + ((param3 + (param2 + param1 * 24L) * 60L) * 60L);
-  return param0;
+  *(long*)span = seconds + ((minutes + (hours + days * 24L) * 60L) * 60L);
+  return span;
  }
- unsafe internal static ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* param0)
+ unsafe internal static ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* span)
  {
-  *(long*) param0 = 0;
-  return param0;
+  *(long*) span = 0;
+  return span;
  }
- unsafe internal static int GetStringListCount(CStringList* param0)
+ unsafe internal static int GetStringListCount(CStringList* list)
  {
-  return *(int*)((int)param0 + 12);
+  return *(int*)((int)list + 12);
  }
- unsafe internal static AFX_MSGMAP* GetChildViewMessageMap(CChildView* param0)
+ unsafe internal static AFX_MSGMAP* GetChildViewMessageMap(CChildView* view)
  {
   return ffb();
  }
@@ -630,54 +630,54 @@ internal partial class Module1
  /// Only changes the create parameters when the base PreCreateWindow succeeds. It adds an extended
  /// style bit, clears one style bit, and registers a window class with the standard arrow cursor.
  /// </summary>
- unsafe internal static int PreCreateChildView(CChildView* param0, tagCREATESTRUCTA* param1)
+ unsafe internal static int PreCreateChildView(CChildView* view, tagCREATESTRUCTA* cs)
  {
-  if (ika((CWnd*)param0, param1) == 0)
+  if (ika((CWnd*)view, cs) == 0)
   {
    return 0;
   }
-  *(int*)((int)param1 + 44) = *(int*)((int)param1 + 44) | 512;
-  *(int*)((int)param1 + 32) = *(int*)((int)param1 + 32) & -8388609;
-  *(int*)((int)param1 + 40) = (int)AfxRegisterWndClass(11, LoadCursorA(null, (ushort)32512), 6, null);
+  *(int*)((int)cs + 44) = *(int*)((int)cs + 44) | 512;
+  *(int*)((int)cs + 32) = *(int*)((int)cs + 32) & -8388609;
+  *(int*)((int)cs + 40) = (int)AfxRegisterWndClass(11, LoadCursorA(null, (ushort)32512), 6, null);
   return 1;
  }
- unsafe internal static int OnCreateChildView(CChildView* param0, tagCREATESTRUCTA* param1)
+ unsafe internal static int OnCreateChildView(CChildView* view, tagCREATESTRUCTA* cs)
  {
-  if (OnCreateDefault((CWnd*)param0, param1) == -1)
+  if (OnCreateDefault((CWnd*)view, cs) == -1)
   {
    return -1;
   }
   return 0;
  }
- unsafe internal static void EnableControl(CWnd* param0)
+ unsafe internal static void EnableControl(CWnd* control)
  {
-  EnableWindow(*(int*)((int)param0 + 32), 1);
+  EnableWindow(*(int*)((int)control + 32), 1);
  }
- unsafe internal static void DisableControl(CWnd* param0)
+ unsafe internal static void DisableControl(CWnd* control)
  {
-  EnableWindow(*(int*)((int)param0 + 32), 0);
+  EnableWindow(*(int*)((int)control + 32), 0);
  }
- unsafe internal static void DoDataExchange(CWnd* param0, CDataExchange* param1)
+ unsafe internal static void DoDataExchange(CWnd* window, CDataExchange* pDX)
  {
  }
- unsafe internal static void OnSizeDefault(CWnd* param0, uint param1, int param2, int param3)
+ unsafe internal static void OnSizeDefault(CWnd* window, uint type, int cx, int cy)
  {
-  ijv(param0);
+  ijv(window);
  }
- unsafe internal static int OnCreateDefault(CWnd* param0, tagCREATESTRUCTA* param1)
+ unsafe internal static int OnCreateDefault(CWnd* window, tagCREATESTRUCTA* cs)
  {
-  return ijv(param0);
+  return ijv(window);
  }
- unsafe internal static void GetClientRectangle(CWnd* param0, tagRECT* param1)
+ unsafe internal static void GetClientRectangle(CWnd* window, tagRECT* rect)
  {
-  GetClientRect(*(int*)((int)param0 + 32), param1);
+  GetClientRect(*(int*)((int)window + 32), rect);
  }
  /// <summary>
  /// At most three attempts, with a 5 second pause before the second and third. Only the two
  /// busy-style results are retried; any other result, success included, returns at once. A null
  /// call or a zero field at offset 16 fails without dialing.
  /// </summary>
- unsafe internal static int PlaceCall(CModemList* param0, CallStru* param1)
+ unsafe internal static int PlaceCall(CModemList* modemList, CallStru* call)
  {
   int hr;
   int tries = 3;
@@ -688,11 +688,11 @@ internal partial class Module1
     Sleep(5000);
    }
    tries = tries - 1;
-   if (param1 == null)
+   if (call == null)
    {
     hr = -1073740816;
    }
-   else if (*(int*)((int)param1 + 16) == 0)
+   else if (*(int*)((int)call + 16) == 0)
    {
     hr = -1073740816;
    }
@@ -700,7 +700,7 @@ internal partial class Module1
    {
     // The remaining-tries count is passed along: 2 on the first attempt, then 1, then 0 on the
     // last.
-    hr = fgd(param0, *(int*)((int)param1 + 12), *(int*)((int)param1 + 36), *(int*)((int)param1 + 44), *(int*)((int)param1 + 40), *(int*)((int)param1 + 48), *(int*)((int)param1 + 16), tries);
+    hr = fgd(modemList, *(int*)((int)call + 12), *(int*)((int)call + 36), *(int*)((int)call + 44), *(int*)((int)call + 40), *(int*)((int)call + 48), *(int*)((int)call + 16), tries);
    }
    if (hr != -1073740819 && hr != -1073740818)
    {
@@ -710,58 +710,58 @@ internal partial class Module1
   while (tries > 0);
   return hr;
  }
- unsafe internal static _bstr_t.Data_t* ConstructBstrData(_bstr_t.Data_t* param0, sbyte* param1)
+ unsafe internal static _bstr_t.Data_t* ConstructBstrData(_bstr_t.Data_t* data, sbyte* psz)
  {
-  *(int*)((int)param0 + 4) = 0;
-  *(int*)((int)param0 + 8) = 1;
-  *(int*)param0 = (int)ikf(param1);
-  return param0;
+  *(int*)((int)data + 4) = 0;
+  *(int*)((int)data + 8) = 1;
+  *(int*)data = (int)ikf(psz);
+  return data;
  }
- unsafe internal static char** GetBstrBuffer(_bstr_t.Data_t* param0)
+ unsafe internal static char** GetBstrBuffer(_bstr_t.Data_t* data)
  {
-  return (char**)param0;
+  return (char**)data;
  }
- unsafe internal static char* GetBstrWideString(_bstr_t* param0)
+ unsafe internal static char* GetBstrWideString(_bstr_t* bstr)
  {
-  return *(int*)param0 != 0 ? *GetBstrBuffer(*(_bstr_t.Data_t**)param0) : null;
+  return *(int*)bstr != 0 ? *GetBstrBuffer(*(_bstr_t.Data_t**)bstr) : null;
  }
  /// <summary>
  /// Frees the wide BSTR and, separately, the narrow copy at offset 4 if one was created.
  /// </summary>
- unsafe internal static void FreeBstrData(_bstr_t.Data_t* param0)
+ unsafe internal static void FreeBstrData(_bstr_t.Data_t* data)
  {
-  if (*(int*)param0 != 0)
+  if (*(int*)data != 0)
   {
-   SysFreeString(*(int*)param0);
+   SysFreeString(*(int*)data);
   }
-  if (*(int*)((int)param0 + 4) != 0)
+  if (*(int*)((int)data + 4) != 0)
   {
-   ihn(*(int*)((int)param0 + 4));
+   ihn(*(int*)((int)data + 4));
   }
  }
- unsafe internal static void DestructBstrData(_bstr_t.Data_t* param0)
+ unsafe internal static void DestructBstrData(_bstr_t.Data_t* data)
  {
-  FreeBstrData(param0);
+  FreeBstrData(data);
  }
- unsafe internal static void* DeleteBstrData(_bstr_t.Data_t* param0, uint param1)
+ unsafe internal static void* DeleteBstrData(_bstr_t.Data_t* data, uint flags)
  {
-  DestructBstrData(param0);
-  if ((param1 & 1) != 0)
+  DestructBstrData(data);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)data);
   }
-  return (void*)param0;
+  return (void*)data;
  }
  /// <summary>
  /// Deletes the data block when the interlocked count reaches zero. The count starts at 1 in
  /// ConstructBstrData.
  /// </summary>
- unsafe internal static uint ReleaseBstrData(_bstr_t.Data_t* param0)
+ unsafe internal static uint ReleaseBstrData(_bstr_t.Data_t* data)
  {
-  uint _result = (uint)InterlockedDecrement((int*)((int)param0 + 8));
+  uint _result = (uint)InterlockedDecrement((int*)((int)data + 8));
   if (_result == 0)
   {
-   _bstr_t.Data_t* __this = param0;
+   _bstr_t.Data_t* __this = data;
    if (__this != null)
    {
     DeleteBstrData(__this, 1);
@@ -769,23 +769,23 @@ internal partial class Module1
   }
   return _result;
  }
- unsafe internal static void FreeBstr(_bstr_t* param0)
+ unsafe internal static void FreeBstr(_bstr_t* bstr)
  {
-  if (*(int*)param0 != 0)
+  if (*(int*)bstr != 0)
   {
-   ReleaseBstrData(*(_bstr_t.Data_t**)param0);
-   *(int*)param0 = 0;
+   ReleaseBstrData(*(_bstr_t.Data_t**)bstr);
+   *(int*)bstr = 0;
   }
  }
- unsafe internal static void DestructBstr(_bstr_t* param0)
+ unsafe internal static void DestructBstr(_bstr_t* bstr)
  {
-  FreeBstr(param0);
+  FreeBstr(bstr);
  }
- unsafe internal static void* AllocateObject(uint param0)
+ unsafe internal static void* AllocateObject(uint size)
  {
-  return @new(param0);
+  return @new(size);
  }
- unsafe internal static AFX_MSGMAP* GetCheckBoxMessageMap(CColoredCheckBox* param0)
+ unsafe internal static AFX_MSGMAP* GetCheckBoxMessageMap(CColoredCheckBox* checkBox)
  {
   return fgw();
  }
@@ -793,201 +793,201 @@ internal partial class Module1
  /// Copies the shared state only while the left button is held (MK_LBUTTON), so dragging across
  /// checkboxes sets each one to the state of the last checkbox clicked.
  /// </summary>
- unsafe internal static void OnCheckBoxMouseMove(CColoredCheckBox* param0, uint param1, CPoint param2)
+ unsafe internal static void OnCheckBoxMouseMove(CColoredCheckBox* checkBox, uint flags, CPoint point)
  {
   ReleaseCapture();
-  if ((param1 & 1) != 0 && *(int*)((int)param0 + 84) != m_ccbGlobalState)
+  if ((flags & 1) != 0 && *(int*)((int)checkBox + 84) != m_ccbGlobalState)
   {
-   *(int*)((int)param0 + 84) = m_ccbGlobalState;
-   RedrawControl((CWnd*)param0, null, null, 261);
+   *(int*)((int)checkBox + 84) = m_ccbGlobalState;
+   RedrawControl((CWnd*)checkBox, null, null, 261);
   }
-  DefaultMouseMoveHandler((CWnd*)param0, param1, param2);
+  DefaultMouseMoveHandler((CWnd*)checkBox, flags, point);
  }
  /// <summary>
  /// Toggles between 0 and 1 and records the new value as the shared state used by
  /// OnCheckBoxMouseMove.
  /// </summary>
- unsafe internal static void OnCheckBoxClick(CColoredCheckBox* param0, uint param1, CPoint param2)
+ unsafe internal static void OnCheckBoxClick(CColoredCheckBox* checkBox, uint flags, CPoint point)
  {
   ReleaseCapture();
-  if (*(int*)((int)param0 + 84) != 0)
+  if (*(int*)((int)checkBox + 84) != 0)
   {
-   *(int*)((int)param0 + 84) = 0;
+   *(int*)((int)checkBox + 84) = 0;
   }
   else
   {
-   *(int*)((int)param0 + 84) = 1;
+   *(int*)((int)checkBox + 84) = 1;
   }
-  RedrawControl((CWnd*)param0, null, null, 261);
-  m_ccbGlobalState = *(int*)((int)param0 + 84);
-  DefaultClickHandler((CWnd*)param0, param1, param2);
+  RedrawControl((CWnd*)checkBox, null, null, 261);
+  m_ccbGlobalState = *(int*)((int)checkBox + 84);
+  DefaultClickHandler((CWnd*)checkBox, flags, point);
  }
  /// <summary>
  /// Redraws only when the value actually changes.
  /// </summary>
- unsafe internal static void SetCheckState(CColoredCheckBox* param0, int param1)
+ unsafe internal static void SetCheckState(CColoredCheckBox* checkBox, int state)
  {
-  if (*(int*)((int)param0 + 84) != param1)
+  if (*(int*)((int)checkBox + 84) != state)
   {
-   *(int*)((int)param0 + 84) = param1;
-   RedrawControl((CWnd*)param0, null, null, 261);
+   *(int*)((int)checkBox + 84) = state;
+   RedrawControl((CWnd*)checkBox, null, null, 261);
   }
  }
- unsafe internal static int GetCheckState(CColoredCheckBox* param0)
+ unsafe internal static int GetCheckState(CColoredCheckBox* checkBox)
  {
-  return *(int*)((int)param0 + 84);
+  return *(int*)((int)checkBox + 84);
  }
- unsafe internal static void DefaultClickHandler(CWnd* param0, uint param1, CPoint param2)
+ unsafe internal static void DefaultClickHandler(CWnd* window, uint flags, CPoint point)
  {
-  ijv(param0);
+  ijv(window);
  }
- unsafe internal static void DefaultMouseMoveHandler(CWnd* param0, uint param1, CPoint param2)
+ unsafe internal static void DefaultMouseMoveHandler(CWnd* window, uint flags, CPoint point)
  {
-  ijv(param0);
+  ijv(window);
  }
- unsafe internal static int RedrawControl(CWnd* param0, tagRECT* param1, CRgn* param2, uint param3)
+ unsafe internal static int RedrawControl(CWnd* window, tagRECT* lpRectUpdate, CRgn* prgnUpdate, uint flags)
  {
-  return RedrawWindow(*(int*)((int)param0 + 32), param1, (HRGN__*)GetSafeGdiHandle((CGdiObject*)param2), param3);
+  return RedrawWindow(*(int*)((int)window + 32), lpRectUpdate, (HRGN__*)GetSafeGdiHandle((CGdiObject*)prgnUpdate), flags);
  }
- unsafe internal static CBitmap* FromBitmapHandle(HBITMAP__* param0)
+ unsafe internal static CBitmap* FromBitmapHandle(HBITMAP__* hBitmap)
  {
-  return (CBitmap*)ikg((void*)param0);
+  return (CBitmap*)ikg((void*)hBitmap);
  }
- unsafe internal static void* GetSafeGdiHandle(CGdiObject* param0)
+ unsafe internal static void* GetSafeGdiHandle(CGdiObject* gdiObject)
  {
-  return param0 != null ? (void*)*(int*)((int)param0 + 4) : null;
+  return gdiObject != null ? (void*)*(int*)((int)gdiObject + 4) : null;
  }
- unsafe internal static CBitmap* SelectBitmap(CDC* param0, CBitmap* param1)
+ unsafe internal static CBitmap* SelectBitmap(CDC* dc, CBitmap* bitmap)
  {
-  return (CBitmap*)ikh(*(int*)((int)param0 + 4), GetSafeGdiHandle((CGdiObject*)param1));
+  return (CBitmap*)ikh(*(int*)((int)dc + 4), GetSafeGdiHandle((CGdiObject*)bitmap));
  }
- unsafe internal static int GetObject(void* param0, int param1, void* param2)
+ unsafe internal static int GetObject(void* handle, int count, void* buffer)
  {
-  return GetObjectA(param0, param1, param2);
+  return GetObjectA(handle, count, buffer);
  }
- unsafe internal static int GetGdiObjectData(CGdiObject* param0, int param1, void* param2)
+ unsafe internal static int GetGdiObjectData(CGdiObject* gdiObject, int count, void* buffer)
  {
-  return GetObject((void*)*(int*)((int)param0 + 4), param1, param2);
+  return GetObject((void*)*(int*)((int)gdiObject + 4), count, buffer);
  }
- unsafe internal static int QueryGdiObjectData(CGdiObject* param0, int param1, void* param2)
+ unsafe internal static int QueryGdiObjectData(CGdiObject* gdiObject, int count, void* buffer)
  {
-  return GetGdiObjectData(param0, param1, param2);
+  return GetGdiObjectData(gdiObject, count, buffer);
  }
- unsafe internal static int LoadBitmapResource(CBitmap* param0, uint param1)
+ unsafe internal static int LoadBitmapResource(CBitmap* bitmap, uint resourceId)
  {
-  return iki((CGdiObject*)param0, (void*)LoadBitmapA((void*)AfxFindResourceHandle((ushort)param1, 2), (ushort)param1));
+  return iki((CGdiObject*)bitmap, (void*)LoadBitmapA((void*)AfxFindResourceHandle((ushort)resourceId, 2), (ushort)resourceId));
  }
- unsafe internal static CObject* ConstructObject(CObject* param0)
+ unsafe internal static CObject* ConstructObject(CObject* obj)
  {
-  return param0;
+  return obj;
  }
- unsafe internal static void DestructObject(CObject* param0)
+ unsafe internal static void DestructObject(CObject* obj)
  {
  }
- unsafe internal static CPoint* ConstructPoint(CPoint* param0)
+ unsafe internal static CPoint* ConstructPoint(CPoint* point)
  {
-  return param0;
+  return point;
  }
- unsafe internal static CSize* ConstructSize(CSize* param0)
+ unsafe internal static CSize* ConstructSize(CSize* size)
  {
-  return param0;
+  return size;
  }
- unsafe internal static IPMClient* ConstructClientInterface(IPMClient* param0)
+ unsafe internal static IPMClient* ConstructClientInterface(IPMClient* client)
  {
-  AsUnknown((IUnknown*)param0);
-  return param0;
+  AsUnknown((IUnknown*)client);
+  return client;
  }
- unsafe internal static uint AddRefClient(CPMClient* param0)
+ unsafe internal static uint AddRefClient(CPMClient* client)
  {
-  *(int*)((int)param0 + 4) = *(int*)((int)param0 + 4) + 1;
-  return (uint)(*(int*)((int)param0 + 4));
+  *(int*)((int)client + 4) = *(int*)((int)client + 4) + 1;
+  return (uint)(*(int*)((int)client + 4));
  }
  /// <summary>
  /// When the count reaches zero the object is deleted and 0 is returned. The count is not changed
  /// atomically, so use from several threads is not protected.
  /// </summary>
- unsafe internal static uint ReleaseClient(CPMClient* param0)
+ unsafe internal static uint ReleaseClient(CPMClient* client)
  {
-  *(int*)((int)param0 + 4) = *(int*)((int)param0 + 4) - 1;
-  if (*(int*)((int)param0 + 4) != 0)
+  *(int*)((int)client + 4) = *(int*)((int)client + 4) - 1;
+  if (*(int*)((int)client + 4) != 0)
   {
-   return (uint)(*(int*)((int)param0 + 4));
+   return (uint)(*(int*)((int)client + 4));
   }
-  CPMClient* __this = param0;
+  CPMClient* __this = client;
   if (__this != null)
   {
    DeleteClient(__this, 1);
   }
   return 0;
  }
- unsafe internal static void* DeleteClient(CPMClient* param0, uint param1)
+ unsafe internal static void* DeleteClient(CPMClient* client, uint flags)
  {
-  fib(param0);
-  if ((param1 & 1) != 0)
+  fib(client);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)client);
   }
-  return (void*)param0;
+  return (void*)client;
  }
  /// <summary>
  /// The first call measures the length including the terminator; the buffer gets one extra byte.
  /// The ANSI copy is passed to igz and then freed.
  /// </summary>
- unsafe internal static void BstrToString(CPMClient* param0, char** param1, ATL.cf* param2)
+ unsafe internal static void BstrToString(CPMClient* client, char** bstr, ATL.cf* str)
  {
-  int total = WideCharToMultiByte(0, 0, *(void**)param1, -1, (byte*)0, 0, (byte*)0, (int*)0);
+  int total = WideCharToMultiByte(0, 0, *(void**)bstr, -1, (byte*)0, 0, (byte*)0, (int*)0);
   sbyte* ansi = (sbyte*)malloc((uint)(total + 1));
-  WideCharToMultiByte(0, 0, *(void**)param1, -1, ansi, total, (byte*)0, (int*)0);
-  igz(param2, ansi);
+  WideCharToMultiByte(0, 0, *(void**)bstr, -1, ansi, total, (byte*)0, (int*)0);
+  igz(str, ansi);
   free((void*)ansi);
  }
  /// <summary>
  /// The length from the first call includes the terminator, and the buffer is sized at two bytes
  /// per character. The temporary buffer is freed after SysAllocString.
  /// </summary>
- unsafe internal static void StringToBstr(CPMClient* param0, ATL.cf* param1, char** param2)
+ unsafe internal static void StringToBstr(CPMClient* client, ATL.cf* str, char** bstr)
  {
-  int total = MultiByteToWideChar(0, 0, ihe((ATL.eg*)param1), -1, (ushort*)0, 0);
+  int total = MultiByteToWideChar(0, 0, ihe((ATL.eg*)str), -1, (ushort*)0, 0);
   char* wide = (char*)malloc((uint)total * 2u);
-  MultiByteToWideChar(0, 0, ihe((ATL.eg*)param1), -1, wide, total);
-  *(int*)param2 = (int)SysAllocString(wide);
+  MultiByteToWideChar(0, 0, ihe((ATL.eg*)str), -1, wide, total);
+  *(int*)bstr = (int)SysAllocString(wide);
   free((void*)wide);
  }
- unsafe internal static uint AddRefFactory(CFactoryClient* param0)
+ unsafe internal static uint AddRefFactory(CFactoryClient* factory)
  {
-  *(int*)((int)param0 + 4) = *(int*)((int)param0 + 4) + 1;
-  return (uint)(*(int*)((int)param0 + 4));
+  *(int*)((int)factory + 4) = *(int*)((int)factory + 4) + 1;
+  return (uint)(*(int*)((int)factory + 4));
  }
- unsafe internal static uint ReleaseFactory(CFactoryClient* param0)
+ unsafe internal static uint ReleaseFactory(CFactoryClient* factory)
  {
-  *(int*)((int)param0 + 4) = *(int*)((int)param0 + 4) - 1;
-  if (*(int*)((int)param0 + 4) != 0)
+  *(int*)((int)factory + 4) = *(int*)((int)factory + 4) - 1;
+  if (*(int*)((int)factory + 4) != 0)
   {
-   return (uint)(*(int*)((int)param0 + 4));
+   return (uint)(*(int*)((int)factory + 4));
   }
-  CFactoryClient* __this = param0;
+  CFactoryClient* __this = factory;
   if (__this != null)
   {
    DeleteFactory(__this, 1);
   }
   return 0;
  }
- unsafe internal static void* DeleteFactory(CFactoryClient* param0, uint param1)
+ unsafe internal static void* DeleteFactory(CFactoryClient* factory, uint flags)
  {
-  fhy(param0);
-  if ((param1 & 1) != 0)
+  fhy(factory);
+  if ((flags & 1) != 0)
   {
-   delete((void*)param0);
+   delete((void*)factory);
   }
-  return (void*)param0;
+  return (void*)factory;
  }
  /// <summary>
  /// Nonzero locks and zero unlocks. The counter is changed without synchronization, and the method
  /// always returns 0.
  /// </summary>
- unsafe internal static int LockServer(CFactoryClient* param0, int param1)
+ unsafe internal static int LockServer(CFactoryClient* factory, int fLock)
  {
-  if (param1 != 0)
+  if (fLock != 0)
   {
    g_cServerLocks = g_cServerLocks + 1;
   }
@@ -997,25 +997,25 @@ internal partial class Module1
   }
   return 0;
  }
- unsafe internal static int IsEqualGUID(_GUID* param0, _GUID* param1)
+ unsafe internal static int IsEqualGUID(_GUID* guid1, _GUID* guid2)
  {
-  return memcmp(param0, param1, 16) == 0 ? 1 : 0;
+  return memcmp(guid1, guid2, 16) == 0 ? 1 : 0;
  }
- unsafe internal static int GuidsEqual(_GUID* param0, _GUID* param1)
+ unsafe internal static int GuidsEqual(_GUID* guid1, _GUID* guid2)
  {
-  return IsEqualGUID(param0, param1);
+  return IsEqualGUID(guid1, guid2);
  }
- unsafe internal static IUnknown* AsUnknown(IUnknown* param0)
+ unsafe internal static IUnknown* AsUnknown(IUnknown* unknown)
  {
-  return param0;
+  return unknown;
  }
- unsafe internal static uint FormatMessage(uint param0, void* param1, uint param2, uint param3, sbyte* param4, uint param5, sbyte** param6)
+ unsafe internal static uint FormatMessage(uint flags, void* source, uint messageId, uint languageId, sbyte* buffer, uint size, sbyte** arguments)
  {
-  return FormatMessageA(param0, param1, param2, param3, param4, param5, param6);
+  return FormatMessageA(flags, source, messageId, languageId, buffer, size, arguments);
  }
- unsafe internal static int DispatchMessage(tagMSG* param0)
+ unsafe internal static int DispatchMessage(tagMSG* msg)
  {
-  return DispatchMessageA(param0);
+  return DispatchMessageA(msg);
  }
  unsafe internal static ATL.IAtlStringMgr* GetStringManager()
  {

@@ -22,30 +22,30 @@ internal partial class Module1
 
     // The constructors take fresh zero-filled memory (calloc): empty strings and lists. The call thread and the
     // modem list need nothing more. The log file keeps its path at +12, the engine starts unconnected (-1).
-    internal static unsafe CLogFile* ConstructLogFile(CLogFile* b, sbyte* path)
+    internal static unsafe CLogFile* ConstructLogFile(CLogFile* logFile, sbyte* path)
     {
-        igz((ATL.cf*)((int)b + 12), path);
-        return b;
+        igz((ATL.cf*)((int)logFile + 12), path);
+        return logFile;
     }
 
-    internal static unsafe CPageEngineSNPP* ConstructSnppEngine(CPageEngineSNPP* b)
+    internal static unsafe CPageEngineSNPP* ConstructSnppEngine(CPageEngineSNPP* engine)
     {
-        *(int*)((int)b + 36) = -1;
-        return b;
+        *(int*)((int)engine + 36) = -1;
+        return engine;
     }
 
     /// <summary>Points the engine at its server; the address also names the server in the log.</summary>
-    internal static unsafe void SetSnppServer(CPageEngineSNPP* b, sbyte* address, int port)
+    internal static unsafe void SetSnppServer(CPageEngineSNPP* engine, sbyte* address, int port)
     {
-        igz((ATL.cf*)((int)b + 344), address);
-        igz((ATL.cf*)((int)b + 352), address);
-        *(int*)((int)b + 340) = port;
+        igz((ATL.cf*)((int)engine + 344), address);
+        igz((ATL.cf*)((int)engine + 352), address);
+        *(int*)((int)engine + 340) = port;
     }
 
     // ---- The call list and its thread ----
 
     /// <summary>Queues a copy of the message's call on the list and shows its recipient in the queue report.</summary>
-    internal static unsafe void fcy(CallList* b, MessageQueueStru* message, ATL.cf* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
+    internal static unsafe void fcy(CallList* callList, MessageQueueStru* message, ATL.cf* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
     {
         int m = (int)message;
         int call = (int)calloc(1u, (uint)sizeof(CallStru));
@@ -63,9 +63,9 @@ internal partial class Module1
             ReportControl_AddRecord(pCtrlQueue, (void*)call, ihe((ATL.eg*)csRecipient));
             ReportControl_Populate(pCtrlQueue);
         }
-        LockCallList(b);
-        igl(b, (void*)call);
-        UnlockCallList(b);
+        LockCallList(callList);
+        igl(callList, (void*)call);
+        UnlockCallList(callList);
     }
 
     private static unsafe void FreeCall(CallStru* call)
@@ -79,42 +79,42 @@ internal partial class Module1
     }
 
     /// <summary>CallThread's destructor: the thread stops, and the calls still queued go.</summary>
-    internal static unsafe void fec(CallThread* b)
+    internal static unsafe void fec(CallThread* callThread)
     {
-        StopCallThread(b);
-        while (*(int*)((int)b + 12) != 0)
+        StopCallThread(callThread);
+        while (*(int*)((int)callThread + 12) != 0)
         {
-            FreeCall((CallStru*)iku((CPtrList*)b));
+            FreeCall((CallStru*)iku((CPtrList*)callThread));
         }
     }
 
     /// <summary>Starts the call thread unless it runs; it is running (+76) from here on.</summary>
-    internal static unsafe void CallThreadStart(CallThread* b)
+    internal static unsafe void CallThreadStart(CallThread* callThread)
     {
-        if (*(int*)((int)b + 76) != 0)
+        if (*(int*)((int)callThread + 76) != 0)
         {
             return;
         }
-        *(int*)((int)b + 80) = 0;
-        *(int*)((int)b + 76) = 1;
-        IntPtr thread = (IntPtr)b;
+        *(int*)((int)callThread + 80) = 0;
+        *(int*)((int)callThread + 76) = 1;
+        IntPtr thread = (IntPtr)callThread;
         new Thread(() => CallThreadProc((CallThread*)thread)) { IsBackground = true, Name = "CallThread" }.Start();
     }
 
     /// <summary>Takes the queued calls one by one until a stop is asked (+80), holding while paused (+108).</summary>
-    internal static unsafe void CallThreadProc(CallThread* b)
+    internal static unsafe void CallThreadProc(CallThread* callThread)
     {
-        while (*(int*)((int)b + 80) == 0)
+        while (*(int*)((int)callThread + 80) == 0)
         {
             CallStru* call = null;
-            if (*(int*)((int)b + 108) == 0)
+            if (*(int*)((int)callThread + 108) == 0)
             {
-                LockCallList((CallList*)b);
-                if (*(int*)((int)b + 12) != 0)
+                LockCallList((CallList*)callThread);
+                if (*(int*)((int)callThread + 12) != 0)
                 {
-                    call = (CallStru*)iku((CPtrList*)b);
+                    call = (CallStru*)iku((CPtrList*)callThread);
                 }
-                UnlockCallList((CallList*)b);
+                UnlockCallList((CallList*)callThread);
             }
             if (call == null)
             {
@@ -122,41 +122,41 @@ internal partial class Module1
             }
             else
             {
-                CallThreadPlace(b, call);
+                CallThreadPlace(callThread, call);
             }
         }
-        *(int*)((int)b + 76) = 0;
+        *(int*)((int)callThread + 76) = 0;
     }
 
     /// <summary>
     /// Places one call unless its device has had its pages (+64), counts a page sent, logs the result, and queues
     /// a failed call again while it has retries left (+84).
     /// </summary>
-    private static unsafe void CallThreadPlace(CallThread* b, CallStru* call)
+    private static unsafe void CallThreadPlace(CallThread* callThread, CallStru* call)
     {
         int* counter = null;
         int result;
-        int limit = *(int*)((int)b + 64);
-        if (GetDeviceCounter((CallList*)b, *(CDevice**)((int)call + 4), &counter) != 0 && limit > 0 && *counter >= limit)
+        int limit = *(int*)((int)callThread + 64);
+        if (GetDeviceCounter((CallList*)callThread, *(CDevice**)((int)call + 4), &counter) != 0 && limit > 0 && *counter >= limit)
         {
             result = CallPageLimit;
         }
         else
         {
-            result = PlaceCall(*(CModemList**)((int)b + 116), call);
+            result = PlaceCall(*(CModemList**)((int)callThread + 116), call);
             if (result == 0 && counter != null)
             {
                 *counter += 1;
             }
         }
-        int messages = *(int*)((int)b + 112);
-        gvx(*(int*)((int)b + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.cf*)(messages + 72), *(int*)((int)call + 8));
-        if (result != 0 && result != CallPageLimit && *(int*)((int)call + 20) < *(int*)((int)b + 84))
+        int messages = *(int*)((int)callThread + 112);
+        gvx(*(int*)((int)callThread + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.cf*)(messages + 72), *(int*)((int)call + 8));
+        if (result != 0 && result != CallPageLimit && *(int*)((int)call + 20) < *(int*)((int)callThread + 84))
         {
             *(int*)((int)call + 20) += 1;
-            LockCallList((CallList*)b);
-            igl(b, call);
-            UnlockCallList((CallList*)b);
+            LockCallList((CallList*)callThread);
+            igl(callThread, call);
+            UnlockCallList((CallList*)callThread);
             return;
         }
         FreeCall(call);
@@ -166,17 +166,17 @@ internal partial class Module1
     /// Dials through the first free modem of the list and, connected, hands it the password, pin and text.
     /// The call's tries left show at +32 while it is dialled.
     /// </summary>
-    internal static unsafe int fgd(CModemList* b, int id, int pin, int text, int password, int maxLength, int phone, int triesLeft)
+    internal static unsafe int fgd(CModemList* modemList, int id, int pin, int text, int password, int maxLength, int phone, int triesLeft)
     {
-        if (b == null || *(int*)((int)b + 12) == 0)
+        if (modemList == null || *(int*)((int)modemList + 12) == 0)
         {
             return CallBad;
         }
-        *(int*)((int)b + 32) = triesLeft;
+        *(int*)((int)modemList + 32) = triesLeft;
         Modem modem = null;
-        for (__POSITION* position = GetPtrListHead((CPtrList*)b); position != null && modem == null;)
+        for (__POSITION* position = GetPtrListHead((CPtrList*)modemList); position != null && modem == null;)
         {
-            Modem next = Modem.FromHandle(*(int*)GetNextPtr((CPtrList*)b, &position));
+            Modem next = Modem.FromHandle(*(int*)GetNextPtr((CPtrList*)modemList, &position));
             modem = next.TakeLine() ? next : null;
         }
         if (modem == null)
@@ -287,11 +287,11 @@ internal partial class Module1
     // ---- SNPP (RFC 1861) ----
 
     /// <summary>Connects to the SNPP server (+344, +340) and reads its greeting; 1 when it is ready.</summary>
-    internal static unsafe int flm(CPageEngineSNPP* b)
+    internal static unsafe int flm(CPageEngineSNPP* engine)
     {
-        int* handle = (int*)((int)b + 36);
+        int* handle = (int*)((int)engine + 36);
         Disconnect(handle);
-        *handle = Connect((ATL.cf*)((int)b + 344), *(int*)((int)b + 340));
+        *handle = Connect((ATL.cf*)((int)engine + 344), *(int*)((int)engine + 340));
         if (*handle != -1 && ReplyCode(ReadLine(*handle)) / 100 == 2)
         {
             return 1;
@@ -305,7 +305,7 @@ internal partial class Module1
     /// the list and its code to +0. A refusal resets the transaction (RESE); a dropped connection closes the handle
     /// and leaves at +0 -1 where no reply came, the reply's code (421) otherwise.
     /// </summary>
-    internal static unsafe int fln(CPageEngineSNPP* b, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt)
+    internal static unsafe int fln(CPageEngineSNPP* engine, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt)
     {
         string caller = (Ansi(from_name) + " " + Ansi(f2way != 0 && Ansi(return_address) != "" ? return_address : from_address)).Trim();
         var commands = new List<string>();
@@ -324,17 +324,17 @@ internal partial class Module1
         }
         commands.Add("MESS " + Ansi(message).Replace('\r', ' ').Replace('\n', ' '));
         commands.Add("SEND");
-        int* handle = (int*)((int)b + 36);
+        int* handle = (int*)((int)engine + 36);
         foreach (string command in commands)
         {
             string reply = Send(*handle, command + "\r\n") ? ReadLine(*handle) : null;
             if (reply == null || ReplyCode(reply) == 421)
             {
-                *(int*)b = reply == null ? -1 : ReplyCode(reply);
+                *(int*)engine = reply == null ? -1 : ReplyCode(reply);
                 Disconnect(handle);
                 return 0;
             }
-            *(int*)b = ReplyCode(reply);
+            *(int*)engine = ReplyCode(reply);
             if (replies != null)
             {
                 fixed (byte* text = s_ansi.GetBytes(reply + "\0"))
@@ -345,7 +345,7 @@ internal partial class Module1
                     ihk((ATL.cf*)&copy);
                 }
             }
-            if (*(int*)b / 100 != 2 && *(int*)b / 100 != 9)
+            if (*(int*)engine / 100 != 2 && *(int*)engine / 100 != 9)
             {
                 Send(*handle, "RESE\r\n");
                 ReadLine(*handle);
@@ -356,15 +356,15 @@ internal partial class Module1
     }
 
     /// <summary>One WCTP connection attempt: connects to the gateway (+56, +52) and asks its version; 1 on HTTP 200.</summary>
-    internal static unsafe int fne(CPageEngineWCTP* b)
+    internal static unsafe int fne(CPageEngineWCTP* engine)
     {
-        int* handle = (int*)((int)b + 36);
+        int* handle = (int*)((int)engine + 36);
         Disconnect(handle);
-        *handle = Connect((ATL.cf*)((int)b + 56), *(int*)((int)b + 52));
+        *handle = Connect((ATL.cf*)((int)engine + 56), *(int*)((int)engine + 52));
         const string query = "<?xml version=\"1.0\"?><wctp-Operation wctpVersion=\"wctp-dtd-v1r1\"><wctp-VersionQuery inquirer=\"PageMaster\"/></wctp-Operation>";
-        string status = *handle != -1 && Send(*handle, "POST /wctp HTTP/1.1\r\nHost: " + Ansi((ATL.cf*)((int)b + 56)) + "\r\nContent-Type: text/xml\r\nContent-Length: " + query.Length + "\r\n\r\n" + query) ? ReadLine(*handle) : null;
-        *(int*)b = status != null && status.StartsWith("HTTP/") && status.Length >= 12 ? ReplyCode(status.Substring(9)) : 0;
-        if (*(int*)b == 200)
+        string status = *handle != -1 && Send(*handle, "POST /wctp HTTP/1.1\r\nHost: " + Ansi((ATL.cf*)((int)engine + 56)) + "\r\nContent-Type: text/xml\r\nContent-Length: " + query.Length + "\r\n\r\n" + query) ? ReadLine(*handle) : null;
+        *(int*)engine = status != null && status.StartsWith("HTTP/") && status.Length >= 12 ? ReplyCode(status.Substring(9)) : 0;
+        if (*(int*)engine == 200)
         {
             return 1;
         }
@@ -374,61 +374,61 @@ internal partial class Module1
 
     // ---- Engine teardowns: each closes its connection ----
 
-    internal static unsafe void fma(CPageEngineTAP* b) => Disconnect((int*)((int)b + 36));
+    internal static unsafe void fma(CPageEngineTAP* engine) => Disconnect((int*)((int)engine + 36));
 
-    internal static unsafe void fkd(CPageEngineSMTP* b) => Disconnect((int*)((int)b + 36));
+    internal static unsafe void fkd(CPageEngineSMTP* engine) => Disconnect((int*)((int)engine + 36));
 
-    internal static unsafe void fjd(CPageEngineSMPP* b) => Disconnect((int*)((int)b + 36));
+    internal static unsafe void fjd(CPageEngineSMPP* engine) => Disconnect((int*)((int)engine + 36));
 
     /// <summary>The SNPP engine says QUIT to a connected server before closing.</summary>
-    internal static unsafe void fla(CPageEngineSNPP* b)
+    internal static unsafe void fla(CPageEngineSNPP* engine)
     {
-        int* handle = (int*)((int)b + 36);
+        int* handle = (int*)((int)engine + 36);
         if (*handle != -1 && Send(*handle, "QUIT\r\n"))
         {
             ReadLine(*handle);
         }
         Disconnect(handle);
-        ihk((ATL.cf*)((int)b + 344));
-        ihk((ATL.cf*)((int)b + 352));
+        ihk((ATL.cf*)((int)engine + 344));
+        ihk((ATL.cf*)((int)engine + 352));
     }
 
-    internal static unsafe void fmw(CPageEngineWCTP* b)
+    internal static unsafe void fmw(CPageEngineWCTP* engine)
     {
-        Disconnect((int*)((int)b + 36));
-        ihk((ATL.cf*)((int)b + 56));
+        Disconnect((int*)((int)engine + 36));
+        ihk((ATL.cf*)((int)engine + 56));
     }
 
     // ---- The log file and the service provider ----
 
     /// <summary>
-    /// Appends one page's result to the log file (none when b is 0): time, message id, result code, server name (the
+    /// Appends one page's result to the log file (none when logFile is 0): time, message id, result code, server name (the
     /// log file's own when none is given) and the final-part flag, tab-separated, under the log file's lock.
     /// </summary>
-    internal static unsafe void gvx(int b, uint id, int result, ATL.cf* pserver_name, int final_part)
+    internal static unsafe void gvx(int logFile, uint id, int result, ATL.cf* pserver_name, int final_part)
     {
-        if (b == 0)
+        if (logFile == 0)
         {
             return;
         }
         string server = Ansi(pserver_name);
-        gve((CLogFile*)b);
+        gve((CLogFile*)logFile);
         try
         {
-            File.AppendAllText(Ansi(*(sbyte**)(b + 12)), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + id + "\t" + result + "\t"
-                + (server != "" ? server : Ansi((ATL.cf*)(b + 8))) + "\t" + final_part + "\r\n", s_ansi);
+            File.AppendAllText(Ansi(*(sbyte**)(logFile + 12)), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + id + "\t" + result + "\t"
+                + (server != "" ? server : Ansi((ATL.cf*)(logFile + 8))) + "\t" + final_part + "\r\n", s_ansi);
         }
         finally
         {
-            gvf((CLogFile*)b);
+            gvf((CLogFile*)logFile);
         }
     }
 
-    internal static unsafe void gvc(CLogFile* b)
+    internal static unsafe void gvc(CLogFile* logFile)
     {
-        ihk((ATL.cf*)((int)b + 8));
-        ihk((ATL.cf*)((int)b + 12));
+        ihk((ATL.cf*)((int)logFile + 8));
+        ihk((ATL.cf*)((int)logFile + 12));
     }
 
-    internal static unsafe void hie(CServiceProvider* b) => ihk((ATL.cf*)b);
+    internal static unsafe void hie(CServiceProvider* provider) => ihk((ATL.cf*)provider);
 }

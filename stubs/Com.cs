@@ -83,16 +83,16 @@ internal partial class Module1
     }
 
     /// <summary>IsEqualGUID's comparison: zero when equal.</summary>
-    internal static unsafe int fip(_GUID* a, _GUID* b) => memcmp(a, b, 16);
+    internal static unsafe int fip(_GUID* a, _GUID* guid) => memcmp(a, guid, 16);
 
     /// <summary>The IUnknown interface's constructor: it sets nothing that these files read.</summary>
-    internal static unsafe void fiq(IUnknown* b) { }
+    internal static unsafe void fiq(IUnknown* unknown) { }
 
     /// <summary>_com_ptr_t::CreateInstance(LPCSTR progId, ...) through the stand-in class table.</summary>
-    private static unsafe int CreateInstance(void** b, sbyte* progId, _GUID* iid)
+    private static unsafe int CreateInstance(void** ptr, sbyte* progId, _GUID* iid)
     {
-        ComPtrRelease(b);
-        *b = null;
+        ComPtrRelease(ptr);
+        *ptr = null;
         string name = new string(progId);
         _GUID* classIid = name == "ADODB.Connection" ? s_iidConnection : name == "ADODB.Recordset" ? s_iidRecordset : null;
         if (classIid == null)
@@ -103,42 +103,42 @@ internal partial class Module1
         instance[0] = (int)s_standInVtable;
         instance[1] = 1;
         instance[2] = (int)classIid;
-        int hr = StandInQueryInterface(instance, iid, b);
+        int hr = StandInQueryInterface(instance, iid, ptr);
         ComRelease(instance);
         return hr;
     }
 
-    internal static unsafe int fuk(cu* b, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)b, progId, fuq());
+    internal static unsafe int fuk(cu* connectionPtr, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)connectionPtr, progId, fuq());
 
-    internal static unsafe int fum(cv* b, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)b, progId, fur());
+    internal static unsafe int fum(cv* recordsetPtr, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)recordsetPtr, progId, fur());
 
     internal static unsafe _GUID* fuq() => s_iidConnection;
 
     internal static unsafe _GUID* fur() => s_iidRecordset;
 
     // _com_ptr_t's _AddRef and _Release: both pass over a null interface.
-    private static unsafe void ComPtrAddRef(void* b)
+    private static unsafe void ComPtrAddRef(void* ptr)
     {
-        if (*(void**)b != null)
+        if (*(void**)ptr != null)
         {
-            ComAddRef(*(void**)b);
+            ComAddRef(*(void**)ptr);
         }
     }
 
-    private static unsafe void ComPtrRelease(void* b)
+    private static unsafe void ComPtrRelease(void* ptr)
     {
-        if (*(void**)b != null)
+        if (*(void**)ptr != null)
         {
-            ComRelease(*(void**)b);
+            ComRelease(*(void**)ptr);
         }
     }
 
-    internal static unsafe void ful(cu* b) => ComPtrRelease(b);
-    internal static unsafe void fun(cv* b) => ComPtrRelease(b);
-    internal static unsafe void frz(co* b) => ComPtrAddRef(b);
-    internal static unsafe void fry(co* b) => ComPtrRelease(b);
-    internal static unsafe void fsb(da* b) => ComPtrAddRef(b);
-    internal static unsafe void fsa(da* b) => ComPtrRelease(b);
+    internal static unsafe void ful(cu* connectionPtr) => ComPtrRelease(connectionPtr);
+    internal static unsafe void fun(cv* recordsetPtr) => ComPtrRelease(recordsetPtr);
+    internal static unsafe void frz(co* fieldPtr) => ComPtrAddRef(fieldPtr);
+    internal static unsafe void fry(co* fieldPtr) => ComPtrRelease(fieldPtr);
+    internal static unsafe void fsb(da* fieldsPtr) => ComPtrAddRef(fieldsPtr);
+    internal static unsafe void fsa(da* fieldsPtr) => ComPtrRelease(fieldsPtr);
     internal static unsafe void fxf(iv* b) => ComPtrAddRef(b);
     internal static unsafe void fxe(iv* b) => ComPtrRelease(b);
 
@@ -236,13 +236,13 @@ internal partial class Module1
     }
 
     /// <summary>COleDateTime::SetDateTime: the status at +8 becomes valid (0) or invalid (1).</summary>
-    internal static unsafe int gnb(ATL.COleDateTime* b, int year, int month, int day, int hour, int minute, int second)
+    internal static unsafe int gnb(ATL.COleDateTime* dateTime, int year, int month, int day, int hour, int minute, int second)
     {
         ushort* st = stackalloc ushort[8];
         st[0] = (ushort)year; st[1] = (ushort)month; st[3] = (ushort)day;
         st[4] = (ushort)hour; st[5] = (ushort)minute; st[6] = (ushort)second;
-        int status = gmz((_SYSTEMTIME*)st, (double*)b) != 0 ? 0 : 1;
-        *(int*)((nint)b + 8) = status;
+        int status = gmz((_SYSTEMTIME*)st, (double*)dateTime) != 0 ? 0 : 1;
+        *(int*)((nint)dateTime + 8) = status;
         return status;
     }
 }

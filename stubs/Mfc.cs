@@ -79,7 +79,7 @@ internal partial class Module1
 
     private static unsafe int WndTable() => s_wndTable != 0 ? s_wndTable : s_wndTable = ClassTable(null);
 
-    private static unsafe AFX_MSGMAP* WndGetMessageMap(void* b) => WndMap();
+    private static unsafe AFX_MSGMAP* WndGetMessageMap(void* window) => WndMap();
     internal static unsafe AFX_MSGMAP* WndMap() => new MsgMap<CWnd>().End(ref s_wndMap, null);
     internal static unsafe AFX_MSGMAP* CmdTargetMap() => new MsgMap<CCmdTarget>().End(ref s_cmdMap, null);
     internal static unsafe AFX_MSGMAP* FrameMap() => new MsgMap<CFrameWnd>().On(16, &FrameOnClose).End(ref s_frameMap, &WndMap);

@@ -6,10 +6,10 @@ namespace PageMaster;
 
 internal partial class Module1
 {
-    private static unsafe __POSITION* ListAddTail(void* b, void* data)
+    private static unsafe __POSITION* ListAddTail(void* list, void* data)
     {
         int* node = (int*)@new(12u);
-        int tail = *(int*)((nint)b + 8);
+        int tail = *(int*)((nint)list + 8);
         node[1] = tail;
         node[2] = (int)data;
         if (tail != 0)
@@ -18,28 +18,28 @@ internal partial class Module1
         }
         else
         {
-            *(int*)((nint)b + 4) = (int)node;
+            *(int*)((nint)list + 4) = (int)node;
         }
-        *(int*)((nint)b + 8) = (int)node;
-        *(int*)((nint)b + 12) += 1;
+        *(int*)((nint)list + 8) = (int)node;
+        *(int*)((nint)list + 12) += 1;
         return (__POSITION*)node;
     }
 
     /// <summary>CPtrList::AddTail.</summary>
-    internal static unsafe __POSITION* igl(void* b, void* newElement) => ListAddTail(b, newElement);
+    internal static unsafe __POSITION* igl(void* list, void* newElement) => ListAddTail(list, newElement);
 
     /// <summary>CStringList::AddTail: the node holds its own copy of the string.</summary>
-    internal static unsafe __POSITION* igq(void* b, ATL.cf* newElement)
+    internal static unsafe __POSITION* igq(void* list, ATL.cf* newElement)
     {
-        __POSITION* position = ListAddTail(b, null);
+        __POSITION* position = ListAddTail(list, null);
         igz((ATL.cf*)((nint)position + 8), newElement);
         return position;
     }
 
     /// <summary>The first node after startAfter (or from the head) that holds the value, or the text for a CStringList.</summary>
-    private static unsafe __POSITION* ListFind(void* b, void* value, int startAfter, bool text)
+    private static unsafe __POSITION* ListFind(void* list, void* value, int startAfter, bool text)
     {
-        int node = startAfter == 0 ? *(int*)((nint)b + 4) : *(int*)startAfter;
+        int node = startAfter == 0 ? *(int*)((nint)list + 4) : *(int*)startAfter;
         while (node != 0 && (text ? igt((ATL.cf*)(node + 8), (sbyte*)value) != 0 : *(void**)(node + 8) != value))
         {
             node = *(int*)node;
@@ -48,13 +48,13 @@ internal partial class Module1
     }
 
     /// <summary>CPtrList::Find.</summary>
-    internal static unsafe __POSITION* igd(CPtrList* b, void* searchValue, int startAfter) => ListFind(b, searchValue, startAfter, false);
+    internal static unsafe __POSITION* igd(CPtrList* list, void* searchValue, int startAfter) => ListFind(list, searchValue, startAfter, false);
 
     /// <summary>CStringList::Find: compares the text.</summary>
-    internal static unsafe __POSITION* ipu(void* b, sbyte* searchValue, int startAfter) => ListFind(b, searchValue, startAfter, true);
+    internal static unsafe __POSITION* ipu(void* list, sbyte* searchValue, int startAfter) => ListFind(list, searchValue, startAfter, true);
 
     /// <summary>CPtrList::RemoveAt: unlinks the node and frees it.</summary>
-    internal static unsafe void igc(CPtrList* b, __POSITION* position)
+    internal static unsafe void igc(CPtrList* list, __POSITION* position)
     {
         int* node = (int*)position;
         if (node == null)
@@ -67,7 +67,7 @@ internal partial class Module1
         }
         else
         {
-            *(int*)((nint)b + 4) = node[0];
+            *(int*)((nint)list + 4) = node[0];
         }
         if (node[0] != 0)
         {
@@ -75,52 +75,52 @@ internal partial class Module1
         }
         else
         {
-            *(int*)((nint)b + 8) = node[1];
+            *(int*)((nint)list + 8) = node[1];
         }
-        *(int*)((nint)b + 12) -= 1;
+        *(int*)((nint)list + 12) -= 1;
         delete(node);
     }
 
     /// <summary>CPtrList::RemoveHead: an empty list throws.</summary>
-    internal static unsafe void* iku(CPtrList* b)
+    internal static unsafe void* iku(CPtrList* list)
     {
-        __POSITION* head = *(__POSITION**)((nint)b + 4);
+        __POSITION* head = *(__POSITION**)((nint)list + 4);
         if (head == null)
         {
             AfxThrowInvalidArgExceptionManaged();
         }
         void* data = *(void**)((nint)head + 8);
-        igc(b, head);
+        igc(list, head);
         return data;
     }
 
     /// <summary>CWordArray::SetAtGrow: a negative index throws; the elements it adds before the index are 0.</summary>
-    internal static unsafe void ipw(CWordArray* b, int index, ushort newElement)
+    internal static unsafe void ipw(CWordArray* array, int index, ushort newElement)
     {
         if (index < 0)
         {
             AfxThrowInvalidArgExceptionManaged();
         }
-        int size = *(int*)((nint)b + 8);
+        int size = *(int*)((nint)array + 8);
         if (index >= size)
         {
-            if (index >= *(int*)((nint)b + 12))
+            if (index >= *(int*)((nint)array + 12))
             {
                 int capacity = index + 1 + size / 2;
-                void* data = _recalloc(*(void**)((nint)b + 4), (uint)capacity, 2u);
+                void* data = _recalloc(*(void**)((nint)array + 4), (uint)capacity, 2u);
                 if (data == null)
                 {
                     AfxThrowMemoryException();
                 }
-                *(void**)((nint)b + 4) = data;
-                *(int*)((nint)b + 12) = capacity;
+                *(void**)((nint)array + 4) = data;
+                *(int*)((nint)array + 12) = capacity;
             }
             for (int i = size; i < index; i++)
             {
-                (*(ushort**)((nint)b + 4))[i] = 0;
+                (*(ushort**)((nint)array + 4))[i] = 0;
             }
-            *(int*)((nint)b + 8) = index + 1;
+            *(int*)((nint)array + 8) = index + 1;
         }
-        (*(ushort**)((nint)b + 4))[index] = newElement;
+        (*(ushort**)((nint)array + 4))[index] = newElement;
     }
 }

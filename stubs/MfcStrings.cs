@@ -34,16 +34,16 @@ internal partial class Module1
     internal static unsafe ATL.IAtlStringMgr* AfxGetStringManager() => s_stringManager;
 
     /// <summary>CException::Delete: frees the exception only when it is auto-delete (+4).</summary>
-    internal static unsafe void fhp(CObject* b)
+    internal static unsafe void fhp(CObject* obj)
     {
-        if (*(int*)((nint)b + 4) > 0)
+        if (*(int*)((nint)obj + 4) > 0)
         {
-            delete(b);
+            delete(obj);
         }
     }
 
     /// <summary>operator=(LPCSTR): the characters are copied before the old copy is freed.</summary>
-    internal static unsafe ATL.cf* igz(ATL.cf* b, sbyte* src)
+    internal static unsafe ATL.cf* igz(ATL.cf* str, sbyte* src)
     {
         sbyte* copy = null;
         uint length = src == null ? 0u : strlen(src);
@@ -52,36 +52,36 @@ internal partial class Module1
             copy = (sbyte*)@new(length + 1u);
             Buffer.MemoryCopy(src, copy, length, length);
         }
-        free(*(void**)b);
-        *(sbyte**)b = copy;
-        return b;
+        free(*(void**)str);
+        *(sbyte**)str = copy;
+        return str;
     }
 
-    internal static unsafe ATL.cf* igz(ATL.cf* b, ATL.cf* src) => igz(b, ihe((ATL.eg*)src));
+    internal static unsafe ATL.cf* igz(ATL.cf* str, ATL.cf* src) => igz(str, ihe((ATL.eg*)src));
 
-    internal static unsafe sbyte* ihe(ATL.eg* b) => *(sbyte**)b != null ? *(sbyte**)b : s_emptyString;
+    internal static unsafe sbyte* ihe(ATL.eg* str) => *(sbyte**)str != null ? *(sbyte**)str : s_emptyString;
 
-    internal static unsafe sbyte* ihh(ATL.eg* b) => ihe(b);
+    internal static unsafe sbyte* ihh(ATL.eg* str) => ihe(str);
 
-    internal static unsafe int ihg(void* b) => (int)strlen(ihe((ATL.eg*)b));
+    internal static unsafe int ihg(void* str) => (int)strlen(ihe((ATL.eg*)str));
 
     /// <summary>Compare: a byte-wise (unsigned) comparison, negative, zero or positive.</summary>
-    internal static unsafe int igt(ATL.cf* b, sbyte* psz) => libc_strcmp(ihe((ATL.eg*)b), psz);
+    internal static unsafe int igt(ATL.cf* str, sbyte* psz) => libc_strcmp(ihe((ATL.eg*)str), psz);
 
-    internal static unsafe sbyte ipp(void* b, int index)
+    internal static unsafe sbyte ipp(void* str, int index)
     {
-        if (index < 0 || index > ihg(b))
+        if (index < 0 || index > ihg(str))
         {
             AfxThrowInvalidArgExceptionManaged();
         }
-        return ihe((ATL.eg*)b)[index];
+        return ihe((ATL.eg*)str)[index];
     }
 
     /// <summary>Replace(chOld, chNew) in place; returns how many were replaced.</summary>
-    internal static unsafe int igp(void* b, sbyte chOld, sbyte chNew)
+    internal static unsafe int igp(void* str, sbyte chOld, sbyte chNew)
     {
         int count = 0;
-        for (sbyte* p = *(sbyte**)b; p != null && *p != 0; p++)
+        for (sbyte* p = *(sbyte**)str; p != null && *p != 0; p++)
         {
             if (*p == chOld)
             {
@@ -92,33 +92,33 @@ internal partial class Module1
         return count;
     }
 
-    internal static unsafe void igr(void* b, sbyte ch)
+    internal static unsafe void igr(void* str, sbyte ch)
     {
-        uint length = (uint)ihg(b);
-        sbyte* grown = (sbyte*)_recalloc(*(void**)b, length + 2u, 1u);
+        uint length = (uint)ihg(str);
+        sbyte* grown = (sbyte*)_recalloc(*(void**)str, length + 2u, 1u);
         if (grown == null)
         {
             AfxThrowMemoryException();
         }
         grown[length] = ch;
         grown[length + 1] = 0;
-        *(sbyte**)b = grown;
+        *(sbyte**)str = grown;
     }
 
-    internal static unsafe void ihk(ATL.cf* b)
+    internal static unsafe void ihk(ATL.cf* str)
     {
-        free(*(void**)b);
-        *(void**)b = null;
+        free(*(void**)str);
+        *(void**)str = null;
     }
 
     /// <summary>The scalar deleting destructor: bit 0 of flags also frees the CString itself.</summary>
-    internal static unsafe void* fcz(ATL.cf* b, uint flags)
+    internal static unsafe void* fcz(ATL.cf* str, uint flags)
     {
-        ihk(b);
+        ihk(str);
         if ((flags & 1u) != 0)
         {
-            delete(b);
+            delete(str);
         }
-        return b;
+        return str;
     }
 }

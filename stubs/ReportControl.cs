@@ -22,38 +22,38 @@ internal partial class Module1
 
     private static readonly Dictionary<int, ReportRecords> s_reportControls = new();
 
-    internal static unsafe ReportRecords ReportControl_Get(CXTPReportControl* b)
+    internal static unsafe ReportRecords ReportControl_Get(CXTPReportControl* control)
     {
         lock (s_reportControls)
         {
-            if (!s_reportControls.TryGetValue((int)b, out ReportRecords r))
+            if (!s_reportControls.TryGetValue((int)control, out ReportRecords r))
             {
-                s_reportControls[(int)b] = r = new ReportRecords();
+                s_reportControls[(int)control] = r = new ReportRecords();
             }
             return r;
         }
     }
 
-    internal static unsafe void ReportControl_ResetContent(CXTPReportControl* b) => ReportControl_Get(b).Records.Clear();
+    internal static unsafe void ReportControl_ResetContent(CXTPReportControl* control) => ReportControl_Get(control).Records.Clear();
 
-    internal static unsafe void ReportControl_AddRecord(CXTPReportControl* b, void* data, sbyte* text) =>
-        ReportControl_Get(b).Records.Add(new KeyValuePair<int, string>((int)data, Str(text)));
+    internal static unsafe void ReportControl_AddRecord(CXTPReportControl* control, void* data, sbyte* text) =>
+        ReportControl_Get(control).Records.Add(new KeyValuePair<int, string>((int)data, Str(text)));
 
-    internal static unsafe int ReportControl_GetRecordCount(CXTPReportControl* b) => ReportControl_Get(b).Records.Count;
+    internal static unsafe int ReportControl_GetRecordCount(CXTPReportControl* control) => ReportControl_Get(control).Records.Count;
 
-    internal static unsafe void* ReportControl_GetRecordData(CXTPReportControl* b, int index) => (void*)ReportControl_Get(b).Records[index].Key;
+    internal static unsafe void* ReportControl_GetRecordData(CXTPReportControl* control, int index) => (void*)ReportControl_Get(control).Records[index].Key;
 
-    internal static unsafe void ReportControl_SetRecordText(CXTPReportControl* b, int index, sbyte* text)
+    internal static unsafe void ReportControl_SetRecordText(CXTPReportControl* control, int index, sbyte* text)
     {
-        List<KeyValuePair<int, string>> records = ReportControl_Get(b).Records;
+        List<KeyValuePair<int, string>> records = ReportControl_Get(control).Records;
         records[index] = new KeyValuePair<int, string>(records[index].Key, Str(text));
     }
 
-    internal static unsafe void ReportControl_RemoveRecordAt(CXTPReportControl* b, int index) => ReportControl_Get(b).Records.RemoveAt(index);
+    internal static unsafe void ReportControl_RemoveRecordAt(CXTPReportControl* control, int index) => ReportControl_Get(control).Records.RemoveAt(index);
 
-    internal static unsafe void ReportControl_Populate(CXTPReportControl* b)
+    internal static unsafe void ReportControl_Populate(CXTPReportControl* control)
     {
-        ReportRecords r = ReportControl_Get(b);
+        ReportRecords r = ReportControl_Get(control);
         r.Rows = r.Records.ToArray();
     }
 }

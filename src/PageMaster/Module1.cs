@@ -8,32 +8,32 @@ namespace PageMaster
         /// Always returns 1 after running the base dialog init and then syncing the control state,
         /// so the caller keeps default focus handling.
         /// </summary>
-        public static unsafe int gpw(CDlgTAPProps* b)
+        public static unsafe int gpw(CDlgTAPProps* dialog)
         {
             int result=1;
 
-            PageMaster.Module1.iqz((PageMaster.CDialog*)b);
-            PageMaster.Module1.gpx(b);
+            PageMaster.Module1.iqz((PageMaster.CDialog*)dialog);
+            PageMaster.Module1.gpx(dialog);
 
             return result;
 
         }
 
-        public static unsafe void gpx(CDlgTAPProps* b)
+        public static unsafe void gpx(CDlgTAPProps* dialog)
         {
             // The dialog itself is enabled first; only the child control at offset 140 depends on
             // the flag at offset 132.
-            PageMaster.Module1.irj((CWnd*)b, 1);
+            PageMaster.Module1.irj((CWnd*)dialog, 1);
 
             // A nonzero flag enables the child control and zero disables it, so every reopen of
             // the dialog reflects the stored setting.
-            if (*((int*)((int)b + 132)) != 0)
+            if (*((int*)((int)dialog + 132)) != 0)
             {
-                PageMaster.Module1.iri((CWnd*)((int)b + 140),1);
+                PageMaster.Module1.iri((CWnd*)((int)dialog + 140),1);
             }
             else
             {
-                PageMaster.Module1.iri((CWnd*)((int)b + 140), 0);
+                PageMaster.Module1.iri((CWnd*)((int)dialog + 140), 0);
             }
 
         }
@@ -46,20 +46,20 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gqe(PageMaster.CDlgValidatePassword* b, PageMaster.CDataExchange* pDX)
+        public static unsafe void gqe(PageMaster.CDlgValidatePassword* dialog, PageMaster.CDataExchange* pDX)
         {
 
             // The base exchange runs before the password field is bound, so MFC's validation order
             // is kept.
-            PageMaster.Module1.ffi((CWnd*)b, pDX);
+            PageMaster.Module1.ffi((CWnd*)dialog, pDX);
 
             // The same control ID 1028 is bound twice, once as a text value and once as a control
             // object, so both the string and the window wrapper follow the one edit box.
-            PageMaster.Module1.DDX_Text(pDX, 1028,(ATL.cf*)((int)b + 116));
-            PageMaster.Module1.DDX_Control(pDX, 1028, (CWnd*)((int)b + 120));
+            PageMaster.Module1.DDX_Text(pDX, 1028,(ATL.cf*)((int)dialog + 116));
+            PageMaster.Module1.DDX_Control(pDX, 1028, (CWnd*)((int)dialog + 120));
         }
 
-        public static unsafe PageMaster.AFX_MSGMAP* gqf(PageMaster.CDlgValidatePassword* b)
+        public static unsafe PageMaster.AFX_MSGMAP* gqf(PageMaster.CDlgValidatePassword* dialog)
         {
             PageMaster.AFX_MSGMAP* result;
 
@@ -75,16 +75,16 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gqp(CDlgViewDevices *b, CDataExchange *pDX)
+        public static unsafe void gqp(CDlgViewDevices *dialog, CDataExchange *pDX)
         {
 
-            PageMaster.Module1.ffi((CWnd*)b, pDX);
+            PageMaster.Module1.ffi((CWnd*)dialog, pDX);
 
-            PageMaster.Module1.DDX_Control(pDX, 1011, (CWnd*)((int)b + 120));
-            PageMaster.Module1.DDX_Control(pDX, 1012, (CWnd*)((int)b + 1232));
+            PageMaster.Module1.DDX_Control(pDX, 1011, (CWnd*)((int)dialog + 120));
+            PageMaster.Module1.DDX_Control(pDX, 1012, (CWnd*)((int)dialog + 1232));
         }
 
-        public static unsafe AFX_MSGMAP *gqq(CDlgViewDevices *b)
+        public static unsafe AFX_MSGMAP *gqq(CDlgViewDevices *dialog)
         {
             AFX_MSGMAP *result;
 
@@ -92,16 +92,16 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gqs(CDlgViewDevices *b)
+        public static unsafe void gqs(CDlgViewDevices *dialog)
         {
 
         }
 
-        public static unsafe int gqx(CDlgViewDevices* b)
+        public static unsafe int gqx(CDlgViewDevices* dialog)
         {
             int result;
 
-            result = *((int*)((int)b + 2540));
+            result = *((int*)((int)dialog + 2540));
 
             return result;
         }
@@ -111,29 +111,29 @@ namespace PageMaster
         /// only when bit 0 of c is set. This lets the same entry serve both stack or embedded
         /// objects and heap objects.
         /// </summary>
-        public static unsafe void *gre(CServiceProvider *b,System.UInt32 c)
+        public static unsafe void *gre(CServiceProvider *provider,System.UInt32 flags)
         {
             System.IntPtr result;
 
-            PageMaster.Module1.hie(b);
+            PageMaster.Module1.hie(provider);
 
-            if ((c & 1) != 0)
+            if ((flags & 1) != 0)
             {
-                PageMaster.Module1.delete((void*)b);
+                PageMaster.Module1.delete((void*)provider);
             }
 
             // The pointer is returned even after it has been freed; callers may compare it but
             // must not dereference it.
-            result = (IntPtr)((void*)b);
+            result = (IntPtr)((void*)provider);
 
             return (void *)result;
         }
 
-        public static unsafe int grj(CDlgViewDevices *b,tagMSG* pMsg)
+        public static unsafe int grj(CDlgViewDevices *dialog,tagMSG* pMsg)
         {
             int result;
             uint wParam;
-            uint nMessageType;
+            uint keyCode;
             CMessage *msg;
 
             // Only WM_KEYDOWN (256) is looked up as a shortcut; every message, handled or not,
@@ -142,63 +142,63 @@ namespace PageMaster
             {
                 wParam = *((uint*)((int)pMsg + 8));
 
-                nMessageType = wParam;
+                keyCode = wParam;
 
                 // The high bit (0x8000) of GetKeyState means the key is down. Left and right Shift
                 // (160, 161) both set the same 0x10000000 flag, so the lookup treats them as one
                 // key.
                 if ((PageMaster.Module1.GetKeyState(160) & 32768) != 0)
                 {
-                    nMessageType = nMessageType | 268435456;
+                    keyCode = keyCode | 268435456;
                 }
 
                 if ((PageMaster.Module1.GetKeyState(161) & 32768) != 0)
                 {
-                    nMessageType = nMessageType | 268435456;
+                    keyCode = keyCode | 268435456;
                 }
 
                 // Left and right Ctrl (162, 163) both fold into 0x20000000. For example,
                 // Ctrl+Shift with virtual key 0x41 gives the lookup key 0x30000041.
                 if ((PageMaster.Module1.GetKeyState(162) & 32768) != 0)
                 {
-                    nMessageType = nMessageType | 536870912;
+                    keyCode = keyCode | 536870912;
                 }
 
                 if ((PageMaster.Module1.GetKeyState(163) & 32768) != 0)
                 {
-                    nMessageType = nMessageType | 536870912;
+                    keyCode = keyCode | 536870912;
                 }
 
                 // The combined key code is looked up in the table held at offset 2532; a null
                 // result means no binding and nothing is sent.
-                msg =  PageMaster.Module1.hel(*((void**)((int)b + 2532)), nMessageType);
+                msg =  PageMaster.Module1.hel(*((void**)((int)dialog + 2532)), keyCode);
 
                 if (msg != null)
                 {
                     // The matched entry is delivered to this window as message 1025 (WM_USER + 1)
                     // with the entry pointer in lParam, so its handler must accept that pointer.
-                    PageMaster.Module1.fdj((CWnd*)b, 1025, 0, (void*)msg);
+                    PageMaster.Module1.fdj((CWnd*)dialog, 1025, 0, (void*)msg);
 
                 }
             }
 
-            result = PageMaster.Module1.iqv((CDialog *)b, pMsg);
+            result = PageMaster.Module1.iqv((CDialog *)dialog, pMsg);
 
             return result;
         }
 
-        public static unsafe void grq(CDlgViewDevices *b)
+        public static unsafe void grq(CDlgViewDevices *dialog)
         {
 
         }
 
-        public static unsafe System.Boolean grr(ATL.cf *str1,ATL.cf *str2)
+        public static unsafe System.Boolean grr(ATL.cf *str,ATL.cf *other)
         {
             System.Boolean result;
 
             // Returns true only for a strictly positive comparison result, so equal strings give
             // false.
-            if (PageMaster.Module1.igt(str1, PageMaster.Module1.ihe((ATL.eg *)str2)) > 0)
+            if (PageMaster.Module1.igt(str, PageMaster.Module1.ihe((ATL.eg *)other)) > 0)
             {
                  result = true;
             }
@@ -209,47 +209,47 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe CMenu *grs(CMenu *b, System.Int32 nPos)
+        public static unsafe CMenu *grs(CMenu *menu, System.Int32 nPos)
         {
             CMenu *result;
 
-            result = PageMaster.Module1.iwn(PageMaster.Module1.GetSubMenu(*((int *)((int)b + 4)), nPos));
+            result = PageMaster.Module1.iwn(PageMaster.Module1.GetSubMenu(*((int *)((int)menu + 4)), nPos));
 
             return (PageMaster.CMenu *)result;
         }
 
-        public static unsafe UInt32 grt(CMenu *b, UInt32 nIDEnableItem, UInt32 nEnable)
+        public static unsafe UInt32 grt(CMenu *menu, UInt32 nIDEnableItem, UInt32 nEnable)
         {
             uint result;
 
-            result = (uint)PageMaster.Module1.EnableMenuItem(*((int *)((int)b + 4)), nIDEnableItem, nEnable);
+            result = (uint)PageMaster.Module1.EnableMenuItem(*((int *)((int)menu + 4)), nIDEnableItem, nEnable);
 
             return result;
         }
 
-        public static unsafe int gru(CMenu *b, UInt32 nIDResource)
+        public static unsafe int gru(CMenu *menu, UInt32 nIDResource)
         {
             int result;
 
             // The resource handle is looked up by ID first, so a menu stored in a resource DLL
             // loads as well as one stored in the executable.
-            result = PageMaster.Module1.iwo(b, PageMaster.Module1.LoadMenuA(PageMaster.Module1.AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
+            result = PageMaster.Module1.iwo(menu, PageMaster.Module1.LoadMenuA(PageMaster.Module1.AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
 
             return result;
         }
 
-        public static unsafe HWND__ *gry(CWnd *b)
+        public static unsafe HWND__ *gry(CWnd *window)
         {
             HWND__ *result;
 
             // Null-safe: a null window wrapper yields a null handle instead of a fault.
-            if (b == null)
+            if (window == null)
             {
                 result = null;
             }
             else
             {
-                result = *((HWND__ **)((int)b + 32));
+                result = *((HWND__ **)((int)window + 32));
             }
 
             return result;
@@ -259,42 +259,42 @@ namespace PageMaster
         /// The low 16 bits go to cx and the high 16 bits to cy, each sign-extended through short.
         /// For example, 0x0002FFFF gives cx = -1 and cy = 2.
         /// </summary>
-        public static unsafe CSize *fhv(CSize *b, UInt32 dwSize)
+        public static unsafe CSize *fhv(CSize *size, UInt32 dwSize)
         {
-            *((int*)b) = (short)(dwSize & 65535);
-            *((int*)((int)b + 4)) = (short)((dwSize >> 16) & 65535);
+            *((int*)size) = (short)(dwSize & 65535);
+            *((int*)((int)size + 4)) = (short)((dwSize >> 16) & 65535);
 
-            return b;
+            return size;
         }
 
         /// <summary>
         /// Height is bottom minus top; it is negative for an inverted rectangle.
         /// </summary>
-        public static unsafe int grz(CRect *b)
+        public static unsafe int grz(CRect *rect)
         {
-            return *(int*)((int)b + 12) - *(int*)((int)b + 4);
+            return *(int*)((int)rect + 12) - *(int*)((int)rect + 4);
         }
 
         /// <summary>
         /// Width is right minus left.
         /// </summary>
-        public static unsafe int gsa(CRect *b)
+        public static unsafe int gsa(CRect *rect)
         {
-            return *(int*)((int)b + 8) - *(int*)b;
+            return *(int*)((int)rect + 8) - *(int*)rect;
 
         }
 
-        public static unsafe HWND__ *gsb(CWnd *b)
+        public static unsafe HWND__ *gsb(CWnd *window)
         {
             HWND__ *result;
 
-            if (b == null)
+            if (window == null)
             {
                 result = null;
             }
             else
             {
-                result = *((HWND__ **)((int)b + 32));
+                result = *((HWND__ **)((int)window + 32));
             }
 
             return result;
@@ -309,14 +309,14 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gsi(CDlgViewScheduledMessages *b, CDataExchange *pDX)
+        public static unsafe void gsi(CDlgViewScheduledMessages *dialog, CDataExchange *pDX)
         {
-            PageMaster.Module1.ffi((CWnd*)b, pDX);
+            PageMaster.Module1.ffi((CWnd*)dialog, pDX);
 
-    PageMaster.Module1.DDX_Control(pDX, 1081, (CWnd *)((int)b+120));
+    PageMaster.Module1.DDX_Control(pDX, 1081, (CWnd *)((int)dialog+120));
         }
 
-        public static unsafe AFX_MSGMAP *gsj(CDlgViewScheduledMessages *b)
+        public static unsafe AFX_MSGMAP *gsj(CDlgViewScheduledMessages *dialog)
         {
             AFX_MSGMAP *result;
 
@@ -325,25 +325,25 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gsp(CDlgViewScheduledMessages *b,tagNMHDR *pNotifyStruct, System.Int32 *pResult)
+        public static unsafe void gsp(CDlgViewScheduledMessages *dialog,tagNMHDR *pNotifyStruct, System.Int32 *pResult)
         {
             CXTPReportColumn *pColumn;
 
-            XTP_NM_REPORTRECORDITEM* x = (XTP_NM_REPORTRECORDITEM*)pNotifyStruct;
+            XTP_NM_REPORTRECORDITEM* item = (XTP_NM_REPORTRECORDITEM*)pNotifyStruct;
 
             // Offset 12 of the notify structure holds the column. Clicks on no column leave a null
             // here and are ignored.
-            pColumn = *((CXTPReportColumn **)((int)x + 12));
+            pColumn = *((CXTPReportColumn **)((int)item + 12));
 
             if (pColumn != null)
             {
-                PageMaster.Module1.gso(b);
+                PageMaster.Module1.gso(dialog);
             }
         }
 
-        public static unsafe void gsq(CWnd *b)
+        public static unsafe void gsq(CWnd *window)
         {
-            PageMaster.Module1.UpdateWindow(*((int *)((int)b + 32)));
+            PageMaster.Module1.UpdateWindow(*((int *)((int)window + 32)));
         }
 
         public static unsafe CRuntimeClass *gss()
@@ -354,19 +354,19 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gsy(CDlgWCTPProps *b, CDataExchange *pDX)
+        public static unsafe void gsy(CDlgWCTPProps *dialog, CDataExchange *pDX)
         {
-            PageMaster.Module1.ffi((CWnd *)b, pDX);
-            PageMaster.Module1.DDX_Text(pDX,1013,((ATL.cf *)((int)b+116)));
-            PageMaster.Module1.jed(pDX, 1012, (int *)((int)b + 120));
-            PageMaster.Module1.DDX_Check(pDX, 1011, (int *)((int)b + 124));
-            PageMaster.Module1.DDX_Text(pDX, 1008, ((ATL.cf*)((int)b + 128)));
-            PageMaster.Module1.DDX_Text(pDX, 1009, ((ATL.cf*)((int)b + 132)));
-            PageMaster.Module1.DDX_Text(pDX, 1010, ((ATL.cf*)((int)b + 136)));
-            PageMaster.Module1.jed(pDX, 1014, (int*)((int)b + 140));
+            PageMaster.Module1.ffi((CWnd *)dialog, pDX);
+            PageMaster.Module1.DDX_Text(pDX,1013,((ATL.cf *)((int)dialog+116)));
+            PageMaster.Module1.jed(pDX, 1012, (int *)((int)dialog + 120));
+            PageMaster.Module1.DDX_Check(pDX, 1011, (int *)((int)dialog + 124));
+            PageMaster.Module1.DDX_Text(pDX, 1008, ((ATL.cf*)((int)dialog + 128)));
+            PageMaster.Module1.DDX_Text(pDX, 1009, ((ATL.cf*)((int)dialog + 132)));
+            PageMaster.Module1.DDX_Text(pDX, 1010, ((ATL.cf*)((int)dialog + 136)));
+            PageMaster.Module1.jed(pDX, 1014, (int*)((int)dialog + 140));
         }
 
-        public static unsafe AFX_MSGMAP *gsz(CDlgWCTPProps *b)
+        public static unsafe AFX_MSGMAP *gsz(CDlgWCTPProps *dialog)
         {
             AFX_MSGMAP *result;
 
@@ -375,7 +375,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe Guid gtd(CGroup * b,  _GUID* guid)
+        public static unsafe Guid gtd(CGroup * group,  _GUID* guid)
         {
             Guid result;
             
@@ -394,11 +394,11 @@ namespace PageMaster
         /// Returns 1 if the device is in the group's device list at offset 52, otherwise 0; the
         /// search starts from the head.
         /// </summary>
-        public static unsafe int gtk(CGroup *b, CDevice *pDevice)
+        public static unsafe int gtk(CGroup *group, CDevice *pDevice)
         {
             int result;
 
-            if (PageMaster.Module1.igd(*((CPtrList**)((int)b + 52)), (void*)pDevice,0)!=null)
+            if (PageMaster.Module1.igd(*((CPtrList**)((int)group + 52)), (void*)pDevice,0)!=null)
             {
                 result = 1;
             }
@@ -413,11 +413,11 @@ namespace PageMaster
         /// <summary>
         /// The same membership test as above, but for the list of nested groups at offset 56.
         /// </summary>
-        public static unsafe int gtk(CGroup *b, CGroup *pGroup)
+        public static unsafe int gtk(CGroup *group, CGroup *pGroup)
         {
             int result;
 
-            if (PageMaster.Module1.igd(*((CPtrList **)((int)b + 56)), (void*)pGroup, 0) != null)
+            if (PageMaster.Module1.igd(*((CPtrList **)((int)group + 56)), (void*)pGroup, 0) != null)
             {
                 result = 1;
             }
@@ -429,147 +429,147 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gtm(CGroup *b,CDevice *pDevice)
+        public static unsafe void gtm(CGroup *group,CDevice *pDevice)
         {
 
             __POSITION* pos;
 
             // Only the first match is removed; a pointer held twice would leave one copy behind.
-            pos = PageMaster.Module1.igd(*((CPtrList**)((int)b + 52)), (void*)pDevice,0);
+            pos = PageMaster.Module1.igd(*((CPtrList**)((int)group + 52)), (void*)pDevice,0);
 
             if (pos != null)
             {
-                PageMaster.Module1.igc(*((CPtrList **)((int)b + 52)), pos);
+                PageMaster.Module1.igc(*((CPtrList **)((int)group + 52)), pos);
             }
 
         }
 
-        public static unsafe void gtn(CGroup* b, CGroup* pGroup)
+        public static unsafe void gtn(CGroup* group, CGroup* pGroup)
         {
             __POSITION* pos;
 
-            pos = PageMaster.Module1.igd(*((CPtrList**)((int)b + 56)), (void*)pGroup, 0);
+            pos = PageMaster.Module1.igd(*((CPtrList**)((int)group + 56)), (void*)pGroup, 0);
 
             if (pos != null)
             {
-                PageMaster.Module1.igc(*((CPtrList**)((int)b + 56)), pos);
+                PageMaster.Module1.igc(*((CPtrList**)((int)group + 56)), pos);
             }
         }
 
-        public static unsafe void gto(CGroup* b,CDevice *pDevice)
+        public static unsafe void gto(CGroup* group,CDevice *pDevice)
         {
             // The device is appended only when absent, so the list never gains duplicates through
             // this call.
-            if (PageMaster.Module1.igd(*((CPtrList **)((int)b + 52)), (void*)pDevice,0) == null)
+            if (PageMaster.Module1.igd(*((CPtrList **)((int)group + 52)), (void*)pDevice,0) == null)
             {
-                PageMaster.Module1.igl(*((void**)((int)b + 52)), (void*)pDevice);
+                PageMaster.Module1.igl(*((void**)((int)group + 52)), (void*)pDevice);
             }
         }
 
-        public static unsafe void gto(CGroup* b, ATL.cf *csGUID)
+        public static unsafe void gto(CGroup* group, ATL.cf *csGUID)
         {
             // The GUID string is added to the list at offset 44 only if it is not already there,
             // so repeated adds are harmless.
-            if (PageMaster.Module1.ipu(*((void**)((int)b + 44)), PageMaster.Module1.ihe((ATL.eg *)csGUID),0) == null)
+            if (PageMaster.Module1.ipu(*((void**)((int)group + 44)), PageMaster.Module1.ihe((ATL.eg *)csGUID),0) == null)
             {
-                PageMaster.Module1.igq(*((void**)((int)b + 44)), csGUID);
+                PageMaster.Module1.igq(*((void**)((int)group + 44)), csGUID);
             }
         }
 
-        public static unsafe void gtp(CGroup* b, ATL.cf* csGUID)
+        public static unsafe void gtp(CGroup* group, ATL.cf* csGUID)
         {
             // Same rule for the list at offset 48.
-            if (PageMaster.Module1.ipu(*((void**)((int)b + 48)), PageMaster.Module1.ihe((ATL.eg*)csGUID), 0) == null)
+            if (PageMaster.Module1.ipu(*((void**)((int)group + 48)), PageMaster.Module1.ihe((ATL.eg*)csGUID), 0) == null)
             {
-                PageMaster.Module1.igq(*((void**)((int)b + 48)), csGUID);
+                PageMaster.Module1.igq(*((void**)((int)group + 48)), csGUID);
             }
         }
 
 
-        public static unsafe char *guf(ATL.CComBSTR *b)
+        public static unsafe char *guf(ATL.CComBSTR *bstr)
         {
             char *result;
 
-            result = (char *)*(void**)b;
+            result = (char *)*(void**)bstr;
 
             return result;
         }
 
-        public static unsafe char** gug(ATL.CComBSTR *b)
+        public static unsafe char** gug(ATL.CComBSTR *bstr)
         {
             char **result;
 
-            result = (char**)b;
+            result = (char**)bstr;
 
             return result;
         }
 
-        public static unsafe void guh(ATL.CComBSTR *b)
+        public static unsafe void guh(ATL.CComBSTR *bstr)
         {
             // Frees the BSTR but does not clear the field; any later use or second free must be
             // avoided.
-            PageMaster.Module1.SysFreeString(*((int*)b));
+            PageMaster.Module1.SysFreeString(*((int*)bstr));
         }
 
-        public static unsafe ATL.CComBSTR* gui(ATL.CComBSTR *b)
+        public static unsafe ATL.CComBSTR* gui(ATL.CComBSTR *bstr)
         {
             ATL.CComBSTR* result;
 
-            *((uint*)b) = 0;
+            *((uint*)bstr) = 0;
 
-            result = (ATL.CComBSTR*)b;
+            result = (ATL.CComBSTR*)bstr;
 
             return result;
         }
 
-        public static unsafe void gun(CGroupList *b)
+        public static unsafe void gun(CGroupList *groupList)
         {
             // Removes groups one by one until the list reports empty, so gum must take each group
             // off the list or the loop never ends.
-            while (PageMaster.Module1.GetPtrListHead((CPtrList*)b) != null)
+            while (PageMaster.Module1.GetPtrListHead((CPtrList*)groupList) != null)
             {
-                PageMaster.Module1.gum(b, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.PtrListGetHead((CPtrList*)b)));
+                PageMaster.Module1.gum(groupList, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.PtrListGetHead((CPtrList*)groupList)));
             }
         }
 
 
 
         
-        public static unsafe void gve(CLogFile *b)
+        public static unsafe void gve(CLogFile *logFile)
         {
-            int i;
+            int tries;
 
-            i = 0;
+            tries = 0;
 
             // Waits up to 6000 × 10 ms, about 60 seconds, to take the busy flag in one atomic step. After
             // the timeout the flag is taken anyway, so a stuck holder cannot block logging forever.
-            while (System.Threading.Interlocked.CompareExchange(ref *((System.Int32 *)((int)b + 4)), 1, 0) != 0 && i < 6000)
+            while (System.Threading.Interlocked.CompareExchange(ref *((System.Int32 *)((int)logFile + 4)), 1, 0) != 0 && tries < 6000)
             {
                 PageMaster.Module1.Sleep(10);
-                i++;
+                tries++;
             }
 
-            *((System.Int32 *)((int)b + 4)) = 1;
+            *((System.Int32 *)((int)logFile + 4)) = 1;
         }
 
         /// <summary>
         /// Clears the busy flag that gve sets; every gve must be paired with this call.
         /// </summary>
-        public static unsafe void gvf(CLogFile *b)
+        public static unsafe void gvf(CLogFile *logFile)
         {
-            *((System.Int32 *)((int)b + 4)) = 0;
+            *((System.Int32 *)((int)logFile + 4)) = 0;
         }
 
-        public static unsafe void gvg(CLogFile *b, ATL.cf *pserver_name)
+        public static unsafe void gvg(CLogFile *logFile, ATL.cf *pserver_name)
         {
-            PageMaster.Module1.igz((ATL.cf*)((int)b + 8), pserver_name);
+            PageMaster.Module1.igz((ATL.cf*)((int)logFile + 8), pserver_name);
         }
 
-        public static unsafe bool grr(ATL.cf *str1, System.SByte *psz2)
+        public static unsafe bool grr(ATL.cf *str, System.SByte *psz)
         {
             System.Boolean result;
 
-            if (PageMaster.Module1.igt(str1, psz2) > 0)
+            if (PageMaster.Module1.igt(str, psz) > 0)
             {
                 result = true;
             }
@@ -580,14 +580,14 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe ATL.COleDateTime *gwf(ATL.COleDateTime* b)
+        public static unsafe ATL.COleDateTime *gwf(ATL.COleDateTime* dateTime)
         {
             
             // Builds the date from the current time given by _time64.
             System.DateTime now = System.DateTimeOffset.FromUnixTimeSeconds(PageMaster.Module1._time64(null)).LocalDateTime;
-            PageMaster.Module1.gnc(b, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
+            PageMaster.Module1.gnc(dateTime, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
             
-            return (ATL.COleDateTime*)b;
+            return (ATL.COleDateTime*)dateTime;
         }
 
         public static unsafe int DeleteFile(System.SByte* lpFileName)
@@ -609,7 +609,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe AFX_MSGMAP* gwk(CMainFrame *b)
+        public static unsafe AFX_MSGMAP* gwk(CMainFrame *frame)
         {
             AFX_MSGMAP *result;
 
@@ -618,14 +618,14 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe int gwz(CMainFrame *b,tagCREATESTRUCTA *cs)
+        public static unsafe int gwz(CMainFrame *frame,tagCREATESTRUCTA *cs)
         {
             int result;
             uint style;
 
             // If base PreCreateWindow fails, creation is cancelled and the struct is left
             // untouched.
-            if (PageMaster.Module1.izt((CFrameWnd*)b, cs) == 0)
+            if (PageMaster.Module1.izt((CFrameWnd*)frame, cs) == 0)
             {
                 result= 0;
             }
@@ -641,24 +641,24 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gxa(CMainFrame *b,CWnd *pOldWnd)
+        public static unsafe void gxa(CMainFrame *frame,CWnd *pOldWnd)
         {
-            PageMaster.Module1.irl(*((void** )((int)b+236)));
+            PageMaster.Module1.irl(*((void** )((int)frame+236)));
         }
 
-        public static unsafe void gyv(CPrintDialog* b)
+        public static unsafe void gyv(CPrintDialog* dialog)
         {
 
-            PageMaster.Module1.gzg((CCommonDialog*)b);
+            PageMaster.Module1.gzg((CCommonDialog*)dialog);
         }
 
-        public static unsafe void gzb(CMainFrame *b)
+        public static unsafe void gzb(CMainFrame *frame)
         {
             // Message 1027 (WM_USER + 3) is sent to the frame with wParam 1 and lParam 0.
-            PageMaster.Module1.fdj((CWnd *)b, 1027, 1,0);
+            PageMaster.Module1.fdj((CWnd *)frame, 1027, 1,0);
         }
 
-        public static unsafe int gzc(CMainFrame *b)
+        public static unsafe int gzc(CMainFrame *frame)
         {
             int result;
 
@@ -667,10 +667,10 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gzd(CMainFrame *b,int bEnding)
+        public static unsafe void gzd(CMainFrame *frame,int bEnding)
         {
 
-            PageMaster.Module1.ize((CFrameWnd*)b, bEnding);
+            PageMaster.Module1.ize((CFrameWnd*)frame, bEnding);
         }
 
         public static unsafe ISSCProtector *gze(PageMaster.iv *b)
@@ -684,25 +684,25 @@ namespace PageMaster
 
         }
 
-        public static unsafe CRect *gdj(CRect *c,int l,int t,int r,int b)
+        public static unsafe CRect *gdj(CRect *rect,int left,int top,int right,int bottom)
         {
             CRect *result;
 
-            result = (CRect *)c;
+            result = (CRect *)rect;
 
-            *((int*)c) = l;
-            *((int*)((int)c + 4)) = t;
-            *((int*)((int)c + 8)) = r;
-            *((int*)((int)c + 12)) = b;
+            *((int*)rect) = left;
+            *((int*)((int)rect + 4)) = top;
+            *((int*)((int)rect + 8)) = right;
+            *((int*)((int)rect + 12)) = bottom;
 
             return result;
         }
 
-        public static unsafe ATL._ATL_SAFE_ALLOCA_IMPL.nd *gzw(ATL._ATL_SAFE_ALLOCA_IMPL.nd *b)
+        public static unsafe ATL._ATL_SAFE_ALLOCA_IMPL.nd *gzw(ATL._ATL_SAFE_ALLOCA_IMPL.nd *manager)
         {
-            *((void** )b) = null;
+            *((void** )manager) = null;
 
-            return (ATL._ATL_SAFE_ALLOCA_IMPL.nd *)b;
+            return (ATL._ATL_SAFE_ALLOCA_IMPL.nd *)manager;
 
         }
 
@@ -713,15 +713,15 @@ namespace PageMaster
 
         public static unsafe int gzz(int *piResult,int iLeft,int iRight)
         {
-            Int64 uiTemp;
+            Int64 product;
 
             int result;
 
             // The product is formed in 64 bits so that overflow can be seen. For example, 65536 ×
             // 65536 = 4294967296, which is over Int32.MaxValue.
-            uiTemp=((Int64)iLeft * (Int64)iRight);
+            product=((Int64)iLeft * (Int64)iRight);
             
-            if (uiTemp > Int32.MaxValue || uiTemp < Int32.MinValue)
+            if (product > Int32.MaxValue || product < Int32.MinValue)
             {
                 // On overflow the result is E_INVALIDARG (0x80070057) and *piResult is left
                 // unchanged.
@@ -729,7 +729,7 @@ namespace PageMaster
             }
             else
             {
-                 *((int *)piResult) = (int)uiTemp;
+                 *((int *)piResult) = (int)product;
                 result = 0;
             }
             return result;
@@ -737,16 +737,16 @@ namespace PageMaster
 
         public static unsafe char *AtlA2WHelper(char *lpw, System.SByte *lpa, int nChars, System.UInt32 acp)
         {
-            int iRes;
+            int converted;
             char *result;
 
             if (lpw != null && lpa != null)
             {
                 *(short*)lpw = 0;
-                iRes=PageMaster.Module1.MultiByteToWideChar(acp, 0, lpa, -1, lpw, nChars);
+                converted=PageMaster.Module1.MultiByteToWideChar(acp, 0, lpa, -1, lpw, nChars);
                 // Null comes back when either pointer is null or the conversion fails, for
                 // instance when the buffer is too small.
-                if (iRes != 0)
+                if (converted != 0)
                 {
                     result = lpw;
                 }
@@ -794,53 +794,53 @@ namespace PageMaster
   return result;
         }
 
-        public static unsafe void *hae(ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *b)
+        public static unsafe void *hae(ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *node)
         {
             void *result;
 
             // The node header takes the first 8 bytes, and the caller's data begins right after
             // it.
-            result = (void* )((int)b + 8);
+            result = (void* )((int)node + 8);
             return result;
         }
 
-        public static unsafe void* haf(ATL._ATL_SAFE_ALLOCA_IMPL.nd *b, System.UInt32 nRequestedSize)
+        public static unsafe void* haf(ATL._ATL_SAFE_ALLOCA_IMPL.nd *manager, System.UInt32 nRequestedSize)
         {
             System.UInt32 nBytes;
             void *result;
-            ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *ptResult;
+            ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *node;
 
             // The requested size is combined with 8 through had before allocating; a failed
             // combine or allocation returns null.
             nBytes = PageMaster.Module1.had(nRequestedSize, 8);
-            ptResult = (ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *)PageMaster.Module1.hab(nBytes);
+            node = (ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *)PageMaster.Module1.hab(nBytes);
 
-            if (ptResult == null)
+            if (node == null)
             {
                 result = null;
             }
             else
             {
-                *((void** )ptResult) = *((void**)b);
-                *((void** )b) = (void *)ptResult;
-                result = PageMaster.Module1.hae(ptResult);
+                *((void** )node) = *((void**)manager);
+                *((void** )manager) = (void *)node;
+                result = PageMaster.Module1.hae(node);
             }
 
             return (void *)result;
         }
 
-        public static unsafe ATL.COleDateTime *gmt(ATL.COleDateTime *b, _SYSTEMTIME *systimeSrc)
+        public static unsafe ATL.COleDateTime *gmt(ATL.COleDateTime *dateTime, _SYSTEMTIME *systimeSrc)
         {
             ATL.COleDateTime* result;
-            int iRes;
+            int converted;
 
             ATL.COleDateTime.DateTimeStatus status;
 
-            iRes=PageMaster.Module1.gna(b, systimeSrc);
+            converted=PageMaster.Module1.gna(dateTime, systimeSrc);
 
             // A nonzero conversion result marks the date valid (0); failure marks it invalid (1).
             // The double value is whatever gna left.
-            if (iRes != 0)
+            if (converted != 0)
             {
                 status = (ATL.COleDateTime.DateTimeStatus)(0);
             }
@@ -850,162 +850,162 @@ namespace PageMaster
             }
 
 
-            *((int* )((int)b + 8)) = (int)(status);
+            *((int* )((int)dateTime + 8)) = (int)(status);
 
-            result = (ATL.COleDateTime*)b;
+            result = (ATL.COleDateTime*)dateTime;
 
             return result;
         }
 
-        public static unsafe void hah(ATL.COleDateTime *b, ATL.COleDateTime.DateTimeStatus status)
+        public static unsafe void hah(ATL.COleDateTime *dateTime, ATL.COleDateTime.DateTimeStatus status)
         {
-            *((int*)((int)b + 8)) = (int)(status); 
+            *((int*)((int)dateTime + 8)) = (int)(status); 
 
         }
 
-        public static unsafe ATL.COleDateTime *gnc(ATL.COleDateTime *b)
+        public static unsafe ATL.COleDateTime *gnc(ATL.COleDateTime *dateTime)
         {
 
-            *((double *)b) = 0;
-            *((int*)((int)b + 8)) = 0;
+            *((double *)dateTime) = 0;
+            *((int*)((int)dateTime + 8)) = 0;
 
-            return (ATL.COleDateTime*)b;
+            return (ATL.COleDateTime*)dateTime;
         }
 
-        public static unsafe void hal(PageMaster.MessageList *b)
+        public static unsafe void hal(PageMaster.MessageList *messageList)
         {
-            int i;
+            int tries;
 
-            i = 0;
+            tries = 0;
 
             // Waits up to 1000 × 10 ms, about 10 seconds, to take the list's busy flag at offset 84 in
             // one atomic step, then takes it regardless.
-            while (System.Threading.Interlocked.CompareExchange(ref *((System.Int32 *)((int)b + 84)), 1, 0) != 0 && i < 1000)
+            while (System.Threading.Interlocked.CompareExchange(ref *((System.Int32 *)((int)messageList + 84)), 1, 0) != 0 && tries < 1000)
             {
                 PageMaster.Module1.Sleep(10);
-                i++;
+                tries++;
             }
 
-            *((System.Int32 *)((int)b + 84)) = 1;
+            *((System.Int32 *)((int)messageList + 84)) = 1;
         }
 
         /// <summary>
         /// Releases the flag set by hal; hal and ham must be paired.
         /// </summary>
-        public static unsafe void ham(PageMaster.MessageList* b)
+        public static unsafe void ham(PageMaster.MessageList* messageList)
         {
-            *((System.Int32*)((int)b + 84)) = 0;
+            *((System.Int32*)((int)messageList + 84)) = 0;
         }
 
-        public static unsafe void han(PageMaster.MessageList* b, IMAPIFolder *pMtsOutFolder)
+        public static unsafe void han(PageMaster.MessageList* messageList, IMAPIFolder *pMtsOutFolder)
         {
-            *((void **)((int)b + 76)) = pMtsOutFolder;
+            *((void **)((int)messageList + 76)) = pMtsOutFolder;
         }
 
-        public static unsafe void hao(MessageList *b, IAddrBook *plpAdrBook)
+        public static unsafe void hao(MessageList *messageList, IAddrBook *plpAdrBook)
         {
-            *((void **)((int)b + 80)) = plpAdrBook;
+            *((void **)((int)messageList + 80)) = plpAdrBook;
         }
 
-        public static unsafe void hap(MessageList *b, CLogFile *plog_file)
+        public static unsafe void hap(MessageList *messageList, CLogFile *plog_file)
         {
-            *((void** )((int)b + 68)) = plog_file;
+            *((void** )((int)messageList + 68)) = plog_file;
         }
 
-        public static unsafe void haq(MessageList* b, System.SByte *pserver_name)
+        public static unsafe void haq(MessageList* messageList, System.SByte *pserver_name)
         {
-            PageMaster.Module1.igz((ATL.cf*)((int)b + 72), pserver_name);
+            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 72), pserver_name);
         }
 
-        public static unsafe void har(MessageList *b, CXTPReportControl *pCtrlQueue)
+        public static unsafe void har(MessageList *messageList, CXTPReportControl *pCtrlQueue)
         {
-            *((void** )((int)b + 136)) = (void *)pCtrlQueue;
+            *((void** )((int)messageList + 136)) = (void *)pCtrlQueue;
         }
 
-        public static unsafe void has(MessageList* b, ATL.cf *pcsPageFormat, ATL.cf *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
+        public static unsafe void has(MessageList* messageList, ATL.cf *pcsPageFormat, ATL.cf *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
         {
-            PageMaster.Module1.igz((ATL.cf*)((int)b + 56), pcsPageFormat);
-            *((System.Int32*)((int)b + 60)) = pfNDR;
-            *((System.Int32*)((int)b + 64)) = pfBadTimeAutoResubmit;
-            PageMaster.Module1.igz((ATL.cf*)((int)b + 88), pseparator);
+            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 56), pcsPageFormat);
+            *((System.Int32*)((int)messageList + 60)) = pfNDR;
+            *((System.Int32*)((int)messageList + 64)) = pfBadTimeAutoResubmit;
+            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 88), pseparator);
         }
 
-        public static unsafe void hat(MessageList *b, ATL.cf *pprefix, ATL.cf *parea_code)
+        public static unsafe void hat(MessageList *messageList, ATL.cf *pprefix, ATL.cf *parea_code)
         {
             
-            PageMaster.Module1.igz((ATL.cf*)((int)b + 120), pprefix);
-            PageMaster.Module1.igz((ATL.cf*)((int)b + 124), parea_code);
+            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 120), pprefix);
+            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 124), parea_code);
         }
 
-        public static unsafe void haz(MessageList *b,PageMaster.MessageQueueStru* message)
+        public static unsafe void haz(MessageList *messageList,PageMaster.MessageQueueStru* message)
         {
-            void *p;
+            void *text;
 
-            p = *((void **)((int)message + 24));
+            text = *((void **)((int)message + 24));
 
             // Each call replaces one signed byte value in the message text with a plain ASCII
             // replacement, so accented or extended characters reach pagers that accept only 7-bit
             // text. Bytes above 127 read as negative in SByte, which is why the sources are
             // negative. The calls are independent, so their order does not matter.
-            PageMaster.Module1.igp(p, -6, 117);
-            PageMaster.Module1.igp(p, -7, 117);
-            PageMaster.Module1.igp(p, -5, 117);
-            PageMaster.Module1.igp(p, -4, 117);
-            PageMaster.Module1.igp(p, -3, 121);
-            PageMaster.Module1.igp(p, -1, 121);
-            PageMaster.Module1.igp(p, -10, 111);
-            PageMaster.Module1.igp(p, -11, 111);
-            PageMaster.Module1.igp(p, -12, 111);
-            PageMaster.Module1.igp(p, -13, 111);
-            PageMaster.Module1.igp(p, -14, 111);
-            PageMaster.Module1.igp(p, -15, 110);
-            PageMaster.Module1.igp(p, -17, 105);
-            PageMaster.Module1.igp(p, -18, 105);
-            PageMaster.Module1.igp(p, -19, 105);
-            PageMaster.Module1.igp(p, -20, 105);
-            PageMaster.Module1.igp(p, -21, 101);
-            PageMaster.Module1.igp(p, -22, 101);
-            PageMaster.Module1.igp(p, -23, 101);
-            PageMaster.Module1.igp(p, -24, 101);
-            PageMaster.Module1.igp(p, -27, 97);
-            PageMaster.Module1.igp(p, -28, 97);
-            PageMaster.Module1.igp(p, -29, 97);
-            PageMaster.Module1.igp(p, -30, 97);
-            PageMaster.Module1.igp(p, -31, 97);
-            PageMaster.Module1.igp(p, -32, 97);
-            PageMaster.Module1.igp(p, -35, 89);
-            PageMaster.Module1.igp(p, -36, 85);
-            PageMaster.Module1.igp(p, -37, 85);
-            PageMaster.Module1.igp(p, -38, 85);
-            PageMaster.Module1.igp(p, -39, 85);
-            PageMaster.Module1.igp(p, -42, 79);
-            PageMaster.Module1.igp(p, -43, 79);
-            PageMaster.Module1.igp(p, -44, 79);
-            PageMaster.Module1.igp(p, -45, 79);
-            PageMaster.Module1.igp(p, -46, 79);
-            PageMaster.Module1.igp(p, -47, 78);
-            PageMaster.Module1.igp(p, -48, 68);
-            PageMaster.Module1.igp(p, -49, 73);
-            PageMaster.Module1.igp(p, -50, 73);
-            PageMaster.Module1.igp(p, -51, 73);
-            PageMaster.Module1.igp(p, -52, 73);
-            PageMaster.Module1.igp(p, -53, 69);
-            PageMaster.Module1.igp(p, -54, 69);
-            PageMaster.Module1.igp(p, -55, 69);
-            PageMaster.Module1.igp(p, -56, 69);
-            PageMaster.Module1.igp(p, -57, 67);
-            PageMaster.Module1.igp(p, -59, 65);
-            PageMaster.Module1.igp(p, -60, 65);
-            PageMaster.Module1.igp(p, -61, 65);
-            PageMaster.Module1.igp(p, -62, 65);
-            PageMaster.Module1.igp(p, -63, 65);
-            PageMaster.Module1.igp(p, -58, 65);
-            PageMaster.Module1.igp(p, -64, 65);
+            PageMaster.Module1.igp(text, -6, 117);
+            PageMaster.Module1.igp(text, -7, 117);
+            PageMaster.Module1.igp(text, -5, 117);
+            PageMaster.Module1.igp(text, -4, 117);
+            PageMaster.Module1.igp(text, -3, 121);
+            PageMaster.Module1.igp(text, -1, 121);
+            PageMaster.Module1.igp(text, -10, 111);
+            PageMaster.Module1.igp(text, -11, 111);
+            PageMaster.Module1.igp(text, -12, 111);
+            PageMaster.Module1.igp(text, -13, 111);
+            PageMaster.Module1.igp(text, -14, 111);
+            PageMaster.Module1.igp(text, -15, 110);
+            PageMaster.Module1.igp(text, -17, 105);
+            PageMaster.Module1.igp(text, -18, 105);
+            PageMaster.Module1.igp(text, -19, 105);
+            PageMaster.Module1.igp(text, -20, 105);
+            PageMaster.Module1.igp(text, -21, 101);
+            PageMaster.Module1.igp(text, -22, 101);
+            PageMaster.Module1.igp(text, -23, 101);
+            PageMaster.Module1.igp(text, -24, 101);
+            PageMaster.Module1.igp(text, -27, 97);
+            PageMaster.Module1.igp(text, -28, 97);
+            PageMaster.Module1.igp(text, -29, 97);
+            PageMaster.Module1.igp(text, -30, 97);
+            PageMaster.Module1.igp(text, -31, 97);
+            PageMaster.Module1.igp(text, -32, 97);
+            PageMaster.Module1.igp(text, -35, 89);
+            PageMaster.Module1.igp(text, -36, 85);
+            PageMaster.Module1.igp(text, -37, 85);
+            PageMaster.Module1.igp(text, -38, 85);
+            PageMaster.Module1.igp(text, -39, 85);
+            PageMaster.Module1.igp(text, -42, 79);
+            PageMaster.Module1.igp(text, -43, 79);
+            PageMaster.Module1.igp(text, -44, 79);
+            PageMaster.Module1.igp(text, -45, 79);
+            PageMaster.Module1.igp(text, -46, 79);
+            PageMaster.Module1.igp(text, -47, 78);
+            PageMaster.Module1.igp(text, -48, 68);
+            PageMaster.Module1.igp(text, -49, 73);
+            PageMaster.Module1.igp(text, -50, 73);
+            PageMaster.Module1.igp(text, -51, 73);
+            PageMaster.Module1.igp(text, -52, 73);
+            PageMaster.Module1.igp(text, -53, 69);
+            PageMaster.Module1.igp(text, -54, 69);
+            PageMaster.Module1.igp(text, -55, 69);
+            PageMaster.Module1.igp(text, -56, 69);
+            PageMaster.Module1.igp(text, -57, 67);
+            PageMaster.Module1.igp(text, -59, 65);
+            PageMaster.Module1.igp(text, -60, 65);
+            PageMaster.Module1.igp(text, -61, 65);
+            PageMaster.Module1.igp(text, -62, 65);
+            PageMaster.Module1.igp(text, -63, 65);
+            PageMaster.Module1.igp(text, -58, 65);
+            PageMaster.Module1.igp(text, -64, 65);
         }
         
-        public static unsafe void hba(MessageList *b,MessageQueueStru* message,System.SByte *pMessage)
+        public static unsafe void hba(MessageList *messageList,MessageQueueStru* message,System.SByte *pMessage)
         {
-            SByte pszChar;
+            SByte ch;
             Int32 i;
 
             i = 0;
@@ -1014,20 +1014,20 @@ namespace PageMaster
             // and pass the <= 13 test, so extended characters are kept for the later substitution.
             while (i < (int)PageMaster.Module1.strlen(pMessage))
             {
-                pszChar = *((System.SByte *)((int)pMessage + i));
+                ch = *((System.SByte *)((int)pMessage + i));
 
-                if ( pszChar >= 32 || pszChar <= 13 )
+                if ( ch >= 32 || ch <= 13 )
                 {
-                    PageMaster.Module1.igr(*((void **)((int)message + 24)), pszChar);
+                    PageMaster.Module1.igr(*((void **)((int)message + 24)), ch);
                 }
 
                 i++;
             }
         }
 
-        public static unsafe void hbb(MessageList *b, MessageQueueStru* message)
+        public static unsafe void hbb(MessageList *messageList, MessageQueueStru* message)
         {
-                      SByte pszChar;
+                      SByte ch;
             Int32 iPos;
 
             iPos = 0;
@@ -1036,11 +1036,11 @@ namespace PageMaster
             // dropped, which suits numeric pagers.
             while (iPos < PageMaster.Module1.ihg(*((void**)((int)message + 24))))
             {
-                pszChar = PageMaster.Module1.ipp(*((void**)((int)message + 24)),iPos);
+                ch = PageMaster.Module1.ipp(*((void**)((int)message + 24)),iPos);
 
-                if((pszChar >= 48 && pszChar <= 57 || pszChar == 42 || pszChar == 35))
+                if((ch >= 48 && ch <= 57 || ch == 42 || ch == 35))
                 {
-                    PageMaster.Module1.igr((void*)*((int*)((int)message + 28)), pszChar);
+                    PageMaster.Module1.igr((void*)*((int*)((int)message + 28)), ch);
                 }
 
                 iPos++;
@@ -1048,30 +1048,30 @@ namespace PageMaster
 
         }
 
-        public static unsafe Int64 hbp(ATL.CTimeSpan *b)
+        public static unsafe Int64 hbp(ATL.CTimeSpan *span)
         {
-            return *((Int64*)b);
+            return *((Int64*)span);
         }
 
-        public static unsafe CMessageProcessor *hbw(CMessageProcessor *b,CXTPReportControl *pCtrlQueue,void **phCancelEvent)
+        public static unsafe CMessageProcessor *hbw(CMessageProcessor *processor,CXTPReportControl *pCtrlQueue,void **phCancelEvent)
         {
         
-            *((void**)b) = (void*)pCtrlQueue;
-            *((void**)((int)b + 4)) = (void*)phCancelEvent;
+            *((void**)processor) = (void*)pCtrlQueue;
+            *((void**)((int)processor + 4)) = (void*)phCancelEvent;
 
             // COM is initialised per processor as apartment-threaded (0); hbx must run on the same
             // thread to balance it.
             PageMaster.Module1.CoInitializeEx(null, 0);
 
-            return b;
+            return processor;
         }
 
-        public static unsafe void hbx(CMessageProcessor *b)
+        public static unsafe void hbx(CMessageProcessor *processor)
         {
             PageMaster.Module1.CoUninitialize();
         }
 
-        public static unsafe void hby(CMessageProcessor *b,char **pStringIn,ATL.cf *csStringOut)
+        public static unsafe void hby(CMessageProcessor *processor,char **pStringIn,ATL.cf *csStringOut)
         {
 
 
@@ -1092,7 +1092,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe void hbz(CMessageProcessor *b,ATL.cf *csStringIn,char **pStringOut)
+        public static unsafe void hbz(CMessageProcessor *processor,ATL.cf *csStringIn,char **pStringOut)
         {
             char* pString;
             Int32 nNumChars;
@@ -1111,17 +1111,17 @@ namespace PageMaster
 
         }
 
-        public static unsafe int hce(CProgressCtrl* b, int nPos)
+        public static unsafe int hce(CProgressCtrl* progress, int nPos)
         {
             int iResult;
 
             // PBM_SETPOS (1026) returns the previous position.
-            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)b + 32)), 1026, (uint)nPos, 0);
+            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)progress + 32)), 1026, (uint)nPos, 0);
             
             return iResult;
         }
 
-        public static unsafe void hcf(CPtrList *b, __POSITION *pos, void *newElement)
+        public static unsafe void hcf(CPtrList *list, __POSITION *pos, void *newElement)
         {
             CPtrList.CNode *pNode;
 
@@ -1136,41 +1136,41 @@ namespace PageMaster
 
         }
 
-        public static unsafe int hcg(CProgressCtrl* b)
+        public static unsafe int hcg(CProgressCtrl* progress)
         {
             int iResult;
 
             // PBM_STEPIT (1029) advances by the step set with PBM_SETSTEP (1028).
-            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)b + 32)), 1029, 0, 0);
+            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)progress + 32)), 1029, 0, 0);
 
             return iResult;
         }
 
-        public static unsafe int hch(CProgressCtrl *b,int nStep)
+        public static unsafe int hch(CProgressCtrl *progress,int nStep)
         {
             int iResult;
 
-            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)b + 32)), 1028, (uint)nStep, 0);
+            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)progress + 32)), 1028, (uint)nStep, 0);
             
             return iResult;
         }
 
-        public static unsafe void hci(CProgressCtrl* b,short nLower,short nUpper)
+        public static unsafe void hci(CProgressCtrl* progress,short nLower,short nUpper)
         {
             // Packs the range for PBM_SETRANGE (1025): lower bound in the low word, upper bound in
             // the high word. For example, 0 and 100 give 0x00640000. Both bounds are limited to 16
             // bits.
-            PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)b + 32)), 1025, 0, (int)((uint)(ushort)nLower | (uint)(ushort)nUpper << 16));
+            PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)progress + 32)), 1025, 0, (int)((uint)(ushort)nLower | (uint)(ushort)nUpper << 16));
         }
 
-        public static unsafe IClassFactory *hcm(IClassFactory *b)
+        public static unsafe IClassFactory *hcm(IClassFactory *factory)
         {
-            PageMaster.Module1.fiq((IUnknown*)b);
+            PageMaster.Module1.fiq((IUnknown*)factory);
 
-            return b;
+            return factory;
         }
 
-        public static unsafe PageMaster.AFX_MSGMAP *hcn(PageMaster.CPageMasterApp *b)
+        public static unsafe PageMaster.AFX_MSGMAP *hcn(PageMaster.CPageMasterApp *app)
         {
             PageMaster.AFX_MSGMAP *result;
 
@@ -1179,46 +1179,46 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void *hcs(PageMaster.CallThread *b,System.UInt32 c)
+        public static unsafe void *hcs(PageMaster.CallThread *callThread,System.UInt32 flags)
         {
             System.IntPtr result;
 
-            PageMaster.Module1.fec(b);
+            PageMaster.Module1.fec(callThread);
 
-            if ((c & 1) != 0)
+            if ((flags & 1) != 0)
             {
-                PageMaster.Module1.delete((void *)b);
+                PageMaster.Module1.delete((void *)callThread);
             }
 
-            result = (IntPtr)((void*)b);
+            result = (IntPtr)((void*)callThread);
 
             return (void *)result;
         }
 
-        public static unsafe void *hct(PageMaster.CLogFile *b,System.UInt32 c)
+        public static unsafe void *hct(PageMaster.CLogFile *logFile,System.UInt32 flags)
         {
             System.IntPtr result;
 
-            PageMaster.Module1.gvc(b);
+            PageMaster.Module1.gvc(logFile);
 
-            if ((c & 1) != 0)
+            if ((flags & 1) != 0)
             {
-                PageMaster.Module1.delete((void *)b);
+                PageMaster.Module1.delete((void *)logFile);
             }
 
-            result = (IntPtr)((void*)b);
+            result = (IntPtr)((void*)logFile);
 
             return (void *)result;
         }
 
-        public static unsafe void hcy(PageMaster.CPageMasterApp *b)
+        public static unsafe void hcy(PageMaster.CPageMasterApp *app)
         {
             // Posts WM_SYSCOMMAND (274) with SC_CLOSE (61536) to the main window, so the close
             // runs later through the normal close path and not inside this call.
             PageMaster.Module1.PostMessageA(PageMaster.Module1.g_hMainWindow, 274, 61536, 0);
         }
 
-        public static unsafe void hda(CPageMasterApp* b,System.Diagnostics.EventLogEntryType  pEventType, System.UInt32 event_id, params string[] asInsertStrings)
+        public static unsafe void hda(CPageMasterApp* app,System.Diagnostics.EventLogEntryType  eventType, System.UInt32 event_id, params string[] asInsertStrings)
         {
             // The event source is registered on first use under the Application log before any
             // event is written.
@@ -1229,12 +1229,12 @@ namespace PageMaster
             // log an event in the event viewer
 
 
-            System.Diagnostics.EventLog.WriteEvent("PageMaster", new System.Diagnostics.EventInstance(event_id, 0, pEventType), asInsertStrings);
+            System.Diagnostics.EventLog.WriteEvent("PageMaster", new System.Diagnostics.EventInstance(event_id, 0, eventType), asInsertStrings);
 
 
         }
 
-        public static unsafe int hdm(CPageMasterApp* b, int bAllUsers, System.SByte* pSubKey, System.SByte *pValueName, System.SByte *pValue)
+        public static unsafe int hdm(CPageMasterApp* app, int bAllUsers, System.SByte* pSubKey, System.SByte *pValueName, System.SByte *pValue)
         {
             int iRet;
 
@@ -1243,13 +1243,13 @@ namespace PageMaster
             // result is returned.
             if (bAllUsers != 0)
             {
-                PageMaster.Module1.hdi(b, pSubKey, pValueName);
-                iRet = PageMaster.Module1.hdg(b, pSubKey, pValueName, pValue);
+                PageMaster.Module1.hdi(app, pSubKey, pValueName);
+                iRet = PageMaster.Module1.hdg(app, pSubKey, pValueName, pValue);
             }
             else
             {
-                PageMaster.Module1.hdh(b, pSubKey, pValueName);
-                iRet = PageMaster.Module1.hdf(b, pSubKey, pValueName, pValue);
+                PageMaster.Module1.hdh(app, pSubKey, pValueName);
+                iRet = PageMaster.Module1.hdf(app, pSubKey, pValueName, pValue);
             }
 
             return iRet;
@@ -1276,27 +1276,27 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void hdz(PageMaster.CWinAppEx *b)
+        public static unsafe void hdz(PageMaster.CWinAppEx *app)
         {
 
         }
 
-        public static unsafe void hea(PageMaster.CWinAppEx* b)
+        public static unsafe void hea(PageMaster.CWinAppEx* app)
         {
 
         }
 
-        public static unsafe void heb(PageMaster.CWinAppEx *b)
+        public static unsafe void heb(PageMaster.CWinAppEx *app)
         {
 
         }
 
-        public static unsafe void hec(CWinAppEx* b)
+        public static unsafe void hec(CWinAppEx* app)
         {
 
         }
 
-        public static unsafe int hed(CWinAppEx* b, CWnd* c)
+        public static unsafe int hed(CWinAppEx* app, CWnd* pWnd)
         {
             int result;
 
@@ -1305,29 +1305,29 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe HICON__ *hee(CWnd *b,HICON__ *hIcon,int bBigIcon)
+        public static unsafe HICON__ *hee(CWnd *window,HICON__ *hIcon,int bBigIcon)
         {
             HICON__ *result;
 
             // WM_SETICON (128): wParam picks the big or small icon, and the previous icon handle
             // is returned.
-            result = (HICON__*)PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)b + 32)), 128, (uint)bBigIcon, (int)hIcon);
+            result = (HICON__*)PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)window + 32)), 128, (uint)bBigIcon, (int)hIcon);
             return result;
         }
 
-        public static unsafe int hef(CWnd *b)
+        public static unsafe int hef(CWnd *window)
         {
             int result;
 
-            result = PageMaster.Module1.IsIconic(*((void **)((int)b + 32)));
+            result = PageMaster.Module1.IsIconic(*((void **)((int)window + 32)));
             return result;
         }
 
-        public static unsafe CWnd *heg(CWnd *b)
+        public static unsafe CWnd *heg(CWnd *window)
         {
             CWnd *result;
 
-            result = PageMaster.Module1.jcm(PageMaster.Module1.GetLastActivePopup(*((void **)((int)b + 32))));
+            result = PageMaster.Module1.jcm(PageMaster.Module1.GetLastActivePopup(*((void **)((int)window + 32))));
             return result;
         }
 
@@ -1340,133 +1340,133 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void hem(CPDMList *b)
+        public static unsafe void hem(CPDMList *list)
         {
-            void *puVar1;
+            void *deleted;
 
             CMessage *pMessage;
             // Pops messages until the list is empty and deletes each non-null one, so the list
             // owns its messages.
-            while (PageMaster.Module1.IsPtrListEmpty((CPtrList*)b) == 0)
+            while (PageMaster.Module1.IsPtrListEmpty((CPtrList*)list) == 0)
             {
-                CMessage* msg = (CMessage*)PageMaster.Module1.iku((CPtrList*)b);
+                CMessage* msg = (CMessage*)PageMaster.Module1.iku((CPtrList*)list);
                 pMessage = msg;
 
                 if (pMessage != null)
                 {
-                    puVar1 = PageMaster.Module1.Message_Destroy(pMessage, 1);
+                    deleted = PageMaster.Module1.Message_Destroy(pMessage, 1);
                 }
                 else
                 {
-                    puVar1 = null;
+                    deleted = null;
                 }
             }
         }
 
-        public static unsafe void hen(CPDMList *b, CMessage *pMessage)
+        public static unsafe void hen(CPDMList *list, CMessage *pMessage)
         {
 
             CMessage *msg;
             __POSITION *position;
-            void *puVar1;
+            void *deleted;
 
             // A message is deleted only if it was found in this list; a message that is not in the
             // list is left alone.
-            position = PageMaster.Module1.igd((CPtrList*)b,(void *)pMessage,0);
+            position = PageMaster.Module1.igd((CPtrList*)list,(void *)pMessage,0);
             
             if(position != null)
             {
 
-                PageMaster.Module1.igc((CPtrList*)b, position);
+                PageMaster.Module1.igc((CPtrList*)list, position);
 
                 msg = pMessage;
                 if (msg != null)
                 {
-                    puVar1 = PageMaster.Module1.Message_Destroy(msg, 1);
+                    deleted = PageMaster.Module1.Message_Destroy(msg, 1);
                 }
                 else
                 {
-                    puVar1 = null;
+                    deleted = null;
                 }
             }
         }
 
-        public static unsafe void het(CPMEXServiceList *b, ServicelistStru *pager)
+        public static unsafe void het(CPMEXServiceList *serviceList, ServicelistStru *entry)
         {
             __POSITION *position;
-            ATL.cf *_cs;
+            ATL.cf *text;
 
-            position= PageMaster.Module1.igd((CPtrList*)b,(void *)pager, 0);
+            position= PageMaster.Module1.igd((CPtrList*)serviceList,(void *)entry, 0);
 
             if (position != null)
             {
-                PageMaster.Module1.igc((CPtrList*)b, position);
+                PageMaster.Module1.igc((CPtrList*)serviceList, position);
             }
 
             // When a service ID from 1 up to the stored value is freed, it becomes the new stored
             // value, so the lowest freed ID is remembered for reuse.
-            if( pager->service_id >= 1 && pager->service_id < *((int *)((int)b + 32)))
+            if( entry->service_id >= 1 && entry->service_id < *((int *)((int)serviceList + 32)))
             {
-                *((int*)((int)b + 32)) = pager->service_id;
+                *((int*)((int)serviceList + 32)) = entry->service_id;
             }
 
             // The eight string fields at offsets 8 to 36 are owned by the entry and each is
             // destroyed if present, before the entry's own memory is freed.
-            _cs = *((ATL.cf **)((int)pager + 8));
+            text = *((ATL.cf **)((int)entry + 8));
 
-            if (_cs != null)
+            if (text != null)
             {
-                PageMaster.Module1.fcz(_cs, 1);
+                PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 12));
-            if (_cs != null)
+            text = *((ATL.cf** )((int)entry + 12));
+            if (text != null)
             {
-             PageMaster.Module1.fcz(_cs, 1);
+             PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 16));
-            if (_cs != null)
+            text = *((ATL.cf** )((int)entry + 16));
+            if (text != null)
             {
-               PageMaster.Module1.fcz(_cs, 1);
+               PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 20));
-            if (_cs != null)
+            text = *((ATL.cf** )((int)entry + 20));
+            if (text != null)
             {
-                PageMaster.Module1.fcz(_cs, 1);
+                PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 24));
+            text = *((ATL.cf** )((int)entry + 24));
 
-            if (_cs != null)
+            if (text != null)
             {
-                PageMaster.Module1.fcz(_cs, 1);
+                PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 28));
+            text = *((ATL.cf** )((int)entry + 28));
 
-            if (_cs != null)
+            if (text != null)
             {
-                PageMaster.Module1.fcz(_cs, 1);
+                PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 32));
+            text = *((ATL.cf** )((int)entry + 32));
 
-            if (_cs != null)
+            if (text != null)
             {
-                PageMaster.Module1.fcz(_cs, 1);
+                PageMaster.Module1.fcz(text, 1);
             }
 
-            _cs = *((ATL.cf** )((int)pager + 36));
+            text = *((ATL.cf** )((int)entry + 36));
 
-            if (_cs != null)
+            if (text != null)
             {
-                PageMaster.Module1.fcz(_cs, 1);
+                PageMaster.Module1.fcz(text, 1);
             }
 
             // The entry is freed with free, so it must have been allocated with malloc.
-            PageMaster.Module1.free((void *)pager);
+            PageMaster.Module1.free((void *)entry);
 
         }
     }
