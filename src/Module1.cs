@@ -39,86 +39,86 @@ internal partial class Module1
  }
  [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool NeedsInitialization()
  {
-  return (ezz() && !asg) || (faa() && !asi && __native_startup_state == __enative_startup_state.__uninitialized);
+  return (IsDefaultAppDomain() && !DefaultDomainInitialized) || (HasNative() && !DefaultDomainInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized);
  }
  [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool NeedsUninitialization()
  {
-  return ash;
+  return DefaultDomainEntered;
  }
  unsafe internal static void ResetInitialized()
  {
-  ary = 0;
+  Initialized = 0;
  }
  unsafe internal static void ResetUninitialized()
  {
-  arn = 0;
+  Uninitialized = 0;
  }
  unsafe internal static void ResetDefaultDomainFlag()
  {
-  art = false;
+  IsDefaultDomain = false;
  }
  unsafe internal static void ResetVtablesProgress()
  {
-  asb = d.Progress.State.Uninitialized;
+  InitializedVtables = CrtImplementationDetails.Progress.State.Uninitialized;
  }
  unsafe internal static void ResetNativeProgress()
  {
-  arw = d.Progress.State.Uninitialized;
+  InitializedNative = CrtImplementationDetails.Progress.State.Uninitialized;
  }
  unsafe internal static void ResetPerProcessProgress()
  {
-  ase = d.Progress.State.Uninitialized;
+  InitializedPerProcess = CrtImplementationDetails.Progress.State.Uninitialized;
  }
  unsafe internal static void ResetPerAppDomainProgress()
  {
-  arq = d.Progress.State.Uninitialized;
+  InitializedPerAppDomain = CrtImplementationDetails.Progress.State.Uninitialized;
  }
- unsafe internal static void InitializeDefaultAppDomain(d.LanguageSupport* languageSupport)
+ unsafe internal static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* languageSupport)
  {
-  AssignGcRoot((n*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-  fad();
+  AssignGcRoot((gcroot*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+  InitializeDefaultDomain();
  }
- [DebuggerStepThrough] unsafe internal static void RegisterUnloadEvents(d.LanguageSupport* languageSupport)
+ [DebuggerStepThrough] unsafe internal static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* languageSupport)
  {
-  AssignGcRoot((n*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
-  iby(new EventHandler(OnDomainUnload));
+  AssignGcRoot((gcroot*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
+  AddUnloadHandler(new EventHandler(OnDomainUnload));
  }
  unsafe internal static void CallAppExitCallback()
  {
   _app_exit_callback();
  }
  /// <summary>
- /// The C runtime exit path runs and the startup state is reset only when asr is set; asr is then
+ /// The C runtime exit path runs and the startup state is reset only when DefaultDomainOwnsNative is set; DefaultDomainOwnsNative is then
  /// cleared so a second call does not repeat it.
  /// </summary>
  unsafe internal static int UninitializeDefaultDomain(void* cookie)
  {
   _exit_callback();
-  asg = false;
-  if (asr)
+  DefaultDomainInitialized = false;
+  if (DefaultDomainOwnsNative)
   {
    _cexit();
    __native_startup_state = __enative_startup_state.__uninitialized;
-   asr = false;
+   DefaultDomainOwnsNative = false;
   }
-  asi = false;
+  DefaultDomainInitializedNative = false;
   return 0;
  }
  /// <summary>
- /// Interlocked.Exchange on arn lets only the first unload notification run the exit work; later
- /// calls, or calls made before ary is set, do nothing.
+ /// Interlocked.Exchange on Uninitialized lets only the first unload notification run the exit work; later
+ /// calls, or calls made before Initialized is set, do nothing.
  /// </summary>
  [PrePrepareMethod, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)] unsafe internal static void OnDomainUnload(object source, EventArgs arguments)
  {
-  if (ary != 0 && Interlocked.Exchange(ref arn, 1) == 0)
+  if (Initialized != 0 && Interlocked.Exchange(ref Uninitialized, 1) == 0)
   {
-   // Only the caller that brings asj to zero runs fau, so with several references the final
+   // Only the caller that brings DefaultDomainRefCount to zero runs CallUninitializeDefaultDomain, so with several references the final
    // teardown happens once.
-   bool should_call_exit_callback = Interlocked.Decrement(ref asj) == 0;
+   bool should_call_exit_callback = Interlocked.Decrement(ref DefaultDomainRefCount) == 0;
    _app_exit_callback();
    if (should_call_exit_callback)
    {
-    fau();
+    CallUninitializeDefaultDomain();
    }
   }
  }
@@ -126,52 +126,52 @@ internal partial class Module1
  /// Undoes the reference taken in InitializeLanguageSupport after a failed load; an error raised
  /// while cleaning up is passed on together with the load error.
  /// </summary>
- [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough] unsafe internal static void CleanupOnFailure(d.LanguageSupport* languageSupport, Exception innerException)
+ [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough] unsafe internal static void CleanupOnFailure(CrtImplementationDetails.LanguageSupport* languageSupport, Exception innerException)
  {
   try
   {
-   bool should_call_exit_callback = Interlocked.Decrement(ref asj) == 0;
+   bool should_call_exit_callback = Interlocked.Decrement(ref DefaultDomainRefCount) == 0;
    CallAppExitCallback();
    if (should_call_exit_callback)
    {
-    fau();
+    CallUninitializeDefaultDomain();
    }
   }
   catch (Exception exception)
   {
-   ibx(innerException, exception);
+   ThrowNestedModuleLoadException(innerException, exception);
   }
   catch
   {
-   ibx(innerException, null);
+   ThrowNestedModuleLoadException(innerException, null);
   }
  }
  /// <summary>
- /// The reference count on asj is raised inside an empty try with the work in finally, so an
+ /// The reference count DefaultDomainRefCount is raised inside an empty try with the work in finally, so an
  /// asynchronous abort cannot land between the increment and setting has_cleanup. Cleanup then runs
  /// only if the count was actually raised.
  /// </summary>
- [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)] unsafe internal static void InitializeLanguageSupport(d.LanguageSupport* languageSupport)
+ [DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)] unsafe internal static void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* languageSupport)
  {
   bool has_cleanup = false;
   RuntimeHelpers.PrepareConstrainedRegions();
   try
   {
-   AssignGcRoot((n*)languageSupport, "The C++ module failed to load.\n");
+   AssignGcRoot((gcroot*)languageSupport, "The C++ module failed to load.\n");
    RuntimeHelpers.PrepareConstrainedRegions();
    try
    {
    }
    finally
    {
-    Interlocked.Increment(ref asj);
+    Interlocked.Increment(ref DefaultDomainRefCount);
     has_cleanup = true;
    }
-   far(languageSupport);
+   RunInitializationStages(languageSupport);
   }
   catch (Exception exception)
   {
-   // Cleanup is skipped when the failure came before the increment, so asj is never decremented
+   // Cleanup is skipped when the failure came before the increment, so DefaultDomainRefCount is never decremented
    // without a matching increment.
    if (has_cleanup)
    {
@@ -179,7 +179,7 @@ internal partial class Module1
    }
    // The handle was given the load-failure message earlier, so the error raised here carries the
    // text for the stage that failed.
-   ibv(GetGcRootTarget((n*)languageSupport), exception);
+   ThrowModuleLoadException(GetGcRootTarget((gcroot*)languageSupport), exception);
   }
   catch
   {
@@ -187,29 +187,29 @@ internal partial class Module1
    {
     CleanupOnFailure(languageSupport, null);
    }
-   ibv(GetGcRootTarget((n*)languageSupport), null);
+   ThrowModuleLoadException(GetGcRootTarget((gcroot*)languageSupport), null);
   }
  }
- unsafe internal static d.LanguageSupport* ConstructLanguageSupport(d.LanguageSupport* languageSupport)
+ unsafe internal static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* languageSupport)
  {
-  ConstructGcRoot((n*)languageSupport);
+  ConstructGcRoot((gcroot*)languageSupport);
   return languageSupport;
  }
- unsafe internal static void DestructLanguageSupport(d.LanguageSupport* languageSupport)
+ unsafe internal static void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* languageSupport)
  {
-  DestructGcRoot((n*)languageSupport);
+  DestructGcRoot((gcroot*)languageSupport);
  }
  /// <summary>
  /// The GCHandle is stored in the first four bytes of the native object, which assumes a 32-bit
  /// process; DestructGcRoot must free it exactly once.
  /// </summary>
- [DebuggerStepThrough] unsafe internal static n* ConstructGcRoot(n* root)
+ [DebuggerStepThrough] unsafe internal static gcroot* ConstructGcRoot(gcroot* root)
  {
   IntPtr gch_ = (IntPtr) GCHandle.Alloc(null);
   *(int*) root = (int) gch_;
   return root;
  }
- [DebuggerStepThrough] unsafe internal static void DestructGcRoot(n* root)
+ [DebuggerStepThrough] unsafe internal static void DestructGcRoot(gcroot* root)
  {
   IntPtr gch_ = new IntPtr(*(int*) root);
   ((GCHandle)gch_).Free();
@@ -219,35 +219,35 @@ internal partial class Module1
  /// Reuses the existing handle so the failure message can be read back with GetGcRootTarget when an
  /// error is reported.
  /// </summary>
- [DebuggerStepThrough] unsafe internal static n* AssignGcRoot(n* root, string message)
+ [DebuggerStepThrough] unsafe internal static gcroot* AssignGcRoot(gcroot* root, string message)
  {
   IntPtr gch_ = new IntPtr(*(int*) root);
   GCHandle handle = (GCHandle)gch_;
   handle.Target = message;
   return root;
  }
- unsafe internal static string GetGcRootTarget(n* root)
+ unsafe internal static string GetGcRootTarget(gcroot* root)
  {
   IntPtr gch_ = new IntPtr(*(int*) root);
   return (String)((GCHandle)gch_).Target;
  }
  [DebuggerStepThrough] unsafe internal static ValueType GetAtExitLockHandle()
  {
-  if (asy != 0)
+  if (AtExitLockHandle != 0)
   {
-   IntPtr intptr_ = new IntPtr(asy);
+   IntPtr intptr_ = new IntPtr(AtExitLockHandle);
    return (ValueType)GCHandle.FromIntPtr(intptr_);
   }
   return null;
  }
  [DebuggerStepThrough] unsafe internal static void SetAtExitLock(object @lock)
  {
-  asy = 0;
-  fbh(@lock);
+  AtExitLockHandle = 0;
+  SetAtExitLockHandle(@lock);
  }
  [DebuggerStepThrough] [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool IsAtExitLockInitialized()
  {
-  return fbi() != null;
+  return GetAtExitLockObject() != null;
  }
  /// <summary>
  /// The first caller creates the lock object and resets the count to zero before the count is
@@ -258,27 +258,27 @@ internal partial class Module1
   if (!IsAtExitLockInitialized())
   {
    object @lock = new object();
-   asy = 0;
-   fbh(@lock);
-   asz = 0;
+   AtExitLockHandle = 0;
+   SetAtExitLockHandle(@lock);
+   AtExitLockRefCount = 0;
   }
-  asz = asz + 1;
+  AtExitLockRefCount = AtExitLockRefCount + 1;
  }
  [DebuggerStepThrough] unsafe internal static void RemoveRefAtExitLock()
  {
-  asz = asz - 1;
-  if (asz == 0)
+  AtExitLockRefCount = AtExitLockRefCount - 1;
+  if (AtExitLockRefCount == 0)
   {
-   fbj();
+   FreeAtExitLockHandle();
   }
  }
  [DebuggerStepThrough] unsafe internal static void EnterAtExitLock()
  {
-  Monitor.Enter(fbi());
+  Monitor.Enter(GetAtExitLockObject());
  }
  [DebuggerStepThrough] unsafe internal static void ExitAtExitLock()
  {
-  Monitor.Exit(fbi());
+  Monitor.Exit(GetAtExitLockObject());
  }
  /// <summary>
  /// Returns false and takes no lock when the lock was never created. Callers must only exit when
@@ -289,7 +289,7 @@ internal partial class Module1
   bool result = false;
   if (IsAtExitLockInitialized())
   {
-   Monitor.Enter(fbi());
+   Monitor.Enter(GetAtExitLockObject());
    result = true;
   }
   return result;
@@ -299,7 +299,7 @@ internal partial class Module1
   bool result = false;
   if (IsAtExitLockInitialized())
   {
-   Monitor.Exit(fbi());
+   Monitor.Exit(GetAtExitLockObject());
    result = true;
   }
   return result;
@@ -311,10 +311,10 @@ internal partial class Module1
  }
  [DebuggerStepThrough] unsafe internal static void ReleaseAtExitLock()
  {
-  asz = asz - 1;
-  if (asz == 0)
+  AtExitLockRefCount = AtExitLockRefCount - 1;
+  if (AtExitLockRefCount == 0)
   {
-   fbj();
+   FreeAtExitLockHandle();
   }
  }
  /// <summary>
@@ -329,9 +329,9 @@ internal partial class Module1
   if (InitializeAtExitLock() == tmp4_1)
   {
    IntPtr intptr_ = Marshal.AllocHGlobal(128);
-   asw = (delegate*<void>*)_encode_pointer(intptr_.ToPointer());
-   asx = asw;
-   asv = 32;
+   __onexitbegin_m = (delegate*<void>*)_encode_pointer(intptr_.ToPointer());
+   __onexitend_m = __onexitbegin_m;
+   __exit_list_size = 32;
    result = 1;
   }
   return result;
@@ -353,7 +353,7 @@ internal partial class Module1
  }
  [DebuggerStepThrough] unsafe internal static ModuleHandle GetThisModuleHandle()
  {
-  return typeof (d.ThisModule).Module.ModuleHandle;
+  return typeof (CrtImplementationDetails.ThisModule).Module.ModuleHandle;
  }
  [DebuggerStepThrough] unsafe internal static delegate*<void*> ResolveFunctionPointer(delegate*<void*> methodToken)
  {

@@ -9,7 +9,7 @@ internal partial class Module1
     /// <summary>The program's start: the module loads as the C++/CLI runtime loads it, then the application runs.</summary>
     internal static unsafe int Main(string[] args)
     {
-        d.LanguageSupport languageSupport;
+        CrtImplementationDetails.LanguageSupport languageSupport;
         ConstructLanguageSupport(&languageSupport);
         InitializeLanguageSupport(&languageSupport);
         int result = RunApplication(args);

@@ -7,45 +7,45 @@ namespace PageMaster
 {
     internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
 
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct n { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot { }
 
     internal partial class Module1
     {
         internal static uint __native_dllmain_reason = uint.MaxValue;
         internal static uint __native_vcclrit_reason = uint.MaxValue;
         internal static __enative_startup_state __native_startup_state;
-        internal static bool asg, ash, asi, art, asr;
-        internal static int ary, arn, asj, asv, asy, asz;
-        internal static d.Progress.State asb, arw, ase, arq;
-        internal static unsafe void* asw, asx;
+        internal static bool DefaultDomainInitialized, DefaultDomainEntered, DefaultDomainInitializedNative, IsDefaultDomain, DefaultDomainOwnsNative;
+        internal static int Initialized, Uninitialized, DefaultDomainRefCount, __exit_list_size, AtExitLockHandle, AtExitLockRefCount;
+        internal static CrtImplementationDetails.Progress.State InitializedVtables, InitializedNative, InitializedPerProcess, InitializedPerAppDomain;
+        internal static unsafe void* __onexitbegin_m, __onexitend_m;
         internal static unsafe void* __onexitbegin_app_domain, __onexitend_app_domain;
         internal static int __exit_list_size_app_domain;
 
-        internal static bool ezz() { return AppDomain.CurrentDomain.IsDefaultAppDomain(); }
+        internal static bool IsDefaultAppDomain() { return AppDomain.CurrentDomain.IsDefaultAppDomain(); }
 
-        internal static bool faa() { return true; }
+        internal static bool HasNative() { return true; }
 
-        internal static unsafe void fad()
+        internal static unsafe void InitializeDefaultDomain()
         {
             DoNothing(null);
-            asg = true;
-            ash = true;
+            DefaultDomainInitialized = true;
+            DefaultDomainEntered = true;
         }
 
         /// <summary>Runs the init stages in order, each with its own load-failure message.</summary>
-        internal static unsafe void far(d.LanguageSupport* ls)
+        internal static unsafe void RunInitializationStages(CrtImplementationDetails.LanguageSupport* ls)
         {
-            art = ezz();
-            AssignGcRoot((n*)ls, "The C++ module failed to load during vtable initialization.\n");
-            asb = d.Progress.State.Started;
-            asb = d.Progress.State.Completed;
-            if (art)
+            IsDefaultDomain = IsDefaultAppDomain();
+            AssignGcRoot((gcroot*)ls, "The C++ module failed to load during vtable initialization.\n");
+            InitializedVtables = CrtImplementationDetails.Progress.State.Started;
+            InitializedVtables = CrtImplementationDetails.Progress.State.Completed;
+            if (IsDefaultDomain)
             {
                 InitializeDefaultAppDomain(ls);
             }
-            AssignGcRoot((n*)ls, "The C++ module failed to load during native initialization.\n");
-            arw = d.Progress.State.Started;
-            if (faa() && !asi)
+            AssignGcRoot((gcroot*)ls, "The C++ module failed to load during native initialization.\n");
+            InitializedNative = CrtImplementationDetails.Progress.State.Started;
+            if (HasNative() && !DefaultDomainInitializedNative)
             {
                 if (__native_startup_state == __enative_startup_state.__initializing)
                 {
@@ -54,60 +54,60 @@ namespace PageMaster
                 __native_startup_state = __enative_startup_state.__initializing;
                 _initatexit_m();
                 __native_startup_state = __enative_startup_state.__initialized;
-                asi = true;
-                asr = true;
+                DefaultDomainInitializedNative = true;
+                DefaultDomainOwnsNative = true;
             }
-            arw = d.Progress.State.Completed;
-            AssignGcRoot((n*)ls, "The C++ module failed to load during process initialization.\n");
-            ase = d.Progress.State.Started;
-            ase = d.Progress.State.Completed;
-            AssignGcRoot((n*)ls, "The C++ module failed to load during appdomain initialization.\n");
-            arq = d.Progress.State.Started;
+            InitializedNative = CrtImplementationDetails.Progress.State.Completed;
+            AssignGcRoot((gcroot*)ls, "The C++ module failed to load during process initialization.\n");
+            InitializedPerProcess = CrtImplementationDetails.Progress.State.Started;
+            InitializedPerProcess = CrtImplementationDetails.Progress.State.Completed;
+            AssignGcRoot((gcroot*)ls, "The C++ module failed to load during appdomain initialization.\n");
+            InitializedPerAppDomain = CrtImplementationDetails.Progress.State.Started;
             _initatexit_app_domain();
-            arq = d.Progress.State.Completed;
-            ary = 1;
+            InitializedPerAppDomain = CrtImplementationDetails.Progress.State.Completed;
+            Initialized = 1;
             RegisterUnloadEvents(ls);
         }
 
-        internal static unsafe void fau()
+        internal static unsafe void CallUninitializeDefaultDomain()
         {
             UninitializeDefaultDomain(null);
         }
 
-        internal static void iby(EventHandler handler)
+        internal static void AddUnloadHandler(EventHandler handler)
         {
             AppDomain.CurrentDomain.DomainUnload += handler;
             AppDomain.CurrentDomain.ProcessExit += handler;
         }
 
-        internal static void ibv(string message, Exception inner)
+        internal static void ThrowModuleLoadException(string message, Exception inner)
         {
-            throw new d.ModuleLoadException(message, inner);
+            throw new CrtImplementationDetails.ModuleLoadException(message, inner);
         }
 
-        internal static void ibx(Exception inner, Exception nested)
+        internal static void ThrowNestedModuleLoadException(Exception inner, Exception nested)
         {
-            throw new d.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", inner, nested);
+            throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", inner, nested);
         }
 
-        internal static void fbh(object @lock)
+        internal static void SetAtExitLockHandle(object @lock)
         {
-            asy = (int)GCHandle.ToIntPtr(GCHandle.Alloc(@lock));
+            AtExitLockHandle = (int)GCHandle.ToIntPtr(GCHandle.Alloc(@lock));
         }
 
-        internal static object fbi()
+        internal static object GetAtExitLockObject()
         {
             object handle = GetAtExitLockHandle();
             return handle == null ? null : ((GCHandle)handle).Target;
         }
 
-        internal static void fbj()
+        internal static void FreeAtExitLockHandle()
         {
             object handle = GetAtExitLockHandle();
             if (handle != null)
             {
                 ((GCHandle)handle).Free();
-                asy = 0;
+                AtExitLockHandle = 0;
             }
         }
 
@@ -125,7 +125,7 @@ namespace PageMaster
 
         internal static unsafe void _exit_callback()
         {
-            if (RunExitList(ref asw, ref asx))
+            if (RunExitList(ref __onexitbegin_m, ref __onexitend_m))
             {
                 ReleaseAtExitLock();
             }
@@ -169,7 +169,7 @@ namespace PageMaster
     }
 }
 
-namespace PageMaster.d
+namespace PageMaster.CrtImplementationDetails
 {
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
     internal class ThisModule { }

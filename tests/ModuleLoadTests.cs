@@ -12,8 +12,8 @@ public unsafe class ModuleLoadTests
     {
         Module1.ResetInitialized();
         Module1.ResetUninitialized();
-        Module1.asi = Module1.asr = false;
-        Module1.asj = 0;
+        Module1.DefaultDomainInitializedNative = Module1.DefaultDomainOwnsNative = false;
+        Module1.DefaultDomainRefCount = 0;
         Module1.__native_startup_state = __enative_startup_state.__uninitialized;
         s_exitCalls = 0;
     }
@@ -22,30 +22,30 @@ public unsafe class ModuleLoadTests
     public void StartInitializesAndUnloadRunsTheExitCallbacksOnce()
     {
         FreshModule();
-        d.LanguageSupport support;
+        CrtImplementationDetails.LanguageSupport support;
         Module1.ConstructLanguageSupport(&support);
         Module1.InitializeLanguageSupport(&support);
 
-        Assert.Equal(1, Module1.ary);
-        Assert.Equal(1, Module1.asj);
-        Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetGcRootTarget((n*)&support));
+        Assert.Equal(1, Module1.Initialized);
+        Assert.Equal(1, Module1.DefaultDomainRefCount);
+        Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetGcRootTarget((gcroot*)&support));
         Assert.Equal(__enative_startup_state.__initialized, Module1.__native_startup_state);
         Assert.Equal(32, Module1.__exit_list_size_app_domain);
         Assert.True(Module1.__onexitbegin_app_domain == Module1.__onexitend_app_domain);
         delegate*<void> countExit = &CountExit;
         *(IntPtr*)Module1.__onexitend_app_domain = (IntPtr)countExit;
         Module1.__onexitend_app_domain = (IntPtr*)Module1.__onexitend_app_domain + 1;
-        *(IntPtr*)Module1.asx = (IntPtr)countExit;
-        Module1.asx = (IntPtr*)Module1.asx + 1;
+        *(IntPtr*)Module1.__onexitend_m = (IntPtr)countExit;
+        Module1.__onexitend_m = (IntPtr*)Module1.__onexitend_m + 1;
 
         Module1.OnDomainUnload(null, EventArgs.Empty);
         Module1.OnDomainUnload(null, EventArgs.Empty);
 
         Assert.Equal(2, s_exitCalls);
-        Assert.Equal(0, Module1.asj);
-        Assert.False(Module1.asr);
+        Assert.Equal(0, Module1.DefaultDomainRefCount);
+        Assert.False(Module1.DefaultDomainOwnsNative);
         Assert.Equal(__enative_startup_state.__uninitialized, Module1.__native_startup_state);
-        Assert.Equal(0, Module1.asz);
+        Assert.Equal(0, Module1.AtExitLockRefCount);
         Assert.False(Module1.IsAtExitLockInitialized());
         Module1.DestructLanguageSupport(&support);
     }
@@ -55,15 +55,15 @@ public unsafe class ModuleLoadTests
     {
         FreshModule();
         Module1.__native_startup_state = __enative_startup_state.__initializing;
-        d.LanguageSupport* support = stackalloc d.LanguageSupport[1];
+        CrtImplementationDetails.LanguageSupport* support = stackalloc CrtImplementationDetails.LanguageSupport[1];
         Module1.ConstructLanguageSupport(support);
 
-        var error = Assert.Throws<d.ModuleLoadException>(() => Module1.InitializeLanguageSupport(support));
+        var error = Assert.Throws<CrtImplementationDetails.ModuleLoadException>(() => Module1.InitializeLanguageSupport(support));
 
         Assert.Equal("The C++ module failed to load during native initialization.\n", error.Message);
         Assert.IsType<InvalidOperationException>(error.InnerException);
-        Assert.Equal(0, Module1.asj);
-        Assert.Equal(0, Module1.ary);
+        Assert.Equal(0, Module1.DefaultDomainRefCount);
+        Assert.Equal(0, Module1.Initialized);
         Module1.DestructLanguageSupport(support);
     }
 
