@@ -15,10 +15,10 @@ internal partial class Module1
     {
         while (IsPtrListEmpty(list) == 0)
         {
-            void* data = iku(list);
+            void* data = CPtrList_RemoveHead(list);
             if (strings)
             {
-                ihk((ATL.cf*)&data);
+                CString_Destroy((ATL.CStringT*)&data);
             }
         }
         delete((void*)list);
@@ -35,7 +35,7 @@ internal partial class Module1
     internal static unsafe void fpn(CDevice* device)
     {
         PtrListDelete(*(CPtrList**)((int)device + 276), false);
-        ihk((ATL.cf*)((int)device + 4));
+        CString_Destroy((ATL.CStringT*)((int)device + 4));
     }
 
     internal static unsafe CGroup* GroupCreate(CGroup* group)
@@ -60,7 +60,7 @@ internal partial class Module1
     {
         for (int offset = 104; offset <= 116; offset += 4)
         {
-            ihk((ATL.cf*)((int)message + offset));
+            CString_Destroy((ATL.CStringT*)((int)message + offset));
         }
     }
 
@@ -70,16 +70,16 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void fsz(CDeviceList* deviceList, CDevice* pDevice)
     {
-        __POSITION* position = igd((CPtrList*)deviceList, (void*)pDevice, 0);
+        __POSITION* position = CPtrList_Find((CPtrList*)deviceList, (void*)pDevice, 0);
         if (position == null)
         {
             return;
         }
-        igc((CPtrList*)deviceList, position);
+        CPtrList_RemoveAt((CPtrList*)deviceList, position);
         CPtrList* groups = *(CPtrList**)((int)pDevice + 276);
         while (IsPtrListEmpty(groups) == 0)
         {
-            gtm((CGroup*)iku(groups), pDevice);
+            gtm((CGroup*)CPtrList_RemoveHead(groups), pDevice);
         }
         ReportControlUpdateRow(DeviceViewControl(*(int*)((int)deviceList + 28)), pDevice, null);
         DeviceDelete(pDevice, 1u);
@@ -91,16 +91,16 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void gum(CGroupList* groupList, CGroup* pGroup)
     {
-        __POSITION* position = igd((CPtrList*)groupList, (void*)pGroup, 0);
+        __POSITION* position = CPtrList_Find((CPtrList*)groupList, (void*)pGroup, 0);
         if (position == null)
         {
             return;
         }
-        igc((CPtrList*)groupList, position);
+        CPtrList_RemoveAt((CPtrList*)groupList, position);
         CPtrList* devices = *(CPtrList**)((int)pGroup + 52);
         while (IsPtrListEmpty(devices) == 0)
         {
-            DeviceRemoveGroup((CDevice*)iku(devices), pGroup);
+            DeviceRemoveGroup((CDevice*)CPtrList_RemoveHead(devices), pGroup);
         }
         for (__POSITION* p = GetPtrListHead((CPtrList*)groupList); p != null;)
         {
@@ -142,7 +142,7 @@ internal partial class Module1
     }
 
     // Rebuilds the view's rows from a list of devices: all of them, or those whose name holds the filter.
-    private static unsafe void DeviceViewRebuild(CDeviceList* deviceList, CPtrList* devices, ATL.cf* filter)
+    private static unsafe void DeviceViewRebuild(CDeviceList* deviceList, CPtrList* devices, ATL.CStringT* filter)
     {
         CXTPReportControl* control = DeviceViewControl(*(int*)((int)deviceList + 28));
         if (control == null)
@@ -154,7 +154,7 @@ internal partial class Module1
         for (__POSITION* p = devices != null ? GetPtrListHead(devices) : null; p != null;)
         {
             CDevice* device = (CDevice*)*GetNextPtr(devices, &p);
-            sbyte* name = ihe((ATL.eg*)((int)device + 4));
+            sbyte* name = CString_GetString((ATL.CSimpleStringT*)((int)device + 4));
             if (Ansi(name).Contains(text))
             {
                 ReportControl_AddRecord(control, device, name);
@@ -174,7 +174,7 @@ internal partial class Module1
         DeviceViewRebuild(deviceList, (CPtrList*)deviceList, null);
     }
 
-    internal static unsafe void ftp(CDeviceList* deviceList, ATL.cf* csFilter)
+    internal static unsafe void ftp(CDeviceList* deviceList, ATL.CStringT* csFilter)
     {
         DeviceViewRebuild(deviceList, (CPtrList*)deviceList, csFilter);
     }
@@ -200,7 +200,7 @@ internal partial class Module1
         }
         for (int i = 0; i < ReportControl_GetRecordCount(control); i++)
         {
-            ReportControl_SetRecordText(control, i, ihe((ATL.eg*)((int)ReportControl_GetRecordData(control, i) + 4)));
+            ReportControl_SetRecordText(control, i, CString_GetString((ATL.CSimpleStringT*)((int)ReportControl_GetRecordData(control, i) + 4)));
         }
         ReportControl_Populate(control);
     }
@@ -208,6 +208,6 @@ internal partial class Module1
     internal static unsafe void frp(CDevice* pDevice)
     {
         CDeviceList* list = *(CDeviceList**)((int)pDevice + 8);
-        ReportControlUpdateRow(list != null ? DeviceViewControl(*(int*)((int)list + 28)) : null, pDevice, ihe((ATL.eg*)((int)pDevice + 4)));
+        ReportControlUpdateRow(list != null ? DeviceViewControl(*(int*)((int)list + 28)) : null, pDevice, CString_GetString((ATL.CSimpleStringT*)((int)pDevice + 4)));
     }
 }

@@ -20,10 +20,10 @@ internal partial class Module1
 
     private static unsafe void ShowLength(CWnd* dialog, int textField, int countField)
     {
-        sbyte* n = Ansi(ihg((void*)((int)dialog + textField)).ToString());
-        igz((ATL.cf*)((int)dialog + countField), n);
+        sbyte* n = Ansi(CString_GetLength((void*)((int)dialog + textField)).ToString());
+        CString_Assign((ATL.CStringT*)((int)dialog + countField), n);
         System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)n);
-        irj(dialog, 0);
+        CWnd_UpdateData(dialog, 0);
     }
 
     /// <summary>Message Prompt, text changed: the length of the text (+236) is shown in 1040 (+216), and OK follows the text (gev).</summary>
@@ -34,30 +34,30 @@ internal partial class Module1
     }
 
     /// <summary>Message Prompt: OK (+556) only while there is a text (+236).</summary>
-    internal static unsafe void gev(CDlgMessagePrompt* d) => iri((CWnd*)((int)d + 556), *ihe((ATL.eg*)((int)d + 236)) != 0 ? 1 : 0);
+    internal static unsafe void gev(CDlgMessagePrompt* d) => CWnd_EnableWindow((CWnd*)((int)d + 556), *CString_GetString((ATL.CSimpleStringT*)((int)d + 236)) != 0 ? 1 : 0);
 
     /// <summary>Message Prompt: the edit 1038 (+124) follows the check 1033 (+220).</summary>
-    internal static unsafe void gew(CDlgMessagePrompt* d) => iri((CWnd*)((int)d + 124), *(int*)((int)d + 220));
+    internal static unsafe void gew(CDlgMessagePrompt* d) => CWnd_EnableWindow((CWnd*)((int)d + 124), *(int*)((int)d + 220));
 
     /// <summary>Message Prompt: the button 1088 (+724) follows the check 1034 (+224).</summary>
-    internal static unsafe void gex(CDlgMessagePrompt* d) => iri((CWnd*)((int)d + 724), *(int*)((int)d + 224));
+    internal static unsafe void gex(CDlgMessagePrompt* d) => CWnd_EnableWindow((CWnd*)((int)d + 724), *(int*)((int)d + 224));
 
     /// <summary>Message Prompt: the button 5 (+640) follows the check 1099 (+808).</summary>
-    internal static unsafe void gey(CDlgMessagePrompt* d) => iri((CWnd*)((int)d + 640), *(int*)((int)d + 808));
+    internal static unsafe void gey(CDlgMessagePrompt* d) => CWnd_EnableWindow((CWnd*)((int)d + 640), *(int*)((int)d + 808));
 
     /// <summary>Pre-defined Messages, text changed: the length of the text (+404) is shown in 1038 (+376).</summary>
     internal static unsafe void ggw(CDlgPreDefinedMessages* d) => ShowLength((CWnd*)d, 404, 376);
 
     /// <summary>Preferences Logging: a setting changed, so the page is marked modified.</summary>
-    internal static unsafe void gkg(CDlgPreferencesLogging* d) => ivu((CPropertyPage*)d, 1);
+    internal static unsafe void gkg(CDlgPreferencesLogging* d) => CPropertyPage_SetModified((CPropertyPage*)d, 1);
 
     /// <summary>View Scheduled Messages, a column clicked: the report (+120) is redrawn in its new order.</summary>
-    internal static unsafe void gso(CDlgViewScheduledMessages* d) => gsq((CWnd*)((int)d + 120));
+    internal static unsafe void gso(CDlgViewScheduledMessages* d) => Wnd_UpdateWindow((CWnd*)((int)d + 120));
 
     /// <summary>Activate via Phone: the first option is taken when none is chosen, and the fields are shown.</summary>
     internal static unsafe void fww(CDlgActivateViaPhone* d)
     {
         if (*(int*)((int)d + 120) < 0) *(int*)((int)d + 120) = 0;
-        irj((CWnd*)d, 0);
+        CWnd_UpdateData((CWnd*)d, 0);
     }
 }

@@ -61,5 +61,5 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* gwl() => new MsgMap<CMainFrame>().Add(7, 0, 7, (delegate*<CMainFrame*, CWnd*, void>)&gxa).Add(0x11, 0, 8, (delegate*<CMainFrame*, int>)&gzc)
         .Add(0x16, 0, 9, (delegate*<CMainFrame*, int, void>)&gzd).Change(&gzb, 0xE124).End(ref s_gwl, &FrameMap);
     internal static unsafe AFX_MSGMAP* hco() => new MsgMap<CPageMasterApp>().Click(&hcy, 57665).End(ref s_hco, &CmdTargetMap);
-    internal static unsafe CRuntimeClass* ilo() => RuntimeClass(7, "CCPSink", 64, ill());
+    internal static unsafe CRuntimeClass* RuntimeClassCCPSink() => RuntimeClass(7, "CCPSink", 64, RuntimeClassCCmdTarget());
 }

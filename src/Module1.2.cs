@@ -1,7 +1,7 @@
 namespace PageMaster;
 internal partial class Module1
 {
-    internal static unsafe int SnppSendPage(CPageEngineSNPP* engine, uint id, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)
+    internal static unsafe int SnppSendPage(CPageEngineSNPP* engine, uint id, sbyte* pin, sbyte* message, int f2way, ATL.CStringT* return_address, ATL.CStringT* from_name, ATL.CStringT* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)
     {
         int attempt = 0;
         // A connection handle of -1 at offset 36 means there is nothing to send on, so nothing is
@@ -29,16 +29,16 @@ internal partial class Module1
             {
                 // A successful send is logged with a result code of 0; a failure after all
                 // attempts is logged with whatever status word is left at offset 0.
-                gvx(*(int*)((nint)engine + 356), id, 0, (ATL.cf*)((nint)engine + 352), filan_part);
+                gvx(*(int*)((nint)engine + 356), id, 0, (ATL.CStringT*)((nint)engine + 352), filan_part);
                 return 1;
             }
             attempt = attempt + 1;
         }
-        gvx(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.cf*)((nint)engine + 352), filan_part);
+        gvx(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.CStringT*)((nint)engine + 352), filan_part);
         return 0;
     }
 
-    internal static unsafe ATL.cf* StringListGetNext(CStringList* list, __POSITION** rPosition)
+    internal static unsafe ATL.CStringT* StringListGetNext(CStringList* list, __POSITION** rPosition)
     {
         CStringList.CNode* node = (CStringList.CNode*)*rPosition;
         if (node == null)
@@ -46,7 +46,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
         *rPosition = *(__POSITION**)node;
-        return (ATL.cf*)((nint)node + 8);
+        return (ATL.CStringT*)((nint)node + 8);
     }
 
     internal static unsafe __POSITION* StringListGetHeadPosition(CStringList* list)
@@ -78,7 +78,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe char* ConverterGetString(ATL.gs* converter)
+    internal static unsafe char* ConverterGetString(ATL.CA2WEX* converter)
     {
         return *(char**)converter;
     }
@@ -93,7 +93,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ConverterDestroy(ATL.gs* converter)
+    internal static unsafe void ConverterDestroy(ATL.CA2WEX* converter)
     {
         FreeConvBuffer(*(char**)converter, (char*)((nint)converter + 4), 128);
     }
@@ -168,7 +168,7 @@ internal partial class Module1
         ThrowHResult(HRESULT_FROM_WIN32(error));
     }
 
-    internal static unsafe void ConverterInit(ATL.gs* converter, sbyte* psz, uint nCodePage)
+    internal static unsafe void ConverterInit(ATL.CA2WEX* converter, sbyte* psz, uint nCodePage)
     {
         // A null source gives a null string pointer rather than an empty string.
         if (psz == null)
@@ -202,7 +202,7 @@ internal partial class Module1
         return 3u;
     }
 
-    internal static unsafe ATL.gs* ConverterCreate(ATL.gs* converter, sbyte* psz)
+    internal static unsafe ATL.CA2WEX* ConverterCreate(ATL.CA2WEX* converter, sbyte* psz)
     {
         *(char**)converter = (char*)((nint)converter + 4);
         ConverterInit(converter, psz, GetConversionCodePage());
@@ -211,12 +211,12 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* CPSinkGetBaseClass()
     {
-        return ill();
+        return RuntimeClassCCmdTarget();
     }
 
     internal static unsafe void CPSinkOnFinalRelease(CCPSink* sink)
     {
-        ifx((CCmdTarget*)sink);
+        CCmdTarget_OnFinalRelease((CCmdTarget*)sink);
     }
 
     internal static unsafe AFX_MSGMAP* CPSinkGetMessageMap(CCPSink* sink)
@@ -238,7 +238,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* CPSinkGetThisClass()
     {
-        return ilo();
+        return RuntimeClassCCPSink();
     }
 
     internal static unsafe AFX_MSGMAP* CtrlFindGetMessageMap(CCtrlFind* find)
@@ -253,7 +253,7 @@ internal partial class Module1
 
     internal static unsafe void WndOnChar(CWnd* window, uint nChar, uint nRepCnt, uint nFlags)
     {
-        ijv(window);
+        CWnd_Default(window);
     }
 
     internal static unsafe void CtrlToolbarEditOnChange(CCtrlToolbarEdit* edit)
@@ -271,7 +271,7 @@ internal partial class Module1
             // that is non-null is released before the blob itself is deleted.
             for (int offset = 0; offset <= 52; offset += 4)
             {
-                ATL.cf* text = *(ATL.cf**)((nint)pBlob + offset);
+                ATL.CStringT* text = *(ATL.CStringT**)((nint)pBlob + offset);
                 if (text != null)
                 {
                     fcz(text, 1u);
@@ -285,20 +285,20 @@ internal partial class Module1
     {
         // A group is added only if it is not already in the list, so duplicates are ignored. The
         // changed flag at offset 320 is set only when the list actually changes.
-        if (igd(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0) == null)
+        if (CPtrList_Find(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0) == null)
         {
-            igl(*(CPtrList**)((nint)device + 276), (void*)pGroup);
+            CPtrList_AddTail(*(CPtrList**)((nint)device + 276), (void*)pGroup);
             *(int*)((nint)device + 320) = 1;
         }
     }
 
     internal static unsafe void DeviceRemoveGroup(CDevice* device, CGroup* pGroup)
     {
-        __POSITION* position = igd(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0);
+        __POSITION* position = CPtrList_Find(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0);
         // Removing a group that is not in the list does nothing and leaves the changed flag alone.
         if (position != null)
         {
-            igc(*(CPtrList**)((nint)device + 276), position);
+            CPtrList_RemoveAt(*(CPtrList**)((nint)device + 276), position);
             *(int*)((nint)device + 320) = 1;
         }
     }
@@ -308,22 +308,22 @@ internal partial class Module1
         return new System.Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
     }
 
-    internal static unsafe co* FieldPtrCreate(co* fieldPtr, Field* pInterface, bool fAddRef)
+    internal static unsafe FieldPtr* FieldPtrCreate(FieldPtr* fieldPtr, Field* pInterface, bool fAddRef)
     {
         *(Field**)fieldPtr = pInterface;
         if (fAddRef)
         {
-            frz(fieldPtr);
+            FieldPtr_AddRef(fieldPtr);
         }
         return fieldPtr;
     }
 
-    internal static unsafe void FieldPtrDestroy(co* fieldPtr)
+    internal static unsafe void FieldPtrDestroy(FieldPtr* fieldPtr)
     {
-        fry(fieldPtr);
+        FieldPtr_Release(fieldPtr);
     }
 
-    internal static unsafe Field* FieldPtrArrow(co* fieldPtr)
+    internal static unsafe Field* FieldPtrArrow(FieldPtr* fieldPtr)
     {
         // Dereferencing an empty smart pointer raises E_POINTER as a COM error instead of crashing
         // on null.
@@ -334,7 +334,7 @@ internal partial class Module1
         return *(Field**)fieldPtr;
     }
 
-    internal static unsafe _Recordset* RecordsetPtrArrow(cv* recordsetPtr)
+    internal static unsafe _Recordset* RecordsetPtrArrow(_RecordsetPtr* recordsetPtr)
     {
         if (*(_Recordset**)recordsetPtr == null)
         {
@@ -343,22 +343,22 @@ internal partial class Module1
         return *(_Recordset**)recordsetPtr;
     }
 
-    internal static unsafe da* FieldsPtrCreate(da* fieldsPtr, Fields* pInterface, bool fAddRef)
+    internal static unsafe FieldsPtr* FieldsPtrCreate(FieldsPtr* fieldsPtr, Fields* pInterface, bool fAddRef)
     {
         *(Fields**)fieldsPtr = pInterface;
         if (fAddRef)
         {
-            fsb(fieldsPtr);
+            FieldsPtr_AddRef(fieldsPtr);
         }
         return fieldsPtr;
     }
 
-    internal static unsafe void FieldsPtrDestroy(da* fieldsPtr)
+    internal static unsafe void FieldsPtrDestroy(FieldsPtr* fieldsPtr)
     {
-        fsa(fieldsPtr);
+        FieldsPtr_Release(fieldsPtr);
     }
 
-    internal static unsafe Fields* FieldsPtrArrow(da* fieldsPtr)
+    internal static unsafe Fields* FieldsPtrArrow(FieldsPtr* fieldsPtr)
     {
         if (*(Fields**)fieldsPtr == null)
         {
@@ -369,7 +369,7 @@ internal partial class Module1
 
     internal static unsafe int IsEqualGuid(_GUID* guidOne, _GUID* guidOther)
     {
-        if (fip(guidOne, guidOther) == 0)
+        if (CompareGuids(guidOne, guidOther) == 0)
         {
             return 1;
         }
@@ -389,7 +389,7 @@ internal partial class Module1
     internal static unsafe _variant_t* VariantCreate(_variant_t* variant, sbyte* pSrc)
     {
         *(short*)variant = 8;
-        *(char**)((nint)variant + 8) = ikf(pSrc);
+        *(char**)((nint)variant + 8) = ConvertStringToBSTR(pSrc);
         return variant;
     }
 
@@ -499,7 +499,7 @@ internal partial class Module1
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 1:
-                ftp(deviceList, (ATL.cf*)((nint)deviceList + 52));
+                ftp(deviceList, (ATL.CStringT*)((nint)deviceList + 52));
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 2:
@@ -535,7 +535,7 @@ internal partial class Module1
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 1:
-                ftp(deviceList, (ATL.cf*)((nint)deviceList + 52));
+                ftp(deviceList, (ATL.CStringT*)((nint)deviceList + 52));
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 2:
@@ -564,10 +564,10 @@ internal partial class Module1
         return gup(*(int*)((nint)deviceList + 28), bLocal);
     }
 
-    internal static unsafe cu* ConnectionPtrCreate(cu* connectionPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe _ConnectionPtr* ConnectionPtrCreate(_ConnectionPtr* connectionPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)
     {
         *(_Connection**)connectionPtr = null;
-        int hr = fuk(connectionPtr, str, pOuter, dwClsContext);
+        int hr = ConnectionPtr_CreateInstance(connectionPtr, str, pOuter, dwClsContext);
         // E_NOINTERFACE is tolerated, leaving the pointer null. Later use through the arrow
         // accessor then raises E_POINTER instead of failing here.
         if (hr < 0 && hr != -2147467262)
@@ -577,17 +577,17 @@ internal partial class Module1
         return connectionPtr;
     }
 
-    internal static unsafe void ConnectionPtrDestroy(cu* connectionPtr)
+    internal static unsafe void ConnectionPtrDestroy(_ConnectionPtr* connectionPtr)
     {
-        ful(connectionPtr);
+        ConnectionPtr_Release(connectionPtr);
     }
 
-    internal static unsafe _Connection* ConnectionPtrGet(cu* connectionPtr)
+    internal static unsafe _Connection* ConnectionPtrGet(_ConnectionPtr* connectionPtr)
     {
         return *(_Connection**)connectionPtr;
     }
 
-    internal static unsafe _Connection* ConnectionPtrArrow(cu* connectionPtr)
+    internal static unsafe _Connection* ConnectionPtrArrow(_ConnectionPtr* connectionPtr)
     {
         if (*(_Connection**)connectionPtr == null)
         {
@@ -596,10 +596,10 @@ internal partial class Module1
         return *(_Connection**)connectionPtr;
     }
 
-    internal static unsafe cv* RecordsetPtrCreate(cv* recordsetPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)
+    internal static unsafe _RecordsetPtr* RecordsetPtrCreate(_RecordsetPtr* recordsetPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)
     {
         *(_Recordset**)recordsetPtr = null;
-        int hr = fum(recordsetPtr, str, pOuter, dwClsContext);
+        int hr = RecordsetPtr_CreateInstance(recordsetPtr, str, pOuter, dwClsContext);
         // As with the connection, E_NOINTERFACE leaves a null recordset rather than throwing.
         if (hr < 0 && hr != -2147467262)
         {
@@ -608,19 +608,19 @@ internal partial class Module1
         return recordsetPtr;
     }
 
-    internal static unsafe void RecordsetPtrDestroy(cv* recordsetPtr)
+    internal static unsafe void RecordsetPtrDestroy(_RecordsetPtr* recordsetPtr)
     {
-        fun(recordsetPtr);
+        RecordsetPtr_Release(recordsetPtr);
     }
 
     internal static unsafe _GUID* ConnectionPtrGetIid()
     {
-        return fuq();
+        return UuidOfConnection();
     }
 
     internal static unsafe _GUID* RecordsetPtrGetIid()
     {
-        return fur();
+        return UuidOfRecordset();
     }
 
     internal static unsafe void _freea(void* _Memory)
@@ -662,13 +662,13 @@ internal partial class Module1
     {
         // The current size becomes the new index, so the element is appended at the end.
         int index = *(int*)((nint)array + 8);
-        ipw(array, index, newElement);
+        CWordArray_SetAtGrow(array, index, newElement);
         return index;
     }
 
     internal static unsafe void ExceptionDelete(CException* exception)
     {
-        fhp((CObject*)exception);
+        CException_Delete((CObject*)exception);
     }
 
     internal static unsafe uint BstrDataAddRef(_bstr_t.Data_t* data)
@@ -699,7 +699,7 @@ internal partial class Module1
         // The narrow copy is built lazily on first request and then cached at offset 4.
         if (*(sbyte**)((nint)data + 4) == null)
         {
-            *(sbyte**)((nint)data + 4) = iqi(*(char**)data);
+            *(sbyte**)((nint)data + 4) = ConvertBSTRToString(*(char**)data);
         }
         return *(sbyte**)((nint)data + 4);
     }
@@ -746,7 +746,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* AboutBoxGetBaseClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void AboutBoxDoDataExchange(CDlgAboutBox* dialog, CDataExchange* pDX)
@@ -764,7 +764,7 @@ internal partial class Module1
 
     internal static unsafe int DialogCreate(CDialog* dialog, uint nIDTemplate, CWnd* pParentWnd)
     {
-        return fvs(dialog, (ushort)nIDTemplate, pParentWnd);
+        return CDialog_Create(dialog, (ushort)nIDTemplate, pParentWnd);
     }
 
     internal static unsafe HBRUSH__* BrushGetSafeHandle(CBrush* brush)
@@ -778,21 +778,21 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ActivateViaInternetGetBaseClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void ActivateViaInternetDoDataExchange(CDlgActivateViaInternet* b, CDataExchange* pDX)
     {
         ffi((CWnd*)b, pDX);
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 116));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)b + 116));
         DDX_Check(pDX, 1033, (int*)((nint)b + 120));
-        DDX_Text(pDX, 1037, (ATL.cf*)((nint)b + 124));
+        DDX_Text(pDX, 1037, (ATL.CStringT*)((nint)b + 124));
         DDX_Control(pDX, 1037, (CWnd*)((nint)b + 128));
         DDX_Text(pDX, 1038, (int*)((nint)b + 212));
         DDX_Control(pDX, 1038, (CWnd*)((nint)b + 216));
         DDX_Check(pDX, 1034, (int*)((nint)b + 300));
-        DDX_Text(pDX, 1039, (ATL.cf*)((nint)b + 304));
-        DDX_Text(pDX, 1093, (ATL.cf*)((nint)b + 308));
+        DDX_Text(pDX, 1039, (ATL.CStringT*)((nint)b + 304));
+        DDX_Text(pDX, 1093, (ATL.CStringT*)((nint)b + 308));
         DDX_Control(pDX, 1034, (CWnd*)((nint)b + 312));
         DDX_Control(pDX, 1039, (CWnd*)((nint)b + 396));
         DDX_Control(pDX, 1093, (CWnd*)((nint)b + 480));
@@ -805,20 +805,20 @@ internal partial class Module1
 
     internal static unsafe void ActivateViaInternetOnProxyUsedChanged(CDlgActivateViaInternet* b)
     {
-        irj((CWnd*)b, 1);
-        iri((CWnd*)((nint)b + 128), *(int*)((nint)b + 120));
-        iri((CWnd*)((nint)b + 216), *(int*)((nint)b + 120));
-        iri((CWnd*)((nint)b + 312), *(int*)((nint)b + 120));
+        CWnd_UpdateData((CWnd*)b, 1);
+        CWnd_EnableWindow((CWnd*)((nint)b + 128), *(int*)((nint)b + 120));
+        CWnd_EnableWindow((CWnd*)((nint)b + 216), *(int*)((nint)b + 120));
+        CWnd_EnableWindow((CWnd*)((nint)b + 312), *(int*)((nint)b + 120));
         // The auth fields (proxy user and password) are enabled only when both the proxy option
         // (offset 120) and proxy auth (offset 300) are checked.
-        iri((CWnd*)((nint)b + 396), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
-        iri((CWnd*)((nint)b + 480), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+        CWnd_EnableWindow((CWnd*)((nint)b + 396), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+        CWnd_EnableWindow((CWnd*)((nint)b + 480), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
     }
 
     internal static unsafe int ActivateViaInternetOnInitDialog(CDlgActivateViaInternet* b)
     {
         // The dialog's controls are synced to the initial check-box state before it is shown.
-        iqz((CDialog*)b);
+        CDialog_OnInitDialog((CDialog*)b);
         ActivateViaInternetOnProxyUsedChanged(b);
         ActivateViaInternetOnProxyAuthChanged(b);
         return 1;
@@ -826,26 +826,26 @@ internal partial class Module1
 
     internal static unsafe void ActivateViaInternetOnProxyAuthChanged(CDlgActivateViaInternet* b)
     {
-        irj((CWnd*)b, 1);
-        iri((CWnd*)((nint)b + 128), *(int*)((nint)b + 120));
-        iri((CWnd*)((nint)b + 216), *(int*)((nint)b + 120));
-        iri((CWnd*)((nint)b + 312), *(int*)((nint)b + 120));
-        iri((CWnd*)((nint)b + 396), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
-        iri((CWnd*)((nint)b + 480), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+        CWnd_UpdateData((CWnd*)b, 1);
+        CWnd_EnableWindow((CWnd*)((nint)b + 128), *(int*)((nint)b + 120));
+        CWnd_EnableWindow((CWnd*)((nint)b + 216), *(int*)((nint)b + 120));
+        CWnd_EnableWindow((CWnd*)((nint)b + 312), *(int*)((nint)b + 120));
+        CWnd_EnableWindow((CWnd*)((nint)b + 396), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
+        CWnd_EnableWindow((CWnd*)((nint)b + 480), *(int*)((nint)b + 120) & *(int*)((nint)b + 300));
     }
 
     internal static unsafe CRuntimeClass* ActivateViaPhoneGetBaseClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void ActivateViaPhoneDoDataExchange(CDlgActivateViaPhone* b, CDataExchange* pDX)
     {
         ffi((CWnd*)b, pDX);
-        DDX_Text(pDX, 1009, (ATL.cf*)((nint)b + 116));
+        DDX_Text(pDX, 1009, (ATL.CStringT*)((nint)b + 116));
         DDX_Radio(pDX, 1094, (int*)((nint)b + 120));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)b + 124));
-        DDX_Text(pDX, 1010, (ATL.cf*)((nint)b + 128));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)b + 124));
+        DDX_Text(pDX, 1010, (ATL.CStringT*)((nint)b + 128));
     }
 
     internal static unsafe AFX_MSGMAP* ActivateViaPhoneGetMessageMap(CDlgActivateViaPhone* b)
@@ -855,7 +855,7 @@ internal partial class Module1
 
     internal static unsafe int ActivateViaPhoneOnInitDialog(CDlgActivateViaPhone* b)
     {
-        iqz((CDialog*)b);
+        CDialog_OnInitDialog((CDialog*)b);
         fww(b);
         *(int*)((nint)b + 140) = 0;
         return 1;
@@ -888,18 +888,18 @@ internal partial class Module1
 
     internal static unsafe int WndMessageBox(CWnd* window, sbyte* lpszText, sbyte* lpszCaption, uint nType)
     {
-        return irk(window, lpszText, lpszCaption, nType);
+        return CWnd_MessageBox(window, lpszText, lpszCaption, nType);
     }
 
     internal static unsafe CRuntimeClass* AddServerGetBaseClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void AddServerDoDataExchange(CDlgAddServer* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Control(pDX, 1028, (CWnd*)((nint)dialog + 120));
     }
 
@@ -910,9 +910,9 @@ internal partial class Module1
 
     internal static unsafe int AddServerOnInitDialog(CDlgAddServer* dialog)
     {
-        iqz((CDialog*)dialog);
-        irj((CWnd*)dialog, 1);
-        irl((CWnd*)((nint)dialog + 120));
+        CDialog_OnInitDialog((CDialog*)dialog);
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        CWnd_SetFocus((CWnd*)((nint)dialog + 120));
         // Returning 0 tells MFC that focus was set manually, to the server edit, so the default
         // focus is not applied.
         return 0;
@@ -920,14 +920,14 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* CallCompleteGetBaseClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void CallCompleteDoDataExchange(CDlgCallComplete* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1038, (ATL.cf*)((nint)dialog + 116));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 120));
+        DDX_Text(pDX, 1038, (ATL.CStringT*)((nint)dialog + 116));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 120));
     }
 
     internal static unsafe AFX_MSGMAP* CallCompleteGetMessageMap(CDlgCallComplete* dialog)
@@ -937,7 +937,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* CCPropertiesGetBaseClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void CCPropertiesDoDataExchange(CDlgCCProperties* dialog, CDataExchange* pDX)
@@ -962,10 +962,10 @@ internal partial class Module1
         // at offset 8 records whether LoadLibraryA loaded it here.
         if (*(HINSTANCE__**)((nint)wrapper + 4) == null)
         {
-            *(HINSTANCE__**)((nint)wrapper + 4) = GetModuleHandleA(ihh((ATL.eg*)((nint)wrapper + 12)));
+            *(HINSTANCE__**)((nint)wrapper + 4) = GetModuleHandleA(ihh((ATL.CSimpleStringT*)((nint)wrapper + 12)));
             if (*(HINSTANCE__**)((nint)wrapper + 4) == null)
             {
-                *(HINSTANCE__**)((nint)wrapper + 4) = LoadLibraryA(ihh((ATL.eg*)((nint)wrapper + 12)));
+                *(HINSTANCE__**)((nint)wrapper + 4) = LoadLibraryA(ihh((ATL.CSimpleStringT*)((nint)wrapper + 12)));
                 *(sbyte*)((nint)wrapper + 8) = (sbyte)(*(HINSTANCE__**)((nint)wrapper + 4) != null ? 1 : 0);
             }
         }

@@ -18,7 +18,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ConnectionProgress_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void ConnectionProgress_DoDataExchange(CDlgConnectionProgress* dialog, CDataExchange* pDX)
@@ -28,8 +28,8 @@ internal partial class Module1
         // change.
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1053, (ATL.cf*)(fields + 116));
-        DDX_Text(pDX, 1028, (ATL.cf*)(fields + 120));
+        DDX_Text(pDX, 1053, (ATL.CStringT*)(fields + 116));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)(fields + 120));
         DDX_Control(pDX, 2, (CWnd*)(fields + 136));
         DDX_Control(pDX, 1052, (CWnd*)(fields + 232));
     }
@@ -43,7 +43,7 @@ internal partial class Module1
     {
         byte* fields = (byte*)dialog;
         // When the flag at offset 124 is non-zero, Cancel only signals the event handle stored at
-        // offset 316 and leaves the dialog to iqn in the other case. Whatever waits on that event
+        // offset 316 and leaves the dialog to CDialog_OnCancel in the other case. Whatever waits on that event
         // decides what happens next.
         if (*(int*)(fields + 124) != 0)
         {
@@ -51,7 +51,7 @@ internal partial class Module1
         }
         else
         {
-            iqn((CDialog*)dialog);
+            CDialog_OnCancel((CDialog*)dialog);
         }
     }
 
@@ -78,17 +78,17 @@ internal partial class Module1
 
     internal static unsafe void Wnd_OnDefault(CWnd* window)
     {
-        ijv(window);
+        CWnd_Default(window);
     }
 
     internal static unsafe void Wnd_OnWindowPosChanging(CWnd* window, tagWINDOWPOS* lpwndpos)
     {
-        ijv(window);
+        CWnd_Default(window);
     }
 
     internal static unsafe CRuntimeClass* DeactivateViaInternet_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void DeactivateViaInternet_DoDataExchange(CDlgDeactivateViaInternet* dialog, CDataExchange* pDX)
@@ -96,13 +96,13 @@ internal partial class Module1
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1033, (int*)(fields + 120));
-        DDX_Text(pDX, 1037, (ATL.cf*)(fields + 124));
+        DDX_Text(pDX, 1037, (ATL.CStringT*)(fields + 124));
         DDX_Control(pDX, 1037, (CWnd*)(fields + 128));
         DDX_Text(pDX, 1038, (int*)(fields + 212));
         DDX_Control(pDX, 1038, (CWnd*)(fields + 216));
         DDX_Check(pDX, 1034, (int*)(fields + 300));
-        DDX_Text(pDX, 1039, (ATL.cf*)(fields + 304));
-        DDX_Text(pDX, 1093, (ATL.cf*)(fields + 308));
+        DDX_Text(pDX, 1039, (ATL.CStringT*)(fields + 304));
+        DDX_Text(pDX, 1093, (ATL.CStringT*)(fields + 308));
         DDX_Control(pDX, 1034, (CWnd*)(fields + 312));
         DDX_Control(pDX, 1039, (CWnd*)(fields + 396));
         DDX_Control(pDX, 1093, (CWnd*)(fields + 480));
@@ -120,18 +120,18 @@ internal partial class Module1
     internal static unsafe void DeactivateViaInternet_OnPrimaryCheckClicked(CDlgDeactivateViaInternet* dialog)
     {
         byte* fields = (byte*)dialog;
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         int enabled = *(int*)(fields + 120);
         // The two states are ANDed. For example, primary 1 and secondary 0 give 0, and primary 0
         // and secondary 1 also give 0.
         int secondaryEnabled = enabled & *(int*)(fields + 300);
-        iri((CWnd*)(fields + 128), enabled);
-        iri((CWnd*)(fields + 216), enabled);
-        iri((CWnd*)(fields + 312), enabled);
+        CWnd_EnableWindow((CWnd*)(fields + 128), enabled);
+        CWnd_EnableWindow((CWnd*)(fields + 216), enabled);
+        CWnd_EnableWindow((CWnd*)(fields + 312), enabled);
         // The last two controls follow the combined state. The first three follow the primary
         // check alone.
-        iri((CWnd*)(fields + 396), secondaryEnabled);
-        iri((CWnd*)(fields + 480), secondaryEnabled);
+        CWnd_EnableWindow((CWnd*)(fields + 396), secondaryEnabled);
+        CWnd_EnableWindow((CWnd*)(fields + 480), secondaryEnabled);
     }
 
     internal static unsafe void DeactivateViaInternet_OnSecondaryCheckClicked(CDlgDeactivateViaInternet* dialog)
@@ -143,7 +143,7 @@ internal partial class Module1
 
     internal static unsafe int DeactivateViaInternet_OnInitDialog(CDlgDeactivateViaInternet* dialog)
     {
-        iqz((CDialog*)dialog);
+        CDialog_OnInitDialog((CDialog*)dialog);
         // The enable states are set once here, so the page opens consistent with the stored check
         // values before the user clicks anything.
         DeactivateViaInternet_OnPrimaryCheckClicked(dialog);
@@ -154,13 +154,13 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* DeactivateViaPhone_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void DeactivateViaPhone_DoDataExchange(CDlgDeactivateViaPhone* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1028, (ATL.cf*)((byte*)dialog + 116));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((byte*)dialog + 116));
     }
 
     internal static unsafe AFX_MSGMAP* DeactivateViaPhone_GetMessageMap(CDlgDeactivateViaPhone* dialog)
@@ -170,23 +170,23 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* DeviceProperties_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void DeviceProperties_DoDataExchange(CDlgDeviceProperties* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1001, (ATL.cf*)(fields + 116));
+        DDX_Text(pDX, 1001, (ATL.CStringT*)(fields + 116));
         DDX_CBIndex(pDX, 1140, (int*)(fields + 120));
-        DDX_Text(pDX, 1002, (ATL.cf*)(fields + 124));
-        DDX_Text(pDX, 1003, (ATL.cf*)(fields + 128));
-        DDX_Text(pDX, 1004, (ATL.cf*)(fields + 132));
-        DDX_Text(pDX, 1020, (ATL.cf*)(fields + 140));
-        DDX_Text(pDX, 1021, (ATL.cf*)(fields + 144));
-        DDX_Text(pDX, 1022, (ATL.cf*)(fields + 148));
-        DDX_Text(pDX, 1031, (ATL.cf*)(fields + 152));
-        DDX_Text(pDX, 1033, (ATL.cf*)(fields + 156));
+        DDX_Text(pDX, 1002, (ATL.CStringT*)(fields + 124));
+        DDX_Text(pDX, 1003, (ATL.CStringT*)(fields + 128));
+        DDX_Text(pDX, 1004, (ATL.CStringT*)(fields + 132));
+        DDX_Text(pDX, 1020, (ATL.CStringT*)(fields + 140));
+        DDX_Text(pDX, 1021, (ATL.CStringT*)(fields + 144));
+        DDX_Text(pDX, 1022, (ATL.CStringT*)(fields + 148));
+        DDX_Text(pDX, 1031, (ATL.CStringT*)(fields + 152));
+        DDX_Text(pDX, 1033, (ATL.CStringT*)(fields + 156));
         DDX_Check(pDX, 1000, (int*)(fields + 160));
         DDX_Control(pDX, 1020, (CWnd*)(fields + 164));
         DDX_Control(pDX, 1021, (CWnd*)(fields + 248));
@@ -201,18 +201,18 @@ internal partial class Module1
         DDX_Control(pDX, 1153, (CWnd*)(fields + 1004));
         DDX_Control(pDX, 1055, (CWnd*)(fields + 1096));
         DDX_Control(pDX, 1056, (CWnd*)(fields + 1180));
-        DDX_Text(pDX, 1019, (ATL.cf*)(fields + 1264));
-        jed(pDX, 1104, (int*)(fields + 1268));
+        DDX_Text(pDX, 1019, (ATL.CStringT*)(fields + 1264));
+        DDX_TextUnsigned(pDX, 1104, (int*)(fields + 1268));
         DDX_Check(pDX, 1044, (int*)(fields + 1272));
         DDX_Radio(pDX, 1016, (int*)(fields + 1276));
         DDX_Control(pDX, 1019, (CWnd*)(fields + 1280));
-        DDX_Text(pDX, 1006, (ATL.cf*)(fields + 1364));
+        DDX_Text(pDX, 1006, (ATL.CStringT*)(fields + 1364));
         DDX_Control(pDX, 1030, (CWnd*)(fields + 1372));
         DDX_Control(pDX, 1139, (CWnd*)(fields + 1456));
-        DDX_Text(pDX, 1046, (ATL.cf*)(fields + 1552));
-        DDX_Text(pDX, 1047, (ATL.cf*)(fields + 1556));
-        DDX_Text(pDX, 1005, (ATL.cf*)(fields + 1560));
-        DDX_Text(pDX, 1013, (ATL.cf*)(fields + 1564));
+        DDX_Text(pDX, 1046, (ATL.CStringT*)(fields + 1552));
+        DDX_Text(pDX, 1047, (ATL.CStringT*)(fields + 1556));
+        DDX_Text(pDX, 1005, (ATL.CStringT*)(fields + 1560));
+        DDX_Text(pDX, 1013, (ATL.CStringT*)(fields + 1564));
     }
 
     internal static unsafe AFX_MSGMAP* DeviceProperties_GetMessageMap(CDlgDeviceProperties* dialog)
@@ -223,27 +223,27 @@ internal partial class Module1
     internal static unsafe void DeviceProperties_SyncFieldValues(CDlgDeviceProperties* dialog)
     {
         byte* fields = (byte*)dialog;
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         // The copy runs only when the check at offset 160 is zero. In that case the four text
         // fields at offsets 144, 148, 152 and 156 are overwritten with the value at offset 140, so
         // all five hold the same text.
         if (*(int*)(fields + 160) == 0)
         {
-            ATL.cf* source = (ATL.cf*)(fields + 140);
-            igz((ATL.cf*)(fields + 144), source);
-            igz((ATL.cf*)(fields + 148), source);
-            igz((ATL.cf*)(fields + 152), source);
-            igz((ATL.cf*)(fields + 156), source);
-            // This irj call comes after the copies, so it works on the values as they stand once
+            ATL.CStringT* source = (ATL.CStringT*)(fields + 140);
+            CString_Assign((ATL.CStringT*)(fields + 144), source);
+            CString_Assign((ATL.CStringT*)(fields + 148), source);
+            CString_Assign((ATL.CStringT*)(fields + 152), source);
+            CString_Assign((ATL.CStringT*)(fields + 156), source);
+            // This CWnd_UpdateData call comes after the copies, so it works on the values as they stand once
             // they have been made equal.
-            irj((CWnd*)dialog, 0);
+            CWnd_UpdateData((CWnd*)dialog, 0);
         }
     }
 
     internal static unsafe void DeviceProperties_OnDestroy(CDlgDeviceProperties* dialog)
     {
         byte* fields = (byte*)dialog;
-        isu((CWnd*)dialog);
+        CWnd_OnDestroy((CWnd*)dialog);
         // The two icon handles at offsets 1088 and 1092 are released here, at window destruction.
         // Nothing else in this file frees them.
         DestroyIcon(*(HICON__**)(fields + 1088));
@@ -254,17 +254,17 @@ internal partial class Module1
     {
         // The first two radio buttons disable the control at offset 1280, and the third enables
         // it. Only the third option uses that control.
-        iri((CWnd*)((byte*)dialog + 1280), 0);
+        CWnd_EnableWindow((CWnd*)((byte*)dialog + 1280), 0);
     }
 
     internal static unsafe void DeviceProperties_OnSecondRadioClicked(CDlgDeviceProperties* dialog)
     {
-        iri((CWnd*)((byte*)dialog + 1280), 0);
+        CWnd_EnableWindow((CWnd*)((byte*)dialog + 1280), 0);
     }
 
     internal static unsafe void DeviceProperties_OnThirdRadioClicked(CDlgDeviceProperties* dialog)
     {
-        iri((CWnd*)((byte*)dialog + 1280), 1);
+        CWnd_EnableWindow((CWnd*)((byte*)dialog + 1280), 1);
     }
 
     internal static unsafe void DeviceProperties_OnListSelectionChanged(CDlgDeviceProperties* dialog)
@@ -273,7 +273,7 @@ internal partial class Module1
         // LB_GETCURSEL returns -1 when nothing is selected, so the control at offset 1372 is
         // enabled only while a list row is selected.
         bool hasSelection = ListBox_GetCurSel((CListBox*)(fields + 1004)) != -1;
-        iri((CWnd*)(fields + 1372), hasSelection ? 1 : 0);
+        CWnd_EnableWindow((CWnd*)(fields + 1372), hasSelection ? 1 : 0);
     }
 
     internal static unsafe void* Message_Destroy(CMessage* message, uint flags)
@@ -376,10 +376,10 @@ internal partial class Module1
     {
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1103, (ATL.cf*)(fields + 116));
-        DDX_Text(pDX, 1021, (ATL.cf*)(fields + 120));
-        DDX_Text(pDX, 1107, (ATL.cf*)(fields + 124));
-        DDX_Text(pDX, 1108, (ATL.cf*)(fields + 128));
+        DDX_Text(pDX, 1103, (ATL.CStringT*)(fields + 116));
+        DDX_Text(pDX, 1021, (ATL.CStringT*)(fields + 120));
+        DDX_Text(pDX, 1107, (ATL.CStringT*)(fields + 124));
+        DDX_Text(pDX, 1108, (ATL.CStringT*)(fields + 128));
     }
 
     internal static unsafe AFX_MSGMAP* DTMFProps_GetMessageMap(CDlgDTMFProps* dialog)
@@ -396,7 +396,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* FieldChooser_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void FieldChooser_DoDataExchange(CDlgFieldChooser* dialog, CDataExchange* pDX)
@@ -421,7 +421,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GroupMembership_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void GroupMembership_DoDataExchange(CDlgGroupMembership* dialog, CDataExchange* pDX)
@@ -437,14 +437,14 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GroupProperties_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void GroupProperties_DoDataExchange(CDlgGroupProperties* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1001, (ATL.cf*)(fields + 128));
+        DDX_Text(pDX, 1001, (ATL.CStringT*)(fields + 128));
         DDX_Control(pDX, 1011, (CWnd*)(fields + 144));
         DDX_Control(pDX, 1012, (CWnd*)(fields + 1256));
         DDX_Control(pDX, 1001, (CWnd*)(fields + 2368));
@@ -461,22 +461,22 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* MessagePrompt_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void MessagePrompt_DoDataExchange(CDlgMessagePrompt* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1038, (ATL.cf*)(fields + 116));
-        DDX_Text(pDX, 1039, (ATL.cf*)(fields + 120));
+        DDX_Text(pDX, 1038, (ATL.CStringT*)(fields + 116));
+        DDX_Text(pDX, 1039, (ATL.CStringT*)(fields + 120));
         DDX_Control(pDX, 1038, (CWnd*)(fields + 124));
-        DDX_Text(pDX, 1040, (ATL.cf*)(fields + 216));
+        DDX_Text(pDX, 1040, (ATL.CStringT*)(fields + 216));
         DDX_Check(pDX, 1033, (int*)(fields + 220));
         DDX_Check(pDX, 1034, (int*)(fields + 224));
         DDX_Check(pDX, 1035, (int*)(fields + 228));
         DDX_Check(pDX, 1036, (int*)(fields + 232));
-        DDX_Text(pDX, 1037, (ATL.cf*)(fields + 236));
+        DDX_Text(pDX, 1037, (ATL.CStringT*)(fields + 236));
         DDX_Control(pDX, 1037, (CWnd*)(fields + 240));
         DDX_Control(pDX, 1026, (CWnd*)(fields + 388));
         DDX_Control(pDX, 1027, (CWnd*)(fields + 472));
@@ -495,11 +495,11 @@ internal partial class Module1
     internal static unsafe void MessagePrompt_OnTextChanged(CDlgMessagePrompt* dialog)
     {
         byte* fields = (byte*)dialog;
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         byte* message = *(byte**)(fields + 208);
         // The text at offset 236 is written straight into the message object held at offset 208,
         // so each edit changes that object immediately.
-        igz((ATL.cf*)(message + 104), (ATL.cf*)(fields + 236));
+        CString_Assign((ATL.CStringT*)(message + 104), (ATL.CStringT*)(fields + 236));
         ges(dialog);
     }
 
@@ -516,7 +516,7 @@ internal partial class Module1
     private static unsafe void MessagePrompt_LoadSelectedMessage(CDlgMessagePrompt* dialog, CComboBox* comboBox)
     {
         byte* fields = (byte*)dialog;
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         int selection = ComboBox_GetCurSel(comboBox);
         // CB_ERR (-1) means no row is selected. Nothing is loaded in that case.
         if (selection < 0)
@@ -532,16 +532,16 @@ internal partial class Module1
         }
         // The message fields at offsets 84 to 104 and 116 are copied into the dialog. Both sides
         // must keep this layout together.
-        igz((ATL.cf*)(fields + 116), (ATL.cf*)(message + 116));
+        CString_Assign((ATL.CStringT*)(fields + 116), (ATL.CStringT*)(message + 116));
         *(int*)(fields + 220) = *(int*)(message + 84);
         *(int*)(fields + 224) = *(int*)(message + 88);
         *(int*)(fields + 228) = *(int*)(message + 92);
-        igz((ATL.cf*)(fields + 236), (ATL.cf*)(message + 104));
+        CString_Assign((ATL.CStringT*)(fields + 236), (ATL.CStringT*)(message + 104));
         *(int*)(fields + 232) = *(int*)(message + 96);
         *(int*)(fields + 808) = *(int*)(message + 100);
-        // The copy into the dialog fields comes before this irj call and before the refresh
+        // The copy into the dialog fields comes before this CWnd_UpdateData call and before the refresh
         // helpers that follow it.
-        irj((CWnd*)dialog, 0);
+        CWnd_UpdateData((CWnd*)dialog, 0);
         gev(dialog);
         gew(dialog);
         gey(dialog);
@@ -581,7 +581,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* MessageRecipients_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void MessageRecipients_DoDataExchange(CDlgMessageRecipients* dialog, CDataExchange* pDX)
@@ -599,16 +599,16 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* Password_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void Password_DoDataExchange(CDlgPassword* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1028, (ATL.cf*)(fields + 116));
-        DDX_Text(pDX, 1029, (ATL.cf*)(fields + 120));
-        DDX_Text(pDX, 1031, (ATL.cf*)(fields + 124));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)(fields + 116));
+        DDX_Text(pDX, 1029, (ATL.CStringT*)(fields + 120));
+        DDX_Text(pDX, 1031, (ATL.CStringT*)(fields + 124));
         DDX_Control(pDX, 1028, (CWnd*)(fields + 128));
         DDX_Control(pDX, 1, (CWnd*)(fields + 212));
     }
@@ -621,16 +621,16 @@ internal partial class Module1
     internal static unsafe void Password_OnEditChanged(CDlgPassword* dialog)
     {
         byte* fields = (byte*)dialog;
-        irj((CWnd*)dialog, 1);
-        // igt returns zero on a match, so the control at offset 212 is enabled only while the
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        // CString_Compare returns zero on a match, so the control at offset 212 is enabled only while the
         // stored text at offset 296 equals the text in the field at offset 116.
-        bool matches = igt((ATL.cf*)(fields + 296), ihe((ATL.eg*)(fields + 116))) == 0;
-        iri((CWnd*)(fields + 212), matches ? 1 : 0);
+        bool matches = CString_Compare((ATL.CStringT*)(fields + 296), CString_GetString((ATL.CSimpleStringT*)(fields + 116))) == 0;
+        CWnd_EnableWindow((CWnd*)(fields + 212), matches ? 1 : 0);
     }
 
     internal static unsafe CRuntimeClass* PreDefinedMessages_GetRuntimeClass()
     {
-        return irh();
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void PreDefinedMessages_DoDataExchange(CDlgPreDefinedMessages* dialog, CDataExchange* pDX)
@@ -638,18 +638,18 @@ internal partial class Module1
         byte* fields = (byte*)dialog;
         ffi((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1040, (CWnd*)(fields + 120));
-        DDX_Text(pDX, 1112, (ATL.cf*)(fields + 204));
+        DDX_Text(pDX, 1112, (ATL.CStringT*)(fields + 204));
         DDX_Control(pDX, 1112, (CWnd*)(fields + 208));
         DDX_Control(pDX, 1041, (CWnd*)(fields + 292));
-        DDX_Text(pDX, 1038, (ATL.cf*)(fields + 376));
-        DDX_Text(pDX, 1039, (ATL.cf*)(fields + 384));
+        DDX_Text(pDX, 1038, (ATL.CStringT*)(fields + 376));
+        DDX_Text(pDX, 1039, (ATL.CStringT*)(fields + 384));
         DDX_Check(pDX, 1033, (int*)(fields + 388));
         DDX_Check(pDX, 1034, (int*)(fields + 392));
         DDX_Check(pDX, 1035, (int*)(fields + 396));
         DDX_Check(pDX, 1034, (int*)(fields + 392));
         DDX_Check(pDX, 1035, (int*)(fields + 396));
         DDX_Check(pDX, 1036, (int*)(fields + 400));
-        DDX_Text(pDX, 1037, (ATL.cf*)(fields + 404));
+        DDX_Text(pDX, 1037, (ATL.CStringT*)(fields + 404));
         DDX_Control(pDX, 1037, (CWnd*)(fields + 408));
         DDX_Control(pDX, 1033, (CWnd*)(fields + 492));
         DDX_Control(pDX, 1034, (CWnd*)(fields + 576));
@@ -667,7 +667,7 @@ internal partial class Module1
     {
         byte* fields = (byte*)dialog;
         CListBox* list = (CListBox*)(fields + 120);
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         int selection = ListBox_GetCurSel(list);
         byte* message = *(byte**)(fields + 380);
         // The rename is done only when a row is selected and a current message object exists at
@@ -679,11 +679,11 @@ internal partial class Module1
             ListBox_DeleteString(list, (uint)selection);
             // Index -1 appends the row, so a renamed row moves to the end of the list. The new
             // index is kept for the steps that follow.
-            selection = ListBox_InsertString(list, -1, ihe((ATL.eg*)(fields + 204)));
+            selection = ListBox_InsertString(list, -1, CString_GetString((ATL.CSimpleStringT*)(fields + 204)));
             // Deleting the row also dropped its item data, so the message pointer is attached
             // again to the new row.
             ListBox_SetItemData(list, selection, (uint)message);
-            igz((ATL.cf*)(message + 112), (ATL.cf*)(fields + 204));
+            CString_Assign((ATL.CStringT*)(message + 112), (ATL.CStringT*)(fields + 204));
             // The new row is selected again so that the selection stays on the renamed message.
             ListBox_SetCurSel(list, selection);
         }
@@ -692,12 +692,12 @@ internal partial class Module1
     internal static unsafe void PreDefinedMessages_OnTextChanged(CDlgPreDefinedMessages* dialog)
     {
         byte* fields = (byte*)dialog;
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         byte* message = *(byte**)(fields + 380);
         // Without a current message object the edit is not stored anywhere, but ggw still runs.
         if (message != null)
         {
-            igz((ATL.cf*)(message + 104), (ATL.cf*)(fields + 404));
+            CString_Assign((ATL.CStringT*)(message + 104), (ATL.CStringT*)(fields + 404));
         }
         ggw(dialog);
     }
@@ -719,7 +719,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* Preferences_GetRuntimeClass()
     {
-        return ivg();
+        return RuntimeClassCPropertySheet();
     }
 
     internal static unsafe AFX_MSGMAP* Preferences_GetMessageMap(CDlgPreferences* dialog)
@@ -729,7 +729,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* PreferencesConnectivity_GetRuntimeClass()
     {
-        return ivy();
+        return RuntimeClassCPropertyPage();
     }
 
     internal static unsafe void PreferencesConnectivity_DoDataExchange(CDlgPreferencesConnectivity* page, CDataExchange* pDX)
@@ -747,14 +747,14 @@ internal partial class Module1
         DDX_Control(pDX, 1028, (CWnd*)(fields + 736));
         DDX_Control(pDX, 1033, (CWnd*)(fields + 820));
         DDX_Check(pDX, 1033, (int*)(fields + 904));
-        DDX_Text(pDX, 1028, (ATL.cf*)(fields + 936));
-        DDX_CBString(pDX, 1026, (ATL.cf*)(fields + 940));
-        DDX_CBString(pDX, 1027, (ATL.cf*)(fields + 944));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)(fields + 936));
+        DDX_CBString(pDX, 1026, (ATL.CStringT*)(fields + 940));
+        DDX_CBString(pDX, 1027, (ATL.CStringT*)(fields + 944));
         DDX_CBIndex(pDX, 1057, (int*)(fields + 948));
         DDX_Control(pDX, 1057, (CWnd*)(fields + 952));
-        jed(pDX, 1037, (int*)(fields + 1036));
+        DDX_TextUnsigned(pDX, 1037, (int*)(fields + 1036));
         DDX_Check(pDX, 1034, (int*)(fields + 1040));
-        DDX_Text(pDX, 1039, (ATL.cf*)(fields + 1044));
+        DDX_Text(pDX, 1039, (ATL.CStringT*)(fields + 1044));
         DDX_Control(pDX, 1037, (CWnd*)(fields + 1048));
         DDX_Control(pDX, 1039, (CWnd*)(fields + 1132));
         DDX_Control(pDX, 1034, (CWnd*)(fields + 1216));
@@ -771,7 +771,7 @@ internal partial class Module1
         byte* fields = (byte*)page;
         int[] modeControls = { 136, 228, 312, 400, 484, 820 };
         int[] dependentControls = { 568, 652, 736, 952, 1048, 1132, 1216 };
-        irj((CWnd*)page, 1);
+        CWnd_UpdateData((CWnd*)page, 1);
         // DDX_Radio stores the index of the checked button in the group, so mode is 0 for the
         // first button, 1 for the second, and -1 when none is checked.
         int mode = *(int*)(fields + 396);
@@ -783,19 +783,19 @@ internal partial class Module1
             {
                 // The mode value is used directly as the enable state. Mode 0 disables the first
                 // group of controls and mode 1 enables it.
-                iri((CWnd*)(fields + offset), mode);
+                CWnd_EnableWindow((CWnd*)(fields + offset), mode);
             }
             // With mode 0 the dependent controls are always enabled. With mode 1 they follow the
             // check at offset 904. For example, mode 1 with the check at 0 disables all seven.
             int dependentState = mode == 0 ? 1 : *(int*)(fields + 904);
             foreach (int offset in dependentControls)
             {
-                iri((CWnd*)(fields + offset), dependentState);
+                CWnd_EnableWindow((CWnd*)(fields + offset), dependentState);
             }
         }
-        irj((CWnd*)page, 0);
-        // ivu is called with 1 on every click, whether or not mode 0 or 1 changed any control.
-        ivu((CPropertyPage*)page, 1);
+        CWnd_UpdateData((CWnd*)page, 0);
+        // CPropertyPage_SetModified is called with 1 on every click, whether or not mode 0 or 1 changed any control.
+        CPropertyPage_SetModified((CPropertyPage*)page, 1);
     }
 
     internal static unsafe void PreferencesConnectivity_OnSettingClicked(CDlgPreferencesConnectivity* page)
@@ -812,7 +812,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* PreferencesContent_GetRuntimeClass()
     {
-        return ivy();
+        return RuntimeClassCPropertyPage();
     }
 
     internal static unsafe void PreferencesContent_DoDataExchange(CDlgPreferencesContent* page, CDataExchange* pDX)
@@ -823,11 +823,11 @@ internal partial class Module1
         DDX_Check(pDX, 1034, (int*)(fields + 140));
         DDX_Check(pDX, 1035, (int*)(fields + 144));
         DDX_Check(pDX, 1036, (int*)(fields + 148));
-        DDX_Text(pDX, 1037, (ATL.cf*)(fields + 152));
+        DDX_Text(pDX, 1037, (ATL.CStringT*)(fields + 152));
         DDX_Control(pDX, 1037, (CWnd*)(fields + 156));
-        DDX_Text(pDX, 1043, (ATL.cf*)(fields + 240));
-        DDX_Text(pDX, 1045, (ATL.cf*)(fields + 244));
-        DDX_Text(pDX, 1038, (ATL.cf*)(fields + 248));
+        DDX_Text(pDX, 1043, (ATL.CStringT*)(fields + 240));
+        DDX_Text(pDX, 1045, (ATL.CStringT*)(fields + 244));
+        DDX_Text(pDX, 1038, (ATL.CStringT*)(fields + 248));
         DDX_Check(pDX, 1039, (int*)(fields + 252));
         DDX_Check(pDX, 1099, (int*)(fields + 256));
     }
@@ -840,9 +840,9 @@ internal partial class Module1
     internal static unsafe void PreferencesContent_OnCheckClicked(CDlgPreferencesContent* page)
     {
         byte* fields = (byte*)page;
-        irj((CWnd*)page, 1);
+        CWnd_UpdateData((CWnd*)page, 1);
         // The edit control at offset 156 is enabled exactly while the check stored at offset 144
         // is set.
-        iri((CWnd*)(fields + 156), *(int*)(fields + 144));
+        CWnd_EnableWindow((CWnd*)(fields + 156), *(int*)(fields + 144));
     }
 }

@@ -5,7 +5,7 @@ internal partial class Module1
 {
     internal static unsafe int giv(CDlgPreferencesContent* dialog)
     {
-        iqz((CDialog*)dialog);
+        CDialog_OnInitDialog((CDialog*)dialog);
         PreferencesContent_OnCheckClicked(dialog);
         int result = 1;
         return result;
@@ -13,7 +13,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gix()
     {
-        CRuntimeClass* runtimeClass = ivy();
+        CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
         return runtimeClass;
     }
 
@@ -27,41 +27,41 @@ internal partial class Module1
         DDX_Control(pDX, 1025, (CWnd*)((nint)dialog + 388));
         DDX_Control(pDX, 1021, (CWnd*)((nint)dialog + 472));
         DDX_Control(pDX, 1023, (CWnd*)((nint)dialog + 556));
-        DDX_Text(pDX, 1020, (ATL.cf*)((nint)dialog + 704));
-        DDX_Text(pDX, 1015, (ATL.cf*)((nint)dialog + 708));
-        DDX_CBString(pDX, 1016, (ATL.cf*)((nint)dialog + 712));
-        DDX_Text(pDX, 1025, (ATL.cf*)((nint)dialog + 720));
-        DDX_Text(pDX, 1027, (ATL.cf*)((nint)dialog + 728));
+        DDX_Text(pDX, 1020, (ATL.CStringT*)((nint)dialog + 704));
+        DDX_Text(pDX, 1015, (ATL.CStringT*)((nint)dialog + 708));
+        DDX_CBString(pDX, 1016, (ATL.CStringT*)((nint)dialog + 712));
+        DDX_Text(pDX, 1025, (ATL.CStringT*)((nint)dialog + 720));
+        DDX_Text(pDX, 1027, (ATL.CStringT*)((nint)dialog + 728));
         DDX_Control(pDX, 1027, (CWnd*)((nint)dialog + 732));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 816));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 816));
         DDX_Control(pDX, 1028, (CWnd*)((nint)dialog + 820));
-        DDX_CBString(pDX, 1026, (ATL.cf*)((nint)dialog + 904));
+        DDX_CBString(pDX, 1026, (ATL.CStringT*)((nint)dialog + 904));
         DDX_Control(pDX, 1026, (CWnd*)((nint)dialog + 916));
-        DDX_CBString(pDX, 1031, (ATL.cf*)((nint)dialog + 908));
+        DDX_CBString(pDX, 1031, (ATL.CStringT*)((nint)dialog + 908));
         DDX_Control(pDX, 1031, (CWnd*)((nint)dialog + 1000));
-        DDX_CBString(pDX, 1032, (ATL.cf*)((nint)dialog + 912));
+        DDX_CBString(pDX, 1032, (ATL.CStringT*)((nint)dialog + 912));
         DDX_Control(pDX, 1032, (CWnd*)((nint)dialog + 1084));
-        DDX_Text(pDX, 1048, (ATL.cf*)((nint)dialog + 1168));
-        DDX_Text(pDX, 1049, (ATL.cf*)((nint)dialog + 1172));
-        DDX_Text(pDX, 1050, (ATL.cf*)((nint)dialog + 1176));
+        DDX_Text(pDX, 1048, (ATL.CStringT*)((nint)dialog + 1168));
+        DDX_Text(pDX, 1049, (ATL.CStringT*)((nint)dialog + 1172));
+        DDX_Text(pDX, 1050, (ATL.CStringT*)((nint)dialog + 1176));
         DDX_Control(pDX, 1041, (CWnd*)((nint)dialog + 1268));
         DDX_Control(pDX, 1029, (CWnd*)((nint)dialog + 1184));
-        DDX_CBString(pDX, 1029, (ATL.cf*)((nint)dialog + 1352));
+        DDX_CBString(pDX, 1029, (ATL.CStringT*)((nint)dialog + 1352));
         DDX_Control(pDX, 1037, (CWnd*)((nint)dialog + 1356));
         DDX_Control(pDX, 1040, (CWnd*)((nint)dialog + 1440));
-        DDX_Text(pDX, 1037, (ATL.cf*)((nint)dialog + 1524));
+        DDX_Text(pDX, 1037, (ATL.CStringT*)((nint)dialog + 1524));
         DDX_Control(pDX, 1033, (CWnd*)((nint)dialog + 1528));
         DDX_Control(pDX, 1039, (CWnd*)((nint)dialog + 1612));
         DDX_Check(pDX, 1033, (int*)((nint)dialog + 1696));
-        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dialog + 1700));
+        DDX_Text(pDX, 1030, (ATL.CStringT*)((nint)dialog + 1700));
         DDX_Control(pDX, 1030, (CWnd*)((nint)dialog + 1704));
         DDX_Check(pDX, 1034, (int*)((nint)dialog + 1788));
         DDX_Control(pDX, 1038, (CWnd*)((nint)dialog + 1792));
         DDX_Control(pDX, 1036, (CWnd*)((nint)dialog + 1876));
-        DDX_Text(pDX, 1036, (ATL.cf*)((nint)dialog + 1960));
+        DDX_Text(pDX, 1036, (ATL.CStringT*)((nint)dialog + 1960));
         DDX_Check(pDX, 1039, (int*)((nint)dialog + 1964));
-        DDX_Text(pDX, 1040, (ATL.cf*)((nint)dialog + 1968));
-        DDX_CBString(pDX, 1041, (ATL.cf*)((nint)dialog + 1972));
+        DDX_Text(pDX, 1040, (ATL.CStringT*)((nint)dialog + 1968));
+        DDX_CBString(pDX, 1041, (ATL.CStringT*)((nint)dialog + 1972));
     }
 
     internal static unsafe AFX_MSGMAP* gje(CDlgPreferencesDatabase* dialog)
@@ -72,193 +72,193 @@ internal partial class Module1
 
     internal static unsafe void gjh(CDlgPreferencesDatabase* dialog)
     {
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         switch (*(int*)((nint)dialog + 644))
         {
             case 0:
-                iri((CWnd*)((nint)dialog + 220), 0);
-                iri((CWnd*)((nint)dialog + 304), 0);
-                iri((CWnd*)((nint)dialog + 472), 0);
-                iri((CWnd*)((nint)dialog + 556), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 220), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 304), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 472), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 556), 0);
                 ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
-                iri((CWnd*)((nint)dialog + 136), 0);
-                iri((CWnd*)((nint)dialog + 732), 0);
-                iri((CWnd*)((nint)dialog + 820), 0);
-                iri((CWnd*)((nint)dialog + 916), 0);
-                iri((CWnd*)((nint)dialog + 1000), 0);
-                iri((CWnd*)((nint)dialog + 1084), 0);
-                iri((CWnd*)((nint)dialog + 1528), 0);
-                iri((CWnd*)((nint)dialog + 1356), 0);
-                iri((CWnd*)((nint)dialog + 1184), 0);
-                iri((CWnd*)((nint)dialog + 1612), 0);
-                iri((CWnd*)((nint)dialog + 1440), 0);
-                iri((CWnd*)((nint)dialog + 1268), 0);
-                iri((CWnd*)((nint)dialog + 388), 0);
-                iri((CWnd*)((nint)dialog + 1704), 0);
-                iri((CWnd*)((nint)dialog + 1792), 0);
-                iri((CWnd*)((nint)dialog + 1876), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 136), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 732), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 820), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 916), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1000), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1084), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1528), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1612), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1704), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1792), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1876), 0);
                 break;
 
             case 1:
-                iri((CWnd*)((nint)dialog + 220), 1);
-                iri((CWnd*)((nint)dialog + 304), 0);
-                iri((CWnd*)((nint)dialog + 472), 1);
-                iri((CWnd*)((nint)dialog + 556), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 220), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 304), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 472), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 556), 0);
                 ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
-                iri((CWnd*)((nint)dialog + 136), 0);
-                iri((CWnd*)((nint)dialog + 732), 0);
-                iri((CWnd*)((nint)dialog + 820), 0);
-                iri((CWnd*)((nint)dialog + 916), 0);
-                iri((CWnd*)((nint)dialog + 1000), 0);
-                iri((CWnd*)((nint)dialog + 1084), 0);
-                iri((CWnd*)((nint)dialog + 1528), 0);
-                iri((CWnd*)((nint)dialog + 1356), 0);
-                iri((CWnd*)((nint)dialog + 1184), 0);
-                iri((CWnd*)((nint)dialog + 1612), 0);
-                iri((CWnd*)((nint)dialog + 1440), 0);
-                iri((CWnd*)((nint)dialog + 1268), 0);
-                iri((CWnd*)((nint)dialog + 388), 0);
-                iri((CWnd*)((nint)dialog + 1704), 0);
-                iri((CWnd*)((nint)dialog + 1792), 0);
-                iri((CWnd*)((nint)dialog + 1876), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 136), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 732), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 820), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 916), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1000), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1084), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1528), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1612), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1704), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1792), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1876), 0);
                 break;
 
             case 2:
-                iri((CWnd*)((nint)dialog + 220), 0);
-                iri((CWnd*)((nint)dialog + 304), 1);
-                iri((CWnd*)((nint)dialog + 472), 0);
-                iri((CWnd*)((nint)dialog + 556), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 220), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 304), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 472), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 556), 1);
                 ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
-                iri((CWnd*)((nint)dialog + 136), 0);
-                iri((CWnd*)((nint)dialog + 732), 0);
-                iri((CWnd*)((nint)dialog + 820), 0);
-                iri((CWnd*)((nint)dialog + 916), 0);
-                iri((CWnd*)((nint)dialog + 1000), 0);
-                iri((CWnd*)((nint)dialog + 1084), 0);
-                iri((CWnd*)((nint)dialog + 1528), 0);
-                iri((CWnd*)((nint)dialog + 1356), 0);
-                iri((CWnd*)((nint)dialog + 1184), 0);
-                iri((CWnd*)((nint)dialog + 1612), 0);
-                iri((CWnd*)((nint)dialog + 1440), 0);
-                iri((CWnd*)((nint)dialog + 1268), 0);
-                iri((CWnd*)((nint)dialog + 388), 1);
-                iri((CWnd*)((nint)dialog + 1704), 0);
-                iri((CWnd*)((nint)dialog + 1792), 0);
-                iri((CWnd*)((nint)dialog + 1876), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 136), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 732), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 820), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 916), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1000), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1084), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1528), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1612), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1704), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1792), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1876), 0);
                 break;
 
             case 3:
-                iri((CWnd*)((nint)dialog + 220), 0);
-                iri((CWnd*)((nint)dialog + 304), 0);
-                iri((CWnd*)((nint)dialog + 472), 0);
-                iri((CWnd*)((nint)dialog + 556), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 220), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 304), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 472), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 556), 0);
                 ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
-                iri((CWnd*)((nint)dialog + 136), 1);
-                iri((CWnd*)((nint)dialog + 732), 0);
-                iri((CWnd*)((nint)dialog + 820), 0);
-                iri((CWnd*)((nint)dialog + 916), 0);
-                iri((CWnd*)((nint)dialog + 1000), 0);
-                iri((CWnd*)((nint)dialog + 1084), 0);
-                iri((CWnd*)((nint)dialog + 1528), 0);
-                iri((CWnd*)((nint)dialog + 1356), 0);
-                iri((CWnd*)((nint)dialog + 1184), 0);
-                iri((CWnd*)((nint)dialog + 1612), 0);
-                iri((CWnd*)((nint)dialog + 1440), 0);
-                iri((CWnd*)((nint)dialog + 1268), 0);
-                iri((CWnd*)((nint)dialog + 388), 1);
-                iri((CWnd*)((nint)dialog + 1704), 0);
-                iri((CWnd*)((nint)dialog + 1792), 0);
-                iri((CWnd*)((nint)dialog + 1876), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 136), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 732), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 820), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 916), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1000), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1084), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1528), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1612), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1704), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1792), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1876), 0);
                 break;
 
             case 4:
-                iri((CWnd*)((nint)dialog + 220), 0);
-                iri((CWnd*)((nint)dialog + 304), 0);
-                iri((CWnd*)((nint)dialog + 472), 0);
-                iri((CWnd*)((nint)dialog + 556), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 220), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 304), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 472), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 556), 0);
                 ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
-                iri((CWnd*)((nint)dialog + 136), 0);
-                iri((CWnd*)((nint)dialog + 732), 1);
-                iri((CWnd*)((nint)dialog + 820), 1);
-                iri((CWnd*)((nint)dialog + 916), 1);
-                iri((CWnd*)((nint)dialog + 1000), 1);
-                iri((CWnd*)((nint)dialog + 1084), 1);
-                iri((CWnd*)((nint)dialog + 1528), 1);
-                iri((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
-                iri((CWnd*)((nint)dialog + 1184), *(int*)((nint)dialog + 1696));
-                iri((CWnd*)((nint)dialog + 1612), 1);
-                iri((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
-                iri((CWnd*)((nint)dialog + 1268), *(int*)((nint)dialog + 1964));
-                iri((CWnd*)((nint)dialog + 388), 1);
-                iri((CWnd*)((nint)dialog + 1704), 1);
-                iri((CWnd*)((nint)dialog + 1792), 0);
-                iri((CWnd*)((nint)dialog + 1876), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 136), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 732), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 820), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 916), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1000), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1084), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1528), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), *(int*)((nint)dialog + 1696));
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1612), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), *(int*)((nint)dialog + 1964));
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1704), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1792), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1876), 0);
                 break;
 
             case 5:
-                iri((CWnd*)((nint)dialog + 220), 0);
-                iri((CWnd*)((nint)dialog + 304), 0);
-                iri((CWnd*)((nint)dialog + 472), 0);
-                iri((CWnd*)((nint)dialog + 556), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 220), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 304), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 472), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 556), 0);
                 ComboBox_SetCurSel((CComboBox*)((nint)dialog + 136), -1);
-                iri((CWnd*)((nint)dialog + 136), 0);
-                iri((CWnd*)((nint)dialog + 732), 0);
-                iri((CWnd*)((nint)dialog + 820), 0);
-                iri((CWnd*)((nint)dialog + 916), 0);
-                iri((CWnd*)((nint)dialog + 1000), 0);
-                iri((CWnd*)((nint)dialog + 1084), 0);
-                iri((CWnd*)((nint)dialog + 1528), 0);
-                iri((CWnd*)((nint)dialog + 1356), 0);
-                iri((CWnd*)((nint)dialog + 1184), 0);
-                iri((CWnd*)((nint)dialog + 1612), 0);
-                iri((CWnd*)((nint)dialog + 1440), 0);
-                iri((CWnd*)((nint)dialog + 1268), 0);
-                iri((CWnd*)((nint)dialog + 388), 1);
-                iri((CWnd*)((nint)dialog + 1704), 0);
-                iri((CWnd*)((nint)dialog + 1792), 1);
-                iri((CWnd*)((nint)dialog + 1876), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 136), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 732), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 820), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 916), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1000), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1084), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1528), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1612), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1704), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1792), 1);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 1876), 1);
                 break;
         }
 
-        irj((CWnd*)dialog, 0);
-        ivu((CPropertyPage*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 0);
+        CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
     internal static unsafe int gjl(CDlgPreferencesDatabase* dialog)
     {
-        irj((CWnd*)dialog, 1);
-        igz((ATL.cf*)((nint)dialog + 1168), (ATL.cf*)(*(int*)((nint)dialog + 1180) + 140));
-        igz((ATL.cf*)((nint)dialog + 1172), (ATL.cf*)(*(int*)((nint)dialog + 1180) + 144));
-        igz((ATL.cf*)((nint)dialog + 1176), (ATL.cf*)(*(int*)((nint)dialog + 1180) + 148));
-        irj((CWnd*)dialog, 0);
-        int result = ivn((CPropertyPage*)dialog);
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        CString_Assign((ATL.CStringT*)((nint)dialog + 1168), (ATL.CStringT*)(*(int*)((nint)dialog + 1180) + 140));
+        CString_Assign((ATL.CStringT*)((nint)dialog + 1172), (ATL.CStringT*)(*(int*)((nint)dialog + 1180) + 144));
+        CString_Assign((ATL.CStringT*)((nint)dialog + 1176), (ATL.CStringT*)(*(int*)((nint)dialog + 1180) + 148));
+        CWnd_UpdateData((CWnd*)dialog, 0);
+        int result = CPropertyPage_OnApply((CPropertyPage*)dialog);
         return result;
     }
 
     internal static unsafe void gjm(CDlgPreferencesDatabase* dialog)
     {
-        ivu((CPropertyPage*)dialog, 1);
+        CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
     internal static unsafe void gjn(CDlgPreferencesDatabase* dialog)
     {
-        ivu((CPropertyPage*)dialog, 1);
+        CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
     internal static unsafe void gjo(CDlgPreferencesDatabase* dialog)
     {
-        irj((CWnd*)dialog, 1);
-        iri((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
-        iri((CWnd*)((nint)dialog + 1184), *(int*)((nint)dialog + 1696));
-        ivu((CPropertyPage*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 1184), *(int*)((nint)dialog + 1696));
+        CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
     internal static unsafe void gjp(CDlgPreferencesDatabase* dialog)
     {
-        irj((CWnd*)dialog, 1);
-        iri((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
-        iri((CWnd*)((nint)dialog + 1268), *(int*)((nint)dialog + 1964));
-        ivu((CPropertyPage*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 1268), *(int*)((nint)dialog + 1964));
+        CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
     internal static unsafe int gjs(CComboBox* comboBox, int nStartAfter, sbyte* lpszString)
@@ -267,7 +267,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int gjt(CComboBox* comboBox, int nIndex, sbyte* lpszString)
+    internal static unsafe int ComboBox_InsertString(CComboBox* comboBox, int nIndex, sbyte* lpszString)
     {
         int result = SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, (int)lpszString);
         return result;
@@ -275,7 +275,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gju()
     {
-        CRuntimeClass* runtimeClass = ivy();
+        CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
         return runtimeClass;
     }
 
@@ -291,7 +291,7 @@ internal partial class Module1
         DDX_Text(pDX, 1037, (int*)((nint)dialog + 160));
         DDX_Check(pDX, 1038, (int*)((nint)dialog + 164));
         DDX_Text(pDX, 1039, (int*)((nint)dialog + 168));
-        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dialog + 172));
+        DDX_Text(pDX, 1030, (ATL.CStringT*)((nint)dialog + 172));
         DDX_Control(pDX, 1030, (CWnd*)((nint)dialog + 176));
         DDX_Control(pDX, 1038, (CWnd*)((nint)dialog + 260));
         DDX_Control(pDX, 1039, (CWnd*)((nint)dialog + 344));
@@ -299,7 +299,7 @@ internal partial class Module1
         DDX_Control(pDX, 1035, (CWnd*)((nint)dialog + 512));
         DDX_Control(pDX, 1042, (CWnd*)((nint)dialog + 596));
         DDX_Control(pDX, 1036, (CWnd*)((nint)dialog + 680));
-        DDX_Text(pDX, 1040, (ATL.cf*)((nint)dialog + 764));
+        DDX_Text(pDX, 1040, (ATL.CStringT*)((nint)dialog + 764));
         DDX_Check(pDX, 1044, (int*)((nint)dialog + 768));
         DDX_Check(pDX, 1041, (int*)((nint)dialog + 772));
     }
@@ -312,27 +312,27 @@ internal partial class Module1
 
     internal static unsafe void gkd(CDlgPreferencesLogging* dialog)
     {
-        irj((CWnd*)dialog, 1);
-        iri((CWnd*)((nint)dialog + 428), *(int*)((nint)dialog + 136));
-        iri((CWnd*)((nint)dialog + 596), *(int*)((nint)dialog + 136));
-        iri((CWnd*)((nint)dialog + 680), *(int*)((nint)dialog + 136));
-        iri((CWnd*)((nint)dialog + 260), *(int*)((nint)dialog + 136));
-        iri((CWnd*)((nint)dialog + 344), *(int*)((nint)dialog + 136));
-        iri((CWnd*)((nint)dialog + 176), *(int*)((nint)dialog + 136));
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 428), *(int*)((nint)dialog + 136));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 596), *(int*)((nint)dialog + 136));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 680), *(int*)((nint)dialog + 136));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 260), *(int*)((nint)dialog + 136));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 344), *(int*)((nint)dialog + 136));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 176), *(int*)((nint)dialog + 136));
         gke(dialog);
         gkg(dialog);
     }
 
     internal static unsafe void gke(CDlgPreferencesLogging* dialog)
     {
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         if (*(int*)((nint)dialog + 136) != 0 && *(int*)((nint)dialog + 144) == 1)
         {
-            iri((CWnd*)((nint)dialog + 512), 1);
+            CWnd_EnableWindow((CWnd*)((nint)dialog + 512), 1);
         }
         else
         {
-            iri((CWnd*)((nint)dialog + 512), 0);
+            CWnd_EnableWindow((CWnd*)((nint)dialog + 512), 0);
         }
 
         gkg(dialog);
@@ -340,8 +340,8 @@ internal partial class Module1
 
     internal static unsafe int gkf(CDlgPreferencesLogging* dialog)
     {
-        iqz((CDialog*)dialog);
-        irj((CWnd*)dialog, 1);
+        CDialog_OnInitDialog((CDialog*)dialog);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         gkd(dialog);
         int result = 1;
         return result;
@@ -359,7 +359,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gkm()
     {
-        CRuntimeClass* runtimeClass = ivy();
+        CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
         return runtimeClass;
     }
 
@@ -367,9 +367,9 @@ internal partial class Module1
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1042, (int*)((nint)dialog + 136));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 140));
-        DDX_Text(pDX, 1029, (ATL.cf*)((nint)dialog + 144));
-        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dialog + 148));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 140));
+        DDX_Text(pDX, 1029, (ATL.CStringT*)((nint)dialog + 144));
+        DDX_Text(pDX, 1030, (ATL.CStringT*)((nint)dialog + 148));
         DDX_Check(pDX, 1043, (int*)((nint)dialog + 152));
         DDX_Check(pDX, 1044, (int*)((nint)dialog + 156));
         DDX_Check(pDX, 1045, (int*)((nint)dialog + 160));
@@ -388,20 +388,20 @@ internal partial class Module1
 
     internal static unsafe int gkx(CDlgPreferencesOptions* dialog)
     {
-        int result = ivm((CPropertyPage*)dialog);
+        int result = CPropertyPage_OnSetActive((CPropertyPage*)dialog);
         return result;
     }
 
     internal static unsafe CRuntimeClass* gkz()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void glf(CDlgProductActivation* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1053, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1053, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Radio(pDX, 1035, (int*)((nint)dialog + 120));
     }
 
@@ -413,14 +413,14 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gli()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void glo(CDlgProductEvaluation* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1053, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1053, (ATL.CStringT*)((nint)dialog + 116));
     }
 
     internal static unsafe AFX_MSGMAP* glp(CDlgProductEvaluation* dialog)
@@ -431,14 +431,14 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gls()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void gly(CDlgProductLicensing* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1053, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1053, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Radio(pDX, 1096, (int*)((nint)dialog + 124));
         DDX_Control(pDX, 1, (CWnd*)((nint)dialog + 128));
     }
@@ -449,13 +449,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe long gmd(ATL.CTimeSpan* span)
+    internal static unsafe long TimeSpan_GetDays(ATL.CTimeSpan* span)
     {
         long days = *(long*)span / 86400L;
         return days;
     }
 
-    internal static unsafe ATL.CTimeSpan* fev(ATL.CTimeSpan* span, long time)
+    internal static unsafe ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* span, long time)
     {
         *(long*)span = time;
         return span;
@@ -463,7 +463,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gmf()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
@@ -473,10 +473,10 @@ internal partial class Module1
         DDX_DateTimeCtrl(pDX, 1078, (ATL.CTime*)((nint)dialog + 116));
         DDX_DateTimeCtrl(pDX, 1079, (ATL.CTime*)((nint)dialog + 124));
         DDX_Radio(pDX, 1082, (int*)((nint)dialog + 132));
-        jed(pDX, 1116, (int*)((nint)dialog + 136));
+        DDX_TextUnsigned(pDX, 1116, (int*)((nint)dialog + 136));
         DDX_CBIndex(pDX, 1032, (int*)((nint)dialog + 140));
         DDX_Check(pDX, 1149, (int*)((nint)dialog + 144));
-        jed(pDX, 1117, (int*)((nint)dialog + 148));
+        DDX_TextUnsigned(pDX, 1117, (int*)((nint)dialog + 148));
         DDX_Check(pDX, 1144, (int*)((nint)dialog + 152));
         DDX_Control(pDX, 1116, (CWnd*)((nint)dialog + 156));
         DDX_Control(pDX, 1032, (CWnd*)((nint)dialog + 240));
@@ -500,7 +500,7 @@ internal partial class Module1
 
     internal static unsafe void gmp(CDlgScheduleDelivery* dialog)
     {
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         int fifthEnabled;
         int fourthEnabled;
         int thirdEnabled;
@@ -516,7 +516,7 @@ internal partial class Module1
             firstEnabled = 0;
         }
 
-        iri((CWnd*)((nint)dialog + 156), firstEnabled);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 156), firstEnabled);
         if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
         {
             secondEnabled = 1;
@@ -526,7 +526,7 @@ internal partial class Module1
             secondEnabled = 0;
         }
 
-        iri((CWnd*)((nint)dialog + 240), secondEnabled);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 240), secondEnabled);
         if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
         {
             thirdEnabled = 1;
@@ -536,7 +536,7 @@ internal partial class Module1
             thirdEnabled = 0;
         }
 
-        iri((CWnd*)((nint)dialog + 492), thirdEnabled);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 492), thirdEnabled);
         if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
         {
             fourthEnabled = 1;
@@ -546,7 +546,7 @@ internal partial class Module1
             fourthEnabled = 0;
         }
 
-        iri((CWnd*)((nint)dialog + 324), fourthEnabled);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 324), fourthEnabled);
         if (*(int*)((nint)dialog + 132) == 1 && *(int*)((nint)dialog + 576) != 0)
         {
             fifthEnabled = 1;
@@ -556,34 +556,34 @@ internal partial class Module1
             fifthEnabled = 0;
         }
 
-        iri((CWnd*)((nint)dialog + 408), fifthEnabled);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 408), fifthEnabled);
     }
 
     internal static unsafe void gmq(CDlgScheduleDelivery* dialog)
     {
-        irj((CWnd*)dialog, 1);
-        iri((CWnd*)((nint)dialog + 580), *(int*)((nint)dialog + 576));
-        iri((CWnd*)((nint)dialog + 664), *(int*)((nint)dialog + 576));
-        iri((CWnd*)((nint)dialog + 832), *(int*)((nint)dialog + 576));
-        iri((CWnd*)((nint)dialog + 916), *(int*)((nint)dialog + 576));
-        iri((CWnd*)((nint)dialog + 748), *(int*)((nint)dialog + 576));
+        CWnd_UpdateData((CWnd*)dialog, 1);
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 580), *(int*)((nint)dialog + 576));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 664), *(int*)((nint)dialog + 576));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 832), *(int*)((nint)dialog + 576));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 916), *(int*)((nint)dialog + 576));
+        CWnd_EnableWindow((CWnd*)((nint)dialog + 748), *(int*)((nint)dialog + 576));
         gmp(dialog);
     }
 
-    internal static unsafe int gna(ATL.COleDateTime* dateTime, _SYSTEMTIME* systimeSrc)
+    internal static unsafe int OleDateTime_ConvertSystemTimeToVariantTime(ATL.COleDateTime* dateTime, _SYSTEMTIME* systimeSrc)
     {
-        int result = gmz(systimeSrc, (double*)dateTime);
+        int result = AtlConvertSystemTimeToVariantTime(systimeSrc, (double*)dateTime);
         return result;
     }
 
-    internal static unsafe ATL.COleDateTime* gnc(ATL.COleDateTime* dateTime, int nYear, int nMonth, int nDay, int nHour, int nMin, int nSec)
+    internal static unsafe ATL.COleDateTime* OleDateTime_Construct(ATL.COleDateTime* dateTime, int nYear, int nMonth, int nDay, int nHour, int nMin, int nSec)
     {
-        gnb(dateTime, nYear, nMonth, nDay, nHour, nMin, nSec);
+        COleDateTime_SetDateTime(dateTime, nYear, nMonth, nDay, nHour, nMin, nSec);
         return dateTime;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool gni(ATL.COleDateTime* dateTime, _SYSTEMTIME* sysTime)
+    internal static unsafe bool OleDateTime_GetAsSystemTime(ATL.COleDateTime* dateTime, _SYSTEMTIME* sysTime)
     {
         int converted;
         if ((int)OleDateTime_GetStatus(dateTime) == 0 && VariantTimeToSystemTime(*(double*)dateTime, sysTime) != 0)
@@ -619,8 +619,8 @@ internal partial class Module1
 
     internal static unsafe int gns(CDlgSelectProtocol* dialog)
     {
-        iqz((CDialog*)dialog);
-        irj((CWnd*)dialog, 1);
+        CDialog_OnInitDialog((CDialog*)dialog);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         int mode = *(int*)((nint)dialog + 624);
         switch (mode)
         {
@@ -629,12 +629,12 @@ internal partial class Module1
                 break;
 
             case 1:
-                iri((CWnd*)((nint)dialog + 284), 0);
+                CWnd_EnableWindow((CWnd*)((nint)dialog + 284), 0);
                 *(int*)((nint)dialog + 620) = 0;
                 break;
         }
 
-        irj((CWnd*)dialog, 0);
+        CWnd_UpdateData((CWnd*)dialog, 0);
         int result = 1;
         return result;
     }
@@ -645,20 +645,20 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gnu()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void goa(CDlgServiceProviderProperties* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1001, (ATL.cf*)((nint)dialog + 116));
+        DDX_Text(pDX, 1001, (ATL.CStringT*)((nint)dialog + 116));
         DDX_CBIndex(pDX, 1140, (int*)((nint)dialog + 120));
         DDX_Control(pDX, 1153, (CWnd*)((nint)dialog + 124));
         DDX_Control(pDX, 1055, (CWnd*)((nint)dialog + 208));
         DDX_Control(pDX, 1056, (CWnd*)((nint)dialog + 300));
         DDX_Control(pDX, 1030, (CWnd*)((nint)dialog + 388));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dialog + 472));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 472));
     }
 
     internal static unsafe AFX_MSGMAP* gob(CDlgServiceProviderProperties* dialog)
@@ -671,37 +671,37 @@ internal partial class Module1
     {
         if (ListBox_GetCurSel((CListBox*)((nint)dialog + 124)) == -1)
         {
-            iri((CWnd*)((nint)dialog + 388), 0);
+            CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 0);
         }
         else
         {
-            iri((CWnd*)((nint)dialog + 388), 1);
+            CWnd_EnableWindow((CWnd*)((nint)dialog + 388), 1);
         }
     }
 
     internal static unsafe void gok(CDlgServiceProviderProperties* dialog)
     {
-        isu((CWnd*)dialog);
+        CWnd_OnDestroy((CWnd*)dialog);
         DestroyIcon((HICON__*)*(int*)((nint)dialog + 292));
         DestroyIcon((HICON__*)*(int*)((nint)dialog + 296));
     }
 
     internal static unsafe CRuntimeClass* gon()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void got(CDlgSMPPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1006, (ATL.cf*)((nint)dialog + 116));
-        DDX_Text(pDX, 1007, (ATL.cf*)((nint)dialog + 120));
-        DDX_Text(pDX, 1004, (ATL.cf*)((nint)dialog + 124));
-        DDX_Text(pDX, 1009, (ATL.cf*)((nint)dialog + 128));
-        DDX_Text(pDX, 1010, (ATL.cf*)((nint)dialog + 132));
-        DDX_Text(pDX, 1012, (ATL.cf*)((nint)dialog + 136));
-        jed(pDX, 1037, (int*)((nint)dialog + 140));
+        DDX_Text(pDX, 1006, (ATL.CStringT*)((nint)dialog + 116));
+        DDX_Text(pDX, 1007, (ATL.CStringT*)((nint)dialog + 120));
+        DDX_Text(pDX, 1004, (ATL.CStringT*)((nint)dialog + 124));
+        DDX_Text(pDX, 1009, (ATL.CStringT*)((nint)dialog + 128));
+        DDX_Text(pDX, 1010, (ATL.CStringT*)((nint)dialog + 132));
+        DDX_Text(pDX, 1012, (ATL.CStringT*)((nint)dialog + 136));
+        DDX_TextUnsigned(pDX, 1037, (int*)((nint)dialog + 140));
     }
 
     internal static unsafe AFX_MSGMAP* gou(CDlgSMPPProps* dialog)
@@ -712,15 +712,15 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gow()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void gpc(CDlgSMTPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1005, (ATL.cf*)((nint)dialog + 116));
-        jed(pDX, 1029, (int*)((nint)dialog + 120));
+        DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dialog + 116));
+        DDX_TextUnsigned(pDX, 1029, (int*)((nint)dialog + 120));
     }
 
     internal static unsafe AFX_MSGMAP* gpd(CDlgSMTPProps* dialog)
@@ -731,21 +731,21 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* gpf()
     {
-        CRuntimeClass* runtimeClass = irh();
+        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
     internal static unsafe void gpl(CDlgSNPPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_Text(pDX, 1152, (ATL.cf*)((nint)dialog + 116));
-        jed(pDX, 1153, (int*)((nint)dialog + 120));
+        DDX_Text(pDX, 1152, (ATL.CStringT*)((nint)dialog + 116));
+        DDX_TextUnsigned(pDX, 1153, (int*)((nint)dialog + 120));
         DDX_Check(pDX, 1019, (int*)((nint)dialog + 124));
         DDX_Check(pDX, 1006, (int*)((nint)dialog + 128));
-        jed(pDX, 1015, (int*)((nint)dialog + 132));
-        DDX_Text(pDX, 1016, (ATL.cf*)((nint)dialog + 136));
-        DDX_Text(pDX, 1017, (ATL.cf*)((nint)dialog + 140));
-        jed(pDX, 1018, (int*)((nint)dialog + 144));
+        DDX_TextUnsigned(pDX, 1015, (int*)((nint)dialog + 132));
+        DDX_Text(pDX, 1016, (ATL.CStringT*)((nint)dialog + 136));
+        DDX_Text(pDX, 1017, (ATL.CStringT*)((nint)dialog + 140));
+        DDX_TextUnsigned(pDX, 1018, (int*)((nint)dialog + 144));
         DDX_Control(pDX, 1015, (CWnd*)((nint)dialog + 148));
     }
 
@@ -757,7 +757,7 @@ internal partial class Module1
 
     internal static unsafe int gpo(CDlgSNPPProps* dialog)
     {
-        iqz((CDialog*)dialog);
+        CDialog_OnInitDialog((CDialog*)dialog);
         gpp(dialog);
         int result = 1;
         return result;
@@ -765,26 +765,26 @@ internal partial class Module1
 
     internal static unsafe void gpp(CDlgSNPPProps* dialog)
     {
-        irj((CWnd*)dialog, 1);
+        CWnd_UpdateData((CWnd*)dialog, 1);
         if (*(int*)((nint)dialog + 128) != 0)
         {
-            iri((CWnd*)((nint)dialog + 148), 1);
+            CWnd_EnableWindow((CWnd*)((nint)dialog + 148), 1);
         }
         else
         {
-            iri((CWnd*)((nint)dialog + 148), 0);
+            CWnd_EnableWindow((CWnd*)((nint)dialog + 148), 0);
         }
     }
 
     internal static unsafe void gpt(CDlgTAPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
-        DDX_CBString(pDX, 1140, (ATL.cf*)((nint)dialog + 116));
-        DDX_Text(pDX, 1074, (ATL.cf*)((nint)dialog + 120));
-        DDX_Text(pDX, 1021, (ATL.cf*)((nint)dialog + 124));
-        jed(pDX, 1022, (int*)((nint)dialog + 128));
+        DDX_CBString(pDX, 1140, (ATL.CStringT*)((nint)dialog + 116));
+        DDX_Text(pDX, 1074, (ATL.CStringT*)((nint)dialog + 120));
+        DDX_Text(pDX, 1021, (ATL.CStringT*)((nint)dialog + 124));
+        DDX_TextUnsigned(pDX, 1022, (int*)((nint)dialog + 128));
         DDX_Check(pDX, 1023, (int*)((nint)dialog + 132));
-        jed(pDX, 1024, (int*)((nint)dialog + 136));
+        DDX_TextUnsigned(pDX, 1024, (int*)((nint)dialog + 136));
         DDX_Control(pDX, 1024, (CWnd*)((nint)dialog + 140));
     }
 

@@ -411,18 +411,18 @@ internal partial class Module1
  /// Bit 0 of the flags means free the memory after destruction; without it, only the destructor
  /// runs. The engine, client and factory delete helpers follow the same rule.
  /// </summary>
- unsafe internal static void* DeleteString(ATL.cf* str, uint flags)
+ unsafe internal static void* DeleteString(ATL.CStringT* str, uint flags)
  {
-  ihk(str);
+  CString_Destroy(str);
   if ((flags & 1) != 0)
   {
    delete((void*)str);
   }
   return (void*)str;
  }
- [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringNotEqual(ATL.cf* str, sbyte* psz)
+ [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringNotEqual(ATL.CStringT* str, sbyte* psz)
  {
-  return igt(str, psz) != 0;
+  return CString_Compare(str, psz) != 0;
  }
  unsafe internal static void DumpObject(CObject* obj, CDumpContext* dumpContext)
  {
@@ -468,22 +468,22 @@ internal partial class Module1
   *(long*) time = 0;
   return time;
  }
- [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.cf* str1, ATL.cf* str2)
+ [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.CStringT* str1, ATL.CStringT* str2)
  {
-  return igt(str1, ihe((ATL.eg*)str2)) == 0;
+  return CString_Compare(str1, CString_GetString((ATL.CSimpleStringT*)str2)) == 0;
  }
- [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.cf* str1, sbyte* str2)
+ [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringEqual(ATL.CStringT* str1, sbyte* str2)
  {
-  return igt(str1, str2) == 0;
+  return CString_Compare(str1, str2) == 0;
  }
- unsafe internal static ATL.cf* GetStringAt(CStringList* list, __POSITION* position)
+ unsafe internal static ATL.CStringT* GetStringAt(CStringList* list, __POSITION* position)
  {
   CStringList.CNode* __this = (CStringList.CNode*) position;
   if (__this == null)
   {
    AfxThrowInvalidArgException();
   }
-  return (ATL.cf*)((int) __this + 8);
+  return (ATL.CStringT*)((int) __this + 8);
  }
  /// <summary>
  /// Advances the position to the next node, whose link is the node's first field, and returns the
@@ -590,7 +590,7 @@ internal partial class Module1
  {
   *(int*)((int)callThread + 84) = retries;
  }
- unsafe internal static void QueueMessage(CallThread* callThread, MessageQueueStru* message, ATL.cf* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
+ unsafe internal static void QueueMessage(CallThread* callThread, MessageQueueStru* message, ATL.CStringT* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
  {
   fcy((CallList*) callThread, message, csRecipient, pCtrlQueue, fFinalPart);
  }
@@ -632,7 +632,7 @@ internal partial class Module1
  /// </summary>
  unsafe internal static int PreCreateChildView(CChildView* view, tagCREATESTRUCTA* cs)
  {
-  if (ika((CWnd*)view, cs) == 0)
+  if (CWnd_PreCreateWindow((CWnd*)view, cs) == 0)
   {
    return 0;
   }
@@ -662,11 +662,11 @@ internal partial class Module1
  }
  unsafe internal static void OnSizeDefault(CWnd* window, uint type, int cx, int cy)
  {
-  ijv(window);
+  CWnd_Default(window);
  }
  unsafe internal static int OnCreateDefault(CWnd* window, tagCREATESTRUCTA* cs)
  {
-  return ijv(window);
+  return CWnd_Default(window);
  }
  unsafe internal static void GetClientRectangle(CWnd* window, tagRECT* rect)
  {
@@ -714,7 +714,7 @@ internal partial class Module1
  {
   *(int*)((int)data + 4) = 0;
   *(int*)((int)data + 8) = 1;
-  *(int*)data = (int)ikf(psz);
+  *(int*)data = (int)ConvertStringToBSTR(psz);
   return data;
  }
  unsafe internal static char** GetBstrBuffer(_bstr_t.Data_t* data)
@@ -736,7 +736,7 @@ internal partial class Module1
   }
   if (*(int*)((int)data + 4) != 0)
   {
-   ihn(*(int*)((int)data + 4));
+   delete_array(*(int*)((int)data + 4));
   }
  }
  unsafe internal static void DestructBstrData(_bstr_t.Data_t* data)
@@ -839,11 +839,11 @@ internal partial class Module1
  }
  unsafe internal static void DefaultClickHandler(CWnd* window, uint flags, CPoint point)
  {
-  ijv(window);
+  CWnd_Default(window);
  }
  unsafe internal static void DefaultMouseMoveHandler(CWnd* window, uint flags, CPoint point)
  {
-  ijv(window);
+  CWnd_Default(window);
  }
  unsafe internal static int RedrawControl(CWnd* window, tagRECT* lpRectUpdate, CRgn* prgnUpdate, uint flags)
  {
@@ -851,7 +851,7 @@ internal partial class Module1
  }
  unsafe internal static CBitmap* FromBitmapHandle(HBITMAP__* hBitmap)
  {
-  return (CBitmap*)ikg((void*)hBitmap);
+  return (CBitmap*)CGdiObject_FromHandle((void*)hBitmap);
  }
  unsafe internal static void* GetSafeGdiHandle(CGdiObject* gdiObject)
  {
@@ -859,7 +859,7 @@ internal partial class Module1
  }
  unsafe internal static CBitmap* SelectBitmap(CDC* dc, CBitmap* bitmap)
  {
-  return (CBitmap*)ikh(*(int*)((int)dc + 4), GetSafeGdiHandle((CGdiObject*)bitmap));
+  return (CBitmap*)CDC_SelectObject(*(int*)((int)dc + 4), GetSafeGdiHandle((CGdiObject*)bitmap));
  }
  unsafe internal static int GetObject(void* handle, int count, void* buffer)
  {
@@ -875,7 +875,7 @@ internal partial class Module1
  }
  unsafe internal static int LoadBitmapResource(CBitmap* bitmap, uint resourceId)
  {
-  return iki((CGdiObject*)bitmap, (void*)LoadBitmapA((void*)AfxFindResourceHandle((ushort)resourceId, 2), (ushort)resourceId));
+  return CGdiObject_Attach((CGdiObject*)bitmap, (void*)LoadBitmapA((void*)AfxFindResourceHandle((ushort)resourceId, 2), (ushort)resourceId));
  }
  unsafe internal static CObject* ConstructObject(CObject* obj)
  {
@@ -931,25 +931,25 @@ internal partial class Module1
  }
  /// <summary>
  /// The first call measures the length including the terminator; the buffer gets one extra byte.
- /// The ANSI copy is passed to igz and then freed.
+ /// The ANSI copy is passed to CString_Assign and then freed.
  /// </summary>
- unsafe internal static void BstrToString(CPMClient* client, char** bstr, ATL.cf* str)
+ unsafe internal static void BstrToString(CPMClient* client, char** bstr, ATL.CStringT* str)
  {
   int total = WideCharToMultiByte(0, 0, *(void**)bstr, -1, (byte*)0, 0, (byte*)0, (int*)0);
   sbyte* ansi = (sbyte*)malloc((uint)(total + 1));
   WideCharToMultiByte(0, 0, *(void**)bstr, -1, ansi, total, (byte*)0, (int*)0);
-  igz(str, ansi);
+  CString_Assign(str, ansi);
   free((void*)ansi);
  }
  /// <summary>
  /// The length from the first call includes the terminator, and the buffer is sized at two bytes
  /// per character. The temporary buffer is freed after SysAllocString.
  /// </summary>
- unsafe internal static void StringToBstr(CPMClient* client, ATL.cf* str, char** bstr)
+ unsafe internal static void StringToBstr(CPMClient* client, ATL.CStringT* str, char** bstr)
  {
-  int total = MultiByteToWideChar(0, 0, ihe((ATL.eg*)str), -1, (ushort*)0, 0);
+  int total = MultiByteToWideChar(0, 0, CString_GetString((ATL.CSimpleStringT*)str), -1, (ushort*)0, 0);
   char* wide = (char*)malloc((uint)total * 2u);
-  MultiByteToWideChar(0, 0, ihe((ATL.eg*)str), -1, wide, total);
+  MultiByteToWideChar(0, 0, CString_GetString((ATL.CSimpleStringT*)str), -1, wide, total);
   *(int*)bstr = (int)SysAllocString(wide);
   free((void*)wide);
  }

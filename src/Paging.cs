@@ -18,13 +18,13 @@ internal partial class Module1
 
     private static unsafe string Ansi(sbyte* p) => Str(p) ?? "";
 
-    private static unsafe string Ansi(ATL.cf* s) => s == null ? "" : Ansi(ihe((ATL.eg*)s));
+    private static unsafe string Ansi(ATL.CStringT* s) => s == null ? "" : Ansi(CString_GetString((ATL.CSimpleStringT*)s));
 
     // The constructors take fresh zero-filled memory (calloc): empty strings and lists. The call thread and the
     // modem list need nothing more. The log file keeps its path at +12, the engine starts unconnected (-1).
     internal static unsafe CLogFile* ConstructLogFile(CLogFile* logFile, sbyte* path)
     {
-        igz((ATL.cf*)((int)logFile + 12), path);
+        CString_Assign((ATL.CStringT*)((int)logFile + 12), path);
         return logFile;
     }
 
@@ -37,15 +37,15 @@ internal partial class Module1
     /// <summary>Points the engine at its server; the address also names the server in the log.</summary>
     internal static unsafe void SetSnppServer(CPageEngineSNPP* engine, sbyte* address, int port)
     {
-        igz((ATL.cf*)((int)engine + 344), address);
-        igz((ATL.cf*)((int)engine + 352), address);
+        CString_Assign((ATL.CStringT*)((int)engine + 344), address);
+        CString_Assign((ATL.CStringT*)((int)engine + 352), address);
         *(int*)((int)engine + 340) = port;
     }
 
     // ---- The call list and its thread ----
 
     /// <summary>Queues a copy of the message's call on the list and shows its recipient in the queue report.</summary>
-    internal static unsafe void fcy(CallList* callList, MessageQueueStru* message, ATL.cf* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
+    internal static unsafe void fcy(CallList* callList, MessageQueueStru* message, ATL.CStringT* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
     {
         int m = (int)message;
         int call = (int)calloc(1u, (uint)sizeof(CallStru));
@@ -53,18 +53,18 @@ internal partial class Module1
         *(int*)(call + 4) = *(int*)(m + 4);
         *(int*)(call + 8) = fFinalPart;
         *(int*)(call + 12) = *(int*)m;
-        igz((ATL.cf*)(call + 16), *(sbyte**)(m + 12));
-        igz((ATL.cf*)(call + 36), *(sbyte**)(m + 8));
-        igz((ATL.cf*)(call + 40), *(sbyte**)(m + 16));
-        igz((ATL.cf*)(call + 44), *(int*)(m + 24) == 0 ? null : ihe(*(ATL.eg**)(m + 24)));
+        CString_Assign((ATL.CStringT*)(call + 16), *(sbyte**)(m + 12));
+        CString_Assign((ATL.CStringT*)(call + 36), *(sbyte**)(m + 8));
+        CString_Assign((ATL.CStringT*)(call + 40), *(sbyte**)(m + 16));
+        CString_Assign((ATL.CStringT*)(call + 44), *(int*)(m + 24) == 0 ? null : CString_GetString(*(ATL.CSimpleStringT**)(m + 24)));
         *(int*)(call + 48) = *(int*)(m + 20);
         if (pCtrlQueue != null)
         {
-            ReportControl_AddRecord(pCtrlQueue, (void*)call, ihe((ATL.eg*)csRecipient));
+            ReportControl_AddRecord(pCtrlQueue, (void*)call, CString_GetString((ATL.CSimpleStringT*)csRecipient));
             ReportControl_Populate(pCtrlQueue);
         }
         LockCallList(callList);
-        igl(callList, (void*)call);
+        CPtrList_AddTail(callList, (void*)call);
         UnlockCallList(callList);
     }
 
@@ -73,7 +73,7 @@ internal partial class Module1
         ReportControlUpdateRow(*(CXTPReportControl**)call, call, null);
         foreach (int offset in new[] { 16, 36, 40, 44 })
         {
-            ihk((ATL.cf*)((int)call + offset));
+            CString_Destroy((ATL.CStringT*)((int)call + offset));
         }
         free(call);
     }
@@ -84,7 +84,7 @@ internal partial class Module1
         StopCallThread(callThread);
         while (*(int*)((int)callThread + 12) != 0)
         {
-            FreeCall((CallStru*)iku((CPtrList*)callThread));
+            FreeCall((CallStru*)CPtrList_RemoveHead((CPtrList*)callThread));
         }
     }
 
@@ -112,7 +112,7 @@ internal partial class Module1
                 LockCallList((CallList*)callThread);
                 if (*(int*)((int)callThread + 12) != 0)
                 {
-                    call = (CallStru*)iku((CPtrList*)callThread);
+                    call = (CallStru*)CPtrList_RemoveHead((CPtrList*)callThread);
                 }
                 UnlockCallList((CallList*)callThread);
             }
@@ -150,12 +150,12 @@ internal partial class Module1
             }
         }
         int messages = *(int*)((int)callThread + 112);
-        gvx(*(int*)((int)callThread + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.cf*)(messages + 72), *(int*)((int)call + 8));
+        gvx(*(int*)((int)callThread + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.CStringT*)(messages + 72), *(int*)((int)call + 8));
         if (result != 0 && result != CallPageLimit && *(int*)((int)call + 20) < *(int*)((int)callThread + 84))
         {
             *(int*)((int)call + 20) += 1;
             LockCallList((CallList*)callThread);
-            igl(callThread, call);
+            CPtrList_AddTail(callThread, call);
             UnlockCallList((CallList*)callThread);
             return;
         }
@@ -209,7 +209,7 @@ internal partial class Module1
 
     // ---- Connections (a handle: a number, -1 when closed) ----
 
-    private static unsafe int Connect(ATL.cf* address, int port)
+    private static unsafe int Connect(ATL.CStringT* address, int port)
     {
         var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 30000, SendTimeout = 30000 };
         try
@@ -291,7 +291,7 @@ internal partial class Module1
     {
         int* handle = (int*)((int)engine + 36);
         Disconnect(handle);
-        *handle = Connect((ATL.cf*)((int)engine + 344), *(int*)((int)engine + 340));
+        *handle = Connect((ATL.CStringT*)((int)engine + 344), *(int*)((int)engine + 340));
         if (*handle != -1 && ReplyCode(ReadLine(*handle)) / 100 == 2)
         {
             return 1;
@@ -305,7 +305,7 @@ internal partial class Module1
     /// the list and its code to +0. A refusal resets the transaction (RESE); a dropped connection closes the handle
     /// and leaves at +0 -1 where no reply came, the reply's code (421) otherwise.
     /// </summary>
-    internal static unsafe int fln(CPageEngineSNPP* engine, sbyte* pin, sbyte* message, int f2way, ATL.cf* return_address, ATL.cf* from_name, ATL.cf* from_address, CStringList* replies, int fdelivery_receipt)
+    internal static unsafe int fln(CPageEngineSNPP* engine, sbyte* pin, sbyte* message, int f2way, ATL.CStringT* return_address, ATL.CStringT* from_name, ATL.CStringT* from_address, CStringList* replies, int fdelivery_receipt)
     {
         string caller = (Ansi(from_name) + " " + Ansi(f2way != 0 && Ansi(return_address) != "" ? return_address : from_address)).Trim();
         var commands = new List<string>();
@@ -340,9 +340,9 @@ internal partial class Module1
                 fixed (byte* text = s_ansi.GetBytes(reply + "\0"))
                 {
                     int copy = 0;
-                    igz((ATL.cf*)&copy, (sbyte*)text);
-                    igq(replies, (ATL.cf*)&copy);
-                    ihk((ATL.cf*)&copy);
+                    CString_Assign((ATL.CStringT*)&copy, (sbyte*)text);
+                    CStringList_AddTail(replies, (ATL.CStringT*)&copy);
+                    CString_Destroy((ATL.CStringT*)&copy);
                 }
             }
             if (*(int*)engine / 100 != 2 && *(int*)engine / 100 != 9)
@@ -360,9 +360,9 @@ internal partial class Module1
     {
         int* handle = (int*)((int)engine + 36);
         Disconnect(handle);
-        *handle = Connect((ATL.cf*)((int)engine + 56), *(int*)((int)engine + 52));
+        *handle = Connect((ATL.CStringT*)((int)engine + 56), *(int*)((int)engine + 52));
         const string query = "<?xml version=\"1.0\"?><wctp-Operation wctpVersion=\"wctp-dtd-v1r1\"><wctp-VersionQuery inquirer=\"PageMaster\"/></wctp-Operation>";
-        string status = *handle != -1 && Send(*handle, "POST /wctp HTTP/1.1\r\nHost: " + Ansi((ATL.cf*)((int)engine + 56)) + "\r\nContent-Type: text/xml\r\nContent-Length: " + query.Length + "\r\n\r\n" + query) ? ReadLine(*handle) : null;
+        string status = *handle != -1 && Send(*handle, "POST /wctp HTTP/1.1\r\nHost: " + Ansi((ATL.CStringT*)((int)engine + 56)) + "\r\nContent-Type: text/xml\r\nContent-Length: " + query.Length + "\r\n\r\n" + query) ? ReadLine(*handle) : null;
         *(int*)engine = status != null && status.StartsWith("HTTP/") && status.Length >= 12 ? ReplyCode(status.Substring(9)) : 0;
         if (*(int*)engine == 200)
         {
@@ -389,14 +389,14 @@ internal partial class Module1
             ReadLine(*handle);
         }
         Disconnect(handle);
-        ihk((ATL.cf*)((int)engine + 344));
-        ihk((ATL.cf*)((int)engine + 352));
+        CString_Destroy((ATL.CStringT*)((int)engine + 344));
+        CString_Destroy((ATL.CStringT*)((int)engine + 352));
     }
 
     internal static unsafe void fmw(CPageEngineWCTP* engine)
     {
         Disconnect((int*)((int)engine + 36));
-        ihk((ATL.cf*)((int)engine + 56));
+        CString_Destroy((ATL.CStringT*)((int)engine + 56));
     }
 
     // ---- The log file and the service provider ----
@@ -405,7 +405,7 @@ internal partial class Module1
     /// Appends one page's result to the log file (none when logFile is 0): time, message id, result code, server name (the
     /// log file's own when none is given) and the final-part flag, tab-separated, under the log file's lock.
     /// </summary>
-    internal static unsafe void gvx(int logFile, uint id, int result, ATL.cf* pserver_name, int final_part)
+    internal static unsafe void gvx(int logFile, uint id, int result, ATL.CStringT* pserver_name, int final_part)
     {
         if (logFile == 0)
         {
@@ -416,7 +416,7 @@ internal partial class Module1
         try
         {
             File.AppendAllText(Ansi(*(sbyte**)(logFile + 12)), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + id + "\t" + result + "\t"
-                + (server != "" ? server : Ansi((ATL.cf*)(logFile + 8))) + "\t" + final_part + "\r\n", s_ansi);
+                + (server != "" ? server : Ansi((ATL.CStringT*)(logFile + 8))) + "\t" + final_part + "\r\n", s_ansi);
         }
         finally
         {
@@ -426,9 +426,9 @@ internal partial class Module1
 
     internal static unsafe void gvc(CLogFile* logFile)
     {
-        ihk((ATL.cf*)((int)logFile + 8));
-        ihk((ATL.cf*)((int)logFile + 12));
+        CString_Destroy((ATL.CStringT*)((int)logFile + 8));
+        CString_Destroy((ATL.CStringT*)((int)logFile + 12));
     }
 
-    internal static unsafe void hie(CServiceProvider* provider) => ihk((ATL.cf*)provider);
+    internal static unsafe void hie(CServiceProvider* provider) => CString_Destroy((ATL.CStringT*)provider);
 }

@@ -26,15 +26,15 @@ internal partial class Module1
     internal static unsafe int RunApplication(string[] args)
     {
         CPageMasterApp* app = (CPageMasterApp*)NewObject("App");
-        CWnd* running = heh(null, Ansi("PageMaster"));
+        CWnd* running = Wnd_FindWindow(null, Ansi("PageMaster"));
         if (running != null)
         {
-            CWnd* popup = heg(running);
-            if (hef(running) != 0)
+            CWnd* popup = Wnd_GetLastActivePopup(running);
+            if (Wnd_IsIconic(running) != 0)
             {
-                fdj(running, 274, 0xF120, 0);
+                CWnd_SendMessage(running, 274, 0xF120, 0);
             }
-            SetForegroundWindow((int)gry(popup));
+            SetForegroundWindow((int)Wnd_GetSafeHwnd(popup));
             return 1;
         }
         g_appObject = (int)app;
@@ -45,8 +45,8 @@ internal partial class Module1
         gwz(frame, &frameCreate);
         CreateWindowObject(frame, &frameCreate);
         g_hMainWindow = *(int*)((int)frame + 32);
-        hee((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 1);
-        hee((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 0);
+        Wnd_SetIcon((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 1);
+        Wnd_SetIcon((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 0);
         CChildView* view = (CChildView*)NewObject("ChildView");
         tagCREATESTRUCTA viewCreate = default;
         *(int*)((int)&viewCreate + 8) = 59648;
@@ -54,11 +54,11 @@ internal partial class Module1
         PreCreateChildView(view, &viewCreate);
         CreateWindowObject(view, &viewCreate);
         *(CChildView**)((int)frame + 236) = view;
-        irl(frame);
+        CWnd_SetFocus(frame);
         CMenu* menu = (CMenu*)calloc(1, 8);
-        gru(menu, 128);
+        Menu_LoadMenu(menu, 128);
         SetMenu(g_hMainWindow, *(int*)((int)menu + 4));
-        grt(grs(menu, 0), 57665, 0);
+        Menu_EnableMenuItem(Menu_GetSubMenu(menu, 0), 57665, 0);
 
         sbyte* key = Ansi(@"Software\PageMaster");
         if (Registry.GetValue(@"HKEY_CURRENT_USER\Software\PageMaster", "SnppServer", null) == null)
@@ -83,12 +83,12 @@ internal partial class Module1
         {
             MessageQueueStru* message = (MessageQueueStru*)calloc(1, (uint)sizeof(MessageQueueStru));
             *(int*)message = i / 2 + 1;
-            *(ATL.cf**)((int)message + 24) = (ATL.cf*)calloc(1, 4);
+            *(ATL.CStringT**)((int)message + 24) = (ATL.CStringT*)calloc(1, 4);
             hba(null, message, Ansi(args[i + 1]));
             haz(null, message);
-            ATL.cf* none = (ATL.cf*)calloc(1, 4);
+            ATL.CStringT* none = (ATL.CStringT*)calloc(1, 4);
             int sent = *(int*)((int)snpp + 36) != -1 || flm(snpp) != 0
-                ? SnppSendPage(snpp, (uint)(i / 2 + 1), Ansi(args[i]), ihe((ATL.eg*)*(ATL.cf**)((int)message + 24)), 0, none, none, none, (CStringList*)calloc(1, 28), 0, 1)
+                ? SnppSendPage(snpp, (uint)(i / 2 + 1), Ansi(args[i]), CString_GetString((ATL.CSimpleStringT*)*(ATL.CStringT**)((int)message + 24)), 0, none, none, none, (CStringList*)calloc(1, 28), 0, 1)
                 : 0;
             Console.WriteLine("page " + (i / 2 + 1) + " to " + args[i] + ": " + (sent != 0 ? "sent" : "not sent, status " + *(int*)snpp));
         }

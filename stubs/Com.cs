@@ -44,7 +44,7 @@ internal partial class Module1
 
     private static unsafe int StandInQueryInterface(int* self, _GUID* iid, void** result)
     {
-        if (fip(iid, s_iidUnknown) != 0 && fip(iid, (_GUID*)self[2]) != 0)
+        if (CompareGuids(iid, s_iidUnknown) != 0 && CompareGuids(iid, (_GUID*)self[2]) != 0)
         {
             *result = null;
             return E_NOINTERFACE;
@@ -83,10 +83,10 @@ internal partial class Module1
     }
 
     /// <summary>IsEqualGUID's comparison: zero when equal.</summary>
-    internal static unsafe int fip(_GUID* a, _GUID* guid) => memcmp(a, guid, 16);
+    internal static unsafe int CompareGuids(_GUID* a, _GUID* guid) => memcmp(a, guid, 16);
 
     /// <summary>The IUnknown interface's constructor: it sets nothing that these files read.</summary>
-    internal static unsafe void fiq(IUnknown* unknown) { }
+    internal static unsafe void IUnknown_Construct(IUnknown* unknown) { }
 
     /// <summary>_com_ptr_t::CreateInstance(LPCSTR progId, ...) through the stand-in class table.</summary>
     private static unsafe int CreateInstance(void** ptr, sbyte* progId, _GUID* iid)
@@ -108,13 +108,13 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe int fuk(cu* connectionPtr, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)connectionPtr, progId, fuq());
+    internal static unsafe int ConnectionPtr_CreateInstance(_ConnectionPtr* connectionPtr, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)connectionPtr, progId, UuidOfConnection());
 
-    internal static unsafe int fum(cv* recordsetPtr, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)recordsetPtr, progId, fur());
+    internal static unsafe int RecordsetPtr_CreateInstance(_RecordsetPtr* recordsetPtr, sbyte* progId, IUnknown* outer, uint context) => CreateInstance((void**)recordsetPtr, progId, UuidOfRecordset());
 
-    internal static unsafe _GUID* fuq() => s_iidConnection;
+    internal static unsafe _GUID* UuidOfConnection() => s_iidConnection;
 
-    internal static unsafe _GUID* fur() => s_iidRecordset;
+    internal static unsafe _GUID* UuidOfRecordset() => s_iidRecordset;
 
     // _com_ptr_t's _AddRef and _Release: both pass over a null interface.
     private static unsafe void ComPtrAddRef(void* ptr)
@@ -133,12 +133,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ful(cu* connectionPtr) => ComPtrRelease(connectionPtr);
-    internal static unsafe void fun(cv* recordsetPtr) => ComPtrRelease(recordsetPtr);
-    internal static unsafe void frz(co* fieldPtr) => ComPtrAddRef(fieldPtr);
-    internal static unsafe void fry(co* fieldPtr) => ComPtrRelease(fieldPtr);
-    internal static unsafe void fsb(da* fieldsPtr) => ComPtrAddRef(fieldsPtr);
-    internal static unsafe void fsa(da* fieldsPtr) => ComPtrRelease(fieldsPtr);
+    internal static unsafe void ConnectionPtr_Release(_ConnectionPtr* connectionPtr) => ComPtrRelease(connectionPtr);
+    internal static unsafe void RecordsetPtr_Release(_RecordsetPtr* recordsetPtr) => ComPtrRelease(recordsetPtr);
+    internal static unsafe void FieldPtr_AddRef(FieldPtr* fieldPtr) => ComPtrAddRef(fieldPtr);
+    internal static unsafe void FieldPtr_Release(FieldPtr* fieldPtr) => ComPtrRelease(fieldPtr);
+    internal static unsafe void FieldsPtr_AddRef(FieldsPtr* fieldsPtr) => ComPtrAddRef(fieldsPtr);
+    internal static unsafe void FieldsPtr_Release(FieldsPtr* fieldsPtr) => ComPtrRelease(fieldsPtr);
     internal static unsafe void fxf(iv* b) => ComPtrAddRef(b);
     internal static unsafe void fxe(iv* b) => ComPtrRelease(b);
 
@@ -224,7 +224,7 @@ internal partial class Module1
     }
 
     /// <summary>COleDateTime's SYSTEMTIME to DATE; nonzero on success, and an invalid time leaves the date alone.</summary>
-    internal static unsafe int gmz(_SYSTEMTIME* st, double* date)
+    internal static unsafe int AtlConvertSystemTimeToVariantTime(_SYSTEMTIME* st, double* date)
     {
         ushort* f = (ushort*)st;
         if (f[0] < 100 || f[0] > 9999 || f[1] < 1 || f[1] > 12 || f[3] < 1 || f[3] > DateTime.DaysInMonth(f[0], f[1]) || f[4] > 23 || f[5] > 59 || f[6] > 59)
@@ -236,12 +236,12 @@ internal partial class Module1
     }
 
     /// <summary>COleDateTime::SetDateTime: the status at +8 becomes valid (0) or invalid (1).</summary>
-    internal static unsafe int gnb(ATL.COleDateTime* dateTime, int year, int month, int day, int hour, int minute, int second)
+    internal static unsafe int COleDateTime_SetDateTime(ATL.COleDateTime* dateTime, int year, int month, int day, int hour, int minute, int second)
     {
         ushort* st = stackalloc ushort[8];
         st[0] = (ushort)year; st[1] = (ushort)month; st[3] = (ushort)day;
         st[4] = (ushort)hour; st[5] = (ushort)minute; st[6] = (ushort)second;
-        int status = gmz((_SYSTEMTIME*)st, (double*)dateTime) != 0 ? 0 : 1;
+        int status = AtlConvertSystemTimeToVariantTime((_SYSTEMTIME*)st, (double*)dateTime) != 0 ? 0 : 1;
         *(int*)((nint)dateTime + 8) = status;
         return status;
     }

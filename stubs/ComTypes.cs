@@ -17,10 +17,10 @@ namespace PageMaster;
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct _Recordset { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct Fields { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct Field { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct co { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct cu { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct cv { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct da { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct FieldPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct _ConnectionPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct _RecordsetPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct FieldsPtr { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct iv { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal unsafe struct ISSCProtector { }
 [StructLayout(LayoutKind.Sequential, Size = 28)] internal unsafe struct CPtrList { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct CNode { } }

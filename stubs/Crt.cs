@@ -64,14 +64,14 @@ internal partial class Module1
 
     internal static unsafe void delete(void* p) => free(p);
 
-    /// <summary>delete[] of a block from new[] (the ANSI copies that iqi makes).</summary>
-    internal static unsafe void ihn(int p) => free((void*)p);
+    /// <summary>delete[] of a block from new[] (the ANSI copies that ConvertBSTRToString makes).</summary>
+    internal static unsafe void delete_array(int p) => free((void*)p);
 
     /// <summary>The safe alloca's size with its 8-byte node header; an overflow gives a size no heap can supply.</summary>
-    internal static unsafe uint had(uint size, int header)
+    internal static unsafe uint SafeAllocaTotalSize(uint size, int header)
     {
         uint total = uint.MaxValue;
-        hac(&total, size, (uint)header);
+        AtlAdd(&total, size, (uint)header);
         return total;
     }
 }

@@ -68,10 +68,10 @@ internal partial class Module1
         void** t = (void**)calloc(6, 4);
         t[0] = map != null ? map : (delegate*<void*, AFX_MSGMAP*>)&WndGetMessageMap;
         t[1] = ddx != null ? ddx : (delegate*<CWnd*, CDataExchange*, void>)&ffi;
-        t[2] = init != null ? init : (delegate*<CDialog*, int>)&iqz;
+        t[2] = init != null ? init : (delegate*<CDialog*, int>)&CDialog_OnInitDialog;
         t[3] = pre != null ? pre : (delegate*<CWnd*, tagMSG*, int>)&WndPreTranslateMessage;
-        t[4] = active != null ? active : (delegate*<CPropertyPage*, int>)&ivm;
-        t[5] = apply != null ? apply : (delegate*<CPropertyPage*, int>)&ivn;
+        t[4] = active != null ? active : (delegate*<CPropertyPage*, int>)&CPropertyPage_OnSetActive;
+        t[5] = apply != null ? apply : (delegate*<CPropertyPage*, int>)&CPropertyPage_OnApply;
         return (int)t;
     }
 
@@ -87,12 +87,12 @@ internal partial class Module1
     /// <summary>CFrameWnd::OnClose: the frame is destroyed.</summary>
     private static unsafe void FrameOnClose(CFrameWnd* f)
     {
-        DestroyWindowRecord((int)gry((CWnd*)f));
+        DestroyWindowRecord((int)Wnd_GetSafeHwnd((CWnd*)f));
     }
 
-    internal static unsafe AFX_MSGMAP* DialogMap() => new MsgMap<CDialog>().Click(&DialogOnOK, 1).Click(&iqn, 2).End(ref s_dlgMap, &WndMap);
+    internal static unsafe AFX_MSGMAP* DialogMap() => new MsgMap<CDialog>().Click(&DialogOnOK, 1).Click(&CDialog_OnCancel, 2).End(ref s_dlgMap, &WndMap);
 
-    private static unsafe void DialogOnOK(CDialog* d) { if (irj((CWnd*)d, 1) != 0) EndDialog((CWnd*)d, 1); }
+    private static unsafe void DialogOnOK(CDialog* d) { if (CWnd_UpdateData((CWnd*)d, 1) != 0) EndDialog((CWnd*)d, 1); }
 
     internal static unsafe void EndDialog(CWnd* d, int result) { Win w = W(*(int*)((int)d + 32)); w.Result = result; w.Visible = false; }
 
@@ -121,7 +121,7 @@ internal partial class Module1
             id = (uint)*(int*)(lp + 4); code = *(uint*)(lp + 8);
             if (code == 0xFFFFFF37)
             {
-                r = irj((CWnd*)obj, 1) != 0 ? 0 : 1; // PSN_KILLACTIVE: CPropertyPage::OnKillActive, UpdateData(TRUE); 1 keeps the page
+                r = CWnd_UpdateData((CWnd*)obj, 1) != 0 ? 0 : 1; // PSN_KILLACTIVE: CPropertyPage::OnKillActive, UpdateData(TRUE); 1 keeps the page
                 return true;
             }
             if (code == 0xFFFFFF38 || code == 0xFFFFFF36) { r = ((delegate*<void*, int>)Slot((void*)obj, code == 0xFFFFFF38 ? 4 : 5))((void*)obj) != 0 ? 0 : -1; return true; } // PSN_SETACTIVE, PSN_APPLY
@@ -148,7 +148,7 @@ internal partial class Module1
                     case 4: int res = 0; ((delegate*<void*, tagNMHDR*, int*, void>)f)(o, (tagNMHDR*)lp, &res); r = res; break;
                     case 5: r = ((delegate*<void*, tagCREATESTRUCTA*, int>)f)(o, (tagCREATESTRUCTA*)lp); break;
                     case 6: ((delegate*<void*, uint, int, int, void>)f)(o, wp, (short)lp, lp >> 16); break;
-                    case 7: ((delegate*<void*, CWnd*, void>)f)(o, jcm((HWND__*)wp)); break;
+                    case 7: ((delegate*<void*, CWnd*, void>)f)(o, CWnd_FromHandle((HWND__*)wp)); break;
                     case 8: r = ((delegate*<void*, int>)f)(o); break;
                     case 9: ((delegate*<void*, int, void>)f)(o, (int)wp); break;
                 }
@@ -208,20 +208,20 @@ internal partial class Module1
     }
 
     // ---- CWnd ----
-    internal static unsafe int fdj(CWnd* w, uint m, uint wp, int lp) => SendMessageA(gry(w), m, wp, lp);
-    internal static unsafe int fdj(CWnd* w, uint m, uint wp, void* lp) => fdj(w, m, wp, (int)lp);
-    internal static unsafe int iri(CWnd* w, int enable) => EnableWindow((int)gry(w), enable);
-    internal static unsafe int irk(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA(gry(w), text, caption != null ? caption : AfxGetAppName(), type);
+    internal static unsafe int CWnd_SendMessage(CWnd* w, uint m, uint wp, int lp) => SendMessageA(Wnd_GetSafeHwnd(w), m, wp, lp);
+    internal static unsafe int CWnd_SendMessage(CWnd* w, uint m, uint wp, void* lp) => CWnd_SendMessage(w, m, wp, (int)lp);
+    internal static unsafe int CWnd_EnableWindow(CWnd* w, int enable) => EnableWindow((int)Wnd_GetSafeHwnd(w), enable);
+    internal static unsafe int CWnd_MessageBox(CWnd* w, sbyte* text, sbyte* caption, uint type) => MessageBoxA(Wnd_GetSafeHwnd(w), text, caption != null ? caption : AfxGetAppName(), type);
 
     /// <summary>CWnd::SetFocus: the window hears WM_SETFOCUS with the one that had the focus, which is returned.</summary>
-    internal static unsafe CWnd* irl(void* w)
+    internal static unsafe CWnd* CWnd_SetFocus(void* w)
     {
         int old = s_focus;
-        s_focus = (int)gry((CWnd*)w);
+        s_focus = (int)Wnd_GetSafeHwnd((CWnd*)w);
         Deliver(W(s_focus), 7, (uint)old, 0);
-        return jcm((HWND__*)old);
+        return CWnd_FromHandle((HWND__*)old);
     }
-    internal static unsafe void isu(CWnd* w) => ijv(w);
+    internal static unsafe void CWnd_OnDestroy(CWnd* w) => CWnd_Default(w);
     internal static unsafe void ffi(CWnd* w, CDataExchange* pDX) { }
 
     /// <summary>CWnd::PreTranslateMessage: a window that is no dialog takes no message.</summary>
@@ -231,7 +231,7 @@ internal partial class Module1
     }
 
     /// <summary>CWnd::Default: the current message goes to the window's own behaviour.</summary>
-    internal static unsafe int ijv(CWnd* w)
+    internal static unsafe int CWnd_Default(CWnd* w)
     {
         if (s_current == null || s_current.Count == 0) return 0;
         int[] c = s_current.Peek();
@@ -239,7 +239,7 @@ internal partial class Module1
     }
 
     /// <summary>CWnd::FromHandle: the attached object, else a temporary CWnd kept with the window.</summary>
-    internal static unsafe CWnd* jcm(HWND__* h)
+    internal static unsafe CWnd* CWnd_FromHandle(HWND__* h)
     {
         Win w = W((int)h);
         if (w == null) return null;
@@ -248,29 +248,29 @@ internal partial class Module1
         return (CWnd*)w.TempObj;
     }
 
-    internal static unsafe int ika(CWnd* w, tagCREATESTRUCTA* cs) { if (*(int*)((int)cs + 40) == 0) *(int*)((int)cs + 40) = (int)Ansi("AfxWnd"); return 1; }
+    internal static unsafe int CWnd_PreCreateWindow(CWnd* w, tagCREATESTRUCTA* cs) { if (*(int*)((int)cs + 40) == 0) *(int*)((int)cs + 40) = (int)Ansi("AfxWnd"); return 1; }
 
     /// <summary>CFrameWnd::PreCreateWindow: the frame class and a sunken client edge.</summary>
-    internal static unsafe int izt(CFrameWnd* f, tagCREATESTRUCTA* cs)
+    internal static unsafe int CFrameWnd_PreCreateWindow(CFrameWnd* f, tagCREATESTRUCTA* cs)
     {
         if (*(int*)((int)cs + 40) == 0) *(int*)((int)cs + 40) = (int)Ansi("AfxFrameOrView");
         *(int*)((int)cs + 44) |= 0x200;
         return 1;
     }
 
-    internal static unsafe void ize(CFrameWnd* f, int ending) { if (ending != 0) DestroyWindowRecord((int)gry((CWnd*)f)); }
-    internal static unsafe void gzg(CCommonDialog* d) => DestroyWindowRecord((int)gry((CWnd*)d));
-    internal static unsafe void ifx(CCmdTarget* t) => delete(t);
+    internal static unsafe void CFrameWnd_OnEndSession(CFrameWnd* f, int ending) { if (ending != 0) DestroyWindowRecord((int)Wnd_GetSafeHwnd((CWnd*)f)); }
+    internal static unsafe void CCommonDialog_Destroy(CCommonDialog* d) => DestroyWindowRecord((int)Wnd_GetSafeHwnd((CWnd*)d));
+    internal static unsafe void CCmdTarget_OnFinalRelease(CCmdTarget* t) => delete(t);
 
     // ---- CDialog, CPropertyPage ----
     /// <summary>CDialog::Create: the dialog and its controls from the template (a property page without OK and Cancel),
     /// then WM_INITDIALOG and show.</summary>
-    internal static unsafe int fvs(CDialog* d, ushort id, CWnd* parent, bool page = false)
+    internal static unsafe int CDialog_Create(CDialog* d, ushort id, CWnd* parent, bool page = false)
     {
         string t = DialogTemplate(id);
         if (t == null) return 0;
-        int h = CreateWindowRecord("#32770", "", (int)gry(parent), 0);
-        W(h).Owner = (int)gry(parent);
+        int h = CreateWindowRecord("#32770", "", (int)Wnd_GetSafeHwnd(parent), 0);
+        W(h).Owner = (int)Wnd_GetSafeHwnd(parent);
         foreach (string tok in (page ? t : t + " B1 B2").Trim().Split(' '))
         {
             string[] entries = tok.Split(':');
@@ -306,11 +306,11 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int iqz(CDialog* d) { irj((CWnd*)d, 0); return 1; }
-    internal static unsafe void iqn(CDialog* d) => EndDialog((CWnd*)d, 2);
+    internal static unsafe int CDialog_OnInitDialog(CDialog* d) { CWnd_UpdateData((CWnd*)d, 0); return 1; }
+    internal static unsafe void CDialog_OnCancel(CDialog* d) => EndDialog((CWnd*)d, 2);
 
     /// <summary>CDialog::PreTranslateMessage (IsDialogMessage): Enter is OK while OK is enabled, Escape is Cancel.</summary>
-    internal static unsafe int iqv(CDialog* d, tagMSG* msg)
+    internal static unsafe int CDialog_PreTranslateMessage(CDialog* d, tagMSG* msg)
     {
         int* m = (int*)msg, h = (int*)((int)d + 32);
         Win w = W(m[0]);
@@ -325,27 +325,27 @@ internal partial class Module1
     }
 
     /// <summary>CWnd::UpdateData: the object's DoDataExchange, the dialog's notifications locked out.</summary>
-    internal static unsafe int irj(CWnd* w, int save)
+    internal static unsafe int CWnd_UpdateData(CWnd* w, int save)
     {
         int* dx = stackalloc int[3];
         dx[0] = save; dx[1] = (int)w;
         int old = s_lockout;
-        s_lockout = (int)gry(w);
+        s_lockout = (int)Wnd_GetSafeHwnd(w);
         try { ((delegate*<void*, CDataExchange*, void>)Slot(w, 1))(w, (CDataExchange*)dx); return 1; }
         catch (DdxFail) { return 0; }
         finally { s_lockout = old; }
     }
 
-    internal static unsafe int ivm(CPropertyPage* p)
+    internal static unsafe int CPropertyPage_OnSetActive(CPropertyPage* p)
     {
-        Win w = W((int)gry((CWnd*)p));
-        if (w.Active) irj((CWnd*)p, 0);
+        Win w = W((int)Wnd_GetSafeHwnd((CWnd*)p));
+        if (w.Active) CWnd_UpdateData((CWnd*)p, 0);
         w.Active = true;
         return 1;
     }
 
-    internal static unsafe int ivn(CPropertyPage* p) { W((int)gry((CWnd*)p)).Modified = false; return 1; }
-    internal static unsafe void ivu(CPropertyPage* p, int changed) => W((int)gry((CWnd*)p)).Modified = changed != 0;
+    internal static unsafe int CPropertyPage_OnApply(CPropertyPage* p) { W((int)Wnd_GetSafeHwnd((CWnd*)p)).Modified = false; return 1; }
+    internal static unsafe void CPropertyPage_SetModified(CPropertyPage* p, int changed) => W((int)Wnd_GetSafeHwnd((CWnd*)p)).Modified = changed != 0;
 
     // ---- CPropertySheet: its pages (m_pages, a CPtrArray at +84: data +88, count +92); the window's Sel is the page shown ----
     private static int s_sheetMap;
@@ -369,11 +369,11 @@ internal partial class Module1
     /// <summary>CPropertySheet::Create: the sheet from its template (OK, Cancel and Apply), showing its first page.</summary>
     internal static unsafe int PropertySheetCreate(CPropertySheet* s, CWnd* parent)
     {
-        if (fvs((CDialog*)s, IddOf(s), parent) == 0)
+        if (CDialog_Create((CDialog*)s, IddOf(s), parent) == 0)
         {
             return 0;
         }
-        fdj((CWnd*)s, 0x465, 0, 0);
+        CWnd_SendMessage((CWnd*)s, 0x465, 0, 0);
         return 1;
     }
 
@@ -386,38 +386,38 @@ internal partial class Module1
     private static unsafe int SheetNotify(CPropertySheet* s, int index, int code)
     {
         int* hdr = stackalloc int[3];
-        hdr[0] = (int)gry((CWnd*)s);
+        hdr[0] = (int)Wnd_GetSafeHwnd((CWnd*)s);
         hdr[2] = code;
-        return fdj((CWnd*)SheetPage(s, index), 78, 0, (int)hdr);
+        return CWnd_SendMessage((CWnd*)SheetPage(s, index), 78, 0, (int)hdr);
     }
 
     /// <summary>PSM_SETCURSEL: the page shown lets go (PSN_KILLACTIVE; a refusal keeps it) and is hidden; the page
     /// picked is made from its template as a child of the sheet when first shown, hears PSN_SETACTIVE and shows.</summary>
     private static unsafe void SheetSetCurSel(CPropertySheet* s, int index)
     {
-        Win w = W((int)gry((CWnd*)s));
+        Win w = W((int)Wnd_GetSafeHwnd((CWnd*)s));
         if (w.Sel >= 0)
         {
             if (SheetNotify(s, w.Sel, -201) != 0)
             {
                 return;
             }
-            W((int)gry((CWnd*)SheetPage(s, w.Sel))).Visible = false;
+            W((int)Wnd_GetSafeHwnd((CWnd*)SheetPage(s, w.Sel))).Visible = false;
         }
         void* page = SheetPage(s, index);
-        if ((int)gry((CWnd*)page) == 0)
+        if ((int)Wnd_GetSafeHwnd((CWnd*)page) == 0)
         {
-            fvs((CDialog*)page, IddOf(page), (CWnd*)s, true);
+            CDialog_Create((CDialog*)page, IddOf(page), (CWnd*)s, true);
         }
         w.Sel = index;
         SheetNotify(s, index, -200);
-        W((int)gry((CWnd*)page)).Visible = true;
+        W((int)Wnd_GetSafeHwnd((CWnd*)page)).Visible = true;
     }
 
     /// <summary>OK and Apply: the page shown lets go (PSN_KILLACTIVE; a refusal stops here), then each page made hears PSN_APPLY.</summary>
     private static unsafe int SheetApply(CPropertySheet* s)
     {
-        if (SheetNotify(s, W((int)gry((CWnd*)s)).Sel, -201) != 0)
+        if (SheetNotify(s, W((int)Wnd_GetSafeHwnd((CWnd*)s)).Sel, -201) != 0)
         {
             return 0;
         }
@@ -450,7 +450,7 @@ internal partial class Module1
     private static unsafe Win Ctl(CDataExchange* pDX, int id)
     {
         ((int*)pDX)[2] = id;
-        return Child((int)gry((CWnd*)((int*)pDX)[1]), id) ?? throw new InvalidOperationException("The dialog has no control " + id + ".");
+        return Child((int)Wnd_GetSafeHwnd((CWnd*)((int*)pDX)[1]), id) ?? throw new InvalidOperationException("The dialog has no control " + id + ".");
     }
 
     private static unsafe bool Saving(CDataExchange* pDX) => *(int*)pDX != 0;
@@ -461,13 +461,13 @@ internal partial class Module1
 
     private static unsafe void Fail(Win c, string text) { sbyte* a = Ansi(text); MessageBoxA((HWND__*)c.Handle, a, AfxGetAppName(), 0x30); Marshal.FreeHGlobal((IntPtr)a); throw new DdxFail(); }
 
-    internal static unsafe void DDX_Control(CDataExchange* pDX, int id, CWnd* control) { if ((int)gry(control) == 0) Attach(control, Ctl(pDX, id).Handle); }
+    internal static unsafe void DDX_Control(CDataExchange* pDX, int id, CWnd* control) { if ((int)Wnd_GetSafeHwnd(control) == 0) Attach(control, Ctl(pDX, id).Handle); }
 
-    internal static unsafe void DDX_Text(CDataExchange* pDX, int id, ATL.cf* value)
+    internal static unsafe void DDX_Text(CDataExchange* pDX, int id, ATL.CStringT* value)
     {
         Win c = Ctl(pDX, id);
-        if (!Saving(pDX)) { SetText(c, Str(ihe((ATL.eg*)value))); return; }
-        sbyte* a = Ansi(GetText(c)); igz(value, a); Marshal.FreeHGlobal((IntPtr)a);
+        if (!Saving(pDX)) { SetText(c, Str(CString_GetString((ATL.CSimpleStringT*)value))); return; }
+        sbyte* a = Ansi(GetText(c)); CString_Assign(value, a); Marshal.FreeHGlobal((IntPtr)a);
     }
 
     internal static unsafe void DDX_Text(CDataExchange* pDX, int id, int* value)
@@ -478,7 +478,7 @@ internal partial class Module1
     }
 
     /// <summary>DDX_Text for an unsigned number.</summary>
-    internal static unsafe void jed(CDataExchange* pDX, int id, int* value)
+    internal static unsafe void DDX_TextUnsigned(CDataExchange* pDX, int id, int* value)
     {
         Win c = Ctl(pDX, id);
         if (!Saving(pDX)) SetText(c, ((uint)*value).ToString());
@@ -509,11 +509,11 @@ internal partial class Module1
         else Deliver(c, 0x14E, (uint)*value, 0);
     }
 
-    internal static unsafe void DDX_CBString(CDataExchange* pDX, int id, ATL.cf* value)
+    internal static unsafe void DDX_CBString(CDataExchange* pDX, int id, ATL.CStringT* value)
     {
         Win c = Ctl(pDX, id);
         if (Saving(pDX)) { DDX_Text(pDX, id, value); return; }
-        sbyte* s = ihe((ATL.eg*)value);
+        sbyte* s = CString_GetString((ATL.CSimpleStringT*)value);
         if (*s == 0 || Deliver(c, 0x14D, uint.MaxValue, (int)s) < 0) Deliver(c, 12, 0, (int)s);
     }
 
@@ -536,15 +536,15 @@ internal partial class Module1
         lock (map) { if (!map.TryGetValue(h, out nint o)) { o = (nint)calloc(1, 8); *(int*)(o + 4) = h; map[h] = o; } return (void*)o; }
     }
 
-    internal static unsafe CMenu* iwn(int menu) => (CMenu*)HandleObject(s_menuObjects, menu);
-    internal static unsafe int iwo(CMenu* m, int menu) { if (menu == 0) return 0; *(int*)((int)m + 4) = menu; return 1; }
-    internal static unsafe CGdiObject* ikg(void* h) => (CGdiObject*)HandleObject(s_gdi, (int)h);
-    internal static unsafe int iki(CGdiObject* o, void* h) { if (h == null) return 0; *(int*)((int)o + 4) = (int)h; return 1; }
+    internal static unsafe CMenu* CMenu_FromHandle(int menu) => (CMenu*)HandleObject(s_menuObjects, menu);
+    internal static unsafe int CMenu_Attach(CMenu* m, int menu) { if (menu == 0) return 0; *(int*)((int)m + 4) = menu; return 1; }
+    internal static unsafe CGdiObject* CGdiObject_FromHandle(void* h) => (CGdiObject*)HandleObject(s_gdi, (int)h);
+    internal static unsafe int CGdiObject_Attach(CGdiObject* o, void* h) { if (h == null) return 0; *(int*)((int)o + 4) = (int)h; return 1; }
 
     /// <summary>CDC::SelectObject: the object that the device context held before.</summary>
-    internal static unsafe CGdiObject* ikh(int hdc, void* h)
+    internal static unsafe CGdiObject* CDC_SelectObject(int hdc, void* h)
     {
-        lock (s_selected) { s_selected.TryGetValue(hdc, out int old); s_selected[hdc] = (int)h; return ikg((void*)old); }
+        lock (s_selected) { s_selected.TryGetValue(hdc, out int old); s_selected[hdc] = (int)h; return CGdiObject_FromHandle((void*)old); }
     }
 
     internal static unsafe int AfxImageList_ReplaceIcon(int list, int index, HICON__* icon)
@@ -590,10 +590,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CRuntimeClass* ill() => RuntimeClass(1, "CCmdTarget", 32, null);
-    private static unsafe CRuntimeClass* WndClass() => RuntimeClass(2, "CWnd", 84, ill());
-    internal static unsafe CRuntimeClass* irh() => RuntimeClass(3, "CDialog", 116, WndClass());
-    internal static unsafe CRuntimeClass* ivy() => RuntimeClass(4, "CPropertyPage", 136, irh());
-    internal static unsafe CRuntimeClass* ivg() => RuntimeClass(5, "CPropertySheet", 116, WndClass());
-    internal static unsafe CRuntimeClass* jau() => RuntimeClass(6, "CFrameWnd", 240, WndClass());
+    internal static unsafe CRuntimeClass* RuntimeClassCCmdTarget() => RuntimeClass(1, "CCmdTarget", 32, null);
+    private static unsafe CRuntimeClass* WndClass() => RuntimeClass(2, "CWnd", 84, RuntimeClassCCmdTarget());
+    internal static unsafe CRuntimeClass* RuntimeClassCDialog() => RuntimeClass(3, "CDialog", 116, WndClass());
+    internal static unsafe CRuntimeClass* RuntimeClassCPropertyPage() => RuntimeClass(4, "CPropertyPage", 136, RuntimeClassCDialog());
+    internal static unsafe CRuntimeClass* RuntimeClassCPropertySheet() => RuntimeClass(5, "CPropertySheet", 116, WndClass());
+    internal static unsafe CRuntimeClass* RuntimeClassCFrameWnd() => RuntimeClass(6, "CFrameWnd", 240, WndClass());
 }

@@ -26,13 +26,13 @@ internal partial class Module1
     }
 
     /// <summary>CPtrList::AddTail.</summary>
-    internal static unsafe __POSITION* igl(void* list, void* newElement) => ListAddTail(list, newElement);
+    internal static unsafe __POSITION* CPtrList_AddTail(void* list, void* newElement) => ListAddTail(list, newElement);
 
     /// <summary>CStringList::AddTail: the node holds its own copy of the string.</summary>
-    internal static unsafe __POSITION* igq(void* list, ATL.cf* newElement)
+    internal static unsafe __POSITION* CStringList_AddTail(void* list, ATL.CStringT* newElement)
     {
         __POSITION* position = ListAddTail(list, null);
-        igz((ATL.cf*)((nint)position + 8), newElement);
+        CString_Assign((ATL.CStringT*)((nint)position + 8), newElement);
         return position;
     }
 
@@ -40,7 +40,7 @@ internal partial class Module1
     private static unsafe __POSITION* ListFind(void* list, void* value, int startAfter, bool text)
     {
         int node = startAfter == 0 ? *(int*)((nint)list + 4) : *(int*)startAfter;
-        while (node != 0 && (text ? igt((ATL.cf*)(node + 8), (sbyte*)value) != 0 : *(void**)(node + 8) != value))
+        while (node != 0 && (text ? CString_Compare((ATL.CStringT*)(node + 8), (sbyte*)value) != 0 : *(void**)(node + 8) != value))
         {
             node = *(int*)node;
         }
@@ -48,13 +48,13 @@ internal partial class Module1
     }
 
     /// <summary>CPtrList::Find.</summary>
-    internal static unsafe __POSITION* igd(CPtrList* list, void* searchValue, int startAfter) => ListFind(list, searchValue, startAfter, false);
+    internal static unsafe __POSITION* CPtrList_Find(CPtrList* list, void* searchValue, int startAfter) => ListFind(list, searchValue, startAfter, false);
 
     /// <summary>CStringList::Find: compares the text.</summary>
-    internal static unsafe __POSITION* ipu(void* list, sbyte* searchValue, int startAfter) => ListFind(list, searchValue, startAfter, true);
+    internal static unsafe __POSITION* CStringList_Find(void* list, sbyte* searchValue, int startAfter) => ListFind(list, searchValue, startAfter, true);
 
     /// <summary>CPtrList::RemoveAt: unlinks the node and frees it.</summary>
-    internal static unsafe void igc(CPtrList* list, __POSITION* position)
+    internal static unsafe void CPtrList_RemoveAt(CPtrList* list, __POSITION* position)
     {
         int* node = (int*)position;
         if (node == null)
@@ -82,7 +82,7 @@ internal partial class Module1
     }
 
     /// <summary>CPtrList::RemoveHead: an empty list throws.</summary>
-    internal static unsafe void* iku(CPtrList* list)
+    internal static unsafe void* CPtrList_RemoveHead(CPtrList* list)
     {
         __POSITION* head = *(__POSITION**)((nint)list + 4);
         if (head == null)
@@ -90,12 +90,12 @@ internal partial class Module1
             AfxThrowInvalidArgExceptionManaged();
         }
         void* data = *(void**)((nint)head + 8);
-        igc(list, head);
+        CPtrList_RemoveAt(list, head);
         return data;
     }
 
     /// <summary>CWordArray::SetAtGrow: a negative index throws; the elements it adds before the index are 0.</summary>
-    internal static unsafe void ipw(CWordArray* array, int index, ushort newElement)
+    internal static unsafe void CWordArray_SetAtGrow(CWordArray* array, int index, ushort newElement)
     {
         if (index < 0)
         {

@@ -34,7 +34,7 @@ internal partial class Module1
     internal static unsafe ATL.IAtlStringMgr* AfxGetStringManager() => s_stringManager;
 
     /// <summary>CException::Delete: frees the exception only when it is auto-delete (+4).</summary>
-    internal static unsafe void fhp(CObject* obj)
+    internal static unsafe void CException_Delete(CObject* obj)
     {
         if (*(int*)((nint)obj + 4) > 0)
         {
@@ -43,7 +43,7 @@ internal partial class Module1
     }
 
     /// <summary>operator=(LPCSTR): the characters are copied before the old copy is freed.</summary>
-    internal static unsafe ATL.cf* igz(ATL.cf* str, sbyte* src)
+    internal static unsafe ATL.CStringT* CString_Assign(ATL.CStringT* str, sbyte* src)
     {
         sbyte* copy = null;
         uint length = src == null ? 0u : strlen(src);
@@ -57,28 +57,28 @@ internal partial class Module1
         return str;
     }
 
-    internal static unsafe ATL.cf* igz(ATL.cf* str, ATL.cf* src) => igz(str, ihe((ATL.eg*)src));
+    internal static unsafe ATL.CStringT* CString_Assign(ATL.CStringT* str, ATL.CStringT* src) => CString_Assign(str, CString_GetString((ATL.CSimpleStringT*)src));
 
-    internal static unsafe sbyte* ihe(ATL.eg* str) => *(sbyte**)str != null ? *(sbyte**)str : s_emptyString;
+    internal static unsafe sbyte* CString_GetString(ATL.CSimpleStringT* str) => *(sbyte**)str != null ? *(sbyte**)str : s_emptyString;
 
-    internal static unsafe sbyte* ihh(ATL.eg* str) => ihe(str);
+    internal static unsafe sbyte* ihh(ATL.CSimpleStringT* str) => CString_GetString(str);
 
-    internal static unsafe int ihg(void* str) => (int)strlen(ihe((ATL.eg*)str));
+    internal static unsafe int CString_GetLength(void* str) => (int)strlen(CString_GetString((ATL.CSimpleStringT*)str));
 
     /// <summary>Compare: a byte-wise (unsigned) comparison, negative, zero or positive.</summary>
-    internal static unsafe int igt(ATL.cf* str, sbyte* psz) => libc_strcmp(ihe((ATL.eg*)str), psz);
+    internal static unsafe int CString_Compare(ATL.CStringT* str, sbyte* psz) => libc_strcmp(CString_GetString((ATL.CSimpleStringT*)str), psz);
 
-    internal static unsafe sbyte ipp(void* str, int index)
+    internal static unsafe sbyte CString_GetAt(void* str, int index)
     {
-        if (index < 0 || index > ihg(str))
+        if (index < 0 || index > CString_GetLength(str))
         {
             AfxThrowInvalidArgExceptionManaged();
         }
-        return ihe((ATL.eg*)str)[index];
+        return CString_GetString((ATL.CSimpleStringT*)str)[index];
     }
 
     /// <summary>Replace(chOld, chNew) in place; returns how many were replaced.</summary>
-    internal static unsafe int igp(void* str, sbyte chOld, sbyte chNew)
+    internal static unsafe int CString_Replace(void* str, sbyte chOld, sbyte chNew)
     {
         int count = 0;
         for (sbyte* p = *(sbyte**)str; p != null && *p != 0; p++)
@@ -92,9 +92,9 @@ internal partial class Module1
         return count;
     }
 
-    internal static unsafe void igr(void* str, sbyte ch)
+    internal static unsafe void CString_AppendChar(void* str, sbyte ch)
     {
-        uint length = (uint)ihg(str);
+        uint length = (uint)CString_GetLength(str);
         sbyte* grown = (sbyte*)_recalloc(*(void**)str, length + 2u, 1u);
         if (grown == null)
         {
@@ -105,16 +105,16 @@ internal partial class Module1
         *(sbyte**)str = grown;
     }
 
-    internal static unsafe void ihk(ATL.cf* str)
+    internal static unsafe void CString_Destroy(ATL.CStringT* str)
     {
         free(*(void**)str);
         *(void**)str = null;
     }
 
     /// <summary>The scalar deleting destructor: bit 0 of flags also frees the CString itself.</summary>
-    internal static unsafe void* fcz(ATL.cf* str, uint flags)
+    internal static unsafe void* fcz(ATL.CStringT* str, uint flags)
     {
-        ihk(str);
+        CString_Destroy(str);
         if ((flags & 1u) != 0)
         {
             delete(str);

@@ -130,7 +130,7 @@ internal partial class Module1
     }
 
     /// <summary>_com_util::ConvertStringToBSTR: an ANSI string to a new BSTR (null stays null).</summary>
-    internal static unsafe char* ikf(sbyte* src)
+    internal static unsafe char* ConvertStringToBSTR(sbyte* src)
     {
         if (src == null)
         {
@@ -147,7 +147,7 @@ internal partial class Module1
     }
 
     /// <summary>_com_util::ConvertBSTRToString: a BSTR to a new[] ANSI copy (null stays null).</summary>
-    internal static unsafe sbyte* iqi(char* src)
+    internal static unsafe sbyte* ConvertBSTRToString(char* src)
     {
         if (src == null)
         {

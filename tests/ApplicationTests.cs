@@ -55,7 +55,7 @@ public unsafe class ApplicationTests
         int running = Module1.CreateWindowRecord("Afx:PageMaster", "PageMaster", 0, 0);
         Module1.SendMessageA((HWND__*)running, 274, 0xF020, 0);
         void* about = Module1.NewObject("AboutBox");
-        Module1.DialogCreate((CDialog*)about, Module1.IddOf("AboutBox"), Module1.jcm((HWND__*)running));
+        Module1.DialogCreate((CDialog*)about, Module1.IddOf("AboutBox"), Module1.CWnd_FromHandle((HWND__*)running));
 
         int result = Module1.RunApplication(new[] { "1234", "hello" });
 

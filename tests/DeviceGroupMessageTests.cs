@@ -12,11 +12,11 @@ public unsafe class DeviceGroupMessageTests
     {
         fixed (byte* p = Ansi(latin1))
         {
-            Module1.igz((ATL.cf*)cs, (sbyte*)p);
+            Module1.CString_Assign((ATL.CStringT*)cs, (sbyte*)p);
         }
     }
 
-    private static string Text(void* cs) => new string(Module1.ihe((ATL.eg*)cs), 0, (int)Module1.strlen(Module1.ihe((ATL.eg*)cs)), System.Text.Encoding.GetEncoding(28591));
+    private static string Text(void* cs) => new string(Module1.CString_GetString((ATL.CSimpleStringT*)cs), 0, (int)Module1.strlen(Module1.CString_GetString((ATL.CSimpleStringT*)cs)), System.Text.Encoding.GetEncoding(28591));
 
     // A queued message: +24 points at its text, +28 at the keypad text (CStrings).
     private static MessageQueueStru* NewQueued()
@@ -31,8 +31,8 @@ public unsafe class DeviceGroupMessageTests
 
     private static void FreeQueued(MessageQueueStru* m)
     {
-        Module1.fcz(*(ATL.cf**)((int)m + 24), 1u);
-        Module1.fcz(*(ATL.cf**)((int)m + 28), 1u);
+        Module1.fcz(*(ATL.CStringT**)((int)m + 24), 1u);
+        Module1.fcz(*(ATL.CStringT**)((int)m + 28), 1u);
         Module1.delete(m);
     }
 
@@ -62,7 +62,7 @@ public unsafe class DeviceGroupMessageTests
         {
             CDevice* device = Module1.DeviceCreate((CDevice*)Module1.@new(324u), List);
             Set((byte*)device + 4, name);
-            Module1.igl(List, device);
+            Module1.CPtrList_AddTail(List, device);
             return device;
         }
 
@@ -79,7 +79,7 @@ public unsafe class DeviceGroupMessageTests
             Module1.DeviceListRemoveAll(List);
             Module1.GroupDelete(Local, 1u);
             Module1.GroupDelete(Global, 1u);
-            Module1.ihk((ATL.cf*)((int)List + 52));
+            Module1.CString_Destroy((ATL.CStringT*)((int)List + 52));
             Module1.delete(List);
             Module1.delete(view);
             Module1.delete(Control);
@@ -166,9 +166,9 @@ public unsafe class DeviceGroupMessageTests
         CGroupList* groups = (CGroupList*)Module1.@new(64u);
         CGroup* outer = Module1.GroupCreate((CGroup*)Module1.@new(60u));
         CGroup* inner = Module1.GroupCreate((CGroup*)Module1.@new(60u));
-        Module1.igl(groups, outer);
-        Module1.igl(groups, inner);
-        Module1.igl(*(void**)((int)outer + 56), inner);
+        Module1.CPtrList_AddTail(groups, outer);
+        Module1.CPtrList_AddTail(groups, inner);
+        Module1.CPtrList_AddTail(*(void**)((int)outer + 56), inner);
         CDevice* e = f.Add("beta");
         Module1.DeviceListAddDeviceToGroup(f.List, e, inner);
         Module1.DeviceListAddDeviceToGroup(f.List, e, outer);
@@ -201,13 +201,13 @@ public unsafe class DeviceGroupMessageTests
         CMessage* inList = (CMessage*)Module1.@new(128u);
         CMessage* outside = (CMessage*)Module1.@new(128u);
         Set((byte*)inList + 104, "hello");
-        Module1.igl(pdm, inList);
+        Module1.CPtrList_AddTail(pdm, inList);
         Module1.hen(pdm, outside);
         Assert.Equal(1, Module1.GetPtrListCount((CPtrList*)pdm));
         Module1.hen(pdm, inList);
         Assert.Equal(0, Module1.GetPtrListCount((CPtrList*)pdm));
-        Module1.igl(pdm, outside);
-        Module1.igl(pdm, Module1.@new(128u));
+        Module1.CPtrList_AddTail(pdm, outside);
+        Module1.CPtrList_AddTail(pdm, Module1.@new(128u));
         Module1.hem(pdm);
         Assert.Equal(0, Module1.GetPtrListCount((CPtrList*)pdm));
         Module1.delete(pdm);
@@ -220,11 +220,11 @@ public unsafe class DeviceGroupMessageTests
             entry->service_id = id;
             for (int offset = 8; offset <= 36; offset += 4)
             {
-                ATL.cf* cs = (ATL.cf*)Module1.@new(4u);
+                ATL.CStringT* cs = (ATL.CStringT*)Module1.@new(4u);
                 Set(cs, "x");
-                *(ATL.cf**)((int)entry + offset) = cs;
+                *(ATL.CStringT**)((int)entry + offset) = cs;
             }
-            Module1.igl(services, entry);
+            Module1.CPtrList_AddTail(services, entry);
             Module1.het(services, entry);
             Assert.Equal((0, lowest), (Module1.GetPtrListCount((CPtrList*)services), *(int*)((int)services + 32)));
         }

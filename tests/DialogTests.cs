@@ -19,8 +19,8 @@ public unsafe class DialogTests
     static Win C(void* d, int id) => Child(H(d), id);
     static void Click(void* d, int id) => SendMessageA((HWND__*)C(d, id).Handle, 0xF5, 0, 0);
     static void Type(void* d, int id, string s) => SendMessageA((HWND__*)C(d, id).Handle, 12, 0, (int)Ansi(s));
-    static string S(void* d, int off) => Str(ihe((ATL.eg*)((int)d + off)));
-    static void SetS(void* d, int off, string s) => igz((ATL.cf*)((int)d + off), Ansi(s));
+    static string S(void* d, int off) => Str(CString_GetString((ATL.CSimpleStringT*)((int)d + off)));
+    static void SetS(void* d, int off, string s) => CString_Assign((ATL.CStringT*)((int)d + off), Ansi(s));
     static bool On(void* d, int id) => C(d, id).Enabled;
     static void Key(int h, uint vk, int lp = 0)
     {
@@ -58,7 +58,7 @@ public unsafe class DialogTests
             Assert.Equal(1, DialogCreate((CDialog*)d, IddOf(cls), null));
             Assert.Equal("in " + cls, C(d, id).Text);
             Type(d, id, "out");
-            Assert.Equal(1, irj((CWnd*)d, 1));
+            Assert.Equal(1, CWnd_UpdateData((CWnd*)d, 1));
             Assert.Equal("out", S(d, off));
         }
         foreach (string cls in new[] { "AboutBox", "CCProperties", "FieldChooser", "GroupMembership", "MessageRecipients", "ViewScheduledMessages" })
@@ -136,8 +136,8 @@ public unsafe class DialogTests
     public void MessagePromptLoadsThePickedMessage()
     {
         byte* picked = (byte*)calloc(1, 128), current = (byte*)calloc(1, 128);
-        igz((ATL.cf*)(picked + 104), Ansi("hello"));
-        igz((ATL.cf*)(picked + 116), Ansi("subject"));
+        CString_Assign((ATL.CStringT*)(picked + 104), Ansi("hello"));
+        CString_Assign((ATL.CStringT*)(picked + 116), Ansi("subject"));
         *(int*)(picked + 84) = 1; *(int*)(picked + 100) = 1;
         void* d = Open("MessagePrompt", (208, (int)current));
         int combo = C(d, 1026).Handle;
@@ -148,13 +148,13 @@ public unsafe class DialogTests
         Assert.Equal("subject", C(d, 1038).Text);
         Assert.Equal("hello", C(d, 1037).Text);
         Assert.Equal(1, C(d, 1033).Check);
-        Assert.Equal("hello", Str(ihe((ATL.eg*)(current + 104))));
+        Assert.Equal("hello", Str(CString_GetString((ATL.CSimpleStringT*)(current + 104))));
         Assert.Equal("5", C(d, 1040).Text);
         Assert.True(On(d, 1) && On(d, 1038) && !On(d, 1088) && On(d, 5));
         Type(d, 1037, "hey");
-        Assert.Equal("hey", Str(ihe((ATL.eg*)(current + 104))));
+        Assert.Equal("hey", Str(CString_GetString((ATL.CSimpleStringT*)(current + 104))));
         Assert.Equal("3", C(d, 1040).Text);
-        igz((ATL.cf*)(picked + 104), Ansi(""));
+        CString_Assign((ATL.CStringT*)(picked + 104), Ansi(""));
         UserSelect(combo, 0);
         Assert.False(On(d, 1));
         Type(d, 1037, "x");
@@ -191,9 +191,9 @@ public unsafe class DialogTests
         Assert.Equal(new[] { "b", "c", "renamed" }, C(d, 1040).Items.Select(i => i.Key));
         Assert.Equal(2, ListBox_GetCurSel(list));
         Assert.Equal((uint)m, ListBox_GetItemData(list, 2));
-        Assert.Equal("renamed", Str(ihe((ATL.eg*)(m + 112))));
+        Assert.Equal("renamed", Str(CString_GetString((ATL.CSimpleStringT*)(m + 112))));
         Type(d, 1037, "text");
-        Assert.Equal("text", Str(ihe((ATL.eg*)(m + 104))));
+        Assert.Equal("text", Str(CString_GetString((ATL.CSimpleStringT*)(m + 104))));
         Assert.Equal("4", C(d, 1038).Text);
     }
 
@@ -361,7 +361,7 @@ public unsafe class DialogTests
         void* d = Open("ViewDevices");
         int* table = *(int**)((int)d + 2532);
         table[0] = 1; table[1] = 0x20000041; table[2] = 0x5150;
-        irl(jcm((HWND__*)C(d, 1011).Handle));
+        CWnd_SetFocus(CWnd_FromHandle((HWND__*)C(d, 1011).Handle));
         W(H(d)).Log.Clear();
         Key(s_focus, 'A');
         Key(s_focus, 17, 0x1000000); // the right Ctrl

@@ -14,7 +14,7 @@ namespace PageMaster.Tests;
 public unsafe class PagingTests
 {
     static sbyte* Ansi(string s) => (sbyte*)Marshal.StringToHGlobalAnsi(s);
-    static ATL.cf* CString(string s) => Module1.igz((ATL.cf*)Module1.calloc(1, 4), Ansi(s));
+    static ATL.CStringT* CString(string s) => Module1.CString_Assign((ATL.CStringT*)Module1.calloc(1, 4), Ansi(s));
     static int F(void* b, int offset) => *(int*)((int)b + offset);
 
     static void WaitFor(Func<bool> done)
@@ -40,7 +40,7 @@ public unsafe class PagingTests
         Module1.gvg(logFile, CString("modems"));
         Module1.SetThreadLogFile(thread, logFile);
         var modems = (CModemList*)Module1.calloc(1, 36);
-        Module1.igl(modems, (void*)modem.Handle);
+        Module1.CPtrList_AddTail(modems, (void*)modem.Handle);
         Module1.SetModemList(thread, modems);
         device = (CDevice*)Module1.calloc(1, 300);
         message = (MessageQueueStru*)Module1.calloc(1, 32);
@@ -49,7 +49,7 @@ public unsafe class PagingTests
         *(int*)(m + 4) = (int)device;
         *(sbyte**)(m + 8) = Ansi("77");
         *(sbyte**)(m + 12) = Ansi("5550100");
-        *(ATL.cf**)(m + 24) = CString("call back");
+        *(ATL.CStringT**)(m + 24) = CString("call back");
         return thread;
     }
 
@@ -122,7 +122,7 @@ public unsafe class PagingTests
         var answers = new Queue<string>(new[] { "BUSY", "NO DIALTONE", "BUSY" });
         var triesLeft = new List<int>();
         var modem = new Modem { Line = _ => { triesLeft.Add(F(modems, 32)); return answers.Dequeue(); } };
-        Module1.igl(modems, (void*)modem.Handle);
+        Module1.CPtrList_AddTail(modems, (void*)modem.Handle);
         var call = (CallStru*)Module1.calloc(1, 52);
         *(sbyte**)((int)call + 16) = Ansi("5550100");
 
@@ -135,7 +135,7 @@ public unsafe class PagingTests
     {
         var modems = (CModemList*)Module1.calloc(1, 36);
         var modem = new Modem("NO ANSWER");
-        Module1.igl(modems, (void*)modem.Handle);
+        Module1.CPtrList_AddTail(modems, (void*)modem.Handle);
         var call = (CallStru*)Module1.calloc(1, 52);
 
         Assert.Equal(-1073740816, Module1.PlaceCall(modems, null));
@@ -203,7 +203,7 @@ public unsafe class PagingTests
         Assert.Equal(6, Module1.GetStringListCount(replies));
         __POSITION* position = Module1.StringListGetHeadPosition(replies);
         for (int i = 0; i < 5; i++) Module1.StringListGetNext(replies, &position);
-        Assert.StartsWith("960 1 ", new string(Module1.ihe((ATL.eg*)Module1.StringListGetNext(replies, &position))));
+        Assert.StartsWith("960 1 ", new string(Module1.CString_GetString((ATL.CSimpleStringT*)Module1.StringListGetNext(replies, &position))));
     }
 
     [Fact]
@@ -271,7 +271,7 @@ public unsafe class PagingTests
             catch (SocketException) { }
         }) { IsBackground = true }.Start();
         var engine = (CPageEngineWCTP*)Module1.calloc(1, 60);
-        Module1.igz((ATL.cf*)((int)engine + 56), Ansi("127.0.0.1"));
+        Module1.CString_Assign((ATL.CStringT*)((int)engine + 56), Ansi("127.0.0.1"));
         *(int*)((int)engine + 52) = ((IPEndPoint)gateway.LocalEndpoint).Port;
         *(int*)((int)engine + 48) = 2;
 

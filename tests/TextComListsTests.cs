@@ -11,38 +11,38 @@ public unsafe class TextComListsTests
 {
     private static char* Bstr(_variant_t* v) => *(char**)((byte*)v + 8);
 
-    private static ATL.cf* CString(sbyte* text) => M.igz((ATL.cf*)M.@new(4u), text);
+    private static ATL.CStringT* CString(sbyte* text) => M.CString_Assign((ATL.CStringT*)M.@new(4u), text);
 
     [Fact]
     public void AccentedAnsiGoesToBstrAndBackUnchanged()
     {
-        ATL.cf* source = CString(M.Ansi("C\u00C7\u00E0\u00E9\u00F1\u00FC\u00FF!"));
-        ATL.cf* back = CString(null);
+        ATL.CStringT* source = CString(M.Ansi("C\u00C7\u00E0\u00E9\u00F1\u00FC\u00FF!"));
+        ATL.CStringT* back = CString(null);
         char* bstr;
         M.StringToBstr(null, source, &bstr);
         Assert.Equal("C\u00C7\u00E0\u00E9\u00F1\u00FC\u00FF!", new string(bstr));
         M.BstrToString(null, &bstr, back);
         Assert.True(M.StringEqual(source, back));
-        Assert.False(M.StringNotEqual(back, M.ihe((ATL.eg*)source)));
+        Assert.False(M.StringNotEqual(back, M.CString_GetString((ATL.CSimpleStringT*)source)));
     }
 
     [Fact]
     public void StringOrderingIsStrictlyGreaterForGrr()
     {
-        ATL.cf* b = CString(M.Ansi("b"));
-        Assert.True(M.grr(b, M.Ansi("a")));
-        Assert.False(M.grr(b, M.Ansi("b")));
-        Assert.False(M.grr(b, CString(M.Ansi("c"))));
+        ATL.CStringT* b = CString(M.Ansi("b"));
+        Assert.True(M.StringGreater(b, M.Ansi("a")));
+        Assert.False(M.StringGreater(b, M.Ansi("b")));
+        Assert.False(M.StringGreater(b, CString(M.Ansi("c"))));
     }
 
     [Fact]
     public void ConverterKeepsShortTextInItsBufferLongTextOnTheHeapAndThrowsOnAFailure()
     {
-        ATL.gs* converter = (ATL.gs*)M.@new((uint)sizeof(ATL.gs) + 4u);
-        *(int*)((nint)converter + sizeof(ATL.gs)) = 0x5A5A5A5A;
+        ATL.CA2WEX* converter = (ATL.CA2WEX*)M.@new((uint)sizeof(ATL.CA2WEX) + 4u);
+        *(int*)((nint)converter + sizeof(ATL.CA2WEX)) = 0x5A5A5A5A;
         M.ConverterCreate(converter, M.Ansi(new string('y', 127)));
         Assert.Equal(new string('y', 127), new string(M.ConverterGetString(converter)));
-        Assert.Equal(0x5A5A5A5A, *(int*)((nint)converter + sizeof(ATL.gs)));
+        Assert.Equal(0x5A5A5A5A, *(int*)((nint)converter + sizeof(ATL.CA2WEX)));
         string text = new string('x', 300);
         M.ConverterCreate(converter, M.Ansi(text));
         Assert.Equal(text, new string(M.ConverterGetString(converter)));
@@ -97,10 +97,10 @@ public unsafe class TextComListsTests
     [Fact]
     public void SmartPointersThrowExceptOnNoInterfaceAndNullArrow()
     {
-        cu connection;
+        _ConnectionPtr connection;
         M.ConnectionPtrCreate(&connection, M.Ansi("ADODB.Connection"), null, 1u);
         Assert.True(M.ConnectionPtrArrow(&connection) != null);
-        cv* recordset = (cv*)M.@new(4u);
+        _RecordsetPtr* recordset = (_RecordsetPtr*)M.@new(4u);
         M.RecordsetPtrCreate(recordset, M.Ansi("ADODB.Connection"), null, 1u);
         Assert.Equal(unchecked((int)0x80004003), Assert.Throws<COMException>(() => M.RecordsetPtrArrow(recordset)).ErrorCode);
         Assert.Equal(unchecked((int)0x80040154), Assert.Throws<COMException>(() => M.RecordsetPtrCreate(recordset, M.Ansi("PageMaster.Unknown"), null, 1u)).ErrorCode);
@@ -146,20 +146,20 @@ public unsafe class TextComListsTests
     public void SafeArithmeticRefusesOverflowAndAllocaLinksNodes()
     {
         int product = 7;
-        Assert.Equal(0, M.gzz(&product, -65536, 32768));
+        Assert.Equal(0, M.AtlMultiply(&product, -65536, 32768));
         Assert.Equal(int.MinValue, product);
-        Assert.Equal(unchecked((int)0x80070057), M.gzz(&product, 65536, 65536));
+        Assert.Equal(unchecked((int)0x80070057), M.AtlMultiply(&product, 65536, 65536));
         Assert.Equal(int.MinValue, product);
         uint sum = 7;
-        Assert.Equal(unchecked((int)0x80070057), M.hac(&sum, 4294967290u, 6u));
+        Assert.Equal(unchecked((int)0x80070057), M.AtlAdd(&sum, 4294967290u, 6u));
         Assert.Equal(7u, sum);
-        ATL._ATL_SAFE_ALLOCA_IMPL.nd list;
-        M.gzw(&list);
-        byte* first = (byte*)M.haf(&list, 16u);
-        byte* second = (byte*)M.haf(&list, 16u);
+        ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager list;
+        M.AtlSafeAllocBufferManager_Construct(&list);
+        byte* first = (byte*)M.AtlSafeAllocBufferManager_Allocate(&list, 16u);
+        byte* second = (byte*)M.AtlSafeAllocBufferManager_Allocate(&list, 16u);
         Assert.True(*(byte**)&list == second - 8);
         Assert.True(*(byte**)(second - 8) == first - 8);
-        Assert.True(M.haf(&list, uint.MaxValue - 4u) == null);
+        Assert.True(M.AtlSafeAllocBufferManager_Allocate(&list, uint.MaxValue - 4u) == null);
     }
 
     [Fact]
@@ -167,14 +167,14 @@ public unsafe class TextComListsTests
     {
         ATL.COleDateTime date;
         _SYSTEMTIME st;
-        M.gnc(&date, 2024, 2, 29, 23, 59, 58);
-        Assert.True(M.gni(&date, &st));
+        M.OleDateTime_Construct(&date, 2024, 2, 29, 23, 59, 58);
+        Assert.True(M.OleDateTime_GetAsSystemTime(&date, &st));
         ushort* f = (ushort*)&st;
         Assert.Equal(new ushort[] { 2024, 2, 4, 29, 23, 59, 58 }, new[] { f[0], f[1], f[2], f[3], f[4], f[5], f[6] });
         *(int*)((nint)(&date) + 8) = (int)ATL.COleDateTime.DateTimeStatus.invalid;
-        Assert.False(M.gni(&date, &st));
-        M.gwf(&date);
-        Assert.True(M.gni(&date, &st));
+        Assert.False(M.OleDateTime_GetAsSystemTime(&date, &st));
+        M.OleDateTime_GetCurrentTime(&date);
+        Assert.True(M.OleDateTime_GetAsSystemTime(&date, &st));
         Assert.Equal(DateTime.Now.Year, f[0]);
     }
 
@@ -199,7 +199,7 @@ public unsafe class TextComListsTests
         }
         Assert.True(*position == null);
         *position = M.PtrList_GetTailPosition(list);
-        M.hcf(list, *position, (void*)44);
+        M.PtrList_SetAt(list, *position, (void*)44);
         Assert.Equal(44, *(int*)M.PtrListGetAt(list, *position));
         Assert.Equal(44, *(int*)M.PtrList_GetPrev(list, position));
         Assert.Equal(22, *(int*)M.PtrList_GetPrev(list, position));

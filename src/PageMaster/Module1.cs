@@ -12,7 +12,7 @@ namespace PageMaster
         {
             int result=1;
 
-            PageMaster.Module1.iqz((PageMaster.CDialog*)dialog);
+            PageMaster.Module1.CDialog_OnInitDialog((PageMaster.CDialog*)dialog);
             PageMaster.Module1.gpx(dialog);
 
             return result;
@@ -23,17 +23,17 @@ namespace PageMaster
         {
             // The dialog itself is enabled first; only the child control at offset 140 depends on
             // the flag at offset 132.
-            PageMaster.Module1.irj((CWnd*)dialog, 1);
+            PageMaster.Module1.CWnd_UpdateData((CWnd*)dialog, 1);
 
             // A nonzero flag enables the child control and zero disables it, so every reopen of
             // the dialog reflects the stored setting.
             if (*((int*)((int)dialog + 132)) != 0)
             {
-                PageMaster.Module1.iri((CWnd*)((int)dialog + 140),1);
+                PageMaster.Module1.CWnd_EnableWindow((CWnd*)((int)dialog + 140),1);
             }
             else
             {
-                PageMaster.Module1.iri((CWnd*)((int)dialog + 140), 0);
+                PageMaster.Module1.CWnd_EnableWindow((CWnd*)((int)dialog + 140), 0);
             }
 
         }
@@ -42,7 +42,7 @@ namespace PageMaster
         {
             PageMaster.CRuntimeClass* result;
 
-            result = PageMaster.Module1.irh();
+            result = PageMaster.Module1.RuntimeClassCDialog();
             return result;
         }
 
@@ -55,7 +55,7 @@ namespace PageMaster
 
             // The same control ID 1028 is bound twice, once as a text value and once as a control
             // object, so both the string and the window wrapper follow the one edit box.
-            PageMaster.Module1.DDX_Text(pDX, 1028,(ATL.cf*)((int)dialog + 116));
+            PageMaster.Module1.DDX_Text(pDX, 1028,(ATL.CStringT*)((int)dialog + 116));
             PageMaster.Module1.DDX_Control(pDX, 1028, (CWnd*)((int)dialog + 120));
         }
 
@@ -71,7 +71,7 @@ namespace PageMaster
         {
             PageMaster.CRuntimeClass* result;
 
-            result = PageMaster.Module1.irh();
+            result = PageMaster.Module1.RuntimeClassCDialog();
             return result;
         }
 
@@ -177,12 +177,12 @@ namespace PageMaster
                 {
                     // The matched entry is delivered to this window as message 1025 (WM_USER + 1)
                     // with the entry pointer in lParam, so its handler must accept that pointer.
-                    PageMaster.Module1.fdj((CWnd*)dialog, 1025, 0, (void*)msg);
+                    PageMaster.Module1.CWnd_SendMessage((CWnd*)dialog, 1025, 0, (void*)msg);
 
                 }
             }
 
-            result = PageMaster.Module1.iqv((CDialog *)dialog, pMsg);
+            result = PageMaster.Module1.CDialog_PreTranslateMessage((CDialog *)dialog, pMsg);
 
             return result;
         }
@@ -192,13 +192,13 @@ namespace PageMaster
 
         }
 
-        public static unsafe System.Boolean grr(ATL.cf *str,ATL.cf *other)
+        public static unsafe System.Boolean StringGreater(ATL.CStringT *str,ATL.CStringT *other)
         {
             System.Boolean result;
 
             // Returns true only for a strictly positive comparison result, so equal strings give
             // false.
-            if (PageMaster.Module1.igt(str, PageMaster.Module1.ihe((ATL.eg *)other)) > 0)
+            if (PageMaster.Module1.CString_Compare(str, PageMaster.Module1.CString_GetString((ATL.CSimpleStringT *)other)) > 0)
             {
                  result = true;
             }
@@ -209,16 +209,16 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe CMenu *grs(CMenu *menu, System.Int32 nPos)
+        public static unsafe CMenu *Menu_GetSubMenu(CMenu *menu, System.Int32 nPos)
         {
             CMenu *result;
 
-            result = PageMaster.Module1.iwn(PageMaster.Module1.GetSubMenu(*((int *)((int)menu + 4)), nPos));
+            result = PageMaster.Module1.CMenu_FromHandle(PageMaster.Module1.GetSubMenu(*((int *)((int)menu + 4)), nPos));
 
             return (PageMaster.CMenu *)result;
         }
 
-        public static unsafe UInt32 grt(CMenu *menu, UInt32 nIDEnableItem, UInt32 nEnable)
+        public static unsafe UInt32 Menu_EnableMenuItem(CMenu *menu, UInt32 nIDEnableItem, UInt32 nEnable)
         {
             uint result;
 
@@ -227,18 +227,18 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe int gru(CMenu *menu, UInt32 nIDResource)
+        public static unsafe int Menu_LoadMenu(CMenu *menu, UInt32 nIDResource)
         {
             int result;
 
             // The resource handle is looked up by ID first, so a menu stored in a resource DLL
             // loads as well as one stored in the executable.
-            result = PageMaster.Module1.iwo(menu, PageMaster.Module1.LoadMenuA(PageMaster.Module1.AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
+            result = PageMaster.Module1.CMenu_Attach(menu, PageMaster.Module1.LoadMenuA(PageMaster.Module1.AfxFindResourceHandle((ushort)nIDResource, 4), (ushort)nIDResource));
 
             return result;
         }
 
-        public static unsafe HWND__ *gry(CWnd *window)
+        public static unsafe HWND__ *Wnd_GetSafeHwnd(CWnd *window)
         {
             HWND__ *result;
 
@@ -259,7 +259,7 @@ namespace PageMaster
         /// The low 16 bits go to cx and the high 16 bits to cy, each sign-extended through short.
         /// For example, 0x0002FFFF gives cx = -1 and cy = 2.
         /// </summary>
-        public static unsafe CSize *fhv(CSize *size, UInt32 dwSize)
+        public static unsafe CSize *Size_Construct(CSize *size, UInt32 dwSize)
         {
             *((int*)size) = (short)(dwSize & 65535);
             *((int*)((int)size + 4)) = (short)((dwSize >> 16) & 65535);
@@ -270,7 +270,7 @@ namespace PageMaster
         /// <summary>
         /// Height is bottom minus top; it is negative for an inverted rectangle.
         /// </summary>
-        public static unsafe int grz(CRect *rect)
+        public static unsafe int Rect_Height(CRect *rect)
         {
             return *(int*)((int)rect + 12) - *(int*)((int)rect + 4);
         }
@@ -278,7 +278,7 @@ namespace PageMaster
         /// <summary>
         /// Width is right minus left.
         /// </summary>
-        public static unsafe int gsa(CRect *rect)
+        public static unsafe int Rect_Width(CRect *rect)
         {
             return *(int*)((int)rect + 8) - *(int*)rect;
 
@@ -304,7 +304,7 @@ namespace PageMaster
         {
             CRuntimeClass *result;
 
-            result = PageMaster.Module1.irh();
+            result = PageMaster.Module1.RuntimeClassCDialog();
 
             return result;
         }
@@ -341,7 +341,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void gsq(CWnd *window)
+        public static unsafe void Wnd_UpdateWindow(CWnd *window)
         {
             PageMaster.Module1.UpdateWindow(*((int *)((int)window + 32)));
         }
@@ -350,20 +350,20 @@ namespace PageMaster
         {
             CRuntimeClass *result;
 
-            result = PageMaster.Module1.irh();
+            result = PageMaster.Module1.RuntimeClassCDialog();
             return result;
         }
 
         public static unsafe void gsy(CDlgWCTPProps *dialog, CDataExchange *pDX)
         {
             PageMaster.Module1.ffi((CWnd *)dialog, pDX);
-            PageMaster.Module1.DDX_Text(pDX,1013,((ATL.cf *)((int)dialog+116)));
-            PageMaster.Module1.jed(pDX, 1012, (int *)((int)dialog + 120));
+            PageMaster.Module1.DDX_Text(pDX,1013,((ATL.CStringT *)((int)dialog+116)));
+            PageMaster.Module1.DDX_TextUnsigned(pDX, 1012, (int *)((int)dialog + 120));
             PageMaster.Module1.DDX_Check(pDX, 1011, (int *)((int)dialog + 124));
-            PageMaster.Module1.DDX_Text(pDX, 1008, ((ATL.cf*)((int)dialog + 128)));
-            PageMaster.Module1.DDX_Text(pDX, 1009, ((ATL.cf*)((int)dialog + 132)));
-            PageMaster.Module1.DDX_Text(pDX, 1010, ((ATL.cf*)((int)dialog + 136)));
-            PageMaster.Module1.jed(pDX, 1014, (int*)((int)dialog + 140));
+            PageMaster.Module1.DDX_Text(pDX, 1008, ((ATL.CStringT*)((int)dialog + 128)));
+            PageMaster.Module1.DDX_Text(pDX, 1009, ((ATL.CStringT*)((int)dialog + 132)));
+            PageMaster.Module1.DDX_Text(pDX, 1010, ((ATL.CStringT*)((int)dialog + 136)));
+            PageMaster.Module1.DDX_TextUnsigned(pDX, 1014, (int*)((int)dialog + 140));
         }
 
         public static unsafe AFX_MSGMAP *gsz(CDlgWCTPProps *dialog)
@@ -398,7 +398,7 @@ namespace PageMaster
         {
             int result;
 
-            if (PageMaster.Module1.igd(*((CPtrList**)((int)group + 52)), (void*)pDevice,0)!=null)
+            if (PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 52)), (void*)pDevice,0)!=null)
             {
                 result = 1;
             }
@@ -417,7 +417,7 @@ namespace PageMaster
         {
             int result;
 
-            if (PageMaster.Module1.igd(*((CPtrList **)((int)group + 56)), (void*)pGroup, 0) != null)
+            if (PageMaster.Module1.CPtrList_Find(*((CPtrList **)((int)group + 56)), (void*)pGroup, 0) != null)
             {
                 result = 1;
             }
@@ -435,11 +435,11 @@ namespace PageMaster
             __POSITION* pos;
 
             // Only the first match is removed; a pointer held twice would leave one copy behind.
-            pos = PageMaster.Module1.igd(*((CPtrList**)((int)group + 52)), (void*)pDevice,0);
+            pos = PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 52)), (void*)pDevice,0);
 
             if (pos != null)
             {
-                PageMaster.Module1.igc(*((CPtrList **)((int)group + 52)), pos);
+                PageMaster.Module1.CPtrList_RemoveAt(*((CPtrList **)((int)group + 52)), pos);
             }
 
         }
@@ -448,11 +448,11 @@ namespace PageMaster
         {
             __POSITION* pos;
 
-            pos = PageMaster.Module1.igd(*((CPtrList**)((int)group + 56)), (void*)pGroup, 0);
+            pos = PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 56)), (void*)pGroup, 0);
 
             if (pos != null)
             {
-                PageMaster.Module1.igc(*((CPtrList**)((int)group + 56)), pos);
+                PageMaster.Module1.CPtrList_RemoveAt(*((CPtrList**)((int)group + 56)), pos);
             }
         }
 
@@ -460,33 +460,33 @@ namespace PageMaster
         {
             // The device is appended only when absent, so the list never gains duplicates through
             // this call.
-            if (PageMaster.Module1.igd(*((CPtrList **)((int)group + 52)), (void*)pDevice,0) == null)
+            if (PageMaster.Module1.CPtrList_Find(*((CPtrList **)((int)group + 52)), (void*)pDevice,0) == null)
             {
-                PageMaster.Module1.igl(*((void**)((int)group + 52)), (void*)pDevice);
+                PageMaster.Module1.CPtrList_AddTail(*((void**)((int)group + 52)), (void*)pDevice);
             }
         }
 
-        public static unsafe void gto(CGroup* group, ATL.cf *csGUID)
+        public static unsafe void gto(CGroup* group, ATL.CStringT *csGUID)
         {
             // The GUID string is added to the list at offset 44 only if it is not already there,
             // so repeated adds are harmless.
-            if (PageMaster.Module1.ipu(*((void**)((int)group + 44)), PageMaster.Module1.ihe((ATL.eg *)csGUID),0) == null)
+            if (PageMaster.Module1.CStringList_Find(*((void**)((int)group + 44)), PageMaster.Module1.CString_GetString((ATL.CSimpleStringT *)csGUID),0) == null)
             {
-                PageMaster.Module1.igq(*((void**)((int)group + 44)), csGUID);
+                PageMaster.Module1.CStringList_AddTail(*((void**)((int)group + 44)), csGUID);
             }
         }
 
-        public static unsafe void gtp(CGroup* group, ATL.cf* csGUID)
+        public static unsafe void gtp(CGroup* group, ATL.CStringT* csGUID)
         {
             // Same rule for the list at offset 48.
-            if (PageMaster.Module1.ipu(*((void**)((int)group + 48)), PageMaster.Module1.ihe((ATL.eg*)csGUID), 0) == null)
+            if (PageMaster.Module1.CStringList_Find(*((void**)((int)group + 48)), PageMaster.Module1.CString_GetString((ATL.CSimpleStringT*)csGUID), 0) == null)
             {
-                PageMaster.Module1.igq(*((void**)((int)group + 48)), csGUID);
+                PageMaster.Module1.CStringList_AddTail(*((void**)((int)group + 48)), csGUID);
             }
         }
 
 
-        public static unsafe char *guf(ATL.CComBSTR *bstr)
+        public static unsafe char *ComBSTR_GetBstr(ATL.CComBSTR *bstr)
         {
             char *result;
 
@@ -495,7 +495,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe char** gug(ATL.CComBSTR *bstr)
+        public static unsafe char** ComBSTR_GetAddress(ATL.CComBSTR *bstr)
         {
             char **result;
 
@@ -504,14 +504,14 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void guh(ATL.CComBSTR *bstr)
+        public static unsafe void ComBSTR_Destroy(ATL.CComBSTR *bstr)
         {
             // Frees the BSTR but does not clear the field; any later use or second free must be
             // avoided.
             PageMaster.Module1.SysFreeString(*((int*)bstr));
         }
 
-        public static unsafe ATL.CComBSTR* gui(ATL.CComBSTR *bstr)
+        public static unsafe ATL.CComBSTR* ComBSTR_Construct(ATL.CComBSTR *bstr)
         {
             ATL.CComBSTR* result;
 
@@ -560,16 +560,16 @@ namespace PageMaster
             *((System.Int32 *)((int)logFile + 4)) = 0;
         }
 
-        public static unsafe void gvg(CLogFile *logFile, ATL.cf *pserver_name)
+        public static unsafe void gvg(CLogFile *logFile, ATL.CStringT *pserver_name)
         {
-            PageMaster.Module1.igz((ATL.cf*)((int)logFile + 8), pserver_name);
+            PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)logFile + 8), pserver_name);
         }
 
-        public static unsafe bool grr(ATL.cf *str, System.SByte *psz)
+        public static unsafe bool StringGreater(ATL.CStringT *str, System.SByte *psz)
         {
             System.Boolean result;
 
-            if (PageMaster.Module1.igt(str, psz) > 0)
+            if (PageMaster.Module1.CString_Compare(str, psz) > 0)
             {
                 result = true;
             }
@@ -580,12 +580,12 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe ATL.COleDateTime *gwf(ATL.COleDateTime* dateTime)
+        public static unsafe ATL.COleDateTime *OleDateTime_GetCurrentTime(ATL.COleDateTime* dateTime)
         {
             
             // Builds the date from the current time given by _time64.
             System.DateTime now = System.DateTimeOffset.FromUnixTimeSeconds(PageMaster.Module1._time64(null)).LocalDateTime;
-            PageMaster.Module1.gnc(dateTime, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
+            PageMaster.Module1.OleDateTime_Construct(dateTime, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
             
             return (ATL.COleDateTime*)dateTime;
         }
@@ -603,7 +603,7 @@ namespace PageMaster
         {
             CRuntimeClass *result;
 
-            result = PageMaster.Module1.jau();
+            result = PageMaster.Module1.RuntimeClassCFrameWnd();
 
             return result;
 
@@ -625,7 +625,7 @@ namespace PageMaster
 
             // If base PreCreateWindow fails, creation is cancelled and the struct is left
             // untouched.
-            if (PageMaster.Module1.izt((CFrameWnd*)frame, cs) == 0)
+            if (PageMaster.Module1.CFrameWnd_PreCreateWindow((CFrameWnd*)frame, cs) == 0)
             {
                 result= 0;
             }
@@ -643,19 +643,19 @@ namespace PageMaster
 
         public static unsafe void gxa(CMainFrame *frame,CWnd *pOldWnd)
         {
-            PageMaster.Module1.irl(*((void** )((int)frame+236)));
+            PageMaster.Module1.CWnd_SetFocus(*((void** )((int)frame+236)));
         }
 
-        public static unsafe void gyv(CPrintDialog* dialog)
+        public static unsafe void PrintDialog_Destroy(CPrintDialog* dialog)
         {
 
-            PageMaster.Module1.gzg((CCommonDialog*)dialog);
+            PageMaster.Module1.CCommonDialog_Destroy((CCommonDialog*)dialog);
         }
 
         public static unsafe void gzb(CMainFrame *frame)
         {
             // Message 1027 (WM_USER + 3) is sent to the frame with wParam 1 and lParam 0.
-            PageMaster.Module1.fdj((CWnd *)frame, 1027, 1,0);
+            PageMaster.Module1.CWnd_SendMessage((CWnd *)frame, 1027, 1,0);
         }
 
         public static unsafe int gzc(CMainFrame *frame)
@@ -670,7 +670,7 @@ namespace PageMaster
         public static unsafe void gzd(CMainFrame *frame,int bEnding)
         {
 
-            PageMaster.Module1.ize((CFrameWnd*)frame, bEnding);
+            PageMaster.Module1.CFrameWnd_OnEndSession((CFrameWnd*)frame, bEnding);
         }
 
         public static unsafe ISSCProtector *gze(PageMaster.iv *b)
@@ -684,7 +684,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe CRect *gdj(CRect *rect,int left,int top,int right,int bottom)
+        public static unsafe CRect *Rect_Construct(CRect *rect,int left,int top,int right,int bottom)
         {
             CRect *result;
 
@@ -698,20 +698,20 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe ATL._ATL_SAFE_ALLOCA_IMPL.nd *gzw(ATL._ATL_SAFE_ALLOCA_IMPL.nd *manager)
+        public static unsafe ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager *AtlSafeAllocBufferManager_Construct(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager *manager)
         {
             *((void** )manager) = null;
 
-            return (ATL._ATL_SAFE_ALLOCA_IMPL.nd *)manager;
+            return (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager *)manager;
 
         }
 
-        public static unsafe void gzx(void *p)
+        public static unsafe void CrtAllocator_Free(void *p)
         {
             PageMaster.Module1.free(p);
         }
 
-        public static unsafe int gzz(int *piResult,int iLeft,int iRight)
+        public static unsafe int AtlMultiply(int *piResult,int iLeft,int iRight)
         {
             Int64 product;
 
@@ -767,7 +767,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe void *hab(System.UInt32 nBytes)
+        public static unsafe void *CrtAllocator_Allocate(System.UInt32 nBytes)
         {
             void *result;
 
@@ -776,7 +776,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe System.Int32 hac(System.UInt32 *ptResult,System.UInt32 tLeft, System.UInt32 tRight)
+        public static unsafe System.Int32 AtlAdd(System.UInt32 *ptResult,System.UInt32 tLeft, System.UInt32 tRight)
         {
   System.Int32 result;
 
@@ -794,7 +794,7 @@ namespace PageMaster
   return result;
         }
 
-        public static unsafe void *hae(ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *node)
+        public static unsafe void *AtlSafeAllocBufferNode_GetData(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode *node)
         {
             void *result;
 
@@ -804,16 +804,16 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void* haf(ATL._ATL_SAFE_ALLOCA_IMPL.nd *manager, System.UInt32 nRequestedSize)
+        public static unsafe void* AtlSafeAllocBufferManager_Allocate(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager *manager, System.UInt32 nRequestedSize)
         {
             System.UInt32 nBytes;
             void *result;
-            ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *node;
+            ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode *node;
 
-            // The requested size is combined with 8 through had before allocating; a failed
+            // The requested size is combined with 8 through SafeAllocaTotalSize before allocating; a failed
             // combine or allocation returns null.
-            nBytes = PageMaster.Module1.had(nRequestedSize, 8);
-            node = (ATL._ATL_SAFE_ALLOCA_IMPL.nd.CAtlSafeAllocBufferNode *)PageMaster.Module1.hab(nBytes);
+            nBytes = PageMaster.Module1.SafeAllocaTotalSize(nRequestedSize, 8);
+            node = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode *)PageMaster.Module1.CrtAllocator_Allocate(nBytes);
 
             if (node == null)
             {
@@ -823,23 +823,23 @@ namespace PageMaster
             {
                 *((void** )node) = *((void**)manager);
                 *((void** )manager) = (void *)node;
-                result = PageMaster.Module1.hae(node);
+                result = PageMaster.Module1.AtlSafeAllocBufferNode_GetData(node);
             }
 
             return (void *)result;
         }
 
-        public static unsafe ATL.COleDateTime *gmt(ATL.COleDateTime *dateTime, _SYSTEMTIME *systimeSrc)
+        public static unsafe ATL.COleDateTime *OleDateTime_Construct(ATL.COleDateTime *dateTime, _SYSTEMTIME *systimeSrc)
         {
             ATL.COleDateTime* result;
             int converted;
 
             ATL.COleDateTime.DateTimeStatus status;
 
-            converted=PageMaster.Module1.gna(dateTime, systimeSrc);
+            converted=PageMaster.Module1.OleDateTime_ConvertSystemTimeToVariantTime(dateTime, systimeSrc);
 
             // A nonzero conversion result marks the date valid (0); failure marks it invalid (1).
-            // The double value is whatever gna left.
+            // The double value is whatever OleDateTime_ConvertSystemTimeToVariantTime left.
             if (converted != 0)
             {
                 status = (ATL.COleDateTime.DateTimeStatus)(0);
@@ -857,13 +857,13 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void hah(ATL.COleDateTime *dateTime, ATL.COleDateTime.DateTimeStatus status)
+        public static unsafe void OleDateTime_SetStatus(ATL.COleDateTime *dateTime, ATL.COleDateTime.DateTimeStatus status)
         {
             *((int*)((int)dateTime + 8)) = (int)(status); 
 
         }
 
-        public static unsafe ATL.COleDateTime *gnc(ATL.COleDateTime *dateTime)
+        public static unsafe ATL.COleDateTime *OleDateTime_Construct(ATL.COleDateTime *dateTime)
         {
 
             *((double *)dateTime) = 0;
@@ -914,7 +914,7 @@ namespace PageMaster
 
         public static unsafe void haq(MessageList* messageList, System.SByte *pserver_name)
         {
-            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 72), pserver_name);
+            PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 72), pserver_name);
         }
 
         public static unsafe void har(MessageList *messageList, CXTPReportControl *pCtrlQueue)
@@ -922,19 +922,19 @@ namespace PageMaster
             *((void** )((int)messageList + 136)) = (void *)pCtrlQueue;
         }
 
-        public static unsafe void has(MessageList* messageList, ATL.cf *pcsPageFormat, ATL.cf *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
+        public static unsafe void has(MessageList* messageList, ATL.CStringT *pcsPageFormat, ATL.CStringT *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
         {
-            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 56), pcsPageFormat);
+            PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 56), pcsPageFormat);
             *((System.Int32*)((int)messageList + 60)) = pfNDR;
             *((System.Int32*)((int)messageList + 64)) = pfBadTimeAutoResubmit;
-            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 88), pseparator);
+            PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 88), pseparator);
         }
 
-        public static unsafe void hat(MessageList *messageList, ATL.cf *pprefix, ATL.cf *parea_code)
+        public static unsafe void hat(MessageList *messageList, ATL.CStringT *pprefix, ATL.CStringT *parea_code)
         {
             
-            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 120), pprefix);
-            PageMaster.Module1.igz((ATL.cf*)((int)messageList + 124), parea_code);
+            PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 120), pprefix);
+            PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 124), parea_code);
         }
 
         public static unsafe void haz(MessageList *messageList,PageMaster.MessageQueueStru* message)
@@ -947,60 +947,60 @@ namespace PageMaster
             // replacement, so accented or extended characters reach pagers that accept only 7-bit
             // text. Bytes above 127 read as negative in SByte, which is why the sources are
             // negative. The calls are independent, so their order does not matter.
-            PageMaster.Module1.igp(text, -6, 117);
-            PageMaster.Module1.igp(text, -7, 117);
-            PageMaster.Module1.igp(text, -5, 117);
-            PageMaster.Module1.igp(text, -4, 117);
-            PageMaster.Module1.igp(text, -3, 121);
-            PageMaster.Module1.igp(text, -1, 121);
-            PageMaster.Module1.igp(text, -10, 111);
-            PageMaster.Module1.igp(text, -11, 111);
-            PageMaster.Module1.igp(text, -12, 111);
-            PageMaster.Module1.igp(text, -13, 111);
-            PageMaster.Module1.igp(text, -14, 111);
-            PageMaster.Module1.igp(text, -15, 110);
-            PageMaster.Module1.igp(text, -17, 105);
-            PageMaster.Module1.igp(text, -18, 105);
-            PageMaster.Module1.igp(text, -19, 105);
-            PageMaster.Module1.igp(text, -20, 105);
-            PageMaster.Module1.igp(text, -21, 101);
-            PageMaster.Module1.igp(text, -22, 101);
-            PageMaster.Module1.igp(text, -23, 101);
-            PageMaster.Module1.igp(text, -24, 101);
-            PageMaster.Module1.igp(text, -27, 97);
-            PageMaster.Module1.igp(text, -28, 97);
-            PageMaster.Module1.igp(text, -29, 97);
-            PageMaster.Module1.igp(text, -30, 97);
-            PageMaster.Module1.igp(text, -31, 97);
-            PageMaster.Module1.igp(text, -32, 97);
-            PageMaster.Module1.igp(text, -35, 89);
-            PageMaster.Module1.igp(text, -36, 85);
-            PageMaster.Module1.igp(text, -37, 85);
-            PageMaster.Module1.igp(text, -38, 85);
-            PageMaster.Module1.igp(text, -39, 85);
-            PageMaster.Module1.igp(text, -42, 79);
-            PageMaster.Module1.igp(text, -43, 79);
-            PageMaster.Module1.igp(text, -44, 79);
-            PageMaster.Module1.igp(text, -45, 79);
-            PageMaster.Module1.igp(text, -46, 79);
-            PageMaster.Module1.igp(text, -47, 78);
-            PageMaster.Module1.igp(text, -48, 68);
-            PageMaster.Module1.igp(text, -49, 73);
-            PageMaster.Module1.igp(text, -50, 73);
-            PageMaster.Module1.igp(text, -51, 73);
-            PageMaster.Module1.igp(text, -52, 73);
-            PageMaster.Module1.igp(text, -53, 69);
-            PageMaster.Module1.igp(text, -54, 69);
-            PageMaster.Module1.igp(text, -55, 69);
-            PageMaster.Module1.igp(text, -56, 69);
-            PageMaster.Module1.igp(text, -57, 67);
-            PageMaster.Module1.igp(text, -59, 65);
-            PageMaster.Module1.igp(text, -60, 65);
-            PageMaster.Module1.igp(text, -61, 65);
-            PageMaster.Module1.igp(text, -62, 65);
-            PageMaster.Module1.igp(text, -63, 65);
-            PageMaster.Module1.igp(text, -58, 65);
-            PageMaster.Module1.igp(text, -64, 65);
+            PageMaster.Module1.CString_Replace(text, -6, 117);
+            PageMaster.Module1.CString_Replace(text, -7, 117);
+            PageMaster.Module1.CString_Replace(text, -5, 117);
+            PageMaster.Module1.CString_Replace(text, -4, 117);
+            PageMaster.Module1.CString_Replace(text, -3, 121);
+            PageMaster.Module1.CString_Replace(text, -1, 121);
+            PageMaster.Module1.CString_Replace(text, -10, 111);
+            PageMaster.Module1.CString_Replace(text, -11, 111);
+            PageMaster.Module1.CString_Replace(text, -12, 111);
+            PageMaster.Module1.CString_Replace(text, -13, 111);
+            PageMaster.Module1.CString_Replace(text, -14, 111);
+            PageMaster.Module1.CString_Replace(text, -15, 110);
+            PageMaster.Module1.CString_Replace(text, -17, 105);
+            PageMaster.Module1.CString_Replace(text, -18, 105);
+            PageMaster.Module1.CString_Replace(text, -19, 105);
+            PageMaster.Module1.CString_Replace(text, -20, 105);
+            PageMaster.Module1.CString_Replace(text, -21, 101);
+            PageMaster.Module1.CString_Replace(text, -22, 101);
+            PageMaster.Module1.CString_Replace(text, -23, 101);
+            PageMaster.Module1.CString_Replace(text, -24, 101);
+            PageMaster.Module1.CString_Replace(text, -27, 97);
+            PageMaster.Module1.CString_Replace(text, -28, 97);
+            PageMaster.Module1.CString_Replace(text, -29, 97);
+            PageMaster.Module1.CString_Replace(text, -30, 97);
+            PageMaster.Module1.CString_Replace(text, -31, 97);
+            PageMaster.Module1.CString_Replace(text, -32, 97);
+            PageMaster.Module1.CString_Replace(text, -35, 89);
+            PageMaster.Module1.CString_Replace(text, -36, 85);
+            PageMaster.Module1.CString_Replace(text, -37, 85);
+            PageMaster.Module1.CString_Replace(text, -38, 85);
+            PageMaster.Module1.CString_Replace(text, -39, 85);
+            PageMaster.Module1.CString_Replace(text, -42, 79);
+            PageMaster.Module1.CString_Replace(text, -43, 79);
+            PageMaster.Module1.CString_Replace(text, -44, 79);
+            PageMaster.Module1.CString_Replace(text, -45, 79);
+            PageMaster.Module1.CString_Replace(text, -46, 79);
+            PageMaster.Module1.CString_Replace(text, -47, 78);
+            PageMaster.Module1.CString_Replace(text, -48, 68);
+            PageMaster.Module1.CString_Replace(text, -49, 73);
+            PageMaster.Module1.CString_Replace(text, -50, 73);
+            PageMaster.Module1.CString_Replace(text, -51, 73);
+            PageMaster.Module1.CString_Replace(text, -52, 73);
+            PageMaster.Module1.CString_Replace(text, -53, 69);
+            PageMaster.Module1.CString_Replace(text, -54, 69);
+            PageMaster.Module1.CString_Replace(text, -55, 69);
+            PageMaster.Module1.CString_Replace(text, -56, 69);
+            PageMaster.Module1.CString_Replace(text, -57, 67);
+            PageMaster.Module1.CString_Replace(text, -59, 65);
+            PageMaster.Module1.CString_Replace(text, -60, 65);
+            PageMaster.Module1.CString_Replace(text, -61, 65);
+            PageMaster.Module1.CString_Replace(text, -62, 65);
+            PageMaster.Module1.CString_Replace(text, -63, 65);
+            PageMaster.Module1.CString_Replace(text, -58, 65);
+            PageMaster.Module1.CString_Replace(text, -64, 65);
         }
         
         public static unsafe void hba(MessageList *messageList,MessageQueueStru* message,System.SByte *pMessage)
@@ -1018,7 +1018,7 @@ namespace PageMaster
 
                 if ( ch >= 32 || ch <= 13 )
                 {
-                    PageMaster.Module1.igr(*((void **)((int)message + 24)), ch);
+                    PageMaster.Module1.CString_AppendChar(*((void **)((int)message + 24)), ch);
                 }
 
                 i++;
@@ -1034,13 +1034,13 @@ namespace PageMaster
 
             // Keeps only the keypad characters: digits 0 to 9, '*' and '#'. Everything else is
             // dropped, which suits numeric pagers.
-            while (iPos < PageMaster.Module1.ihg(*((void**)((int)message + 24))))
+            while (iPos < PageMaster.Module1.CString_GetLength(*((void**)((int)message + 24))))
             {
-                ch = PageMaster.Module1.ipp(*((void**)((int)message + 24)),iPos);
+                ch = PageMaster.Module1.CString_GetAt(*((void**)((int)message + 24)),iPos);
 
                 if((ch >= 48 && ch <= 57 || ch == 42 || ch == 35))
                 {
-                    PageMaster.Module1.igr((void*)*((int*)((int)message + 28)), ch);
+                    PageMaster.Module1.CString_AppendChar((void*)*((int*)((int)message + 28)), ch);
                 }
 
                 iPos++;
@@ -1048,7 +1048,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe Int64 hbp(ATL.CTimeSpan *span)
+        public static unsafe Int64 TimeSpan_GetTimeSpan(ATL.CTimeSpan *span)
         {
             return *((Int64*)span);
         }
@@ -1071,7 +1071,7 @@ namespace PageMaster
             PageMaster.Module1.CoUninitialize();
         }
 
-        public static unsafe void hby(CMessageProcessor *processor,char **pStringIn,ATL.cf *csStringOut)
+        public static unsafe void hby(CMessageProcessor *processor,char **pStringIn,ATL.CStringT *csStringOut)
         {
 
 
@@ -1086,23 +1086,23 @@ namespace PageMaster
 
             nNumChars = PageMaster.Module1.WideCharToMultiByte(0, 0, *((void**)pStringIn), -1, pString, nNumChars, null, null);
 
-            PageMaster.Module1.igz(csStringOut, pString);
+            PageMaster.Module1.CString_Assign(csStringOut, pString);
 
             PageMaster.Module1.free((void *)pString);
 
         }
 
-        public static unsafe void hbz(CMessageProcessor *processor,ATL.cf *csStringIn,char **pStringOut)
+        public static unsafe void hbz(CMessageProcessor *processor,ATL.CStringT *csStringIn,char **pStringOut)
         {
             char* pString;
             Int32 nNumChars;
 
-            nNumChars = PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.ihe((ATL.eg*)csStringIn)), -1, null, 0);
+            nNumChars = PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.CString_GetString((ATL.CSimpleStringT*)csStringIn)), -1, null, 0);
             // The measured count includes the terminator and is counted in wide characters, so the
             // byte size is twice it.
             pString = (char *)malloc((uint)(nNumChars*2));
 
-            PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.ihe((ATL.eg *)csStringIn)), -1, pString, nNumChars);
+            PageMaster.Module1.MultiByteToWideChar(0, 0, (PageMaster.Module1.CString_GetString((ATL.CSimpleStringT *)csStringIn)), -1, pString, nNumChars);
         
             *((int*)pStringOut) = (int)PageMaster.Module1.SysAllocString(pString);
 
@@ -1111,7 +1111,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe int hce(CProgressCtrl* progress, int nPos)
+        public static unsafe int ProgressCtrl_SetPos(CProgressCtrl* progress, int nPos)
         {
             int iResult;
 
@@ -1121,7 +1121,7 @@ namespace PageMaster
             return iResult;
         }
 
-        public static unsafe void hcf(CPtrList *list, __POSITION *pos, void *newElement)
+        public static unsafe void PtrList_SetAt(CPtrList *list, __POSITION *pos, void *newElement)
         {
             CPtrList.CNode *pNode;
 
@@ -1136,7 +1136,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe int hcg(CProgressCtrl* progress)
+        public static unsafe int ProgressCtrl_StepIt(CProgressCtrl* progress)
         {
             int iResult;
 
@@ -1146,7 +1146,7 @@ namespace PageMaster
             return iResult;
         }
 
-        public static unsafe int hch(CProgressCtrl *progress,int nStep)
+        public static unsafe int ProgressCtrl_SetStep(CProgressCtrl *progress,int nStep)
         {
             int iResult;
 
@@ -1155,7 +1155,7 @@ namespace PageMaster
             return iResult;
         }
 
-        public static unsafe void hci(CProgressCtrl* progress,short nLower,short nUpper)
+        public static unsafe void ProgressCtrl_SetRange(CProgressCtrl* progress,short nLower,short nUpper)
         {
             // Packs the range for PBM_SETRANGE (1025): lower bound in the low word, upper bound in
             // the high word. For example, 0 and 100 give 0x00640000. Both bounds are limited to 16
@@ -1163,9 +1163,9 @@ namespace PageMaster
             PageMaster.Module1.SendMessage((HWND__*)*((void **)((int)progress + 32)), 1025, 0, (int)((uint)(ushort)nLower | (uint)(ushort)nUpper << 16));
         }
 
-        public static unsafe IClassFactory *hcm(IClassFactory *factory)
+        public static unsafe IClassFactory *ClassFactory_Construct(IClassFactory *factory)
         {
-            PageMaster.Module1.fiq((IUnknown*)factory);
+            PageMaster.Module1.IUnknown_Construct((IUnknown*)factory);
 
             return factory;
         }
@@ -1305,7 +1305,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe HICON__ *hee(CWnd *window,HICON__ *hIcon,int bBigIcon)
+        public static unsafe HICON__ *Wnd_SetIcon(CWnd *window,HICON__ *hIcon,int bBigIcon)
         {
             HICON__ *result;
 
@@ -1315,7 +1315,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe int hef(CWnd *window)
+        public static unsafe int Wnd_IsIconic(CWnd *window)
         {
             int result;
 
@@ -1323,19 +1323,19 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe CWnd *heg(CWnd *window)
+        public static unsafe CWnd *Wnd_GetLastActivePopup(CWnd *window)
         {
             CWnd *result;
 
-            result = PageMaster.Module1.jcm(PageMaster.Module1.GetLastActivePopup(*((void **)((int)window + 32))));
+            result = PageMaster.Module1.CWnd_FromHandle(PageMaster.Module1.GetLastActivePopup(*((void **)((int)window + 32))));
             return result;
         }
 
-        public static unsafe CWnd *heh(System.SByte *lpszClassName, System.SByte *lpszWindowName)
+        public static unsafe CWnd *Wnd_FindWindow(System.SByte *lpszClassName, System.SByte *lpszWindowName)
         {
             CWnd *result;
 
-            result = PageMaster.Module1.jcm(PageMaster.Module1.FindWindowA(lpszClassName, lpszWindowName));
+            result = PageMaster.Module1.CWnd_FromHandle(PageMaster.Module1.FindWindowA(lpszClassName, lpszWindowName));
 
             return result;
         }
@@ -1349,7 +1349,7 @@ namespace PageMaster
             // owns its messages.
             while (PageMaster.Module1.IsPtrListEmpty((CPtrList*)list) == 0)
             {
-                CMessage* msg = (CMessage*)PageMaster.Module1.iku((CPtrList*)list);
+                CMessage* msg = (CMessage*)PageMaster.Module1.CPtrList_RemoveHead((CPtrList*)list);
                 pMessage = msg;
 
                 if (pMessage != null)
@@ -1372,12 +1372,12 @@ namespace PageMaster
 
             // A message is deleted only if it was found in this list; a message that is not in the
             // list is left alone.
-            position = PageMaster.Module1.igd((CPtrList*)list,(void *)pMessage,0);
+            position = PageMaster.Module1.CPtrList_Find((CPtrList*)list,(void *)pMessage,0);
             
             if(position != null)
             {
 
-                PageMaster.Module1.igc((CPtrList*)list, position);
+                PageMaster.Module1.CPtrList_RemoveAt((CPtrList*)list, position);
 
                 msg = pMessage;
                 if (msg != null)
@@ -1394,13 +1394,13 @@ namespace PageMaster
         public static unsafe void het(CPMEXServiceList *serviceList, ServicelistStru *entry)
         {
             __POSITION *position;
-            ATL.cf *text;
+            ATL.CStringT *text;
 
-            position= PageMaster.Module1.igd((CPtrList*)serviceList,(void *)entry, 0);
+            position= PageMaster.Module1.CPtrList_Find((CPtrList*)serviceList,(void *)entry, 0);
 
             if (position != null)
             {
-                PageMaster.Module1.igc((CPtrList*)serviceList, position);
+                PageMaster.Module1.CPtrList_RemoveAt((CPtrList*)serviceList, position);
             }
 
             // When a service ID from 1 up to the stored value is freed, it becomes the new stored
@@ -1412,53 +1412,53 @@ namespace PageMaster
 
             // The eight string fields at offsets 8 to 36 are owned by the entry and each is
             // destroyed if present, before the entry's own memory is freed.
-            text = *((ATL.cf **)((int)entry + 8));
+            text = *((ATL.CStringT **)((int)entry + 8));
 
             if (text != null)
             {
                 PageMaster.Module1.fcz(text, 1);
             }
 
-            text = *((ATL.cf** )((int)entry + 12));
+            text = *((ATL.CStringT** )((int)entry + 12));
             if (text != null)
             {
              PageMaster.Module1.fcz(text, 1);
             }
 
-            text = *((ATL.cf** )((int)entry + 16));
+            text = *((ATL.CStringT** )((int)entry + 16));
             if (text != null)
             {
                PageMaster.Module1.fcz(text, 1);
             }
 
-            text = *((ATL.cf** )((int)entry + 20));
+            text = *((ATL.CStringT** )((int)entry + 20));
             if (text != null)
             {
                 PageMaster.Module1.fcz(text, 1);
             }
 
-            text = *((ATL.cf** )((int)entry + 24));
-
-            if (text != null)
-            {
-                PageMaster.Module1.fcz(text, 1);
-            }
-
-            text = *((ATL.cf** )((int)entry + 28));
+            text = *((ATL.CStringT** )((int)entry + 24));
 
             if (text != null)
             {
                 PageMaster.Module1.fcz(text, 1);
             }
 
-            text = *((ATL.cf** )((int)entry + 32));
+            text = *((ATL.CStringT** )((int)entry + 28));
 
             if (text != null)
             {
                 PageMaster.Module1.fcz(text, 1);
             }
 
-            text = *((ATL.cf** )((int)entry + 36));
+            text = *((ATL.CStringT** )((int)entry + 32));
+
+            if (text != null)
+            {
+                PageMaster.Module1.fcz(text, 1);
+            }
+
+            text = *((ATL.CStringT** )((int)entry + 36));
 
             if (text != null)
             {
