@@ -13,15 +13,15 @@ internal partial class Module1
     /// CPMClient's destructor. The client owns nothing beyond its reference count at +4, which has
     /// reached zero when it runs.
     /// </summary>
-    internal static unsafe void fib(CPMClient* client)
+    internal static unsafe void DestructClient(CPMClient* client)
     {
     }
 
     /// <summary>CFactoryClient's destructor: the factory, too, owns only its reference count.</summary>
-    internal static unsafe void fhy(CFactoryClient* factory)
+    internal static unsafe void DestructFactory(CFactoryClient* factory)
     {
     }
 
     /// <summary>The application's GUID, one fixed value for the life of the process.</summary>
-    internal static unsafe _GUID* hdy() => s_applicationGuid;
+    internal static unsafe _GUID* UuidOfApplication() => s_applicationGuid;
 }

@@ -32,7 +32,7 @@ internal partial class Module1
         return device;
     }
 
-    internal static unsafe void fpn(CDevice* device)
+    internal static unsafe void DeviceDestruct(CDevice* device)
     {
         PtrListDelete(*(CPtrList**)((int)device + 276), false);
         CString_Destroy((ATL.CStringT*)((int)device + 4));
@@ -47,7 +47,7 @@ internal partial class Module1
         return group;
     }
 
-    internal static unsafe void gtc(CGroup* group)
+    internal static unsafe void GroupDestruct(CGroup* group)
     {
         // +44 and +48 hold GUID strings, +52 and +56 plain pointers that the group does not own.
         for (int offset = 44; offset <= 56; offset += 4)
@@ -56,7 +56,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void gzj(CMessage* message)
+    internal static unsafe void Message_Destruct(CMessage* message)
     {
         for (int offset = 104; offset <= 116; offset += 4)
         {
@@ -68,7 +68,7 @@ internal partial class Module1
     /// Takes a device out of the list, out of every group that holds it and out of the view, then deletes it.
     /// A device that is not in the list is left alone.
     /// </summary>
-    internal static unsafe void fsz(CDeviceList* deviceList, CDevice* pDevice)
+    internal static unsafe void DeviceListRemoveDevice(CDeviceList* deviceList, CDevice* pDevice)
     {
         __POSITION* position = CPtrList_Find((CPtrList*)deviceList, (void*)pDevice, 0);
         if (position == null)
@@ -79,7 +79,7 @@ internal partial class Module1
         CPtrList* groups = *(CPtrList**)((int)pDevice + 276);
         while (IsPtrListEmpty(groups) == 0)
         {
-            gtm((CGroup*)CPtrList_RemoveHead(groups), pDevice);
+            GroupRemoveDevice((CGroup*)CPtrList_RemoveHead(groups), pDevice);
         }
         ReportControlUpdateRow(DeviceViewControl(*(int*)((int)deviceList + 28)), pDevice, null);
         DeviceDelete(pDevice, 1u);
@@ -89,7 +89,7 @@ internal partial class Module1
     /// Takes a group out of the list, out of its devices and out of the groups that nest it, then deletes it.
     /// A group that is not in the list is left alone.
     /// </summary>
-    internal static unsafe void gum(CGroupList* groupList, CGroup* pGroup)
+    internal static unsafe void GroupListRemoveGroup(CGroupList* groupList, CGroup* pGroup)
     {
         __POSITION* position = CPtrList_Find((CPtrList*)groupList, (void*)pGroup, 0);
         if (position == null)
@@ -104,7 +104,7 @@ internal partial class Module1
         }
         for (__POSITION* p = GetPtrListHead((CPtrList*)groupList); p != null;)
         {
-            gtn((CGroup*)*GetNextPtr((CPtrList*)groupList, &p), pGroup);
+            GroupRemoveGroup((CGroup*)*GetNextPtr((CPtrList*)groupList, &p), pGroup);
         }
         GroupDelete(pGroup, 1u);
     }
@@ -136,7 +136,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CGroup* gup(int view, int bLocal)
+    internal static unsafe CGroup* DeviceViewGetGroup(int view, int bLocal)
     {
         return view != 0 ? *(CGroup**)(view + (bLocal != 0 ? 4 : 8)) : null;
     }
@@ -169,29 +169,29 @@ internal partial class Module1
         return group != null ? *(CPtrList**)((int)group + 52) : null;
     }
 
-    internal static unsafe void fto(CDeviceList* deviceList)
+    internal static unsafe void DeviceListShowAll(CDeviceList* deviceList)
     {
         DeviceViewRebuild(deviceList, (CPtrList*)deviceList, null);
     }
 
-    internal static unsafe void ftp(CDeviceList* deviceList, ATL.CStringT* csFilter)
+    internal static unsafe void DeviceListShowFiltered(CDeviceList* deviceList, ATL.CStringT* csFilter)
     {
         DeviceViewRebuild(deviceList, (CPtrList*)deviceList, csFilter);
     }
 
     // Mode 4 shows the devices of the local group, mode 5 those of the global group.
-    internal static unsafe void ftq(CDeviceList* deviceList)
+    internal static unsafe void DeviceListShowLocalGroup(CDeviceList* deviceList)
     {
         DeviceViewRebuild(deviceList, DeviceViewGroupDevices(deviceList, 1), null);
     }
 
-    internal static unsafe void ftr(CDeviceList* deviceList)
+    internal static unsafe void DeviceListShowGlobalGroup(CDeviceList* deviceList)
     {
         DeviceViewRebuild(deviceList, DeviceViewGroupDevices(deviceList, 0), null);
     }
 
     // Refreshes the rows in place: each row's text is read again from its device.
-    internal static unsafe void gut(int view)
+    internal static unsafe void DeviceViewRefresh(int view)
     {
         CXTPReportControl* control = DeviceViewControl(view);
         if (control == null)
@@ -205,7 +205,7 @@ internal partial class Module1
         ReportControl_Populate(control);
     }
 
-    internal static unsafe void frp(CDevice* pDevice)
+    internal static unsafe void DeviceViewRefreshDevice(CDevice* pDevice)
     {
         CDeviceList* list = *(CDeviceList**)((int)pDevice + 8);
         ReportControlUpdateRow(list != null ? DeviceViewControl(*(int*)((int)list + 28)) : null, pDevice, CString_GetString((ATL.CSimpleStringT*)((int)pDevice + 4)));

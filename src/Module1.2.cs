@@ -16,25 +16,25 @@ internal partial class Module1
         // at offset 0 becomes -1.
         while (attempt <= *(int*)((nint)engine + 336) && *(int*)engine != -1)
         {
-            // The handle can drop to -1 between tries, so each retry reconnects through flm first;
+            // The handle can drop to -1 between tries, so each retry reconnects through SnppConnect first;
             // if that reconnect fails, the method returns 0 at once without logging.
             if (*(int*)((nint)engine + 36) == -1)
             {
-                if (flm(engine) == 0)
+                if (SnppConnect(engine) == 0)
                 {
                     return 0;
                 }
             }
-            if (fln(engine, pin, message, f2way, return_address, from_name, from_address, replies, fdelivery_receipt) != 0)
+            if (SnppSendPageOnce(engine, pin, message, f2way, return_address, from_name, from_address, replies, fdelivery_receipt) != 0)
             {
                 // A successful send is logged with a result code of 0; a failure after all
                 // attempts is logged with whatever status word is left at offset 0.
-                gvx(*(int*)((nint)engine + 356), id, 0, (ATL.CStringT*)((nint)engine + 352), filan_part);
+                LogFile_WritePageResult(*(int*)((nint)engine + 356), id, 0, (ATL.CStringT*)((nint)engine + 352), filan_part);
                 return 1;
             }
             attempt = attempt + 1;
         }
-        gvx(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.CStringT*)((nint)engine + 352), filan_part);
+        LogFile_WritePageResult(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.CStringT*)((nint)engine + 352), filan_part);
         return 0;
     }
 
@@ -70,7 +70,7 @@ internal partial class Module1
         // first success returns 1.
         for (int attempt = 0; attempt <= *(int*)((nint)engine + 48); attempt++)
         {
-            if (fne(engine) != 0)
+            if (WctpConnect(engine) != 0)
             {
                 return 1;
             }
@@ -447,18 +447,18 @@ internal partial class Module1
     internal static unsafe void DeviceListAddDeviceToGroup(CDeviceList* deviceList, CDevice* pDevice, CGroup* pGroup)
     {
         DeviceAddGroup(pDevice, pGroup);
-        gto(pGroup, pDevice);
+        GroupAddDevice(pGroup, pDevice);
     }
 
     internal static unsafe void DeviceListRemoveDeviceFromGroup(CDeviceList* deviceList, CDevice* pDevice, CGroup* pGroup)
     {
         DeviceRemoveGroup(pDevice, pGroup);
-        gtm(pGroup, pDevice);
+        GroupRemoveDevice(pGroup, pDevice);
     }
 
     internal static unsafe void* DeviceDelete(CDevice* device, uint flags)
     {
-        fpn(device);
+        DeviceDestruct(device);
         // Bit 0 of flags selects whether the memory is freed after cleanup. Without it, only the
         // destructor work runs.
         if ((flags & 1u) != 0u)
@@ -470,17 +470,17 @@ internal partial class Module1
 
     internal static unsafe void DeviceListRemoveAll(CDeviceList* deviceList)
     {
-        // Each pass removes the current head through fsz, so the loop ends only if fsz takes that
+        // Each pass removes the current head through DeviceListRemoveDevice, so the loop ends only if DeviceListRemoveDevice takes that
         // device out of the list; otherwise it would never finish.
         while (GetPtrListHead((CPtrList*)deviceList) != null)
         {
-            fsz(deviceList, (CDevice*)*PtrListGetHead((CPtrList*)deviceList));
+            DeviceListRemoveDevice(deviceList, (CDevice*)*PtrListGetHead((CPtrList*)deviceList));
         }
     }
 
     internal static unsafe void* GroupDelete(CGroup* group, uint flags)
     {
-        gtc(group);
+        GroupDestruct(group);
         if ((flags & 1u) != 0u)
         {
             delete((void*)group);
@@ -495,32 +495,32 @@ internal partial class Module1
         switch (*(int*)((nint)deviceList + 44))
         {
             case 0:
-                fto(deviceList);
+                DeviceListShowAll(deviceList);
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 1:
-                ftp(deviceList, (ATL.CStringT*)((nint)deviceList + 52));
+                DeviceListShowFiltered(deviceList, (ATL.CStringT*)((nint)deviceList + 52));
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 2:
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 break;
             case 3:
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 break;
             case 4:
                 if (*(int*)((nint)deviceList + 36) == 0)
                 {
-                    ftq(deviceList);
+                    DeviceListShowLocalGroup(deviceList);
                 }
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 break;
             case 5:
                 if (*(int*)((nint)deviceList + 36) == 0)
                 {
-                    ftr(deviceList);
+                    DeviceListShowGlobalGroup(deviceList);
                 }
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
         }
@@ -531,29 +531,29 @@ internal partial class Module1
         switch (*(int*)((nint)deviceList + 44))
         {
             case 0:
-                fto(deviceList);
+                DeviceListShowAll(deviceList);
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 1:
-                ftp(deviceList, (ATL.CStringT*)((nint)deviceList + 52));
+                DeviceListShowFiltered(deviceList, (ATL.CStringT*)((nint)deviceList + 52));
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
             case 2:
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 break;
             case 3:
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 break;
             case 4:
                 if (*(int*)((nint)deviceList + 36) == 0)
                 {
-                    ftq(deviceList);
+                    DeviceListShowLocalGroup(deviceList);
                 }
-                gut(*(int*)((nint)deviceList + 28));
+                DeviceViewRefresh(*(int*)((nint)deviceList + 28));
                 break;
             case 5:
                 // Unlike the list-wide handler, mode 5 here refreshes only the changed device.
-                frp(pDevice);
+                DeviceViewRefreshDevice(pDevice);
                 *(int*)((nint)deviceList + 36) = 0;
                 break;
         }
@@ -561,7 +561,7 @@ internal partial class Module1
 
     internal static unsafe CGroup* DeviceListGetGroup(CDeviceList* deviceList, int bLocal)
     {
-        return gup(*(int*)((nint)deviceList + 28), bLocal);
+        return DeviceViewGetGroup(*(int*)((nint)deviceList + 28), bLocal);
     }
 
     internal static unsafe _ConnectionPtr* ConnectionPtrCreate(_ConnectionPtr* connectionPtr, sbyte* str, IUnknown* pOuter, uint dwClsContext)

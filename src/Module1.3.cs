@@ -278,9 +278,9 @@ internal partial class Module1
 
     internal static unsafe void* Message_Destroy(CMessage* message, uint flags)
     {
-        gzj(message);
+        Message_Destruct(message);
         // Bit 1 of flags asks for the memory to be freed as well as cleaned up. Without it, only
-        // gzj runs and the caller keeps ownership of the storage.
+        // Message_Destruct runs and the caller keeps ownership of the storage.
         if ((flags & 1u) != 0u)
         {
             delete((void*)message);

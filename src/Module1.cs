@@ -520,7 +520,7 @@ internal partial class Module1
  }
  unsafe internal static void* DeleteTapEngine(CPageEngineTAP* engine, uint flags)
  {
-  fma(engine);
+  DestructTapEngine(engine);
   if ((flags & 1) != 0)
   {
    delete((void*)engine);
@@ -529,7 +529,7 @@ internal partial class Module1
  }
  unsafe internal static void* DeleteSmtpEngine(CPageEngineSMTP* engine, uint flags)
  {
-  fkd(engine);
+  DestructSmtpEngine(engine);
   if ((flags & 1) != 0)
   {
    delete((void*)engine);
@@ -538,7 +538,7 @@ internal partial class Module1
  }
  unsafe internal static void* DeleteSnppEngine(CPageEngineSNPP* engine, uint flags)
  {
-  fla(engine);
+  DestructSnppEngine(engine);
   if ((flags & 1) != 0)
   {
    delete((void*)engine);
@@ -547,7 +547,7 @@ internal partial class Module1
  }
  unsafe internal static void* DeleteWctpEngine(CPageEngineWCTP* engine, uint flags)
  {
-  fmw(engine);
+  DestructWctpEngine(engine);
   if ((flags & 1) != 0)
   {
    delete((void*)engine);
@@ -592,11 +592,11 @@ internal partial class Module1
  }
  unsafe internal static void QueueMessage(CallThread* callThread, MessageQueueStru* message, ATL.CStringT* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
  {
-  fcy((CallList*) callThread, message, csRecipient, pCtrlQueue, fFinalPart);
+  CallListQueueMessage((CallList*) callThread, message, csRecipient, pCtrlQueue, fFinalPart);
  }
  unsafe internal static void* DeleteSmppEngine(CPageEngineSMPP* engine, uint flags)
  {
-  fjd(engine);
+  DestructSmppEngine(engine);
   if ((flags & 1) != 0)
   {
    delete((void*)engine);
@@ -700,7 +700,7 @@ internal partial class Module1
    {
     // The remaining-tries count is passed along: 2 on the first attempt, then 1, then 0 on the
     // last.
-    hr = fgd(modemList, *(int*)((int)call + 12), *(int*)((int)call + 36), *(int*)((int)call + 44), *(int*)((int)call + 40), *(int*)((int)call + 48), *(int*)((int)call + 16), tries);
+    hr = ModemListDial(modemList, *(int*)((int)call + 12), *(int*)((int)call + 36), *(int*)((int)call + 44), *(int*)((int)call + 40), *(int*)((int)call + 48), *(int*)((int)call + 16), tries);
    }
    if (hr != -1073740819 && hr != -1073740818)
    {
@@ -922,7 +922,7 @@ internal partial class Module1
  }
  unsafe internal static void* DeleteClient(CPMClient* client, uint flags)
  {
-  fib(client);
+  DestructClient(client);
   if ((flags & 1) != 0)
   {
    delete((void*)client);
@@ -974,7 +974,7 @@ internal partial class Module1
  }
  unsafe internal static void* DeleteFactory(CFactoryClient* factory, uint flags)
  {
-  fhy(factory);
+  DestructFactory(factory);
   if ((flags & 1) != 0)
   {
    delete((void*)factory);

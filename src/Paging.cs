@@ -45,7 +45,7 @@ internal partial class Module1
     // ---- The call list and its thread ----
 
     /// <summary>Queues a copy of the message's call on the list and shows its recipient in the queue report.</summary>
-    internal static unsafe void fcy(CallList* callList, MessageQueueStru* message, ATL.CStringT* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
+    internal static unsafe void CallListQueueMessage(CallList* callList, MessageQueueStru* message, ATL.CStringT* csRecipient, CXTPReportControl* pCtrlQueue, int fFinalPart)
     {
         int m = (int)message;
         int call = (int)calloc(1u, (uint)sizeof(CallStru));
@@ -79,7 +79,7 @@ internal partial class Module1
     }
 
     /// <summary>CallThread's destructor: the thread stops, and the calls still queued go.</summary>
-    internal static unsafe void fec(CallThread* callThread)
+    internal static unsafe void CallThread_Destruct(CallThread* callThread)
     {
         StopCallThread(callThread);
         while (*(int*)((int)callThread + 12) != 0)
@@ -150,7 +150,7 @@ internal partial class Module1
             }
         }
         int messages = *(int*)((int)callThread + 112);
-        gvx(*(int*)((int)callThread + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.CStringT*)(messages + 72), *(int*)((int)call + 8));
+        LogFile_WritePageResult(*(int*)((int)callThread + 56), *(uint*)((int)call + 12), result, messages == 0 ? null : (ATL.CStringT*)(messages + 72), *(int*)((int)call + 8));
         if (result != 0 && result != CallPageLimit && *(int*)((int)call + 20) < *(int*)((int)callThread + 84))
         {
             *(int*)((int)call + 20) += 1;
@@ -166,7 +166,7 @@ internal partial class Module1
     /// Dials through the first free modem of the list and, connected, hands it the password, pin and text.
     /// The call's tries left show at +32 while it is dialled.
     /// </summary>
-    internal static unsafe int fgd(CModemList* modemList, int id, int pin, int text, int password, int maxLength, int phone, int triesLeft)
+    internal static unsafe int ModemListDial(CModemList* modemList, int id, int pin, int text, int password, int maxLength, int phone, int triesLeft)
     {
         if (modemList == null || *(int*)((int)modemList + 12) == 0)
         {
@@ -287,7 +287,7 @@ internal partial class Module1
     // ---- SNPP (RFC 1861) ----
 
     /// <summary>Connects to the SNPP server (+344, +340) and reads its greeting; 1 when it is ready.</summary>
-    internal static unsafe int flm(CPageEngineSNPP* engine)
+    internal static unsafe int SnppConnect(CPageEngineSNPP* engine)
     {
         int* handle = (int*)((int)engine + 36);
         Disconnect(handle);
@@ -305,7 +305,7 @@ internal partial class Module1
     /// the list and its code to +0. A refusal resets the transaction (RESE); a dropped connection closes the handle
     /// and leaves at +0 -1 where no reply came, the reply's code (421) otherwise.
     /// </summary>
-    internal static unsafe int fln(CPageEngineSNPP* engine, sbyte* pin, sbyte* message, int f2way, ATL.CStringT* return_address, ATL.CStringT* from_name, ATL.CStringT* from_address, CStringList* replies, int fdelivery_receipt)
+    internal static unsafe int SnppSendPageOnce(CPageEngineSNPP* engine, sbyte* pin, sbyte* message, int f2way, ATL.CStringT* return_address, ATL.CStringT* from_name, ATL.CStringT* from_address, CStringList* replies, int fdelivery_receipt)
     {
         string caller = (Ansi(from_name) + " " + Ansi(f2way != 0 && Ansi(return_address) != "" ? return_address : from_address)).Trim();
         var commands = new List<string>();
@@ -356,7 +356,7 @@ internal partial class Module1
     }
 
     /// <summary>One WCTP connection attempt: connects to the gateway (+56, +52) and asks its version; 1 on HTTP 200.</summary>
-    internal static unsafe int fne(CPageEngineWCTP* engine)
+    internal static unsafe int WctpConnect(CPageEngineWCTP* engine)
     {
         int* handle = (int*)((int)engine + 36);
         Disconnect(handle);
@@ -374,14 +374,14 @@ internal partial class Module1
 
     // ---- Engine teardowns: each closes its connection ----
 
-    internal static unsafe void fma(CPageEngineTAP* engine) => Disconnect((int*)((int)engine + 36));
+    internal static unsafe void DestructTapEngine(CPageEngineTAP* engine) => Disconnect((int*)((int)engine + 36));
 
-    internal static unsafe void fkd(CPageEngineSMTP* engine) => Disconnect((int*)((int)engine + 36));
+    internal static unsafe void DestructSmtpEngine(CPageEngineSMTP* engine) => Disconnect((int*)((int)engine + 36));
 
-    internal static unsafe void fjd(CPageEngineSMPP* engine) => Disconnect((int*)((int)engine + 36));
+    internal static unsafe void DestructSmppEngine(CPageEngineSMPP* engine) => Disconnect((int*)((int)engine + 36));
 
     /// <summary>The SNPP engine says QUIT to a connected server before closing.</summary>
-    internal static unsafe void fla(CPageEngineSNPP* engine)
+    internal static unsafe void DestructSnppEngine(CPageEngineSNPP* engine)
     {
         int* handle = (int*)((int)engine + 36);
         if (*handle != -1 && Send(*handle, "QUIT\r\n"))
@@ -393,7 +393,7 @@ internal partial class Module1
         CString_Destroy((ATL.CStringT*)((int)engine + 352));
     }
 
-    internal static unsafe void fmw(CPageEngineWCTP* engine)
+    internal static unsafe void DestructWctpEngine(CPageEngineWCTP* engine)
     {
         Disconnect((int*)((int)engine + 36));
         CString_Destroy((ATL.CStringT*)((int)engine + 56));
@@ -405,14 +405,14 @@ internal partial class Module1
     /// Appends one page's result to the log file (none when logFile is 0): time, message id, result code, server name (the
     /// log file's own when none is given) and the final-part flag, tab-separated, under the log file's lock.
     /// </summary>
-    internal static unsafe void gvx(int logFile, uint id, int result, ATL.CStringT* pserver_name, int final_part)
+    internal static unsafe void LogFile_WritePageResult(int logFile, uint id, int result, ATL.CStringT* pserver_name, int final_part)
     {
         if (logFile == 0)
         {
             return;
         }
         string server = Ansi(pserver_name);
-        gve((CLogFile*)logFile);
+        LogFile_Lock((CLogFile*)logFile);
         try
         {
             File.AppendAllText(Ansi(*(sbyte**)(logFile + 12)), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + id + "\t" + result + "\t"
@@ -420,15 +420,15 @@ internal partial class Module1
         }
         finally
         {
-            gvf((CLogFile*)logFile);
+            LogFile_Unlock((CLogFile*)logFile);
         }
     }
 
-    internal static unsafe void gvc(CLogFile* logFile)
+    internal static unsafe void LogFile_Destruct(CLogFile* logFile)
     {
         CString_Destroy((ATL.CStringT*)((int)logFile + 8));
         CString_Destroy((ATL.CStringT*)((int)logFile + 12));
     }
 
-    internal static unsafe void hie(CServiceProvider* provider) => CString_Destroy((ATL.CStringT*)provider);
+    internal static unsafe void ServiceProvider_Destruct(CServiceProvider* provider) => CString_Destroy((ATL.CStringT*)provider);
 }

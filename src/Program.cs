@@ -84,10 +84,10 @@ internal partial class Module1
             MessageQueueStru* message = (MessageQueueStru*)calloc(1, (uint)sizeof(MessageQueueStru));
             *(int*)message = i / 2 + 1;
             *(ATL.CStringT**)((int)message + 24) = (ATL.CStringT*)calloc(1, 4);
-            hba(null, message, Ansi(args[i + 1]));
-            haz(null, message);
+            MessageList_AppendTextWithoutControlChars(null, message, Ansi(args[i + 1]));
+            MessageList_ReplaceAccentedChars(null, message);
             ATL.CStringT* none = (ATL.CStringT*)calloc(1, 4);
-            int sent = *(int*)((int)snpp + 36) != -1 || flm(snpp) != 0
+            int sent = *(int*)((int)snpp + 36) != -1 || SnppConnect(snpp) != 0
                 ? SnppSendPage(snpp, (uint)(i / 2 + 1), Ansi(args[i]), CString_GetString((ATL.CSimpleStringT*)*(ATL.CStringT**)((int)message + 24)), 0, none, none, none, (CStringList*)calloc(1, 28), 0, 1)
                 : 0;
             Console.WriteLine("page " + (i / 2 + 1) + " to " + args[i] + ": " + (sent != 0 ? "sent" : "not sent, status " + *(int*)snpp));

@@ -95,7 +95,7 @@ public unsafe class DeviceGroupMessageTests
         Module1.DeviceListAddDeviceToGroup(f.List, alpha, f.Local);
         Module1.DeviceListOnChanged(f.List);
         Assert.Equal("alpha beta", f.Rows);
-        Assert.Equal(1, Module1.gtk(f.Local, alpha));
+        Assert.Equal(1, Module1.GroupContains(f.Local, alpha));
 
         Module1.DeviceListRemoveAll(f.List);
         Assert.Equal((0, 0, ""), (Module1.GetPtrListCount((CPtrList*)f.List), Count(f.Local, 52), f.Rows));
@@ -173,9 +173,9 @@ public unsafe class DeviceGroupMessageTests
         Module1.DeviceListAddDeviceToGroup(f.List, e, inner);
         Module1.DeviceListAddDeviceToGroup(f.List, e, outer);
 
-        Module1.gum(groups, inner);
-        Assert.Equal((0, 1), (Module1.gtk(outer, inner), Count(e, 276)));
-        Module1.gun(groups);
+        Module1.GroupListRemoveGroup(groups, inner);
+        Assert.Equal((0, 1), (Module1.GroupContains(outer, inner), Count(e, 276)));
+        Module1.GroupListRemoveAll(groups);
         Assert.Equal((0, 0), (Module1.GetPtrListCount((CPtrList*)groups), Count(e, 276)));
         Module1.delete(groups);
     }
@@ -186,10 +186,10 @@ public unsafe class DeviceGroupMessageTests
         MessageQueueStru* m = NewQueued();
         fixed (byte* p = Ansi("Caf\u00e9 \u00c7a #1\u0010*2\r"))
         {
-            Module1.hba(null, m, (sbyte*)p);
+            Module1.MessageList_AppendTextWithoutControlChars(null, m, (sbyte*)p);
         }
-        Module1.haz(null, m);
-        Module1.hbb(null, m);
+        Module1.MessageList_ReplaceAccentedChars(null, m);
+        Module1.MessageList_MakeNumericText(null, m);
         Assert.Equal(("Cafe Ca #1*2\r", "#1*2"), (Queued(m, 24), Queued(m, 28)));
         FreeQueued(m);
     }
@@ -202,13 +202,13 @@ public unsafe class DeviceGroupMessageTests
         CMessage* outside = (CMessage*)Module1.@new(128u);
         Set((byte*)inList + 104, "hello");
         Module1.CPtrList_AddTail(pdm, inList);
-        Module1.hen(pdm, outside);
+        Module1.PDMList_RemoveMessage(pdm, outside);
         Assert.Equal(1, Module1.GetPtrListCount((CPtrList*)pdm));
-        Module1.hen(pdm, inList);
+        Module1.PDMList_RemoveMessage(pdm, inList);
         Assert.Equal(0, Module1.GetPtrListCount((CPtrList*)pdm));
         Module1.CPtrList_AddTail(pdm, outside);
         Module1.CPtrList_AddTail(pdm, Module1.@new(128u));
-        Module1.hem(pdm);
+        Module1.PDMList_RemoveAll(pdm);
         Assert.Equal(0, Module1.GetPtrListCount((CPtrList*)pdm));
         Module1.delete(pdm);
 
@@ -225,7 +225,7 @@ public unsafe class DeviceGroupMessageTests
                 *(ATL.CStringT**)((int)entry + offset) = cs;
             }
             Module1.CPtrList_AddTail(services, entry);
-            Module1.het(services, entry);
+            Module1.PMEXServiceList_RemoveService(services, entry);
             Assert.Equal((0, lowest), (Module1.GetPtrListCount((CPtrList*)services), *(int*)((int)services + 32)));
         }
         Module1.delete(services);

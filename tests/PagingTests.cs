@@ -37,7 +37,7 @@ public unsafe class PagingTests
     {
         var thread = (CallThread*)Module1.calloc(1, 120);
         CLogFile* logFile = LogFile(out log);
-        Module1.gvg(logFile, CString("modems"));
+        Module1.LogFile_SetServerName(logFile, CString("modems"));
         Module1.SetThreadLogFile(thread, logFile);
         var modems = (CModemList*)Module1.calloc(1, 36);
         Module1.CPtrList_AddTail(modems, (void*)modem.Handle);
@@ -61,7 +61,7 @@ public unsafe class PagingTests
         Module1.CallThreadStart(thread);
         Module1.QueueMessage(thread, message, CString("Alice"), null, 1);
         WaitFor(() => Log(log).Length == 1);
-        Module1.hcs(thread, 1);
+        Module1.CallThread_Delete(thread, 1);
 
         Assert.Equal(new[] { "42\t0\tmodems\t1" }, Log(log));
         Assert.Equal(new[] { "5550100" }, modem.Dialed);
@@ -158,7 +158,7 @@ public unsafe class PagingTests
         new Thread(() => { Thread.Sleep(300); *(int*)((int)list + 60) = 0; *(int*)((int)logFile + 4) = 0; }).Start();
         var clock = Stopwatch.StartNew();
         Module1.LockCallList(list);
-        Module1.gve(logFile);
+        Module1.LogFile_Lock(logFile);
 
         Assert.InRange(clock.ElapsedMilliseconds, 250, 5000);
         Assert.Equal(1, F(list, 60));
@@ -171,7 +171,7 @@ public unsafe class PagingTests
         Module1.SetSnppServer(engine, Ansi("127.0.0.1"), port);
         *(int*)((int)engine + 336) = 2;
         *(CLogFile**)((int)engine + 356) = LogFile(out log);
-        Assert.Equal(1, Module1.flm(engine));
+        Assert.Equal(1, Module1.SnppConnect(engine));
         return engine;
     }
 

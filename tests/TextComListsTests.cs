@@ -218,9 +218,9 @@ public unsafe class TextComListsTests
         CGroup* group = (CGroup*)M.@new(64u);
         CStringList* guids = (CStringList*)M.@new(28u);
         *(CStringList**)((nint)group + 44) = guids;
-        M.gto(group, CString(M.Ansi("{A}")));
-        M.gto(group, CString(M.Ansi("{B}")));
-        M.gto(group, CString(M.Ansi("{A}")));
+        M.GroupAddDevice(group, CString(M.Ansi("{A}")));
+        M.GroupAddDevice(group, CString(M.Ansi("{B}")));
+        M.GroupAddDevice(group, CString(M.Ansi("{A}")));
         Assert.Equal(2, M.GetStringListCount(guids));
         __POSITION** position = (__POSITION**)M.@new(4u);
         *position = M.StringListGetHeadPosition(guids);

@@ -111,11 +111,11 @@ namespace PageMaster
         /// only when bit 0 of c is set. This lets the same entry serve both stack or embedded
         /// objects and heap objects.
         /// </summary>
-        public static unsafe void *gre(CServiceProvider *provider,System.UInt32 flags)
+        public static unsafe void *ServiceProvider_Delete(CServiceProvider *provider,System.UInt32 flags)
         {
             System.IntPtr result;
 
-            PageMaster.Module1.hie(provider);
+            PageMaster.Module1.ServiceProvider_Destruct(provider);
 
             if ((flags & 1) != 0)
             {
@@ -375,7 +375,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe Guid gtd(CGroup * group,  _GUID* guid)
+        public static unsafe Guid GroupToManagedGuid(CGroup * group,  _GUID* guid)
         {
             Guid result;
             
@@ -394,7 +394,7 @@ namespace PageMaster
         /// Returns 1 if the device is in the group's device list at offset 52, otherwise 0; the
         /// search starts from the head.
         /// </summary>
-        public static unsafe int gtk(CGroup *group, CDevice *pDevice)
+        public static unsafe int GroupContains(CGroup *group, CDevice *pDevice)
         {
             int result;
 
@@ -413,7 +413,7 @@ namespace PageMaster
         /// <summary>
         /// The same membership test as above, but for the list of nested groups at offset 56.
         /// </summary>
-        public static unsafe int gtk(CGroup *group, CGroup *pGroup)
+        public static unsafe int GroupContains(CGroup *group, CGroup *pGroup)
         {
             int result;
 
@@ -429,7 +429,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gtm(CGroup *group,CDevice *pDevice)
+        public static unsafe void GroupRemoveDevice(CGroup *group,CDevice *pDevice)
         {
 
             __POSITION* pos;
@@ -444,7 +444,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe void gtn(CGroup* group, CGroup* pGroup)
+        public static unsafe void GroupRemoveGroup(CGroup* group, CGroup* pGroup)
         {
             __POSITION* pos;
 
@@ -456,7 +456,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void gto(CGroup* group,CDevice *pDevice)
+        public static unsafe void GroupAddDevice(CGroup* group,CDevice *pDevice)
         {
             // The device is appended only when absent, so the list never gains duplicates through
             // this call.
@@ -466,7 +466,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void gto(CGroup* group, ATL.CStringT *csGUID)
+        public static unsafe void GroupAddDevice(CGroup* group, ATL.CStringT *csGUID)
         {
             // The GUID string is added to the list at offset 44 only if it is not already there,
             // so repeated adds are harmless.
@@ -476,7 +476,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void gtp(CGroup* group, ATL.CStringT* csGUID)
+        public static unsafe void GroupAddGroup(CGroup* group, ATL.CStringT* csGUID)
         {
             // Same rule for the list at offset 48.
             if (PageMaster.Module1.CStringList_Find(*((void**)((int)group + 48)), PageMaster.Module1.CString_GetString((ATL.CSimpleStringT*)csGUID), 0) == null)
@@ -522,20 +522,20 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gun(CGroupList *groupList)
+        public static unsafe void GroupListRemoveAll(CGroupList *groupList)
         {
-            // Removes groups one by one until the list reports empty, so gum must take each group
+            // Removes groups one by one until the list reports empty, so GroupListRemoveGroup must take each group
             // off the list or the loop never ends.
             while (PageMaster.Module1.GetPtrListHead((CPtrList*)groupList) != null)
             {
-                PageMaster.Module1.gum(groupList, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.PtrListGetHead((CPtrList*)groupList)));
+                PageMaster.Module1.GroupListRemoveGroup(groupList, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.PtrListGetHead((CPtrList*)groupList)));
             }
         }
 
 
 
         
-        public static unsafe void gve(CLogFile *logFile)
+        public static unsafe void LogFile_Lock(CLogFile *logFile)
         {
             int tries;
 
@@ -553,14 +553,14 @@ namespace PageMaster
         }
 
         /// <summary>
-        /// Clears the busy flag that gve sets; every gve must be paired with this call.
+        /// Clears the busy flag that LogFile_Lock sets; every LogFile_Lock must be paired with this call.
         /// </summary>
-        public static unsafe void gvf(CLogFile *logFile)
+        public static unsafe void LogFile_Unlock(CLogFile *logFile)
         {
             *((System.Int32 *)((int)logFile + 4)) = 0;
         }
 
-        public static unsafe void gvg(CLogFile *logFile, ATL.CStringT *pserver_name)
+        public static unsafe void LogFile_SetServerName(CLogFile *logFile, ATL.CStringT *pserver_name)
         {
             PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)logFile + 8), pserver_name);
         }
@@ -872,7 +872,7 @@ namespace PageMaster
             return (ATL.COleDateTime*)dateTime;
         }
 
-        public static unsafe void hal(PageMaster.MessageList *messageList)
+        public static unsafe void MessageList_Lock(PageMaster.MessageList *messageList)
         {
             int tries;
 
@@ -890,39 +890,39 @@ namespace PageMaster
         }
 
         /// <summary>
-        /// Releases the flag set by hal; hal and ham must be paired.
+        /// Releases the flag set by MessageList_Lock; MessageList_Lock and MessageList_Unlock must be paired.
         /// </summary>
-        public static unsafe void ham(PageMaster.MessageList* messageList)
+        public static unsafe void MessageList_Unlock(PageMaster.MessageList* messageList)
         {
             *((System.Int32*)((int)messageList + 84)) = 0;
         }
 
-        public static unsafe void han(PageMaster.MessageList* messageList, IMAPIFolder *pMtsOutFolder)
+        public static unsafe void MessageList_SetMtsOutFolder(PageMaster.MessageList* messageList, IMAPIFolder *pMtsOutFolder)
         {
             *((void **)((int)messageList + 76)) = pMtsOutFolder;
         }
 
-        public static unsafe void hao(MessageList *messageList, IAddrBook *plpAdrBook)
+        public static unsafe void MessageList_SetAddressBook(MessageList *messageList, IAddrBook *plpAdrBook)
         {
             *((void **)((int)messageList + 80)) = plpAdrBook;
         }
 
-        public static unsafe void hap(MessageList *messageList, CLogFile *plog_file)
+        public static unsafe void MessageList_SetLogFile(MessageList *messageList, CLogFile *plog_file)
         {
             *((void** )((int)messageList + 68)) = plog_file;
         }
 
-        public static unsafe void haq(MessageList* messageList, System.SByte *pserver_name)
+        public static unsafe void MessageList_SetServerName(MessageList* messageList, System.SByte *pserver_name)
         {
             PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 72), pserver_name);
         }
 
-        public static unsafe void har(MessageList *messageList, CXTPReportControl *pCtrlQueue)
+        public static unsafe void MessageList_SetQueueControl(MessageList *messageList, CXTPReportControl *pCtrlQueue)
         {
             *((void** )((int)messageList + 136)) = (void *)pCtrlQueue;
         }
 
-        public static unsafe void has(MessageList* messageList, ATL.CStringT *pcsPageFormat, ATL.CStringT *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
+        public static unsafe void MessageList_SetPageOptions(MessageList* messageList, ATL.CStringT *pcsPageFormat, ATL.CStringT *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
         {
             PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 56), pcsPageFormat);
             *((System.Int32*)((int)messageList + 60)) = pfNDR;
@@ -930,14 +930,14 @@ namespace PageMaster
             PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 88), pseparator);
         }
 
-        public static unsafe void hat(MessageList *messageList, ATL.CStringT *pprefix, ATL.CStringT *parea_code)
+        public static unsafe void MessageList_SetPrefixAndAreaCode(MessageList *messageList, ATL.CStringT *pprefix, ATL.CStringT *parea_code)
         {
             
             PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 120), pprefix);
             PageMaster.Module1.CString_Assign((ATL.CStringT*)((int)messageList + 124), parea_code);
         }
 
-        public static unsafe void haz(MessageList *messageList,PageMaster.MessageQueueStru* message)
+        public static unsafe void MessageList_ReplaceAccentedChars(MessageList *messageList,PageMaster.MessageQueueStru* message)
         {
             void *text;
 
@@ -1003,7 +1003,7 @@ namespace PageMaster
             PageMaster.Module1.CString_Replace(text, -64, 65);
         }
         
-        public static unsafe void hba(MessageList *messageList,MessageQueueStru* message,System.SByte *pMessage)
+        public static unsafe void MessageList_AppendTextWithoutControlChars(MessageList *messageList,MessageQueueStru* message,System.SByte *pMessage)
         {
             SByte ch;
             Int32 i;
@@ -1025,7 +1025,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void hbb(MessageList *messageList, MessageQueueStru* message)
+        public static unsafe void MessageList_MakeNumericText(MessageList *messageList, MessageQueueStru* message)
         {
                       SByte ch;
             Int32 iPos;
@@ -1053,25 +1053,25 @@ namespace PageMaster
             return *((Int64*)span);
         }
 
-        public static unsafe CMessageProcessor *hbw(CMessageProcessor *processor,CXTPReportControl *pCtrlQueue,void **phCancelEvent)
+        public static unsafe CMessageProcessor *MessageProcessor_Construct(CMessageProcessor *processor,CXTPReportControl *pCtrlQueue,void **phCancelEvent)
         {
         
             *((void**)processor) = (void*)pCtrlQueue;
             *((void**)((int)processor + 4)) = (void*)phCancelEvent;
 
-            // COM is initialised per processor as apartment-threaded (0); hbx must run on the same
+            // COM is initialised per processor as apartment-threaded (0); MessageProcessor_Destroy must run on the same
             // thread to balance it.
             PageMaster.Module1.CoInitializeEx(null, 0);
 
             return processor;
         }
 
-        public static unsafe void hbx(CMessageProcessor *processor)
+        public static unsafe void MessageProcessor_Destroy(CMessageProcessor *processor)
         {
             PageMaster.Module1.CoUninitialize();
         }
 
-        public static unsafe void hby(CMessageProcessor *processor,char **pStringIn,ATL.CStringT *csStringOut)
+        public static unsafe void MessageProcessor_BstrToString(CMessageProcessor *processor,char **pStringIn,ATL.CStringT *csStringOut)
         {
 
 
@@ -1092,7 +1092,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe void hbz(CMessageProcessor *processor,ATL.CStringT *csStringIn,char **pStringOut)
+        public static unsafe void MessageProcessor_StringToBstr(CMessageProcessor *processor,ATL.CStringT *csStringIn,char **pStringOut)
         {
             char* pString;
             Int32 nNumChars;
@@ -1179,11 +1179,11 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void *hcs(PageMaster.CallThread *callThread,System.UInt32 flags)
+        public static unsafe void *CallThread_Delete(PageMaster.CallThread *callThread,System.UInt32 flags)
         {
             System.IntPtr result;
 
-            PageMaster.Module1.fec(callThread);
+            PageMaster.Module1.CallThread_Destruct(callThread);
 
             if ((flags & 1) != 0)
             {
@@ -1195,11 +1195,11 @@ namespace PageMaster
             return (void *)result;
         }
 
-        public static unsafe void *hct(PageMaster.CLogFile *logFile,System.UInt32 flags)
+        public static unsafe void *LogFile_Delete(PageMaster.CLogFile *logFile,System.UInt32 flags)
         {
             System.IntPtr result;
 
-            PageMaster.Module1.gvc(logFile);
+            PageMaster.Module1.LogFile_Destruct(logFile);
 
             if ((flags & 1) != 0)
             {
@@ -1268,35 +1268,35 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe _GUID *hdx()
+        public static unsafe _GUID *GetApplicationGuid()
         {
             _GUID *result;
 
-            result = PageMaster.Module1.hdy();
+            result = PageMaster.Module1.UuidOfApplication();
             return result;
         }
 
-        public static unsafe void hdz(PageMaster.CWinAppEx *app)
+        public static unsafe void WinAppEx_PreLoadState(PageMaster.CWinAppEx *app)
         {
 
         }
 
-        public static unsafe void hea(PageMaster.CWinAppEx* app)
+        public static unsafe void WinAppEx_LoadCustomState(PageMaster.CWinAppEx* app)
         {
 
         }
 
-        public static unsafe void heb(PageMaster.CWinAppEx *app)
+        public static unsafe void WinAppEx_PreSaveState(PageMaster.CWinAppEx *app)
         {
 
         }
 
-        public static unsafe void hec(CWinAppEx* app)
+        public static unsafe void WinAppEx_SaveCustomState(CWinAppEx* app)
         {
 
         }
 
-        public static unsafe int hed(CWinAppEx* app, CWnd* pWnd)
+        public static unsafe int WinAppEx_OnWorkspaceIdle(CWinAppEx* app, CWnd* pWnd)
         {
             int result;
 
@@ -1340,7 +1340,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void hem(CPDMList *list)
+        public static unsafe void PDMList_RemoveAll(CPDMList *list)
         {
             void *deleted;
 
@@ -1363,7 +1363,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void hen(CPDMList *list, CMessage *pMessage)
+        public static unsafe void PDMList_RemoveMessage(CPDMList *list, CMessage *pMessage)
         {
 
             CMessage *msg;
@@ -1391,7 +1391,7 @@ namespace PageMaster
             }
         }
 
-        public static unsafe void het(CPMEXServiceList *serviceList, ServicelistStru *entry)
+        public static unsafe void PMEXServiceList_RemoveService(CPMEXServiceList *serviceList, ServicelistStru *entry)
         {
             __POSITION *position;
             ATL.CStringT *text;
