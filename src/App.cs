@@ -6,25 +6,25 @@ namespace PageMaster;
 internal partial class Module1
 {
     /// <summary>Opens, creating it where missing, the current user's key; 1 when it is there.</summary>
-    internal static unsafe int hdh(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName)
+    internal static unsafe int App_OpenUserKey(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName)
     {
         return RegistryOpen(Registry.CurrentUser, pSubKey);
     }
 
     /// <summary>Writes the string value under the current user's key; 1 on success.</summary>
-    internal static unsafe int hdf(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName, sbyte* pValue)
+    internal static unsafe int App_WriteUserValue(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName, sbyte* pValue)
     {
         return RegistryWrite(Registry.CurrentUser, pSubKey, pValueName, pValue);
     }
 
     /// <summary>Opens, creating it where missing, the key for all users; 1 when it is there.</summary>
-    internal static unsafe int hdi(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName)
+    internal static unsafe int App_OpenMachineKey(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName)
     {
         return RegistryOpen(Registry.LocalMachine, pSubKey);
     }
 
     /// <summary>Writes the string value under the key for all users; 1 on success.</summary>
-    internal static unsafe int hdg(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName, sbyte* pValue)
+    internal static unsafe int App_WriteMachineValue(CPageMasterApp* app, sbyte* pSubKey, sbyte* pValueName, sbyte* pValue)
     {
         return RegistryWrite(Registry.LocalMachine, pSubKey, pValueName, pValue);
     }

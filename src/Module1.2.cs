@@ -221,7 +221,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CPSinkGetMessageMap(CCPSink* sink)
     {
-        return foi();
+        return CPSinkGetThisMessageMap();
     }
 
     internal static unsafe void CPSinkOnDownloadStart(CCPSink* sink, sbyte* ExpectedFileNamePath)
@@ -243,7 +243,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CtrlFindGetMessageMap(CCtrlFind* find)
     {
-        return foz();
+        return CtrlFindGetThisMessageMap();
     }
 
     internal static unsafe void CtrlFindOnChar(CCtrlFind* find, uint nChar, uint nRepCnt, uint nFlags)
@@ -759,7 +759,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* AboutBoxGetMessageMap(CDlgAboutBox* dialog)
     {
-        return fvm();
+        return AboutBoxGetThisMessageMap();
     }
 
     internal static unsafe int DialogCreate(CDialog* dialog, uint nIDTemplate, CWnd* pParentWnd)
@@ -905,7 +905,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* AddServerGetMessageMap(CDlgAddServer* dialog)
     {
-        return fxp();
+        return AddServerGetThisMessageMap();
     }
 
     internal static unsafe int AddServerOnInitDialog(CDlgAddServer* dialog)
@@ -932,7 +932,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CallCompleteGetMessageMap(CDlgCallComplete* dialog)
     {
-        return fya();
+        return CallCompleteGetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* CCPropertiesGetBaseClass()
@@ -948,7 +948,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CCPropertiesGetMessageMap(CDlgCCProperties* dialog)
     {
-        return fyk();
+        return CCPropertiesGetThisMessageMap();
     }
 
     internal static unsafe bool ReplaceIconFunctionIsNull(CComCtlWrapper.ImageList_ReplaceIcon_Type* function)

@@ -36,7 +36,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* ConnectionProgress_GetMessageMap(CDlgConnectionProgress* dialog)
     {
-        return fzf();
+        return ConnectionProgress_GetThisMessageMap();
     }
 
     internal static unsafe void ConnectionProgress_OnCancel(CDlgConnectionProgress* dialog)
@@ -217,7 +217,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* DeviceProperties_GetMessageMap(CDlgDeviceProperties* dialog)
     {
-        return gaz();
+        return DeviceProperties_GetThisMessageMap();
     }
 
     internal static unsafe void DeviceProperties_SyncFieldValues(CDlgDeviceProperties* dialog)
@@ -384,7 +384,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* DTMFProps_GetMessageMap(CDlgDTMFProps* dialog)
     {
-        return gct();
+        return DTMFProps_GetThisMessageMap();
     }
 
     internal static unsafe sbyte* _tcschr(sbyte* _s1, uint _c)
@@ -406,7 +406,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* FieldChooser_GetMessageMap(CDlgFieldChooser* dialog)
     {
-        return gdg();
+        return FieldChooser_GetThisMessageMap();
     }
 
     internal static unsafe void Wnd_GetWindowRect(CWnd* window, tagRECT* lpRect)
@@ -432,7 +432,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GroupMembership_GetMessageMap(CDlgGroupMembership* dialog)
     {
-        return gds();
+        return GroupMembership_GetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* GroupProperties_GetRuntimeClass()
@@ -456,7 +456,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GroupProperties_GetMessageMap(CDlgGroupProperties* dialog)
     {
-        return gee();
+        return GroupProperties_GetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* MessagePrompt_GetRuntimeClass()
@@ -489,7 +489,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* MessagePrompt_GetMessageMap(CDlgMessagePrompt* dialog)
     {
-        return ger();
+        return MessagePrompt_GetThisMessageMap();
     }
 
     internal static unsafe void MessagePrompt_OnTextChanged(CDlgMessagePrompt* dialog)
@@ -500,7 +500,7 @@ internal partial class Module1
         // The text at offset 236 is written straight into the message object held at offset 208,
         // so each edit changes that object immediately.
         CString_Assign((ATL.CStringT*)(message + 104), (ATL.CStringT*)(fields + 236));
-        ges(dialog);
+        MessagePrompt_UpdateTextLength(dialog);
     }
 
     internal static unsafe void MessagePrompt_OnFirstListSelChange(CDlgMessagePrompt* dialog)
@@ -542,10 +542,10 @@ internal partial class Module1
         // The copy into the dialog fields comes before this CWnd_UpdateData call and before the refresh
         // helpers that follow it.
         CWnd_UpdateData((CWnd*)dialog, 0);
-        gev(dialog);
-        gew(dialog);
-        gey(dialog);
-        gex(dialog);
+        MessagePrompt_EnableOK(dialog);
+        MessagePrompt_EnableEdit(dialog);
+        MessagePrompt_EnableOptionButton(dialog);
+        MessagePrompt_EnableButton(dialog);
         // The text change handler is called last, so the loaded text is written back into the
         // object at offset 208, which is the same object as before, not the row just picked.
         MessagePrompt_OnTextChanged(dialog);
@@ -594,7 +594,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* MessageRecipients_GetMessageMap(CDlgMessageRecipients* dialog)
     {
-        return gfq();
+        return MessageRecipients_GetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* Password_GetRuntimeClass()
@@ -615,7 +615,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* Password_GetMessageMap(CDlgPassword* dialog)
     {
-        return ggd();
+        return Password_GetThisMessageMap();
     }
 
     internal static unsafe void Password_OnEditChanged(CDlgPassword* dialog)
@@ -660,7 +660,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* PreDefinedMessages_GetMessageMap(CDlgPreDefinedMessages* dialog)
     {
-        return ggp();
+        return PreDefinedMessages_GetThisMessageMap();
     }
 
     internal static unsafe void PreDefinedMessages_OnNameChanged(CDlgPreDefinedMessages* dialog)
@@ -694,12 +694,12 @@ internal partial class Module1
         byte* fields = (byte*)dialog;
         CWnd_UpdateData((CWnd*)dialog, 1);
         byte* message = *(byte**)(fields + 380);
-        // Without a current message object the edit is not stored anywhere, but ggw still runs.
+        // Without a current message object the edit is not stored anywhere, but PreDefinedMessages_UpdateTextLength still runs.
         if (message != null)
         {
             CString_Assign((ATL.CStringT*)(message + 104), (ATL.CStringT*)(fields + 404));
         }
-        ggw(dialog);
+        PreDefinedMessages_UpdateTextLength(dialog);
     }
 
     internal static unsafe void ComboBox_ResetContent(CComboBox* comboBox)
@@ -724,7 +724,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* Preferences_GetMessageMap(CDlgPreferences* dialog)
     {
-        return ghm();
+        return Preferences_GetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* PreferencesConnectivity_GetRuntimeClass()
@@ -763,7 +763,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* PreferencesConnectivity_GetMessageMap(CDlgPreferencesConnectivity* page)
     {
-        return ghv();
+        return PreferencesConnectivity_GetThisMessageMap();
     }
 
     internal static unsafe void PreferencesConnectivity_UpdateControls(CDlgPreferencesConnectivity* page)
@@ -834,7 +834,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* PreferencesContent_GetMessageMap(CDlgPreferencesContent* page)
     {
-        return gis();
+        return PreferencesContent_GetThisMessageMap();
     }
 
     internal static unsafe void PreferencesContent_OnCheckClicked(CDlgPreferencesContent* page)

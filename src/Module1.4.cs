@@ -3,7 +3,7 @@ using System;
 
 internal partial class Module1
 {
-    internal static unsafe int giv(CDlgPreferencesContent* dialog)
+    internal static unsafe int PreferencesContent_OnInitDialog(CDlgPreferencesContent* dialog)
     {
         CDialog_OnInitDialog((CDialog*)dialog);
         PreferencesContent_OnCheckClicked(dialog);
@@ -11,13 +11,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* gix()
+    internal static unsafe CRuntimeClass* PreferencesDatabase_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
         return runtimeClass;
     }
 
-    internal static unsafe void gjd(CDlgPreferencesDatabase* dialog, CDataExchange* pDX)
+    internal static unsafe void PreferencesDatabase_DoDataExchange(CDlgPreferencesDatabase* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Radio(pDX, 1018, (int*)((nint)dialog + 644));
@@ -64,13 +64,13 @@ internal partial class Module1
         DDX_CBString(pDX, 1041, (ATL.CStringT*)((nint)dialog + 1972));
     }
 
-    internal static unsafe AFX_MSGMAP* gje(CDlgPreferencesDatabase* dialog)
+    internal static unsafe AFX_MSGMAP* PreferencesDatabase_GetMessageMap(CDlgPreferencesDatabase* dialog)
     {
-        AFX_MSGMAP* result = gjf();
+        AFX_MSGMAP* result = PreferencesDatabase_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe void gjh(CDlgPreferencesDatabase* dialog)
+    internal static unsafe void PreferencesDatabase_OnSourceTypeClicked(CDlgPreferencesDatabase* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         switch (*(int*)((nint)dialog + 644))
@@ -224,7 +224,7 @@ internal partial class Module1
         CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
-    internal static unsafe int gjl(CDlgPreferencesDatabase* dialog)
+    internal static unsafe int PreferencesDatabase_OnApply(CDlgPreferencesDatabase* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         CString_Assign((ATL.CStringT*)((nint)dialog + 1168), (ATL.CStringT*)(*(int*)((nint)dialog + 1180) + 140));
@@ -235,17 +235,17 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gjm(CDlgPreferencesDatabase* dialog)
+    internal static unsafe void PreferencesDatabase_OnSettingChanged(CDlgPreferencesDatabase* dialog)
     {
         CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
-    internal static unsafe void gjn(CDlgPreferencesDatabase* dialog)
+    internal static unsafe void PreferencesDatabase_OnSelectionChanged(CDlgPreferencesDatabase* dialog)
     {
         CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
-    internal static unsafe void gjo(CDlgPreferencesDatabase* dialog)
+    internal static unsafe void PreferencesDatabase_OnFirstCheckClicked(CDlgPreferencesDatabase* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         CWnd_EnableWindow((CWnd*)((nint)dialog + 1356), *(int*)((nint)dialog + 1696));
@@ -253,7 +253,7 @@ internal partial class Module1
         CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
-    internal static unsafe void gjp(CDlgPreferencesDatabase* dialog)
+    internal static unsafe void PreferencesDatabase_OnSecondCheckClicked(CDlgPreferencesDatabase* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         CWnd_EnableWindow((CWnd*)((nint)dialog + 1440), *(int*)((nint)dialog + 1964));
@@ -273,13 +273,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* gju()
+    internal static unsafe CRuntimeClass* PreferencesLogging_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
         return runtimeClass;
     }
 
-    internal static unsafe void gka(CDlgPreferencesLogging* dialog, CDataExchange* pDX)
+    internal static unsafe void PreferencesLogging_DoDataExchange(CDlgPreferencesLogging* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1034, (int*)((nint)dialog + 136));
@@ -304,13 +304,13 @@ internal partial class Module1
         DDX_Check(pDX, 1041, (int*)((nint)dialog + 772));
     }
 
-    internal static unsafe AFX_MSGMAP* gkb(CDlgPreferencesLogging* dialog)
+    internal static unsafe AFX_MSGMAP* PreferencesLogging_GetMessageMap(CDlgPreferencesLogging* dialog)
     {
-        AFX_MSGMAP* result = gkc();
+        AFX_MSGMAP* result = PreferencesLogging_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe void gkd(CDlgPreferencesLogging* dialog)
+    internal static unsafe void PreferencesLogging_OnLoggingClicked(CDlgPreferencesLogging* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         CWnd_EnableWindow((CWnd*)((nint)dialog + 428), *(int*)((nint)dialog + 136));
@@ -319,11 +319,11 @@ internal partial class Module1
         CWnd_EnableWindow((CWnd*)((nint)dialog + 260), *(int*)((nint)dialog + 136));
         CWnd_EnableWindow((CWnd*)((nint)dialog + 344), *(int*)((nint)dialog + 136));
         CWnd_EnableWindow((CWnd*)((nint)dialog + 176), *(int*)((nint)dialog + 136));
-        gke(dialog);
-        gkg(dialog);
+        PreferencesLogging_OnModeClicked(dialog);
+        PreferencesLogging_SetModified(dialog);
     }
 
-    internal static unsafe void gke(CDlgPreferencesLogging* dialog)
+    internal static unsafe void PreferencesLogging_OnModeClicked(CDlgPreferencesLogging* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         if (*(int*)((nint)dialog + 136) != 0 && *(int*)((nint)dialog + 144) == 1)
@@ -335,35 +335,35 @@ internal partial class Module1
             CWnd_EnableWindow((CWnd*)((nint)dialog + 512), 0);
         }
 
-        gkg(dialog);
+        PreferencesLogging_SetModified(dialog);
     }
 
-    internal static unsafe int gkf(CDlgPreferencesLogging* dialog)
+    internal static unsafe int PreferencesLogging_OnInitDialog(CDlgPreferencesLogging* dialog)
     {
         CDialog_OnInitDialog((CDialog*)dialog);
         CWnd_UpdateData((CWnd*)dialog, 1);
-        gkd(dialog);
+        PreferencesLogging_OnLoggingClicked(dialog);
         int result = 1;
         return result;
     }
 
-    internal static unsafe void gkh(CDlgPreferencesLogging* dialog)
+    internal static unsafe void PreferencesLogging_OnSettingClicked(CDlgPreferencesLogging* dialog)
     {
-        gkg(dialog);
+        PreferencesLogging_SetModified(dialog);
     }
 
-    internal static unsafe void gki(CDlgPreferencesLogging* dialog)
+    internal static unsafe void PreferencesLogging_OnSettingChanged(CDlgPreferencesLogging* dialog)
     {
-        gkg(dialog);
+        PreferencesLogging_SetModified(dialog);
     }
 
-    internal static unsafe CRuntimeClass* gkm()
+    internal static unsafe CRuntimeClass* PreferencesOptions_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
         return runtimeClass;
     }
 
-    internal static unsafe void gks(CDlgPreferencesOptions* dialog, CDataExchange* pDX)
+    internal static unsafe void PreferencesOptions_DoDataExchange(CDlgPreferencesOptions* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1042, (int*)((nint)dialog + 136));
@@ -380,13 +380,13 @@ internal partial class Module1
         DDX_Check(pDX, 1048, (int*)((nint)dialog + 180));
     }
 
-    internal static unsafe AFX_MSGMAP* gkt(CDlgPreferencesOptions* dialog)
+    internal static unsafe AFX_MSGMAP* PreferencesOptions_GetMessageMap(CDlgPreferencesOptions* dialog)
     {
-        AFX_MSGMAP* result = gku();
+        AFX_MSGMAP* result = PreferencesOptions_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe int gkx(CDlgPreferencesOptions* dialog)
+    internal static unsafe int PreferencesOptions_OnSetActive(CDlgPreferencesOptions* dialog)
     {
         int result = CPropertyPage_OnSetActive((CPropertyPage*)dialog);
         return result;
@@ -461,13 +461,13 @@ internal partial class Module1
         return span;
     }
 
-    internal static unsafe CRuntimeClass* gmf()
+    internal static unsafe CRuntimeClass* ScheduleDelivery_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
-    internal static unsafe void gml(CDlgScheduleDelivery* dialog, CDataExchange* pDX)
+    internal static unsafe void ScheduleDelivery_DoDataExchange(CDlgScheduleDelivery* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_DateTimeCtrl(pDX, 1078, (ATL.CTime*)((nint)dialog + 116));
@@ -492,13 +492,13 @@ internal partial class Module1
         DDX_Control(pDX, 1145, (CWnd*)((nint)dialog + 1008));
     }
 
-    internal static unsafe AFX_MSGMAP* gmm(CDlgScheduleDelivery* dialog)
+    internal static unsafe AFX_MSGMAP* ScheduleDelivery_GetMessageMap(CDlgScheduleDelivery* dialog)
     {
-        AFX_MSGMAP* result = gmn();
+        AFX_MSGMAP* result = ScheduleDelivery_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe void gmp(CDlgScheduleDelivery* dialog)
+    internal static unsafe void ScheduleDelivery_OnModeClicked(CDlgScheduleDelivery* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         int fifthEnabled;
@@ -559,7 +559,7 @@ internal partial class Module1
         CWnd_EnableWindow((CWnd*)((nint)dialog + 408), fifthEnabled);
     }
 
-    internal static unsafe void gmq(CDlgScheduleDelivery* dialog)
+    internal static unsafe void ScheduleDelivery_OnScheduleCheckClicked(CDlgScheduleDelivery* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         CWnd_EnableWindow((CWnd*)((nint)dialog + 580), *(int*)((nint)dialog + 576));
@@ -567,7 +567,7 @@ internal partial class Module1
         CWnd_EnableWindow((CWnd*)((nint)dialog + 832), *(int*)((nint)dialog + 576));
         CWnd_EnableWindow((CWnd*)((nint)dialog + 916), *(int*)((nint)dialog + 576));
         CWnd_EnableWindow((CWnd*)((nint)dialog + 748), *(int*)((nint)dialog + 576));
-        gmp(dialog);
+        ScheduleDelivery_OnModeClicked(dialog);
     }
 
     internal static unsafe int OleDateTime_ConvertSystemTimeToVariantTime(ATL.COleDateTime* dateTime, _SYSTEMTIME* systimeSrc)
@@ -599,7 +599,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gnp(CDlgSelectProtocol* dialog, CDataExchange* pDX)
+    internal static unsafe void SelectProtocol_DoDataExchange(CDlgSelectProtocol* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1154, (CWnd*)((nint)dialog + 116));
@@ -611,13 +611,13 @@ internal partial class Module1
         DDX_Radio(pDX, 1154, (int*)((nint)dialog + 620));
     }
 
-    internal static unsafe AFX_MSGMAP* gnq(CDlgSelectProtocol* dialog)
+    internal static unsafe AFX_MSGMAP* SelectProtocol_GetMessageMap(CDlgSelectProtocol* dialog)
     {
-        AFX_MSGMAP* result = gnr();
+        AFX_MSGMAP* result = SelectProtocol_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe int gns(CDlgSelectProtocol* dialog)
+    internal static unsafe int SelectProtocol_OnInitDialog(CDlgSelectProtocol* dialog)
     {
         CDialog_OnInitDialog((CDialog*)dialog);
         CWnd_UpdateData((CWnd*)dialog, 1);
@@ -639,17 +639,17 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gnt(CDlgSelectProtocol* dialog)
+    internal static unsafe void SelectProtocol_OnProtocolClicked(CDlgSelectProtocol* dialog)
     {
     }
 
-    internal static unsafe CRuntimeClass* gnu()
+    internal static unsafe CRuntimeClass* ServiceProviderProperties_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
-    internal static unsafe void goa(CDlgServiceProviderProperties* dialog, CDataExchange* pDX)
+    internal static unsafe void ServiceProviderProperties_DoDataExchange(CDlgServiceProviderProperties* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1001, (ATL.CStringT*)((nint)dialog + 116));
@@ -661,13 +661,13 @@ internal partial class Module1
         DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 472));
     }
 
-    internal static unsafe AFX_MSGMAP* gob(CDlgServiceProviderProperties* dialog)
+    internal static unsafe AFX_MSGMAP* ServiceProviderProperties_GetMessageMap(CDlgServiceProviderProperties* dialog)
     {
-        AFX_MSGMAP* result = goc();
+        AFX_MSGMAP* result = ServiceProviderProperties_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe void goj(CDlgServiceProviderProperties* dialog)
+    internal static unsafe void ServiceProviderProperties_OnListSelectionChanged(CDlgServiceProviderProperties* dialog)
     {
         if (ListBox_GetCurSel((CListBox*)((nint)dialog + 124)) == -1)
         {
@@ -679,20 +679,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void gok(CDlgServiceProviderProperties* dialog)
+    internal static unsafe void ServiceProviderProperties_OnDestroy(CDlgServiceProviderProperties* dialog)
     {
         CWnd_OnDestroy((CWnd*)dialog);
         DestroyIcon((HICON__*)*(int*)((nint)dialog + 292));
         DestroyIcon((HICON__*)*(int*)((nint)dialog + 296));
     }
 
-    internal static unsafe CRuntimeClass* gon()
+    internal static unsafe CRuntimeClass* SMPPProps_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
-    internal static unsafe void got(CDlgSMPPProps* dialog, CDataExchange* pDX)
+    internal static unsafe void SMPPProps_DoDataExchange(CDlgSMPPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1006, (ATL.CStringT*)((nint)dialog + 116));
@@ -704,38 +704,38 @@ internal partial class Module1
         DDX_TextUnsigned(pDX, 1037, (int*)((nint)dialog + 140));
     }
 
-    internal static unsafe AFX_MSGMAP* gou(CDlgSMPPProps* dialog)
+    internal static unsafe AFX_MSGMAP* SMPPProps_GetMessageMap(CDlgSMPPProps* dialog)
     {
-        AFX_MSGMAP* result = gov();
+        AFX_MSGMAP* result = SMPPProps_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe CRuntimeClass* gow()
+    internal static unsafe CRuntimeClass* SMTPProps_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
-    internal static unsafe void gpc(CDlgSMTPProps* dialog, CDataExchange* pDX)
+    internal static unsafe void SMTPProps_DoDataExchange(CDlgSMTPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dialog + 116));
         DDX_TextUnsigned(pDX, 1029, (int*)((nint)dialog + 120));
     }
 
-    internal static unsafe AFX_MSGMAP* gpd(CDlgSMTPProps* dialog)
+    internal static unsafe AFX_MSGMAP* SMTPProps_GetMessageMap(CDlgSMTPProps* dialog)
     {
-        AFX_MSGMAP* result = gpe();
+        AFX_MSGMAP* result = SMTPProps_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe CRuntimeClass* gpf()
+    internal static unsafe CRuntimeClass* SNPPProps_GetRuntimeClass()
     {
         CRuntimeClass* runtimeClass = RuntimeClassCDialog();
         return runtimeClass;
     }
 
-    internal static unsafe void gpl(CDlgSNPPProps* dialog, CDataExchange* pDX)
+    internal static unsafe void SNPPProps_DoDataExchange(CDlgSNPPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1152, (ATL.CStringT*)((nint)dialog + 116));
@@ -749,21 +749,21 @@ internal partial class Module1
         DDX_Control(pDX, 1015, (CWnd*)((nint)dialog + 148));
     }
 
-    internal static unsafe AFX_MSGMAP* gpm(CDlgSNPPProps* dialog)
+    internal static unsafe AFX_MSGMAP* SNPPProps_GetMessageMap(CDlgSNPPProps* dialog)
     {
-        AFX_MSGMAP* result = gpn();
+        AFX_MSGMAP* result = SNPPProps_GetThisMessageMap();
         return result;
     }
 
-    internal static unsafe int gpo(CDlgSNPPProps* dialog)
+    internal static unsafe int SNPPProps_OnInitDialog(CDlgSNPPProps* dialog)
     {
         CDialog_OnInitDialog((CDialog*)dialog);
-        gpp(dialog);
+        SNPPProps_OnCheckClicked(dialog);
         int result = 1;
         return result;
     }
 
-    internal static unsafe void gpp(CDlgSNPPProps* dialog)
+    internal static unsafe void SNPPProps_OnCheckClicked(CDlgSNPPProps* dialog)
     {
         CWnd_UpdateData((CWnd*)dialog, 1);
         if (*(int*)((nint)dialog + 128) != 0)
@@ -776,7 +776,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void gpt(CDlgTAPProps* dialog, CDataExchange* pDX)
+    internal static unsafe void TAPProps_DoDataExchange(CDlgTAPProps* dialog, CDataExchange* pDX)
     {
         ffi((CWnd*)dialog, pDX);
         DDX_CBString(pDX, 1140, (ATL.CStringT*)((nint)dialog + 116));
@@ -788,9 +788,9 @@ internal partial class Module1
         DDX_Control(pDX, 1024, (CWnd*)((nint)dialog + 140));
     }
 
-    internal static unsafe AFX_MSGMAP* gpu(CDlgTAPProps* dialog)
+    internal static unsafe AFX_MSGMAP* TAPProps_GetMessageMap(CDlgTAPProps* dialog)
     {
-        AFX_MSGMAP* result = gpv();
+        AFX_MSGMAP* result = TAPProps_GetThisMessageMap();
         return result;
     }
 }

@@ -624,7 +624,7 @@ internal partial class Module1
  }
  unsafe internal static AFX_MSGMAP* GetChildViewMessageMap(CChildView* view)
  {
-  return ffb();
+  return GetChildViewThisMessageMap();
  }
  /// <summary>
  /// Only changes the create parameters when the base PreCreateWindow succeeds. It adds an extended
@@ -787,7 +787,7 @@ internal partial class Module1
  }
  unsafe internal static AFX_MSGMAP* GetCheckBoxMessageMap(CColoredCheckBox* checkBox)
  {
-  return fgw();
+  return GetCheckBoxThisMessageMap();
  }
  /// <summary>
  /// Copies the shared state only while the left button is held (MK_LBUTTON), so dragging across

@@ -42,7 +42,7 @@ internal partial class Module1
         CMainFrame* frame = (CMainFrame*)NewObject("MainFrame");
         tagCREATESTRUCTA frameCreate = default;
         *(sbyte**)((int)&frameCreate + 36) = Ansi("PageMaster");
-        gwz(frame, &frameCreate);
+        MainFrame_PreCreateWindow(frame, &frameCreate);
         CreateWindowObject(frame, &frameCreate);
         g_hMainWindow = *(int*)((int)frame + 32);
         Wnd_SetIcon((CWnd*)frame, WinAppLoadIcon((CWinApp*)app, 128), 1);
@@ -63,12 +63,12 @@ internal partial class Module1
         sbyte* key = Ansi(@"Software\PageMaster");
         if (Registry.GetValue(@"HKEY_CURRENT_USER\Software\PageMaster", "SnppServer", null) == null)
         {
-            hdm(app, 0, key, Ansi("SnppServer"), Ansi("127.0.0.1"));
-            hdm(app, 0, key, Ansi("SnppPort"), Ansi("4444"));
-            hdm(app, 0, key, Ansi("LogFile"), Ansi("PageMaster.log"));
+            App_WriteRegistryValue(app, 0, key, Ansi("SnppServer"), Ansi("127.0.0.1"));
+            App_WriteRegistryValue(app, 0, key, Ansi("SnppPort"), Ansi("4444"));
+            App_WriteRegistryValue(app, 0, key, Ansi("LogFile"), Ansi("PageMaster.log"));
         }
         RegistryKey settings = Registry.CurrentUser.OpenSubKey(@"Software\PageMaster");
-        hda(app, EventLogEntryType.Information, 1, "PageMaster started");
+        App_LogEvent(app, EventLogEntryType.Information, 1, "PageMaster started");
 
         CLogFile* log = ConstructLogFile((CLogFile*)calloc(1, (uint)sizeof(CLogFile)), Ansi((string)settings.GetValue("LogFile")));
         CallThread* calls = (CallThread*)calloc(1, (uint)sizeof(CallThread));
@@ -99,7 +99,7 @@ internal partial class Module1
         {
         }
         StopCallThread(calls);
-        hda(app, EventLogEntryType.Information, 2, "PageMaster stopped");
+        App_LogEvent(app, EventLogEntryType.Information, 2, "PageMaster stopped");
         return 0;
     }
 }

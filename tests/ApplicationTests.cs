@@ -68,8 +68,8 @@ public unsafe class ApplicationTests
     {
         sbyte* key = Module1.Ansi(@"Software\PageMaster\Test"), name = Module1.Ansi("Value");
 
-        Assert.Equal(1, Module1.hdm(null, 0, key, name, Module1.Ansi("Zürich")));
-        Assert.Equal(1, Module1.hdm(null, 1, key, name, Module1.Ansi("all")));
+        Assert.Equal(1, Module1.App_WriteRegistryValue(null, 0, key, name, Module1.Ansi("Zürich")));
+        Assert.Equal(1, Module1.App_WriteRegistryValue(null, 1, key, name, Module1.Ansi("all")));
 
         Assert.Equal("Zürich", Registry.GetValue(@"HKEY_CURRENT_USER\Software\PageMaster\Test", "Value", null));
         Assert.Equal("all", Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\PageMaster\Test", "Value", null));

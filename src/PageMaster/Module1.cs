@@ -8,18 +8,18 @@ namespace PageMaster
         /// Always returns 1 after running the base dialog init and then syncing the control state,
         /// so the caller keeps default focus handling.
         /// </summary>
-        public static unsafe int gpw(CDlgTAPProps* dialog)
+        public static unsafe int TAPProps_OnInitDialog(CDlgTAPProps* dialog)
         {
             int result=1;
 
             PageMaster.Module1.CDialog_OnInitDialog((PageMaster.CDialog*)dialog);
-            PageMaster.Module1.gpx(dialog);
+            PageMaster.Module1.TAPProps_OnCheckClicked(dialog);
 
             return result;
 
         }
 
-        public static unsafe void gpx(CDlgTAPProps* dialog)
+        public static unsafe void TAPProps_OnCheckClicked(CDlgTAPProps* dialog)
         {
             // The dialog itself is enabled first; only the child control at offset 140 depends on
             // the flag at offset 132.
@@ -38,7 +38,7 @@ namespace PageMaster
 
         }
 
-        public static unsafe PageMaster.CRuntimeClass* gpy()
+        public static unsafe PageMaster.CRuntimeClass* ValidatePassword_GetRuntimeClass()
         {
             PageMaster.CRuntimeClass* result;
 
@@ -46,7 +46,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gqe(PageMaster.CDlgValidatePassword* dialog, PageMaster.CDataExchange* pDX)
+        public static unsafe void ValidatePassword_DoDataExchange(PageMaster.CDlgValidatePassword* dialog, PageMaster.CDataExchange* pDX)
         {
 
             // The base exchange runs before the password field is bound, so MFC's validation order
@@ -59,15 +59,15 @@ namespace PageMaster
             PageMaster.Module1.DDX_Control(pDX, 1028, (CWnd*)((int)dialog + 120));
         }
 
-        public static unsafe PageMaster.AFX_MSGMAP* gqf(PageMaster.CDlgValidatePassword* dialog)
+        public static unsafe PageMaster.AFX_MSGMAP* ValidatePassword_GetMessageMap(PageMaster.CDlgValidatePassword* dialog)
         {
             PageMaster.AFX_MSGMAP* result;
 
-            result = PageMaster.Module1.gqg();
+            result = PageMaster.Module1.ValidatePassword_GetThisMessageMap();
             return result;
         }
 
-        public static unsafe PageMaster.CRuntimeClass* gqj()
+        public static unsafe PageMaster.CRuntimeClass* ViewDevices_GetRuntimeClass()
         {
             PageMaster.CRuntimeClass* result;
 
@@ -75,7 +75,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gqp(CDlgViewDevices *dialog, CDataExchange *pDX)
+        public static unsafe void ViewDevices_DoDataExchange(CDlgViewDevices *dialog, CDataExchange *pDX)
         {
 
             PageMaster.Module1.ffi((CWnd*)dialog, pDX);
@@ -84,20 +84,20 @@ namespace PageMaster
             PageMaster.Module1.DDX_Control(pDX, 1012, (CWnd*)((int)dialog + 1232));
         }
 
-        public static unsafe AFX_MSGMAP *gqq(CDlgViewDevices *dialog)
+        public static unsafe AFX_MSGMAP *ViewDevices_GetMessageMap(CDlgViewDevices *dialog)
         {
             AFX_MSGMAP *result;
 
-            result = PageMaster.Module1.gqr();
+            result = PageMaster.Module1.ViewDevices_GetThisMessageMap();
             return result;
         }
 
-        public static unsafe void gqs(CDlgViewDevices *dialog)
+        public static unsafe void ViewDevices_OnOK(CDlgViewDevices *dialog)
         {
 
         }
 
-        public static unsafe int gqx(CDlgViewDevices* dialog)
+        public static unsafe int ViewDevices_GetField2540(CDlgViewDevices* dialog)
         {
             int result;
 
@@ -129,7 +129,7 @@ namespace PageMaster
             return (void *)result;
         }
 
-        public static unsafe int grj(CDlgViewDevices *dialog,tagMSG* pMsg)
+        public static unsafe int ViewDevices_PreTranslateMessage(CDlgViewDevices *dialog,tagMSG* pMsg)
         {
             int result;
             uint wParam;
@@ -171,7 +171,7 @@ namespace PageMaster
 
                 // The combined key code is looked up in the table held at offset 2532; a null
                 // result means no binding and nothing is sent.
-                msg =  PageMaster.Module1.hel(*((void**)((int)dialog + 2532)), keyCode);
+                msg =  PageMaster.Module1.ViewDevices_LookupShortcut(*((void**)((int)dialog + 2532)), keyCode);
 
                 if (msg != null)
                 {
@@ -187,7 +187,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void grq(CDlgViewDevices *dialog)
+        public static unsafe void ViewDevices_OnCancel(CDlgViewDevices *dialog)
         {
 
         }
@@ -300,7 +300,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe CRuntimeClass *gsc()
+        public static unsafe CRuntimeClass *ViewScheduledMessages_GetRuntimeClass()
         {
             CRuntimeClass *result;
 
@@ -309,23 +309,23 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gsi(CDlgViewScheduledMessages *dialog, CDataExchange *pDX)
+        public static unsafe void ViewScheduledMessages_DoDataExchange(CDlgViewScheduledMessages *dialog, CDataExchange *pDX)
         {
             PageMaster.Module1.ffi((CWnd*)dialog, pDX);
 
     PageMaster.Module1.DDX_Control(pDX, 1081, (CWnd *)((int)dialog+120));
         }
 
-        public static unsafe AFX_MSGMAP *gsj(CDlgViewScheduledMessages *dialog)
+        public static unsafe AFX_MSGMAP *ViewScheduledMessages_GetMessageMap(CDlgViewScheduledMessages *dialog)
         {
             AFX_MSGMAP *result;
 
-            result = PageMaster.Module1.gsk();
+            result = PageMaster.Module1.ViewScheduledMessages_GetThisMessageMap();
 
             return result;
         }
 
-        public static unsafe void gsp(CDlgViewScheduledMessages *dialog,tagNMHDR *pNotifyStruct, System.Int32 *pResult)
+        public static unsafe void ViewScheduledMessages_OnReportClick(CDlgViewScheduledMessages *dialog,tagNMHDR *pNotifyStruct, System.Int32 *pResult)
         {
             CXTPReportColumn *pColumn;
 
@@ -337,7 +337,7 @@ namespace PageMaster
 
             if (pColumn != null)
             {
-                PageMaster.Module1.gso(dialog);
+                PageMaster.Module1.ViewScheduledMessages_Redraw(dialog);
             }
         }
 
@@ -346,7 +346,7 @@ namespace PageMaster
             PageMaster.Module1.UpdateWindow(*((int *)((int)window + 32)));
         }
 
-        public static unsafe CRuntimeClass *gss()
+        public static unsafe CRuntimeClass *WCTPProps_GetRuntimeClass()
         {
             CRuntimeClass *result;
 
@@ -354,7 +354,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gsy(CDlgWCTPProps *dialog, CDataExchange *pDX)
+        public static unsafe void WCTPProps_DoDataExchange(CDlgWCTPProps *dialog, CDataExchange *pDX)
         {
             PageMaster.Module1.ffi((CWnd *)dialog, pDX);
             PageMaster.Module1.DDX_Text(pDX,1013,((ATL.CStringT *)((int)dialog+116)));
@@ -366,11 +366,11 @@ namespace PageMaster
             PageMaster.Module1.DDX_TextUnsigned(pDX, 1014, (int*)((int)dialog + 140));
         }
 
-        public static unsafe AFX_MSGMAP *gsz(CDlgWCTPProps *dialog)
+        public static unsafe AFX_MSGMAP *WCTPProps_GetMessageMap(CDlgWCTPProps *dialog)
         {
             AFX_MSGMAP *result;
 
-            result = PageMaster.Module1.gta();
+            result = PageMaster.Module1.WCTPProps_GetThisMessageMap();
 
             return result;
         }
@@ -599,7 +599,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe CRuntimeClass *gwh()
+        public static unsafe CRuntimeClass *MainFrame_GetRuntimeClass()
         {
             CRuntimeClass *result;
 
@@ -609,16 +609,16 @@ namespace PageMaster
 
         }
 
-        public static unsafe AFX_MSGMAP* gwk(CMainFrame *frame)
+        public static unsafe AFX_MSGMAP* MainFrame_GetMessageMap(CMainFrame *frame)
         {
             AFX_MSGMAP *result;
 
-            result = PageMaster.Module1.gwl();
+            result = PageMaster.Module1.MainFrame_GetThisMessageMap();
 
             return result;
         }
 
-        public static unsafe int gwz(CMainFrame *frame,tagCREATESTRUCTA *cs)
+        public static unsafe int MainFrame_PreCreateWindow(CMainFrame *frame,tagCREATESTRUCTA *cs)
         {
             int result;
             uint style;
@@ -641,7 +641,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gxa(CMainFrame *frame,CWnd *pOldWnd)
+        public static unsafe void MainFrame_OnSetFocus(CMainFrame *frame,CWnd *pOldWnd)
         {
             PageMaster.Module1.CWnd_SetFocus(*((void** )((int)frame+236)));
         }
@@ -652,13 +652,13 @@ namespace PageMaster
             PageMaster.Module1.CCommonDialog_Destroy((CCommonDialog*)dialog);
         }
 
-        public static unsafe void gzb(CMainFrame *frame)
+        public static unsafe void MainFrame_OnFindEditChange(CMainFrame *frame)
         {
             // Message 1027 (WM_USER + 3) is sent to the frame with wParam 1 and lParam 0.
             PageMaster.Module1.CWnd_SendMessage((CWnd *)frame, 1027, 1,0);
         }
 
-        public static unsafe int gzc(CMainFrame *frame)
+        public static unsafe int MainFrame_OnQueryEndSession(CMainFrame *frame)
         {
             int result;
 
@@ -667,7 +667,7 @@ namespace PageMaster
             return result;
         }
 
-        public static unsafe void gzd(CMainFrame *frame,int bEnding)
+        public static unsafe void MainFrame_OnEndSession(CMainFrame *frame,int bEnding)
         {
 
             PageMaster.Module1.CFrameWnd_OnEndSession((CFrameWnd*)frame, bEnding);
@@ -1170,11 +1170,11 @@ namespace PageMaster
             return factory;
         }
 
-        public static unsafe PageMaster.AFX_MSGMAP *hcn(PageMaster.CPageMasterApp *app)
+        public static unsafe PageMaster.AFX_MSGMAP *App_GetMessageMap(PageMaster.CPageMasterApp *app)
         {
             PageMaster.AFX_MSGMAP *result;
 
-            result = PageMaster.Module1.hco();
+            result = PageMaster.Module1.App_GetThisMessageMap();
 
             return result;
         }
@@ -1211,14 +1211,14 @@ namespace PageMaster
             return (void *)result;
         }
 
-        public static unsafe void hcy(PageMaster.CPageMasterApp *app)
+        public static unsafe void App_OnAppExit(PageMaster.CPageMasterApp *app)
         {
             // Posts WM_SYSCOMMAND (274) with SC_CLOSE (61536) to the main window, so the close
             // runs later through the normal close path and not inside this call.
             PageMaster.Module1.PostMessageA(PageMaster.Module1.g_hMainWindow, 274, 61536, 0);
         }
 
-        public static unsafe void hda(CPageMasterApp* app,System.Diagnostics.EventLogEntryType  eventType, System.UInt32 event_id, params string[] asInsertStrings)
+        public static unsafe void App_LogEvent(CPageMasterApp* app,System.Diagnostics.EventLogEntryType  eventType, System.UInt32 event_id, params string[] asInsertStrings)
         {
             // The event source is registered on first use under the Application log before any
             // event is written.
@@ -1234,22 +1234,22 @@ namespace PageMaster
 
         }
 
-        public static unsafe int hdm(CPageMasterApp* app, int bAllUsers, System.SByte* pSubKey, System.SByte *pValueName, System.SByte *pValue)
+        public static unsafe int App_WriteRegistryValue(CPageMasterApp* app, int bAllUsers, System.SByte* pSubKey, System.SByte *pValueName, System.SByte *pValue)
         {
             int iRet;
 
-            // A nonzero bAllUsers picks the hdi/hdg pair, and zero picks hdh/hdf. In each pair the
+            // A nonzero bAllUsers picks the App_OpenMachineKey/App_WriteMachineValue pair, and zero picks App_OpenUserKey/App_WriteUserValue. In each pair the
             // first call takes the key and value name and the second writes the value, whose
             // result is returned.
             if (bAllUsers != 0)
             {
-                PageMaster.Module1.hdi(app, pSubKey, pValueName);
-                iRet = PageMaster.Module1.hdg(app, pSubKey, pValueName, pValue);
+                PageMaster.Module1.App_OpenMachineKey(app, pSubKey, pValueName);
+                iRet = PageMaster.Module1.App_WriteMachineValue(app, pSubKey, pValueName, pValue);
             }
             else
             {
-                PageMaster.Module1.hdh(app, pSubKey, pValueName);
-                iRet = PageMaster.Module1.hdf(app, pSubKey, pValueName, pValue);
+                PageMaster.Module1.App_OpenUserKey(app, pSubKey, pValueName);
+                iRet = PageMaster.Module1.App_WriteUserValue(app, pSubKey, pValueName, pValue);
             }
 
             return iRet;
