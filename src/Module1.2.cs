@@ -274,7 +274,7 @@ internal partial class Module1
                 ATL.CStringT* text = *(ATL.CStringT**)((nint)pBlob + offset);
                 if (text != null)
                 {
-                    fcz(text, 1u);
+                    DeleteString(text, 1u);
                 }
             }
             delete((void*)pBlob);
@@ -751,7 +751,7 @@ internal partial class Module1
 
     internal static unsafe void AboutBoxDoDataExchange(CDlgAboutBox* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1039, (CWnd*)((nint)dialog + 116));
         DDX_Control(pDX, 1038, (CWnd*)((nint)dialog + 200));
         DDX_Control(pDX, 1040, (CWnd*)((nint)dialog + 284));
@@ -783,7 +783,7 @@ internal partial class Module1
 
     internal static unsafe void ActivateViaInternetDoDataExchange(CDlgActivateViaInternet* b, CDataExchange* pDX)
     {
-        ffi((CWnd*)b, pDX);
+        DoDataExchange((CWnd*)b, pDX);
         DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)b + 116));
         DDX_Check(pDX, 1033, (int*)((nint)b + 120));
         DDX_Text(pDX, 1037, (ATL.CStringT*)((nint)b + 124));
@@ -841,7 +841,7 @@ internal partial class Module1
 
     internal static unsafe void ActivateViaPhoneDoDataExchange(CDlgActivateViaPhone* b, CDataExchange* pDX)
     {
-        ffi((CWnd*)b, pDX);
+        DoDataExchange((CWnd*)b, pDX);
         DDX_Text(pDX, 1009, (ATL.CStringT*)((nint)b + 116));
         DDX_Radio(pDX, 1094, (int*)((nint)b + 120));
         DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)b + 124));
@@ -898,7 +898,7 @@ internal partial class Module1
 
     internal static unsafe void AddServerDoDataExchange(CDlgAddServer* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Control(pDX, 1028, (CWnd*)((nint)dialog + 120));
     }
@@ -925,7 +925,7 @@ internal partial class Module1
 
     internal static unsafe void CallCompleteDoDataExchange(CDlgCallComplete* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1038, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 120));
     }
@@ -942,7 +942,7 @@ internal partial class Module1
 
     internal static unsafe void CCPropertiesDoDataExchange(CDlgCCProperties* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1011, (CWnd*)((nint)dialog + 136));
     }
 
@@ -962,10 +962,10 @@ internal partial class Module1
         // at offset 8 records whether LoadLibraryA loaded it here.
         if (*(HINSTANCE__**)((nint)wrapper + 4) == null)
         {
-            *(HINSTANCE__**)((nint)wrapper + 4) = GetModuleHandleA(ihh((ATL.CSimpleStringT*)((nint)wrapper + 12)));
+            *(HINSTANCE__**)((nint)wrapper + 4) = GetModuleHandleA(CString_GetString((ATL.CSimpleStringT*)((nint)wrapper + 12)));
             if (*(HINSTANCE__**)((nint)wrapper + 4) == null)
             {
-                *(HINSTANCE__**)((nint)wrapper + 4) = LoadLibraryA(ihh((ATL.CSimpleStringT*)((nint)wrapper + 12)));
+                *(HINSTANCE__**)((nint)wrapper + 4) = LoadLibraryA(CString_GetString((ATL.CSimpleStringT*)((nint)wrapper + 12)));
                 *(sbyte*)((nint)wrapper + 8) = (sbyte)(*(HINSTANCE__**)((nint)wrapper + 4) != null ? 1 : 0);
             }
         }

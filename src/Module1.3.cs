@@ -27,7 +27,7 @@ internal partial class Module1
         // control ID with the field at that offset, so the layout of the native object must not
         // change.
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1053, (ATL.CStringT*)(fields + 116));
         DDX_Text(pDX, 1028, (ATL.CStringT*)(fields + 120));
         DDX_Control(pDX, 2, (CWnd*)(fields + 136));
@@ -94,7 +94,7 @@ internal partial class Module1
     internal static unsafe void DeactivateViaInternet_DoDataExchange(CDlgDeactivateViaInternet* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1033, (int*)(fields + 120));
         DDX_Text(pDX, 1037, (ATL.CStringT*)(fields + 124));
         DDX_Control(pDX, 1037, (CWnd*)(fields + 128));
@@ -159,7 +159,7 @@ internal partial class Module1
 
     internal static unsafe void DeactivateViaPhone_DoDataExchange(CDlgDeactivateViaPhone* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1028, (ATL.CStringT*)((byte*)dialog + 116));
     }
 
@@ -176,7 +176,7 @@ internal partial class Module1
     internal static unsafe void DeviceProperties_DoDataExchange(CDlgDeviceProperties* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1001, (ATL.CStringT*)(fields + 116));
         DDX_CBIndex(pDX, 1140, (int*)(fields + 120));
         DDX_Text(pDX, 1002, (ATL.CStringT*)(fields + 124));
@@ -375,7 +375,7 @@ internal partial class Module1
     internal static unsafe void DTMFProps_DoDataExchange(CDlgDTMFProps* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1103, (ATL.CStringT*)(fields + 116));
         DDX_Text(pDX, 1021, (ATL.CStringT*)(fields + 120));
         DDX_Text(pDX, 1107, (ATL.CStringT*)(fields + 124));
@@ -401,7 +401,7 @@ internal partial class Module1
 
     internal static unsafe void FieldChooser_DoDataExchange(CDlgFieldChooser* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
     }
 
     internal static unsafe AFX_MSGMAP* FieldChooser_GetMessageMap(CDlgFieldChooser* dialog)
@@ -426,7 +426,7 @@ internal partial class Module1
 
     internal static unsafe void GroupMembership_DoDataExchange(CDlgGroupMembership* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1008, (CWnd*)((byte*)dialog + 120));
     }
 
@@ -443,7 +443,7 @@ internal partial class Module1
     internal static unsafe void GroupProperties_DoDataExchange(CDlgGroupProperties* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1001, (ATL.CStringT*)(fields + 128));
         DDX_Control(pDX, 1011, (CWnd*)(fields + 144));
         DDX_Control(pDX, 1012, (CWnd*)(fields + 1256));
@@ -467,7 +467,7 @@ internal partial class Module1
     internal static unsafe void MessagePrompt_DoDataExchange(CDlgMessagePrompt* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1038, (ATL.CStringT*)(fields + 116));
         DDX_Text(pDX, 1039, (ATL.CStringT*)(fields + 120));
         DDX_Control(pDX, 1038, (CWnd*)(fields + 124));
@@ -587,7 +587,7 @@ internal partial class Module1
     internal static unsafe void MessageRecipients_DoDataExchange(CDlgMessageRecipients* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Control(pDX, 6, (CWnd*)(fields + 120));
         DDX_Control(pDX, 5, (CWnd*)(fields + 1232));
     }
@@ -605,7 +605,7 @@ internal partial class Module1
     internal static unsafe void Password_DoDataExchange(CDlgPassword* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1028, (ATL.CStringT*)(fields + 116));
         DDX_Text(pDX, 1029, (ATL.CStringT*)(fields + 120));
         DDX_Text(pDX, 1031, (ATL.CStringT*)(fields + 124));
@@ -636,7 +636,7 @@ internal partial class Module1
     internal static unsafe void PreDefinedMessages_DoDataExchange(CDlgPreDefinedMessages* dialog, CDataExchange* pDX)
     {
         byte* fields = (byte*)dialog;
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1040, (CWnd*)(fields + 120));
         DDX_Text(pDX, 1112, (ATL.CStringT*)(fields + 204));
         DDX_Control(pDX, 1112, (CWnd*)(fields + 208));
@@ -735,7 +735,7 @@ internal partial class Module1
     internal static unsafe void PreferencesConnectivity_DoDataExchange(CDlgPreferencesConnectivity* page, CDataExchange* pDX)
     {
         byte* fields = (byte*)page;
-        ffi((CWnd*)page, pDX);
+        DoDataExchange((CWnd*)page, pDX);
         DDX_Control(pDX, 1030, (CWnd*)(fields + 136));
         DDX_Control(pDX, 1055, (CWnd*)(fields + 228));
         DDX_Control(pDX, 1056, (CWnd*)(fields + 312));
@@ -818,7 +818,7 @@ internal partial class Module1
     internal static unsafe void PreferencesContent_DoDataExchange(CDlgPreferencesContent* page, CDataExchange* pDX)
     {
         byte* fields = (byte*)page;
-        ffi((CWnd*)page, pDX);
+        DoDataExchange((CWnd*)page, pDX);
         DDX_Check(pDX, 1033, (int*)(fields + 136));
         DDX_Check(pDX, 1034, (int*)(fields + 140));
         DDX_Check(pDX, 1035, (int*)(fields + 144));

@@ -19,7 +19,7 @@ internal partial class Module1
 
     internal static unsafe void PreferencesDatabase_DoDataExchange(CDlgPreferencesDatabase* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Radio(pDX, 1018, (int*)((nint)dialog + 644));
         DDX_Control(pDX, 1016, (CWnd*)((nint)dialog + 136));
         DDX_Control(pDX, 1020, (CWnd*)((nint)dialog + 220));
@@ -261,12 +261,6 @@ internal partial class Module1
         CPropertyPage_SetModified((CPropertyPage*)dialog, 1);
     }
 
-    internal static unsafe int gjs(CComboBox* comboBox, int nStartAfter, sbyte* lpszString)
-    {
-        int result = SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 333u, (uint)nStartAfter, (int)lpszString);
-        return result;
-    }
-
     internal static unsafe int ComboBox_InsertString(CComboBox* comboBox, int nIndex, sbyte* lpszString)
     {
         int result = SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, (int)lpszString);
@@ -281,7 +275,7 @@ internal partial class Module1
 
     internal static unsafe void PreferencesLogging_DoDataExchange(CDlgPreferencesLogging* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1034, (int*)((nint)dialog + 136));
         DDX_CBIndex(pDX, 1033, (int*)((nint)dialog + 140));
         DDX_Radio(pDX, 1042, (int*)((nint)dialog + 144));
@@ -365,7 +359,7 @@ internal partial class Module1
 
     internal static unsafe void PreferencesOptions_DoDataExchange(CDlgPreferencesOptions* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Check(pDX, 1042, (int*)((nint)dialog + 136));
         DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dialog + 140));
         DDX_Text(pDX, 1029, (ATL.CStringT*)((nint)dialog + 144));
@@ -400,7 +394,7 @@ internal partial class Module1
 
     internal static unsafe void glf(CDlgProductActivation* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1053, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Radio(pDX, 1035, (int*)((nint)dialog + 120));
     }
@@ -419,7 +413,7 @@ internal partial class Module1
 
     internal static unsafe void glo(CDlgProductEvaluation* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1053, (ATL.CStringT*)((nint)dialog + 116));
     }
 
@@ -437,7 +431,7 @@ internal partial class Module1
 
     internal static unsafe void gly(CDlgProductLicensing* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1053, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Radio(pDX, 1096, (int*)((nint)dialog + 124));
         DDX_Control(pDX, 1, (CWnd*)((nint)dialog + 128));
@@ -469,7 +463,7 @@ internal partial class Module1
 
     internal static unsafe void ScheduleDelivery_DoDataExchange(CDlgScheduleDelivery* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_DateTimeCtrl(pDX, 1078, (ATL.CTime*)((nint)dialog + 116));
         DDX_DateTimeCtrl(pDX, 1079, (ATL.CTime*)((nint)dialog + 124));
         DDX_Radio(pDX, 1082, (int*)((nint)dialog + 132));
@@ -601,7 +595,7 @@ internal partial class Module1
 
     internal static unsafe void SelectProtocol_DoDataExchange(CDlgSelectProtocol* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Control(pDX, 1154, (CWnd*)((nint)dialog + 116));
         DDX_Control(pDX, 1155, (CWnd*)((nint)dialog + 200));
         DDX_Control(pDX, 1156, (CWnd*)((nint)dialog + 368));
@@ -651,7 +645,7 @@ internal partial class Module1
 
     internal static unsafe void ServiceProviderProperties_DoDataExchange(CDlgServiceProviderProperties* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1001, (ATL.CStringT*)((nint)dialog + 116));
         DDX_CBIndex(pDX, 1140, (int*)((nint)dialog + 120));
         DDX_Control(pDX, 1153, (CWnd*)((nint)dialog + 124));
@@ -694,7 +688,7 @@ internal partial class Module1
 
     internal static unsafe void SMPPProps_DoDataExchange(CDlgSMPPProps* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1006, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Text(pDX, 1007, (ATL.CStringT*)((nint)dialog + 120));
         DDX_Text(pDX, 1004, (ATL.CStringT*)((nint)dialog + 124));
@@ -718,7 +712,7 @@ internal partial class Module1
 
     internal static unsafe void SMTPProps_DoDataExchange(CDlgSMTPProps* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dialog + 116));
         DDX_TextUnsigned(pDX, 1029, (int*)((nint)dialog + 120));
     }
@@ -737,7 +731,7 @@ internal partial class Module1
 
     internal static unsafe void SNPPProps_DoDataExchange(CDlgSNPPProps* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_Text(pDX, 1152, (ATL.CStringT*)((nint)dialog + 116));
         DDX_TextUnsigned(pDX, 1153, (int*)((nint)dialog + 120));
         DDX_Check(pDX, 1019, (int*)((nint)dialog + 124));
@@ -778,7 +772,7 @@ internal partial class Module1
 
     internal static unsafe void TAPProps_DoDataExchange(CDlgTAPProps* dialog, CDataExchange* pDX)
     {
-        ffi((CWnd*)dialog, pDX);
+        DoDataExchange((CWnd*)dialog, pDX);
         DDX_CBString(pDX, 1140, (ATL.CStringT*)((nint)dialog + 116));
         DDX_Text(pDX, 1074, (ATL.CStringT*)((nint)dialog + 120));
         DDX_Text(pDX, 1021, (ATL.CStringT*)((nint)dialog + 124));

@@ -67,7 +67,7 @@ internal partial class Module1
     {
         void** t = (void**)calloc(6, 4);
         t[0] = map != null ? map : (delegate*<void*, AFX_MSGMAP*>)&WndGetMessageMap;
-        t[1] = ddx != null ? ddx : (delegate*<CWnd*, CDataExchange*, void>)&ffi;
+        t[1] = ddx != null ? ddx : (delegate*<CWnd*, CDataExchange*, void>)&DoDataExchange;
         t[2] = init != null ? init : (delegate*<CDialog*, int>)&CDialog_OnInitDialog;
         t[3] = pre != null ? pre : (delegate*<CWnd*, tagMSG*, int>)&WndPreTranslateMessage;
         t[4] = active != null ? active : (delegate*<CPropertyPage*, int>)&CPropertyPage_OnSetActive;
@@ -222,7 +222,6 @@ internal partial class Module1
         return CWnd_FromHandle((HWND__*)old);
     }
     internal static unsafe void CWnd_OnDestroy(CWnd* w) => CWnd_Default(w);
-    internal static unsafe void ffi(CWnd* w, CDataExchange* pDX) { }
 
     /// <summary>CWnd::PreTranslateMessage: a window that is no dialog takes no message.</summary>
     private static unsafe int WndPreTranslateMessage(CWnd* w, tagMSG* msg)

@@ -61,8 +61,6 @@ internal partial class Module1
 
     internal static unsafe sbyte* CString_GetString(ATL.CSimpleStringT* str) => *(sbyte**)str != null ? *(sbyte**)str : s_emptyString;
 
-    internal static unsafe sbyte* ihh(ATL.CSimpleStringT* str) => CString_GetString(str);
-
     internal static unsafe int CString_GetLength(void* str) => (int)strlen(CString_GetString((ATL.CSimpleStringT*)str));
 
     /// <summary>Compare: a byte-wise (unsigned) comparison, negative, zero or positive.</summary>
@@ -109,16 +107,5 @@ internal partial class Module1
     {
         free(*(void**)str);
         *(void**)str = null;
-    }
-
-    /// <summary>The scalar deleting destructor: bit 0 of flags also frees the CString itself.</summary>
-    internal static unsafe void* fcz(ATL.CStringT* str, uint flags)
-    {
-        CString_Destroy(str);
-        if ((flags & 1u) != 0)
-        {
-            delete(str);
-        }
-        return str;
     }
 }

@@ -31,8 +31,8 @@ public unsafe class DeviceGroupMessageTests
 
     private static void FreeQueued(MessageQueueStru* m)
     {
-        Module1.fcz(*(ATL.CStringT**)((int)m + 24), 1u);
-        Module1.fcz(*(ATL.CStringT**)((int)m + 28), 1u);
+        Module1.DeleteString(*(ATL.CStringT**)((int)m + 24), 1u);
+        Module1.DeleteString(*(ATL.CStringT**)((int)m + 28), 1u);
         Module1.delete(m);
     }
 

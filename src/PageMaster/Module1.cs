@@ -51,7 +51,7 @@ namespace PageMaster
 
             // The base exchange runs before the password field is bound, so MFC's validation order
             // is kept.
-            PageMaster.Module1.ffi((CWnd*)dialog, pDX);
+            PageMaster.Module1.DoDataExchange((CWnd*)dialog, pDX);
 
             // The same control ID 1028 is bound twice, once as a text value and once as a control
             // object, so both the string and the window wrapper follow the one edit box.
@@ -78,7 +78,7 @@ namespace PageMaster
         public static unsafe void ViewDevices_DoDataExchange(CDlgViewDevices *dialog, CDataExchange *pDX)
         {
 
-            PageMaster.Module1.ffi((CWnd*)dialog, pDX);
+            PageMaster.Module1.DoDataExchange((CWnd*)dialog, pDX);
 
             PageMaster.Module1.DDX_Control(pDX, 1011, (CWnd*)((int)dialog + 120));
             PageMaster.Module1.DDX_Control(pDX, 1012, (CWnd*)((int)dialog + 1232));
@@ -284,22 +284,6 @@ namespace PageMaster
 
         }
 
-        public static unsafe HWND__ *gsb(CWnd *window)
-        {
-            HWND__ *result;
-
-            if (window == null)
-            {
-                result = null;
-            }
-            else
-            {
-                result = *((HWND__ **)((int)window + 32));
-            }
-
-            return result;
-        }
-
         public static unsafe CRuntimeClass *ViewScheduledMessages_GetRuntimeClass()
         {
             CRuntimeClass *result;
@@ -311,7 +295,7 @@ namespace PageMaster
 
         public static unsafe void ViewScheduledMessages_DoDataExchange(CDlgViewScheduledMessages *dialog, CDataExchange *pDX)
         {
-            PageMaster.Module1.ffi((CWnd*)dialog, pDX);
+            PageMaster.Module1.DoDataExchange((CWnd*)dialog, pDX);
 
     PageMaster.Module1.DDX_Control(pDX, 1081, (CWnd *)((int)dialog+120));
         }
@@ -356,7 +340,7 @@ namespace PageMaster
 
         public static unsafe void WCTPProps_DoDataExchange(CDlgWCTPProps *dialog, CDataExchange *pDX)
         {
-            PageMaster.Module1.ffi((CWnd *)dialog, pDX);
+            PageMaster.Module1.DoDataExchange((CWnd *)dialog, pDX);
             PageMaster.Module1.DDX_Text(pDX,1013,((ATL.CStringT *)((int)dialog+116)));
             PageMaster.Module1.DDX_TextUnsigned(pDX, 1012, (int *)((int)dialog + 120));
             PageMaster.Module1.DDX_Check(pDX, 1011, (int *)((int)dialog + 124));
@@ -1416,53 +1400,53 @@ namespace PageMaster
 
             if (text != null)
             {
-                PageMaster.Module1.fcz(text, 1);
+                PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 12));
             if (text != null)
             {
-             PageMaster.Module1.fcz(text, 1);
+             PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 16));
             if (text != null)
             {
-               PageMaster.Module1.fcz(text, 1);
+               PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 20));
             if (text != null)
             {
-                PageMaster.Module1.fcz(text, 1);
+                PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 24));
 
             if (text != null)
             {
-                PageMaster.Module1.fcz(text, 1);
+                PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 28));
 
             if (text != null)
             {
-                PageMaster.Module1.fcz(text, 1);
+                PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 32));
 
             if (text != null)
             {
-                PageMaster.Module1.fcz(text, 1);
+                PageMaster.Module1.DeleteString(text, 1);
             }
 
             text = *((ATL.CStringT** )((int)entry + 36));
 
             if (text != null)
             {
-                PageMaster.Module1.fcz(text, 1);
+                PageMaster.Module1.DeleteString(text, 1);
             }
 
             // The entry is freed with free, so it must have been allocated with malloc.
