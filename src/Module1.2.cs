@@ -1,7 +1,7 @@
 namespace PageMaster;
 internal partial class Module1
 {
-    internal static unsafe int SnppSendPage(CPageEngineSNPP* engine, uint id, sbyte* pin, sbyte* message, int f2way, ATL.CStringT* return_address, ATL.CStringT* from_name, ATL.CStringT* from_address, CStringList* replies, int fdelivery_receipt, int filan_part)
+    internal static unsafe int SnppSendPage(CPageEngineSNPP* engine, uint id, sbyte* pin, sbyte* message, int f2way, ATL.CStringT* return_address, ATL.CStringT* from_name, ATL.CStringT* from_address, CStringList* replies, int fdelivery_receipt, int final_part)
     {
         int attempt = 0;
         // A connection handle of -1 at offset 36 means there is nothing to send on, so nothing is
@@ -29,12 +29,12 @@ internal partial class Module1
             {
                 // A successful send is logged with a result code of 0; a failure after all
                 // attempts is logged with whatever status word is left at offset 0.
-                LogFile_WritePageResult(*(int*)((nint)engine + 356), id, 0, (ATL.CStringT*)((nint)engine + 352), filan_part);
+                LogFile_WritePageResult(*(int*)((nint)engine + 356), id, 0, (ATL.CStringT*)((nint)engine + 352), final_part);
                 return 1;
             }
             attempt = attempt + 1;
         }
-        LogFile_WritePageResult(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.CStringT*)((nint)engine + 352), filan_part);
+        LogFile_WritePageResult(*(int*)((nint)engine + 356), id, *(int*)engine, (ATL.CStringT*)((nint)engine + 352), final_part);
         return 0;
     }
 

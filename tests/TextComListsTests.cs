@@ -27,7 +27,7 @@ public unsafe class TextComListsTests
     }
 
     [Fact]
-    public void StringOrderingIsStrictlyGreaterForGrr()
+    public void StringGreaterIsStrict()
     {
         ATL.CStringT* b = CString(M.Ansi("b"));
         Assert.True(M.StringGreater(b, M.Ansi("a")));
