@@ -1,4 +1,4 @@
-/* Stand-in for the Windows DLLs behind the DllImports of src/Module1.3.cs (user32, kernel32, mfc80u):
+/* Stand-in for the Windows DLLs behind the DllImports of src/Module1.DialogsAndControls.cs (user32, kernel32, mfc80u):
    each export calls the managed stand-in that the program registers at start (stubs/Native.cs).
    msvcr80's _mbschr is mapped to libc's strchr in PageMaster.exe.config. */
 typedef int (*rect_fn)(void *, void *);
