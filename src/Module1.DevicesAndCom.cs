@@ -123,7 +123,7 @@ internal partial class Module1
                 char* buffer = (char*)_recalloc(*ppBuff, (uint)nLength, 2u);
                 if (buffer == null)
                 {
-                    ThrowHResult(-2147024882);
+                    ThrowHResult(E_OUTOFMEMORY);
                 }
                 *ppBuff = buffer;
             }
@@ -146,7 +146,7 @@ internal partial class Module1
         // This null check covers the calloc branch, which has no check of its own.
         if (*ppBuff == null)
         {
-            ThrowHResult(-2147024882);
+            ThrowHResult(E_OUTOFMEMORY);
         }
     }
 
@@ -570,7 +570,7 @@ internal partial class Module1
         int hr = ConnectionPtr_CreateInstance(connectionPtr, str, pOuter, dwClsContext);
         // E_NOINTERFACE is tolerated, leaving the pointer null. Later use through the arrow
         // accessor then raises E_POINTER instead of failing here.
-        if (hr < 0 && hr != -2147467262)
+        if (hr < 0 && hr != E_NOINTERFACE)
         {
             _com_issue_error(hr);
         }
@@ -601,7 +601,7 @@ internal partial class Module1
         *(_Recordset**)recordsetPtr = null;
         int hr = RecordsetPtr_CreateInstance(recordsetPtr, str, pOuter, dwClsContext);
         // As with the connection, E_NOINTERFACE leaves a null recordset rather than throwing.
-        if (hr < 0 && hr != -2147467262)
+        if (hr < 0 && hr != E_NOINTERFACE)
         {
             _com_issue_error(hr);
         }
@@ -718,7 +718,7 @@ internal partial class Module1
         // to stay null.
         if (*(char**)data == null && s != null)
         {
-            _com_issue_error(-2147024882);
+            _com_issue_error(E_OUTOFMEMORY);
         }
         return data;
     }
@@ -734,7 +734,7 @@ internal partial class Module1
             *(char**)data = SysAllocStringByteLen((sbyte*)bstr, SysStringByteLen(bstr));
             if (*(char**)data == null)
             {
-                _com_issue_error(-2147024882);
+                _com_issue_error(E_OUTOFMEMORY);
             }
         }
         else

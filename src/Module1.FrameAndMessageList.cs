@@ -10,12 +10,10 @@ namespace PageMaster
         /// </summary>
         public static unsafe int TAPProps_OnInitDialog(CDlgTAPProps* dialog)
         {
-            int result=1;
-
             PageMaster.Module1.CDialog_OnInitDialog((PageMaster.CDialog*)dialog);
             PageMaster.Module1.TAPProps_OnCheckClicked(dialog);
 
-            return result;
+            return 1;
 
         }
 
@@ -40,10 +38,7 @@ namespace PageMaster
 
         public static unsafe PageMaster.CRuntimeClass* ValidatePassword_GetRuntimeClass()
         {
-            PageMaster.CRuntimeClass* result;
-
-            result = PageMaster.Module1.RuntimeClassCDialog();
-            return result;
+            return PageMaster.Module1.RuntimeClassCDialog();
         }
 
         public static unsafe void ValidatePassword_DoDataExchange(PageMaster.CDlgValidatePassword* dialog, PageMaster.CDataExchange* pDX)
@@ -61,18 +56,12 @@ namespace PageMaster
 
         public static unsafe PageMaster.AFX_MSGMAP* ValidatePassword_GetMessageMap(PageMaster.CDlgValidatePassword* dialog)
         {
-            PageMaster.AFX_MSGMAP* result;
-
-            result = PageMaster.Module1.ValidatePassword_GetThisMessageMap();
-            return result;
+            return PageMaster.Module1.ValidatePassword_GetThisMessageMap();
         }
 
         public static unsafe PageMaster.CRuntimeClass* ViewDevices_GetRuntimeClass()
         {
-            PageMaster.CRuntimeClass* result;
-
-            result = PageMaster.Module1.RuntimeClassCDialog();
-            return result;
+            return PageMaster.Module1.RuntimeClassCDialog();
         }
 
         public static unsafe void ViewDevices_DoDataExchange(CDlgViewDevices *dialog, CDataExchange *pDX)
@@ -86,10 +75,7 @@ namespace PageMaster
 
         public static unsafe AFX_MSGMAP *ViewDevices_GetMessageMap(CDlgViewDevices *dialog)
         {
-            AFX_MSGMAP *result;
-
-            result = PageMaster.Module1.ViewDevices_GetThisMessageMap();
-            return result;
+            return PageMaster.Module1.ViewDevices_GetThisMessageMap();
         }
 
         public static unsafe void ViewDevices_OnOK(CDlgViewDevices *dialog)
@@ -99,11 +85,7 @@ namespace PageMaster
 
         public static unsafe int ViewDevices_GetField2540(CDlgViewDevices* dialog)
         {
-            int result;
-
-            result = *((int*)((int)dialog + 2540));
-
-            return result;
+            return *((int*)((int)dialog + 2540));
         }
 
         /// <summary>
@@ -220,11 +202,7 @@ namespace PageMaster
 
         public static unsafe UInt32 Menu_EnableMenuItem(CMenu *menu, UInt32 nIDEnableItem, UInt32 nEnable)
         {
-            uint result;
-
-            result = (uint)PageMaster.Module1.EnableMenuItem(*((int *)((int)menu + 4)), nIDEnableItem, nEnable);
-
-            return result;
+            return (uint)PageMaster.Module1.EnableMenuItem(*((int *)((int)menu + 4)), nIDEnableItem, nEnable);
         }
 
         public static unsafe int Menu_LoadMenu(CMenu *menu, UInt32 nIDResource)
@@ -286,11 +264,7 @@ namespace PageMaster
 
         public static unsafe CRuntimeClass *ViewScheduledMessages_GetRuntimeClass()
         {
-            CRuntimeClass *result;
-
-            result = PageMaster.Module1.RuntimeClassCDialog();
-
-            return result;
+            return PageMaster.Module1.RuntimeClassCDialog();
         }
 
         public static unsafe void ViewScheduledMessages_DoDataExchange(CDlgViewScheduledMessages *dialog, CDataExchange *pDX)
@@ -302,11 +276,7 @@ namespace PageMaster
 
         public static unsafe AFX_MSGMAP *ViewScheduledMessages_GetMessageMap(CDlgViewScheduledMessages *dialog)
         {
-            AFX_MSGMAP *result;
-
-            result = PageMaster.Module1.ViewScheduledMessages_GetThisMessageMap();
-
-            return result;
+            return PageMaster.Module1.ViewScheduledMessages_GetThisMessageMap();
         }
 
         public static unsafe void ViewScheduledMessages_OnReportClick(CDlgViewScheduledMessages *dialog,tagNMHDR *pNotifyStruct, System.Int32 *pResult)
@@ -332,10 +302,7 @@ namespace PageMaster
 
         public static unsafe CRuntimeClass *WCTPProps_GetRuntimeClass()
         {
-            CRuntimeClass *result;
-
-            result = PageMaster.Module1.RuntimeClassCDialog();
-            return result;
+            return PageMaster.Module1.RuntimeClassCDialog();
         }
 
         public static unsafe void WCTPProps_DoDataExchange(CDlgWCTPProps *dialog, CDataExchange *pDX)
@@ -352,11 +319,7 @@ namespace PageMaster
 
         public static unsafe AFX_MSGMAP *WCTPProps_GetMessageMap(CDlgWCTPProps *dialog)
         {
-            AFX_MSGMAP *result;
-
-            result = PageMaster.Module1.WCTPProps_GetThisMessageMap();
-
-            return result;
+            return PageMaster.Module1.WCTPProps_GetThisMessageMap();
         }
 
         public static unsafe Guid GroupToManagedGuid(CGroup * group,  _GUID* guid)
@@ -472,20 +435,12 @@ namespace PageMaster
 
         public static unsafe char *ComBSTR_GetBstr(ATL.CComBSTR *bstr)
         {
-            char *result;
-
-            result = (char *)*(void**)bstr;
-
-            return result;
+            return (char *)*(void**)bstr;
         }
 
         public static unsafe char** ComBSTR_GetAddress(ATL.CComBSTR *bstr)
         {
-            char **result;
-
-            result = (char**)bstr;
-
-            return result;
+            return (char**)bstr;
         }
 
         public static unsafe void ComBSTR_Destroy(ATL.CComBSTR *bstr)
@@ -576,30 +531,18 @@ namespace PageMaster
 
         public static unsafe int DeleteFile(System.SByte* lpFileName)
         {
-            int result;
-
-            result = PageMaster.Module1.DeleteFileA(lpFileName);
-
-            return result;
+            return PageMaster.Module1.DeleteFileA(lpFileName);
         }
 
         public static unsafe CRuntimeClass *MainFrame_GetRuntimeClass()
         {
-            CRuntimeClass *result;
-
-            result = PageMaster.Module1.RuntimeClassCFrameWnd();
-
-            return result;
+            return PageMaster.Module1.RuntimeClassCFrameWnd();
 
         }
 
         public static unsafe AFX_MSGMAP* MainFrame_GetMessageMap(CMainFrame *frame)
         {
-            AFX_MSGMAP *result;
-
-            result = PageMaster.Module1.MainFrame_GetThisMessageMap();
-
-            return result;
+            return PageMaster.Module1.MainFrame_GetThisMessageMap();
         }
 
         public static unsafe int MainFrame_PreCreateWindow(CMainFrame *frame,tagCREATESTRUCTA *cs)
@@ -644,11 +587,7 @@ namespace PageMaster
 
         public static unsafe int MainFrame_OnQueryEndSession(CMainFrame *frame)
         {
-            int result;
-
-            result = 1;
-
-            return result;
+            return 1;
         }
 
         public static unsafe void MainFrame_OnEndSession(CMainFrame *frame,int bEnding)
@@ -753,11 +692,7 @@ namespace PageMaster
 
         public static unsafe void *CrtAllocator_Allocate(System.UInt32 nBytes)
         {
-            void *result;
-
-            result= PageMaster.Module1.malloc(nBytes);
-
-            return result;
+            return PageMaster.Module1.malloc(nBytes);
         }
 
         public static unsafe System.Int32 AtlAdd(System.UInt32 *ptResult,System.UInt32 tLeft, System.UInt32 tRight)
@@ -1132,11 +1067,7 @@ namespace PageMaster
 
         public static unsafe int ProgressCtrl_SetStep(CProgressCtrl *progress,int nStep)
         {
-            int iResult;
-
-            iResult = PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)progress + 32)), 1028, (uint)nStep, 0);
-            
-            return iResult;
+            return PageMaster.Module1.SendMessage((HWND__*)*((void**)((int)progress + 32)), 1028, (uint)nStep, 0);
         }
 
         public static unsafe void ProgressCtrl_SetRange(CProgressCtrl* progress,short nLower,short nUpper)
@@ -1156,11 +1087,7 @@ namespace PageMaster
 
         public static unsafe PageMaster.AFX_MSGMAP *App_GetMessageMap(PageMaster.CPageMasterApp *app)
         {
-            PageMaster.AFX_MSGMAP *result;
-
-            result = PageMaster.Module1.App_GetThisMessageMap();
-
-            return result;
+            return PageMaster.Module1.App_GetThisMessageMap();
         }
 
         public static unsafe void *CallThread_Delete(PageMaster.CallThread *callThread,System.UInt32 flags)
@@ -1254,10 +1181,7 @@ namespace PageMaster
 
         public static unsafe _GUID *GetApplicationGuid()
         {
-            _GUID *result;
-
-            result = PageMaster.Module1.UuidOfApplication();
-            return result;
+            return PageMaster.Module1.UuidOfApplication();
         }
 
         public static unsafe void WinAppEx_PreLoadState(PageMaster.CWinAppEx *app)
@@ -1282,11 +1206,7 @@ namespace PageMaster
 
         public static unsafe int WinAppEx_OnWorkspaceIdle(CWinAppEx* app, CWnd* pWnd)
         {
-            int result;
-
-            result = 0;
-
-            return result;
+            return 0;
         }
 
         public static unsafe HICON__ *Wnd_SetIcon(CWnd *window,HICON__ *hIcon,int bBigIcon)
@@ -1301,27 +1221,17 @@ namespace PageMaster
 
         public static unsafe int Wnd_IsIconic(CWnd *window)
         {
-            int result;
-
-            result = PageMaster.Module1.IsIconic(*((void **)((int)window + 32)));
-            return result;
+            return PageMaster.Module1.IsIconic(*((void **)((int)window + 32)));
         }
 
         public static unsafe CWnd *Wnd_GetLastActivePopup(CWnd *window)
         {
-            CWnd *result;
-
-            result = PageMaster.Module1.CWnd_FromHandle(PageMaster.Module1.GetLastActivePopup(*((void **)((int)window + 32))));
-            return result;
+            return PageMaster.Module1.CWnd_FromHandle(PageMaster.Module1.GetLastActivePopup(*((void **)((int)window + 32))));
         }
 
         public static unsafe CWnd *Wnd_FindWindow(System.SByte *lpszClassName, System.SByte *lpszWindowName)
         {
-            CWnd *result;
-
-            result = PageMaster.Module1.CWnd_FromHandle(PageMaster.Module1.FindWindowA(lpszClassName, lpszWindowName));
-
-            return result;
+            return PageMaster.Module1.CWnd_FromHandle(PageMaster.Module1.FindWindowA(lpszClassName, lpszWindowName));
         }
 
         public static unsafe void PDMList_RemoveAll(CPDMList *list)

@@ -7,14 +7,12 @@ internal partial class Module1
     {
         CDialog_OnInitDialog((CDialog*)dialog);
         PreferencesContent_OnCheckClicked(dialog);
-        int result = 1;
-        return result;
+        return 1;
     }
 
     internal static unsafe CRuntimeClass* PreferencesDatabase_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
-        return runtimeClass;
+        return RuntimeClassCPropertyPage();
     }
 
     internal static unsafe void PreferencesDatabase_DoDataExchange(CDlgPreferencesDatabase* dialog, CDataExchange* pDX)
@@ -66,8 +64,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* PreferencesDatabase_GetMessageMap(CDlgPreferencesDatabase* dialog)
     {
-        AFX_MSGMAP* result = PreferencesDatabase_GetThisMessageMap();
-        return result;
+        return PreferencesDatabase_GetThisMessageMap();
     }
 
     internal static unsafe void PreferencesDatabase_OnSourceTypeClicked(CDlgPreferencesDatabase* dialog)
@@ -231,8 +228,7 @@ internal partial class Module1
         CString_Assign((ATL.CStringT*)((nint)dialog + 1172), (ATL.CStringT*)(*(int*)((nint)dialog + 1180) + 144));
         CString_Assign((ATL.CStringT*)((nint)dialog + 1176), (ATL.CStringT*)(*(int*)((nint)dialog + 1180) + 148));
         CWnd_UpdateData((CWnd*)dialog, 0);
-        int result = CPropertyPage_OnApply((CPropertyPage*)dialog);
-        return result;
+        return CPropertyPage_OnApply((CPropertyPage*)dialog);
     }
 
     internal static unsafe void PreferencesDatabase_OnSettingChanged(CDlgPreferencesDatabase* dialog)
@@ -263,14 +259,12 @@ internal partial class Module1
 
     internal static unsafe int ComboBox_InsertString(CComboBox* comboBox, int nIndex, sbyte* lpszString)
     {
-        int result = SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, (int)lpszString);
-        return result;
+        return SendMessage((HWND__*)*(int*)((nint)comboBox + 32), 330u, (uint)nIndex, (int)lpszString);
     }
 
     internal static unsafe CRuntimeClass* PreferencesLogging_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
-        return runtimeClass;
+        return RuntimeClassCPropertyPage();
     }
 
     internal static unsafe void PreferencesLogging_DoDataExchange(CDlgPreferencesLogging* dialog, CDataExchange* pDX)
@@ -300,8 +294,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* PreferencesLogging_GetMessageMap(CDlgPreferencesLogging* dialog)
     {
-        AFX_MSGMAP* result = PreferencesLogging_GetThisMessageMap();
-        return result;
+        return PreferencesLogging_GetThisMessageMap();
     }
 
     internal static unsafe void PreferencesLogging_OnLoggingClicked(CDlgPreferencesLogging* dialog)
@@ -337,8 +330,7 @@ internal partial class Module1
         CDialog_OnInitDialog((CDialog*)dialog);
         CWnd_UpdateData((CWnd*)dialog, 1);
         PreferencesLogging_OnLoggingClicked(dialog);
-        int result = 1;
-        return result;
+        return 1;
     }
 
     internal static unsafe void PreferencesLogging_OnSettingClicked(CDlgPreferencesLogging* dialog)
@@ -353,8 +345,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* PreferencesOptions_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCPropertyPage();
-        return runtimeClass;
+        return RuntimeClassCPropertyPage();
     }
 
     internal static unsafe void PreferencesOptions_DoDataExchange(CDlgPreferencesOptions* dialog, CDataExchange* pDX)
@@ -376,14 +367,12 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* PreferencesOptions_GetMessageMap(CDlgPreferencesOptions* dialog)
     {
-        AFX_MSGMAP* result = PreferencesOptions_GetThisMessageMap();
-        return result;
+        return PreferencesOptions_GetThisMessageMap();
     }
 
     internal static unsafe int PreferencesOptions_OnSetActive(CDlgPreferencesOptions* dialog)
     {
-        int result = CPropertyPage_OnSetActive((CPropertyPage*)dialog);
-        return result;
+        return CPropertyPage_OnSetActive((CPropertyPage*)dialog);
     }
 
     internal static unsafe CRuntimeClass* gkz()
@@ -445,8 +434,7 @@ internal partial class Module1
 
     internal static unsafe long TimeSpan_GetDays(ATL.CTimeSpan* span)
     {
-        long days = *(long*)span / 86400L;
-        return days;
+        return *(long*)span / 86400L;
     }
 
     internal static unsafe ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* span, long time)
@@ -457,8 +445,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ScheduleDelivery_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
-        return runtimeClass;
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void ScheduleDelivery_DoDataExchange(CDlgScheduleDelivery* dialog, CDataExchange* pDX)
@@ -488,8 +475,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* ScheduleDelivery_GetMessageMap(CDlgScheduleDelivery* dialog)
     {
-        AFX_MSGMAP* result = ScheduleDelivery_GetThisMessageMap();
-        return result;
+        return ScheduleDelivery_GetThisMessageMap();
     }
 
     internal static unsafe void ScheduleDelivery_OnModeClicked(CDlgScheduleDelivery* dialog)
@@ -566,8 +552,7 @@ internal partial class Module1
 
     internal static unsafe int OleDateTime_ConvertSystemTimeToVariantTime(ATL.COleDateTime* dateTime, _SYSTEMTIME* systimeSrc)
     {
-        int result = AtlConvertSystemTimeToVariantTime(systimeSrc, (double*)dateTime);
-        return result;
+        return AtlConvertSystemTimeToVariantTime(systimeSrc, (double*)dateTime);
     }
 
     internal static unsafe ATL.COleDateTime* OleDateTime_Construct(ATL.COleDateTime* dateTime, int nYear, int nMonth, int nDay, int nHour, int nMin, int nSec)
@@ -589,8 +574,7 @@ internal partial class Module1
             converted = 0;
         }
 
-        bool result = converted != 0;
-        return result;
+        return converted != 0;
     }
 
     internal static unsafe void SelectProtocol_DoDataExchange(CDlgSelectProtocol* dialog, CDataExchange* pDX)
@@ -607,8 +591,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* SelectProtocol_GetMessageMap(CDlgSelectProtocol* dialog)
     {
-        AFX_MSGMAP* result = SelectProtocol_GetThisMessageMap();
-        return result;
+        return SelectProtocol_GetThisMessageMap();
     }
 
     internal static unsafe int SelectProtocol_OnInitDialog(CDlgSelectProtocol* dialog)
@@ -629,8 +612,7 @@ internal partial class Module1
         }
 
         CWnd_UpdateData((CWnd*)dialog, 0);
-        int result = 1;
-        return result;
+        return 1;
     }
 
     internal static unsafe void SelectProtocol_OnProtocolClicked(CDlgSelectProtocol* dialog)
@@ -639,8 +621,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ServiceProviderProperties_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
-        return runtimeClass;
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void ServiceProviderProperties_DoDataExchange(CDlgServiceProviderProperties* dialog, CDataExchange* pDX)
@@ -657,8 +638,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* ServiceProviderProperties_GetMessageMap(CDlgServiceProviderProperties* dialog)
     {
-        AFX_MSGMAP* result = ServiceProviderProperties_GetThisMessageMap();
-        return result;
+        return ServiceProviderProperties_GetThisMessageMap();
     }
 
     internal static unsafe void ServiceProviderProperties_OnListSelectionChanged(CDlgServiceProviderProperties* dialog)
@@ -682,8 +662,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* SMPPProps_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
-        return runtimeClass;
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void SMPPProps_DoDataExchange(CDlgSMPPProps* dialog, CDataExchange* pDX)
@@ -700,14 +679,12 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* SMPPProps_GetMessageMap(CDlgSMPPProps* dialog)
     {
-        AFX_MSGMAP* result = SMPPProps_GetThisMessageMap();
-        return result;
+        return SMPPProps_GetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* SMTPProps_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
-        return runtimeClass;
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void SMTPProps_DoDataExchange(CDlgSMTPProps* dialog, CDataExchange* pDX)
@@ -719,14 +696,12 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* SMTPProps_GetMessageMap(CDlgSMTPProps* dialog)
     {
-        AFX_MSGMAP* result = SMTPProps_GetThisMessageMap();
-        return result;
+        return SMTPProps_GetThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* SNPPProps_GetRuntimeClass()
     {
-        CRuntimeClass* runtimeClass = RuntimeClassCDialog();
-        return runtimeClass;
+        return RuntimeClassCDialog();
     }
 
     internal static unsafe void SNPPProps_DoDataExchange(CDlgSNPPProps* dialog, CDataExchange* pDX)
@@ -745,16 +720,14 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* SNPPProps_GetMessageMap(CDlgSNPPProps* dialog)
     {
-        AFX_MSGMAP* result = SNPPProps_GetThisMessageMap();
-        return result;
+        return SNPPProps_GetThisMessageMap();
     }
 
     internal static unsafe int SNPPProps_OnInitDialog(CDlgSNPPProps* dialog)
     {
         CDialog_OnInitDialog((CDialog*)dialog);
         SNPPProps_OnCheckClicked(dialog);
-        int result = 1;
-        return result;
+        return 1;
     }
 
     internal static unsafe void SNPPProps_OnCheckClicked(CDlgSNPPProps* dialog)
@@ -784,7 +757,6 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* TAPProps_GetMessageMap(CDlgTAPProps* dialog)
     {
-        AFX_MSGMAP* result = TAPProps_GetThisMessageMap();
-        return result;
+        return TAPProps_GetThisMessageMap();
     }
 }

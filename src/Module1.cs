@@ -324,9 +324,8 @@ internal partial class Module1
  /// </summary>
  [DebuggerStepThrough] unsafe internal static int _initatexit_m()
  {
-  bool tmp4_1 = true;
   int result = 0;
-  if (InitializeAtExitLock() == tmp4_1)
+  if (InitializeAtExitLock())
   {
    IntPtr intptr_ = Marshal.AllocHGlobal(128);
    __onexitbegin_m = (delegate*<void>*)_encode_pointer(intptr_.ToPointer());
@@ -341,8 +340,7 @@ internal partial class Module1
  /// </summary>
  [DebuggerStepThrough] unsafe internal static int _initatexit_app_domain()
  {
-  bool tmp4_1 = true;
-  if (InitializeAtExitLock() == tmp4_1)
+  if (InitializeAtExitLock())
   {
    IntPtr intptr_ = Marshal.AllocHGlobal(128);
    __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(intptr_.ToPointer());
@@ -504,12 +502,11 @@ internal partial class Module1
   return (__POSITION*)*(int*)((int)list + 4);
  }
  /// <summary>
- /// The value -2147024882 is E_OUTOFMEMORY and becomes a memory exception; every other HRESULT
- /// becomes an OLE exception.
+ /// E_OUTOFMEMORY becomes a memory exception; every other HRESULT becomes an OLE exception.
  /// </summary>
  unsafe internal static void ThrowHResult(int hr)
  {
-  if (hr == -2147024882)
+  if (hr == E_OUTOFMEMORY)
   {
    AfxThrowMemoryException();
   }
@@ -690,11 +687,11 @@ internal partial class Module1
    tries = tries - 1;
    if (call == null)
    {
-    hr = -1073740816;
+    hr = CallBad;
    }
    else if (*(int*)((int)call + 16) == 0)
    {
-    hr = -1073740816;
+    hr = CallBad;
    }
    else
    {
@@ -702,7 +699,7 @@ internal partial class Module1
     // last.
     hr = ModemListDial(modemList, *(int*)((int)call + 12), *(int*)((int)call + 36), *(int*)((int)call + 44), *(int*)((int)call + 40), *(int*)((int)call + 48), *(int*)((int)call + 16), tries);
    }
-   if (hr != -1073740819 && hr != -1073740818)
+   if (hr != CallLineBusy && hr != CallModemsBusy)
    {
     break;
    }

@@ -140,7 +140,7 @@ internal partial class Module1
         char* bstr = SysAllocStringByteLen(null, (uint)(length - 1) * 2u);
         if (bstr == null)
         {
-            _com_issue_error(-2147024882);
+            _com_issue_error(E_OUTOFMEMORY);
         }
         MultiByteToWideChar(0u, 0u, src, -1, bstr, length);
         return bstr;
