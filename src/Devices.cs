@@ -21,7 +21,7 @@ internal partial class Module1
                 CString_Destroy((ATL.CStringT*)&data);
             }
         }
-        delete((void*)list);
+        delete(list);
     }
 
     // The device and group constructors take fresh zero-filled memory: empty strings and lists.
@@ -70,7 +70,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DeviceListRemoveDevice(CDeviceList* deviceList, CDevice* pDevice)
     {
-        __POSITION* position = CPtrList_Find((CPtrList*)deviceList, (void*)pDevice, 0);
+        __POSITION* position = CPtrList_Find((CPtrList*)deviceList, pDevice, 0);
         if (position == null)
         {
             return;
@@ -91,7 +91,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void GroupListRemoveGroup(CGroupList* groupList, CGroup* pGroup)
     {
-        __POSITION* position = CPtrList_Find((CPtrList*)groupList, (void*)pGroup, 0);
+        __POSITION* position = CPtrList_Find((CPtrList*)groupList, pGroup, 0);
         if (position == null)
         {
             return;

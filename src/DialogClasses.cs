@@ -20,7 +20,7 @@ internal partial class Module1
 
     private static unsafe void Reg<T>(List<WndClassInfo> l, string name, string template, delegate*<T*, AFX_MSGMAP*> map, delegate*<T*, CDataExchange*, void> ddx = null,
         delegate*<T*, int> init = null, delegate*<T*, tagMSG*, int> pre = null, delegate*<T*, int> active = null, delegate*<T*, int> apply = null) where T : unmanaged
-        => l.Add(new WndClassInfo { Name = name, Template = template, Size = sizeof(T), Table = ClassTable(map, ddx, init, pre != null || template == null ? (void*)pre : (delegate*<CDialog*, tagMSG*, int>)&CDialog_PreTranslateMessage, active, apply) });
+        => l.Add(new WndClassInfo { Name = name, Template = template, Size = sizeof(T), Table = ClassTable(map, ddx, init, pre != null || template == null ? pre : (delegate*<CDialog*, tagMSG*, int>)&CDialog_PreTranslateMessage, active, apply) });
 
     private static unsafe List<WndClassInfo> Classes()
     {

@@ -89,7 +89,7 @@ internal partial class Module1
         // would corrupt memory.
         if (pBuff != pszFixedBuffer)
         {
-            free((void*)pBuff);
+            free(pBuff);
         }
     }
 
@@ -277,7 +277,7 @@ internal partial class Module1
                     DeleteString(text, 1u);
                 }
             }
-            delete((void*)pBlob);
+            delete(pBlob);
         }
     }
 
@@ -285,16 +285,16 @@ internal partial class Module1
     {
         // A group is added only if it is not already in the list, so duplicates are ignored. The
         // changed flag at offset 320 is set only when the list actually changes.
-        if (CPtrList_Find(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0) == null)
+        if (CPtrList_Find(*(CPtrList**)((nint)device + 276), pGroup, 0) == null)
         {
-            CPtrList_AddTail(*(CPtrList**)((nint)device + 276), (void*)pGroup);
+            CPtrList_AddTail(*(CPtrList**)((nint)device + 276), pGroup);
             *(int*)((nint)device + 320) = 1;
         }
     }
 
     internal static unsafe void DeviceRemoveGroup(CDevice* device, CGroup* pGroup)
     {
-        __POSITION* position = CPtrList_Find(*(CPtrList**)((nint)device + 276), (void*)pGroup, 0);
+        __POSITION* position = CPtrList_Find(*(CPtrList**)((nint)device + 276), pGroup, 0);
         // Removing a group that is not in the list does nothing and leaves the changed flag alone.
         if (position != null)
         {
@@ -429,7 +429,7 @@ internal partial class Module1
         {
             // In the non-copy path, ownership moves by a raw 16-byte copy, and the source type is
             // set to VT_EMPTY so the value is not cleared twice.
-            memcpy_s((void*)variant, 16u, (void*)varSrc, 16u);
+            memcpy_s(variant, 16u, varSrc, 16u);
             *(short*)varSrc = 0;
         }
         return variant;
@@ -463,9 +463,9 @@ internal partial class Module1
         // destructor work runs.
         if ((flags & 1u) != 0u)
         {
-            delete((void*)device);
+            delete(device);
         }
-        return (void*)device;
+        return device;
     }
 
     internal static unsafe void DeviceListRemoveAll(CDeviceList* deviceList)
@@ -483,9 +483,9 @@ internal partial class Module1
         GroupDestruct(group);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)group);
+            delete(group);
         }
-        return (void*)group;
+        return group;
     }
 
     internal static unsafe void DeviceListOnChanged(CDeviceList* deviceList)

@@ -283,7 +283,7 @@ internal partial class Module1
         // Message_Destruct runs and the caller keeps ownership of the storage.
         if ((flags & 1u) != 0u)
         {
-            delete((void*)message);
+            delete(message);
         }
         // The pointer is returned even after delete, so the caller must not dereference it when
         // bit 1 was set.
@@ -347,7 +347,7 @@ internal partial class Module1
     internal static unsafe HINSTANCE__* AfxGetInstanceHandle()
     {
         // The instance handle is read from offset 8 of the module state block.
-        return *(HINSTANCE__**)((byte*)AfxGetModuleState() + 8);
+        return *(HINSTANCE__**)(AfxGetModuleState() + 8);
     }
 
     internal static unsafe int ListBox_GetCount(CListBox* listBox)

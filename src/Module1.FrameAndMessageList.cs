@@ -101,7 +101,7 @@ namespace PageMaster
 
             if ((flags & 1) != 0)
             {
-                PageMaster.Module1.delete((void*)provider);
+                PageMaster.Module1.delete(provider);
             }
 
             // The pointer is returned even after it has been freed; callers may compare it but
@@ -159,7 +159,7 @@ namespace PageMaster
                 {
                     // The matched entry is delivered to this window as message 1025 (WM_USER + 1)
                     // with the entry pointer in lParam, so its handler must accept that pointer.
-                    PageMaster.Module1.CWnd_SendMessage((CWnd*)dialog, 1025, 0, (void*)msg);
+                    PageMaster.Module1.CWnd_SendMessage((CWnd*)dialog, 1025, 0, msg);
 
                 }
             }
@@ -197,7 +197,7 @@ namespace PageMaster
 
             result = PageMaster.Module1.CMenu_FromHandle(PageMaster.Module1.GetSubMenu(*((int *)((int)menu + 4)), nPos));
 
-            return (PageMaster.CMenu *)result;
+            return result;
         }
 
         public static unsafe UInt32 Menu_EnableMenuItem(CMenu *menu, UInt32 nIDEnableItem, UInt32 nEnable)
@@ -345,7 +345,7 @@ namespace PageMaster
         {
             int result;
 
-            if (PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 52)), (void*)pDevice,0)!=null)
+            if (PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 52)), pDevice, 0)!=null)
             {
                 result = 1;
             }
@@ -364,7 +364,7 @@ namespace PageMaster
         {
             int result;
 
-            if (PageMaster.Module1.CPtrList_Find(*((CPtrList **)((int)group + 56)), (void*)pGroup, 0) != null)
+            if (PageMaster.Module1.CPtrList_Find(*((CPtrList **)((int)group + 56)), pGroup, 0) != null)
             {
                 result = 1;
             }
@@ -382,7 +382,7 @@ namespace PageMaster
             __POSITION* pos;
 
             // Only the first match is removed; a pointer held twice would leave one copy behind.
-            pos = PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 52)), (void*)pDevice,0);
+            pos = PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 52)), pDevice, 0);
 
             if (pos != null)
             {
@@ -395,7 +395,7 @@ namespace PageMaster
         {
             __POSITION* pos;
 
-            pos = PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 56)), (void*)pGroup, 0);
+            pos = PageMaster.Module1.CPtrList_Find(*((CPtrList**)((int)group + 56)), pGroup, 0);
 
             if (pos != null)
             {
@@ -407,9 +407,9 @@ namespace PageMaster
         {
             // The device is appended only when absent, so the list never gains duplicates through
             // this call.
-            if (PageMaster.Module1.CPtrList_Find(*((CPtrList **)((int)group + 52)), (void*)pDevice,0) == null)
+            if (PageMaster.Module1.CPtrList_Find(*((CPtrList **)((int)group + 52)), pDevice, 0) == null)
             {
-                PageMaster.Module1.CPtrList_AddTail(*((void**)((int)group + 52)), (void*)pDevice);
+                PageMaster.Module1.CPtrList_AddTail(*((void**)((int)group + 52)), pDevice);
             }
         }
 
@@ -456,7 +456,7 @@ namespace PageMaster
 
             *((uint*)bstr) = 0;
 
-            result = (ATL.CComBSTR*)bstr;
+            result = bstr;
 
             return result;
         }
@@ -467,7 +467,7 @@ namespace PageMaster
             // off the list or the loop never ends.
             while (PageMaster.Module1.GetPtrListHead((CPtrList*)groupList) != null)
             {
-                PageMaster.Module1.GroupListRemoveGroup(groupList, (PageMaster.CGroup*)(*(void**)PageMaster.Module1.PtrListGetHead((CPtrList*)groupList)));
+                PageMaster.Module1.GroupListRemoveGroup(groupList, (PageMaster.CGroup*)(*PageMaster.Module1.PtrListGetHead((CPtrList*)groupList)));
             }
         }
 
@@ -526,7 +526,7 @@ namespace PageMaster
             System.DateTime now = System.DateTimeOffset.FromUnixTimeSeconds(PageMaster.Module1._time64(null)).LocalDateTime;
             PageMaster.Module1.OleDateTime_Construct(dateTime, now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
             
-            return (ATL.COleDateTime*)dateTime;
+            return dateTime;
         }
 
         public static unsafe int DeleteFile(System.SByte* lpFileName)
@@ -611,7 +611,7 @@ namespace PageMaster
         {
             CRect *result;
 
-            result = (CRect *)rect;
+            result = rect;
 
             *((int*)rect) = left;
             *((int*)((int)rect + 4)) = top;
@@ -625,7 +625,7 @@ namespace PageMaster
         {
             *((void** )manager) = null;
 
-            return (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager *)manager;
+            return manager;
 
         }
 
@@ -652,7 +652,7 @@ namespace PageMaster
             }
             else
             {
-                 *((int *)piResult) = (int)product;
+                 *piResult = (int)product;
                 result = 0;
             }
             return result;
@@ -703,7 +703,7 @@ namespace PageMaster
   // example, tLeft = 4294967290 with tRight = 6 fails, since 5 < 6.
   if ( 4294967295 - tLeft >= tRight )
   {
-    *((uint*)ptResult) = tLeft + tRight;
+    *ptResult = tLeft + tRight;
     result = 0;
   }
   else
@@ -741,11 +741,11 @@ namespace PageMaster
             else
             {
                 *((void** )node) = *((void**)manager);
-                *((void** )manager) = (void *)node;
+                *((void** )manager) = node;
                 result = PageMaster.Module1.AtlSafeAllocBufferNode_GetData(node);
             }
 
-            return (void *)result;
+            return result;
         }
 
         public static unsafe ATL.COleDateTime *OleDateTime_Construct(ATL.COleDateTime *dateTime, _SYSTEMTIME *systimeSrc)
@@ -761,17 +761,17 @@ namespace PageMaster
             // The double value is whatever OleDateTime_ConvertSystemTimeToVariantTime left.
             if (converted != 0)
             {
-                status = (ATL.COleDateTime.DateTimeStatus)(0);
+                status = ATL.COleDateTime.DateTimeStatus.valid;
             }
             else
             {
-                status = (ATL.COleDateTime.DateTimeStatus)(1);
+                status = ATL.COleDateTime.DateTimeStatus.invalid;
             }
 
 
             *((int* )((int)dateTime + 8)) = (int)(status);
 
-            result = (ATL.COleDateTime*)dateTime;
+            result = dateTime;
 
             return result;
         }
@@ -788,7 +788,7 @@ namespace PageMaster
             *((double *)dateTime) = 0;
             *((int*)((int)dateTime + 8)) = 0;
 
-            return (ATL.COleDateTime*)dateTime;
+            return dateTime;
         }
 
         public static unsafe void MessageList_Lock(PageMaster.MessageList *messageList)
@@ -838,7 +838,7 @@ namespace PageMaster
 
         public static unsafe void MessageList_SetQueueControl(MessageList *messageList, CXTPReportControl *pCtrlQueue)
         {
-            *((void** )((int)messageList + 136)) = (void *)pCtrlQueue;
+            *((void** )((int)messageList + 136)) = pCtrlQueue;
         }
 
         public static unsafe void MessageList_SetPageOptions(MessageList* messageList, ATL.CStringT *pcsPageFormat, ATL.CStringT *pseparator, System.Int32 pfNDR, System.Int32 pfBadTimeAutoResubmit)
@@ -975,8 +975,8 @@ namespace PageMaster
         public static unsafe CMessageProcessor *MessageProcessor_Construct(CMessageProcessor *processor,CXTPReportControl *pCtrlQueue,void **phCancelEvent)
         {
         
-            *((void**)processor) = (void*)pCtrlQueue;
-            *((void**)((int)processor + 4)) = (void*)phCancelEvent;
+            *((void**)processor) = pCtrlQueue;
+            *((void**)((int)processor + 4)) = phCancelEvent;
 
             // COM is initialised per processor as apartment-threaded (0); MessageProcessor_Destroy must run on the same
             // thread to balance it.
@@ -1007,7 +1007,7 @@ namespace PageMaster
 
             PageMaster.Module1.CString_Assign(csStringOut, pString);
 
-            PageMaster.Module1.free((void *)pString);
+            PageMaster.Module1.free(pString);
 
         }
 
@@ -1026,7 +1026,7 @@ namespace PageMaster
             *((int*)pStringOut) = (int)PageMaster.Module1.SysAllocString(pString);
 
 
-            PageMaster.Module1.free((void *)pString);
+            PageMaster.Module1.free(pString);
 
         }
 
@@ -1098,7 +1098,7 @@ namespace PageMaster
 
             if ((flags & 1) != 0)
             {
-                PageMaster.Module1.delete((void *)callThread);
+                PageMaster.Module1.delete(callThread);
             }
 
             result = (IntPtr)((void*)callThread);
@@ -1114,7 +1114,7 @@ namespace PageMaster
 
             if ((flags & 1) != 0)
             {
-                PageMaster.Module1.delete((void *)logFile);
+                PageMaster.Module1.delete(logFile);
             }
 
             result = (IntPtr)((void*)logFile);
@@ -1266,7 +1266,7 @@ namespace PageMaster
 
             // A message is deleted only if it was found in this list; a message that is not in the
             // list is left alone.
-            position = PageMaster.Module1.CPtrList_Find((CPtrList*)list,(void *)pMessage,0);
+            position = PageMaster.Module1.CPtrList_Find((CPtrList*)list, pMessage, 0);
             
             if(position != null)
             {
@@ -1290,7 +1290,7 @@ namespace PageMaster
             __POSITION *position;
             ATL.CStringT *text;
 
-            position= PageMaster.Module1.CPtrList_Find((CPtrList*)serviceList,(void *)entry, 0);
+            position= PageMaster.Module1.CPtrList_Find((CPtrList*)serviceList, entry, 0);
 
             if (position != null)
             {
@@ -1360,7 +1360,7 @@ namespace PageMaster
             }
 
             // The entry is freed with free, so it must have been allocated with malloc.
-            PageMaster.Module1.free((void *)entry);
+            PageMaster.Module1.free(entry);
 
         }
     }

@@ -565,7 +565,7 @@ internal partial class Module1
     internal static unsafe bool OleDateTime_GetAsSystemTime(ATL.COleDateTime* dateTime, _SYSTEMTIME* sysTime)
     {
         int converted;
-        if ((int)OleDateTime_GetStatus(dateTime) == 0 && VariantTimeToSystemTime(*(double*)dateTime, sysTime) != 0)
+        if (OleDateTime_GetStatus(dateTime) == ATL.COleDateTime.DateTimeStatus.valid && VariantTimeToSystemTime(*(double*)dateTime, sysTime) != 0)
         {
             converted = 1;
         }

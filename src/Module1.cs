@@ -34,7 +34,7 @@ internal partial class Module1
  }
  unsafe internal static int DoNothing(void* cookie)
  {
-  GC.KeepAlive((object) int.MaxValue);
+  GC.KeepAlive(int.MaxValue);
   return 0;
  }
  [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool NeedsInitialization()
@@ -236,7 +236,7 @@ internal partial class Module1
   if (AtExitLockHandle != 0)
   {
    IntPtr intptr_ = new IntPtr(AtExitLockHandle);
-   return (ValueType)GCHandle.FromIntPtr(intptr_);
+   return GCHandle.FromIntPtr(intptr_);
   }
   return null;
  }
@@ -414,9 +414,9 @@ internal partial class Module1
   CString_Destroy(str);
   if ((flags & 1) != 0)
   {
-   delete((void*)str);
+   delete(str);
   }
-  return (void*)str;
+  return str;
  }
  [return: MarshalAs(UnmanagedType.U1)] unsafe internal static bool StringNotEqual(ATL.CStringT* str, sbyte* psz)
  {
@@ -520,36 +520,36 @@ internal partial class Module1
   DestructTapEngine(engine);
   if ((flags & 1) != 0)
   {
-   delete((void*)engine);
+   delete(engine);
   }
-  return (void*)engine;
+  return engine;
  }
  unsafe internal static void* DeleteSmtpEngine(CPageEngineSMTP* engine, uint flags)
  {
   DestructSmtpEngine(engine);
   if ((flags & 1) != 0)
   {
-   delete((void*)engine);
+   delete(engine);
   }
-  return (void*)engine;
+  return engine;
  }
  unsafe internal static void* DeleteSnppEngine(CPageEngineSNPP* engine, uint flags)
  {
   DestructSnppEngine(engine);
   if ((flags & 1) != 0)
   {
-   delete((void*)engine);
+   delete(engine);
   }
-  return (void*)engine;
+  return engine;
  }
  unsafe internal static void* DeleteWctpEngine(CPageEngineWCTP* engine, uint flags)
  {
   DestructWctpEngine(engine);
   if ((flags & 1) != 0)
   {
-   delete((void*)engine);
+   delete(engine);
   }
-  return (void*)engine;
+  return engine;
  }
  unsafe internal static void SetThreadLogFile(CallThread* callThread, CLogFile* logFile)
  {
@@ -596,9 +596,9 @@ internal partial class Module1
   DestructSmppEngine(engine);
   if ((flags & 1) != 0)
   {
-   delete((void*)engine);
+   delete(engine);
   }
-  return (void*)engine;
+  return engine;
  }
  /// <summary>
  /// The result is in seconds: ((days*24 + hours)*60 + minutes)*60 + seconds. For example, 1 day, 2
@@ -635,7 +635,7 @@ internal partial class Module1
   }
   *(int*)((int)cs + 44) = *(int*)((int)cs + 44) | 512;
   *(int*)((int)cs + 32) = *(int*)((int)cs + 32) & -8388609;
-  *(int*)((int)cs + 40) = (int)AfxRegisterWndClass(11, LoadCursorA(null, (ushort)32512), 6, null);
+  *(int*)((int)cs + 40) = AfxRegisterWndClass(11, LoadCursorA(null, 32512), 6, null);
   return 1;
  }
  unsafe internal static int OnCreateChildView(CChildView* view, tagCREATESTRUCTA* cs)
@@ -745,9 +745,9 @@ internal partial class Module1
   DestructBstrData(data);
   if ((flags & 1) != 0)
   {
-   delete((void*)data);
+   delete(data);
   }
-  return (void*)data;
+  return data;
  }
  /// <summary>
  /// Deletes the data block when the interlocked count reaches zero. The count starts at 1 in
@@ -848,7 +848,7 @@ internal partial class Module1
  }
  unsafe internal static CBitmap* FromBitmapHandle(HBITMAP__* hBitmap)
  {
-  return (CBitmap*)CGdiObject_FromHandle((void*)hBitmap);
+  return (CBitmap*)CGdiObject_FromHandle(hBitmap);
  }
  unsafe internal static void* GetSafeGdiHandle(CGdiObject* gdiObject)
  {
@@ -872,7 +872,7 @@ internal partial class Module1
  }
  unsafe internal static int LoadBitmapResource(CBitmap* bitmap, uint resourceId)
  {
-  return CGdiObject_Attach((CGdiObject*)bitmap, (void*)LoadBitmapA((void*)AfxFindResourceHandle((ushort)resourceId, 2), (ushort)resourceId));
+  return CGdiObject_Attach((CGdiObject*)bitmap, LoadBitmapA(AfxFindResourceHandle((ushort)resourceId, 2), (ushort)resourceId));
  }
  unsafe internal static CObject* ConstructObject(CObject* obj)
  {
@@ -922,9 +922,9 @@ internal partial class Module1
   DestructClient(client);
   if ((flags & 1) != 0)
   {
-   delete((void*)client);
+   delete(client);
   }
-  return (void*)client;
+  return client;
  }
  /// <summary>
  /// The first call measures the length including the terminator; the buffer gets one extra byte.
@@ -936,7 +936,7 @@ internal partial class Module1
   sbyte* ansi = (sbyte*)malloc((uint)(total + 1));
   WideCharToMultiByte(0, 0, *(void**)bstr, -1, ansi, total, (byte*)0, (int*)0);
   CString_Assign(str, ansi);
-  free((void*)ansi);
+  free(ansi);
  }
  /// <summary>
  /// The length from the first call includes the terminator, and the buffer is sized at two bytes
@@ -948,7 +948,7 @@ internal partial class Module1
   char* wide = (char*)malloc((uint)total * 2u);
   MultiByteToWideChar(0, 0, CString_GetString((ATL.CSimpleStringT*)str), -1, wide, total);
   *(int*)bstr = (int)SysAllocString(wide);
-  free((void*)wide);
+  free(wide);
  }
  unsafe internal static uint AddRefFactory(CFactoryClient* factory)
  {
@@ -974,9 +974,9 @@ internal partial class Module1
   DestructFactory(factory);
   if ((flags & 1) != 0)
   {
-   delete((void*)factory);
+   delete(factory);
   }
-  return (void*)factory;
+  return factory;
  }
  /// <summary>
  /// Nonzero locks and zero unlocks. The counter is changed without synchronization, and the method
