@@ -4,7 +4,7 @@ using static PageMaster.Module1;
 
 namespace PageMaster.Tests;
 
-// Dialogs (job 10) and controls (job 11): each dialog is made by its constructor, created through
+// Dialogs and controls: each dialog is made by its constructor, created through
 // DialogCreate with its template, and driven by the messages that a user's actions send.
 public unsafe class DialogTests
 {
@@ -354,7 +354,7 @@ public unsafe class DialogTests
         Assert.Equal(1, C(d, 1081).Redraws);
     }
 
-    // ---- job 11 ----
+    // ---- controls ----
     [Fact]
     public void ViewDevicesShortcutsFoldCtrlIntoTheKeysThatTheLoopPumps()
     {

@@ -6,7 +6,7 @@ using M = PageMaster.Module1;
 
 namespace PageMaster.Tests;
 
-// Jobs 2 to 5: text conversion, COM values and errors, safe arithmetic/memory/time, MFC lists.
+// Text conversion, COM values and errors, safe arithmetic/memory/time, MFC lists.
 public unsafe class TextComListsTests
 {
     private static char* Bstr(_variant_t* v) => *(char**)((byte*)v + 8);
