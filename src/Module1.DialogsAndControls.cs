@@ -387,11 +387,11 @@ internal partial class Module1
         return DTMFProps_GetThisMessageMap();
     }
 
-    internal static unsafe sbyte* _tcschr(sbyte* _s1, uint _c)
+    internal static unsafe sbyte* _tcschr(sbyte* str, uint _c)
     {
         // Character search goes through the multibyte routine, so lead and trail bytes of
         // double-byte characters are not mistaken for the searched character.
-        return (sbyte*)_mbschr((byte*)_s1, _c);
+        return (sbyte*)_mbschr((byte*)str, _c);
     }
 
     internal static unsafe CRuntimeClass* FieldChooser_GetRuntimeClass()

@@ -90,7 +90,7 @@ namespace PageMaster
 
         /// <summary>
         /// Destructor-with-flag pattern: the object is always destroyed, but its memory is freed
-        /// only when bit 0 of c is set. This lets the same entry serve both stack or embedded
+        /// only when bit 0 of flags is set. This lets the same entry serve both stack or embedded
         /// objects and heap objects.
         /// </summary>
         public static unsafe void *ServiceProvider_Delete(CServiceProvider *provider,System.UInt32 flags)

@@ -205,14 +205,14 @@ internal partial class Module1
  /// </summary>
  [DebuggerStepThrough] unsafe internal static gcroot* ConstructGcRoot(gcroot* root)
  {
-  IntPtr gch_ = (IntPtr) GCHandle.Alloc(null);
-  *(int*) root = (int) gch_;
+  IntPtr gcHandle = (IntPtr) GCHandle.Alloc(null);
+  *(int*) root = (int) gcHandle;
   return root;
  }
  [DebuggerStepThrough] unsafe internal static void DestructGcRoot(gcroot* root)
  {
-  IntPtr gch_ = new IntPtr(*(int*) root);
-  ((GCHandle)gch_).Free();
+  IntPtr gcHandle = new IntPtr(*(int*) root);
+  ((GCHandle)gcHandle).Free();
   *(int*) root = 0;
  }
  /// <summary>
@@ -221,22 +221,22 @@ internal partial class Module1
  /// </summary>
  [DebuggerStepThrough] unsafe internal static gcroot* AssignGcRoot(gcroot* root, string message)
  {
-  IntPtr gch_ = new IntPtr(*(int*) root);
-  GCHandle handle = (GCHandle)gch_;
+  IntPtr gcHandle = new IntPtr(*(int*) root);
+  GCHandle handle = (GCHandle)gcHandle;
   handle.Target = message;
   return root;
  }
  unsafe internal static string GetGcRootTarget(gcroot* root)
  {
-  IntPtr gch_ = new IntPtr(*(int*) root);
-  return (String)((GCHandle)gch_).Target;
+  IntPtr gcHandle = new IntPtr(*(int*) root);
+  return (String)((GCHandle)gcHandle).Target;
  }
  [DebuggerStepThrough] unsafe internal static ValueType GetAtExitLockHandle()
  {
   if (AtExitLockHandle != 0)
   {
-   IntPtr intptr_ = new IntPtr(AtExitLockHandle);
-   return GCHandle.FromIntPtr(intptr_);
+   IntPtr gcHandle = new IntPtr(AtExitLockHandle);
+   return GCHandle.FromIntPtr(gcHandle);
   }
   return null;
  }
@@ -327,8 +327,8 @@ internal partial class Module1
   int result = 0;
   if (InitializeAtExitLock())
   {
-   IntPtr intptr_ = Marshal.AllocHGlobal(128);
-   __onexitbegin_m = (delegate*<void>*)_encode_pointer(intptr_.ToPointer());
+   IntPtr block = Marshal.AllocHGlobal(128);
+   __onexitbegin_m = (delegate*<void>*)_encode_pointer(block.ToPointer());
    __onexitend_m = __onexitbegin_m;
    __exit_list_size = 32;
    result = 1;
@@ -342,8 +342,8 @@ internal partial class Module1
  {
   if (InitializeAtExitLock())
   {
-   IntPtr intptr_ = Marshal.AllocHGlobal(128);
-   __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(intptr_.ToPointer());
+   IntPtr block = Marshal.AllocHGlobal(128);
+   __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(block.ToPointer());
    __onexitend_app_domain = __onexitbegin_app_domain;
    __exit_list_size_app_domain = 32;
   }
@@ -357,8 +357,8 @@ internal partial class Module1
  {
   ModuleHandle moduleHandle = GetThisModuleHandle();
   RuntimeMethodHandle methodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
-  IntPtr intptr_ = methodHandle.GetFunctionPointer();
-  return (delegate*<void*>)intptr_.ToPointer();
+  IntPtr functionPointer = methodHandle.GetFunctionPointer();
+  return (delegate*<void*>)functionPointer.ToPointer();
  }
  /// <summary>
  /// Waits at most 1000 polls of 10 ms (about 10 seconds) to take the flag at offset 60 in one atomic
